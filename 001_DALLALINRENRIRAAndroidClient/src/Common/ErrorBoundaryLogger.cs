@@ -1,0 +1,13 @@
+using Microsoft.AspNetCore.Components.Web;
+
+namespace DALLALIN.RENRIRA.AndroidClient.Common
+{
+    /// <summary>
+    /// Implements the Blazor IErrorBoundaryLogger contract that ErrorBoundary components report
+    /// exceptions through.
+    /// </summary>
+    public class ErrorBoundaryLogger : IErrorBoundaryLogger
+    {
+       
+    }
+}

@@ -1,0 +1,74 @@
+using BootstrapBlazor.Components;
+using Microsoft.AspNetCore.Components;
+using DALLALIN.RENRIRA.AndroidClient.Common;
+using System;
+using System.Collections.Generic;
+using System.Diagnostics.CodeAnalysis;
+using System.Threading.Tasks;
+
+namespace DALLALIN.RENRIRA.AndroidClient.Components
+{
+    public partial class DialogComp : BootstrapComponentBase, IDisposable
+    {
+        /// <summary>
+        /// Supplied by dependency injection. AlertDialog must be registered as a service, or this
+        /// component fails to render.
+        /// </summary>
+        [Inject]
+        private AlertDialog AlertDialog { get; set; }
+
+        /// <summary>
+        /// 自定义弹窗组件参数
+        /// </summary>
+        private Dictionary<string, object> DialogParameter { get; set; }
+
+        /// <summary>
+        /// 是否弹出软键盘
+        /// </summary>
+        private bool IsKeyboard { get; set; }
+
+        /// <summary>
+        /// 是否启用模态遮罩层
+        /// </summary>
+        private bool IsBackdrop { get; set; }
+
+        /// <summary>
+        /// Z顺序
+        /// </summary>
+        private int ZIndex { get; set; }
+
+        /// <summary>
+        /// Style is rebuilt from ZIndex on every read, so a ZIndex of 1050 gives "z-Index:1050".
+        /// CSS property names ignore case, so the mixed-case name still applies.
+        /// </summary>
+        private string Style => $"z-Index:{ZIndex}";
+
+        /// <summary>
+        /// Filled through the component reference after rendering, so it is null until the first
+        /// render completes.
+        /// </summary>
+        private Modal container;
+
+        /// <summary>
+        /// 弹窗完全显示后异步回调方法
+        /// </summary>
+        [NotNull]
+        private Func<Task>? OnShownAsync { get; set; }
+
+        /// <summary>
+        /// 弹窗关闭后异步回调方法
+        /// </summary>
+        [NotNull]
+        private Func<Task>? OnCloseAsync { get; set; }
+
+        /// <summary>
+        /// OnInitialized 方法
+        /// </summary>
+        /// <returns></returns>
+        protected override async Task OnInitializedAsync()
+        {
+           // The base initialization runs first. Any setup added here should follow this call.
+           await base.OnInitializedAsync();
+        }
+    }
+}

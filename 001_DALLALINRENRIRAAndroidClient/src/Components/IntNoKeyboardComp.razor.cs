@@ -1,0 +1,19 @@
+using Microsoft.AspNetCore.Components;
+using Microsoft.Extensions.Localization;
+using DALLALIN.RENRIRA.AndroidClient.Shared;
+
+namespace DALLALIN.RENRIRA.AndroidClient.Components;
+
+public partial class IntNoKeyboardComp : BaseComponent
+{
+    /// <summary>
+    /// Value stays a string, not an int, and Length is zero when not passed.
+    /// </summary>
+    [Parameter] public string Value { get; set; }
+
+    [Parameter] public EventCallback<string> ValueChanged { get; set; }
+
+    [Parameter] public int Length { get; set; }
+
+	[Parameter] public bool CheckRangeText { get; set; }
+}

@@ -1,0 +1,13 @@
+namespace DALLALIN.RENRIRA.AndroidClient.Data;
+
+public class TreeData
+{
+    public string Key { get; set; }
+
+    public string Title { get; set; }
+
+    /// <summary>
+    /// Has no default, so an unset node holds null rather than an empty sequence.
+    /// </summary>
+    public IEnumerable<TreeData> Children { get; set; }
+}

@@ -1,0 +1,34 @@
+using BootstrapBlazor.Components;
+using Microsoft.AspNetCore.Components;
+using Microsoft.JSInterop;
+using DALLALIN.RENRIRA.AndroidBusiness;
+using DALLALIN.RENRIRA.AndroidClient.Common;
+using DALLALIN.RENRIRA.AndroidClient.Shared;
+using DALLALIN.RENRIRA.AndroidModel;
+using DALLALIN.RENRIRA.AndroidModel.DataModels;
+using DALLALIN.RENRIRA.AndroidModel.VModels;
+using System.Runtime.CompilerServices;
+
+namespace DALLALIN.RENRIRA.AndroidClient.Pages.Cashier
+{
+    public partial class SearchElecCouponForm : BaseDialog<DialogResult> ,IDisposable
+    {
+        bool checkd = false;
+        string valueText = "";
+        string placeHoder = "请输入序列号的别9位，提示“输入9位可用“的内容。";
+        bool coupon_pay_forbidden_direct_amount = false;
+
+        /// <summary>
+        /// OnAcceptClick and orderObject come from the parent. Invoking an unset EventCallback does
+        /// nothing, but an unset orderObject stays null.
+        /// </summary>
+        [Parameter]public EventCallback<TransparentEventArgs> OnAcceptClick { get; set; }
+
+        [Parameter]public OrderObject orderObject { get;set; }
+        string searchKey = string.Empty;
+
+        [Parameter] public decimal amount { get; set; }
+
+        protected override bool EnabledShortcutKey => true;
+    }
+}

@@ -1,0 +1,142 @@
+using BootstrapBlazor.Components;
+using BootstrapBlazor.Data;
+using Microsoft.AspNetCore.Components;
+using Microsoft.AspNetCore.Components.Forms;
+using Microsoft.AspNetCore.Components.Routing;
+using Microsoft.AspNetCore.Components.Web.Virtualization;
+using Microsoft.Extensions.Configuration;
+using Microsoft.Extensions.Options;
+using Microsoft.JSInterop;
+using Newtonsoft.Json;
+using DALLALIN.RENRIRA.AndroidBusiness;
+using DALLALIN.RENRIRA.AndroidBusiness.Apis;
+using DALLALIN.RENRIRA.AndroidClient.Common;
+using DALLALIN.RENRIRA.AndroidClient.Components;
+using DALLALIN.RENRIRA.AndroidClient.Data;
+using DALLALIN.RENRIRA.AndroidClient.Pages.Cashier.Components;
+using DALLALIN.RENRIRA.AndroidClient.Pages.Setting;
+using DALLALIN.RENRIRA.AndroidClient.Platforms.Android;
+using DALLALIN.RENRIRA.AndroidClient.Shared;
+using DALLALIN.RENRIRA.AndroidModel;
+using DALLALIN.RENRIRA.AndroidModel.DataModels;
+using DALLALIN.RENRIRA.AndroidModel.HttpModel;
+using DALLALIN.RENRIRA.AndroidModel.VModels;
+using CashierService = DALLALIN.RENRIRA.AndroidClient.Common.CashierService;
+using Color = System.Drawing.Color;
+
+namespace DALLALIN.RENRIRA.AndroidClient.Pages.Cashier
+{
+    [Route("/index")]
+    public partial class Index :BasePage, IDisposable
+    {
+        bool _scaningFlag = false;
+        string _lastInputValue = "";
+
+        List<ProductExt> products = new List<ProductExt>();
+        List<ProductExt> allProducts = new List<ProductExt>();
+        OrderBusiness orderBusiness = new OrderBusiness();
+        OrderObject orderObject = new OrderObject();
+        OrderItem selectedOrderItem = null;
+        [Inject] BarcodeReader ScanBarcode { get; set; }
+
+        string SearchText;
+        ProductCategory? subSelectedCategory,
+            mainCategorySelected;
+        List<ProductCategory>? subCategorys;
+
+       
+
+        DALLALIN.RENRIRA.AndroidModel.Member member;
+
+        bool _weightResult2UnitJin;
+        bool _contactToMainProduct = false;
+
+        ScanKeyManager scanKeyManager;
+
+        private string BindSearchText { get; set; }
+        decimal changeAmount, realPayAmount = 0, needPayAmount = 0;
+        string malingAmount;
+        int gdNum;
+
+
+        System.Threading.Timer timer;
+        WeightControl? weightComp;
+        KeyboardComp? keyboard;
+
+        decimal weightRoundPrice;
+        string cardNoShow, memberCardTotalAmountShow, cardAftPointShow, cashierNameShow, saleShow, totalQuantity, receivableAmount, numberCount;
+        bool steelyardEnable;
+        Worker? salesTemp;
+        public TransparentEventArgs? _transparentEventArgs;
+
+        bool productChangeTask = false,AIHashInited=false,shouldRender=false;
+        ShopingCartList ShopingCart;
+
+        string gdKeycode, qdKeycode;
+        List<string> selectedCategoryIds;
+        string keyData;
+        bool isExcuteFuncing = false;
+        bool isFirstLoad = true;
+
+        bool isOnlyClearSearchText=false;
+
+        Action printLableAction;
+
+        protected override bool EnabledShortcutKey => true;
+
+        protected override async Task OnInitializedAsync()
+        {
+            base.OnInitializedAsync();
+            _eventAggregator.Subscribe<AuthVModel>(async (a) => { });
+        }
+
+
+        /// <summary>
+        /// Detaches the scanner and dialog handlers so the disposed page is no longer called back
+        /// on a scan, or when a dialog shows or closes.
+        /// </summary>
+        public void Dispose()
+        {
+            this._warned= false;
+            if (ScanBarcode != null)
+                ScanBarcode.OnScanCompleted -= Scan_OnCompletedCall;
+            if (dialogService != null)
+            {
+                // The dialog handlers are removed only when dialogService is the concrete
+                // DialogService. With any other implementation they stay attached.
+                var dgSer = dialogService as DialogService;
+                if (dgSer != null)
+                {
+                    dgSer.OnClose -= OnCloseDialog;
+                    dgSer.OnShow -= OnDialogShow;
+                }
+            }
+        }
+        private void OnCloseDialog()
+        {
+            try
+            {
+                // InvokeAsync runs the work on the renderer's context. The 500 ms wait puts the
+                // focus call after the dialog has closed, so focus lands back on the search input.
+                InvokeAsync(async () =>
+                {
+                    await Task.Delay(500);
+                    await js.InvokeVoidAsync("setFocus", SearchInputId);
+                });
+            }
+            catch (Exception ex) { throw ex; }
+        }
+        /// <summary>
+        /// While a dialog is shown, the page stops taking scan results and _scaningFlag is cleared.
+        /// Removing a handler that is not attached does nothing, so repeated calls make no
+        /// difference.
+        /// </summary>
+        private void OnDialogShow()
+        {
+            ScanBarcode.OnScanCompleted -= Scan_OnCompletedCall;
+            this._scaningFlag = false;
+        }
+    }
+
+   
+}

@@ -1,0 +1,20 @@
+using BootstrapBlazor.Components;
+using Microsoft.AspNetCore.Components;
+using DALLALIN.RENRIRA.AndroidClient.Shared;
+using DALLALIN.RENRIRA.AndroidClient.Shared.JsInterops;
+using DALLALIN.RENRIRA.AndroidClient.Shared.Services;
+using DALLALIN.RENRIRA.AndroidModel;
+using DALLALIN.RENRIRA.AndroidModel.Enums;
+using DALLALIN.RENRIRA.AndroidBusiness;
+
+namespace DALLALIN.RENRIRA.AndroidClient.Pages.Cashier
+{
+    public partial class InputDialog : BaseDialog<string>
+    {
+        string _input;
+        [Parameter]
+        public string Input { get => this._input; set => this._input = value; }
+
+        protected override bool EnabledShortcutKey => true;
+    }
+}

@@ -1,0 +1,31 @@
+using BootstrapBlazor.Components;
+using Microsoft.AspNetCore.Components;
+using DALLALIN.RENRIRA.AndroidClient.Shared;
+using DALLALIN.RENRIRA.AndroidClient.Shared.JsInterops;
+using DALLALIN.RENRIRA.AndroidClient.Shared.Services;
+using DALLALIN.RENRIRA.AndroidModel;
+using DALLALIN.RENRIRA.AndroidModel.Enums;
+using DALLALIN.RENRIRA.AndroidBusiness;
+
+namespace DALLALIN.RENRIRA.AndroidClient.Pages.Cashier
+{
+    /// <summary>
+    /// 输入验证码
+    /// </summary>
+    public partial class InputVerificationForm : BaseDialog<DialogResult>
+    {
+        string _correctResult;
+
+        string txtValue;
+        BootstrapInput<string> validateInput;
+
+        EventCallback<TransparentEventArgs> OnAcceptClickEvent; [Parameter] public EventCallback<TransparentEventArgs> OnAcceptClick { get => OnAcceptClickEvent; set => OnAcceptClickEvent = value; }
+        string _mobile;
+        [Parameter] public string mobile { get => _mobile; set => _mobile = value; }
+
+        [Parameter]
+        public string correctResult { get; set; }
+         
+        protected override bool EnabledShortcutKey => true;
+    }
+}

@@ -1,0 +1,14 @@
+using DALLALIN.RENRIRA.AndroidModel.VModels.Api;
+using Microsoft.AspNetCore.Components;
+
+namespace DALLALIN.RENRIRA.AndroidClient.Pages.Member.Components
+{
+    public  partial class GiftCardInfoComp
+    {
+        /// <summary>
+        /// A GiftCard, not the MemberCard used by the member dialogs.
+        /// </summary>
+        [Parameter]
+        public GiftCard Card { get; set; }
+    }
+}

@@ -1,0 +1,36 @@
+#pragma warning disable BL0007
+using BootstrapBlazor.Components;
+using DALLALIN.RENRIRA.AndroidBusiness;
+using DALLALIN.RENRIRA.AndroidBusiness.Member;
+using DALLALIN.RENRIRA.AndroidCommon.Extensions;
+using Newtonsoft.Json;
+using DALLALIN.RENRIRA.AndroidClient.Data;
+using DALLALIN.RENRIRA.AndroidClient.Shared;
+using DALLALIN.RENRIRA.AndroidModel;
+using DALLALIN.RENRIRA.AndroidModel.Enum;
+namespace DALLALIN.RENRIRA.AndroidClient.Pages.Member
+{
+    /// <summary>
+    /// 修改会员密码对话框
+    /// </summary>
+    public class MemberEditPwdDialog : BaseDialog<DialogResult>
+    {
+        [Parameter]
+        public DALLALIN.RENRIRA.AndroidModel.Member Member { get; set; }
+        [Parameter]
+        public MemberCard Card { get; set; }
+        /// <summary>
+        /// These are public properties without [Parameter], so a parent cannot set them through
+        /// dialog parameters. They are filled only inside the dialog.
+        /// </summary>
+        public string OldPwd { get; set; } = string.Empty;
+        public string NewPwd { get; set; } = string.Empty;
+        public string ReNewPwd { get; set; } = string.Empty;
+        /// <summary>
+        /// Starts at 1, not 0.
+        /// </summary>
+        public int PwdIndex { get; set; } = 1;
+        public string Password { get; set; } = string.Empty;
+    }
+}
+#pragma warning restore BL0007

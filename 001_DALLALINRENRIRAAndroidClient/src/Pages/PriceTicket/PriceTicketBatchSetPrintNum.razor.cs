@@ -1,0 +1,14 @@
+using BootstrapBlazor.Components;
+using DALLALIN.RENRIRA.AndroidClient.Controls;
+using DALLALIN.RENRIRA.AndroidClient.Shared;
+
+namespace DALLALIN.RENRIRA.AndroidClient.Pages.PriceTicket
+{
+    /// <summary>
+    /// A dialog that yields an int. The entered count starts at 0.
+    /// </summary>
+    public class PriceTicketBatchSetPrintNum : BaseDialog<int>
+    {
+        private int num;
+    }
+}

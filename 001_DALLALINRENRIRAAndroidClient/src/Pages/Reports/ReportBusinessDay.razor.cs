@@ -1,0 +1,133 @@
+using BootstrapBlazor.Components;
+using Microsoft.AspNetCore.Components;
+using DALLALIN.RENRIRA.AndroidClient.Business;
+using DALLALIN.RENRIRA.AndroidClient.Data;
+using DALLALIN.RENRIRA.AndroidClient.Shared;
+using DALLALIN.RENRIRA.AndroidModel.VModels.Api;
+using System;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+
+namespace DALLALIN.RENRIRA.AndroidClient.Pages.Reports
+{
+	/// <summary>
+	/// 营业日报
+	/// </summary>
+	[Route("/report-businessday")]
+	public partial class ReportBusinessDay : BasePage
+	{
+		/// <summary>
+		/// 开始时间
+		/// </summary>
+		private DateTime beginTime { get; set; } = DateTime.Now;
+		/// <summary>
+		/// 结束时间
+		/// </summary>
+		private DateTime endTime { get; set; } = DateTime.Now;
+		/// <summary>
+		/// 收银员列表集合
+		/// </summary>
+		private IList<SelectedItem> cashiers { get; set; } = null;
+		/// <summary>
+		/// 支付方式列表集合
+		/// </summary>
+		private IList<SelectedItem> postWays { get; set; } = null;
+		/// <summary>
+		/// 订单来源列表集合
+		/// </summary>
+		private IList<SelectedItem> orderSources { get; set; } = null;
+		/// <summary>
+		/// 订单状态列表集合
+		/// </summary>
+		private IList<SelectedItem> orderStatuses { get; set; } = null;
+		/// <summary>
+		/// 支付方式选中的值
+		/// </summary>
+		private string postWay { get; set; } = "0";
+		/// <summary>
+		/// 订单来源选中的值
+		/// </summary>
+		private string orderSource { get; set; } = "4";
+		/// <summary>
+		/// 订单状态 0:正常 1:作废
+		/// </summary>
+		private string orderStatus { get; set; } = "0";
+		/// <summary>
+		/// 收银员
+		/// </summary>
+		private string cashier { get; set; } = "0";
+		/// <summary>
+		/// 单据编号
+		/// </summary>
+		private string tradeNo { get; set; } = "";
+		#region 列表
+		/// <summary>
+		/// 类别合计数量
+		/// </summary>
+		private decimal categoryQuantitySum { get; set; } = 0;
+		/// <summary>
+		/// 类别合计金额
+		/// </summary>
+		private decimal categoryAmountSum { get; set; } = 0;
+		/// <summary>
+		/// 收款合计数量
+		/// </summary>
+		private decimal payQuantitySum { get; set; } = 0;
+		/// <summary>
+		/// 收款合计金额
+		/// </summary>
+		private decimal payAmountSum { get; set; } = 0;
+		/// <summary>
+		/// 折扣合计数量
+		/// </summary>
+		private decimal discountQuantitySum { get; set; } = 0;
+		/// <summary>
+		/// 折扣合计金额
+		/// </summary>
+		private decimal discountAmountSum { get; set; } = 0;
+		/// <summary>
+		/// 订单总量
+		/// </summary>
+		private int totalOrderCount { get; set; } = 0;
+		/// <summary>
+		/// 订单总金额
+		/// </summary>
+		private decimal totalOrderAmount { get; set; } = 0;
+		/// <summary>
+		/// 类别
+		/// </summary>
+		private List<BusinessDayReportCategoryItem> categoryItems { get; set; } = null;
+		/// <summary>
+		/// 收款
+		/// </summary>
+		private List<BusinessDayReportPayItem> payItems { get; set; } = null;
+		/// <summary>
+		/// 折扣
+		/// </summary>
+		private List<BusinessDayReportDiscountItem> discountItems { get; set; } = null;
+		#endregion
+		/// <summary>
+		/// 是否正在加载数据
+		/// </summary>
+		private bool isLoading { get; set; } = false;
+
+		#region
+		/// <summary>
+		/// 业务数据服务类
+		/// </summary>
+		[Inject]
+		private BusinessDataService BusinessDataService { get; set; }
+		/// <summary>
+		/// BasePage does all of the initialization. The filters start as postWay "0", orderSource
+		/// "4", orderStatus "0" and cashier "0". All sums and counts start at 0, and the selection
+		/// and result lists start null.
+		/// </summary>
+		protected override async Task OnInitializedAsync()
+		{
+			// beginTime and endTime are separate DateTime.Now reads, so the initial range spans
+			// only the few ticks between them. This page adds no setup beyond the base call.
+			await base.OnInitializedAsync();
+		}
+		#endregion
+	}
+}

@@ -1,0 +1,32 @@
+using BootstrapBlazor.Components;
+using Microsoft.AspNetCore.Components;
+using DALLALIN.RENRIRA.AndroidBusiness.ReportBusiness;
+using DALLALIN.RENRIRA.AndroidClient.Controls;
+using DALLALIN.RENRIRA.AndroidClient.Data;
+using DALLALIN.RENRIRA.AndroidClient.Shared;
+using DALLALIN.RENRIRA.AndroidModel;
+using DALLALIN.RENRIRA.AndroidModel.DataModels;
+using DALLALIN.RENRIRA.AndroidModel.VModels;
+using System.ComponentModel.DataAnnotations;
+using System.Threading.Tasks;
+using ZXing;
+
+namespace DALLALIN.RENRIRA.AndroidClient.Pages.Reports
+{
+    [Route("/report-log-index")]
+    [Route("/report-log-index/{ReportType}")]
+    public partial class ReportOperationLogIndex : BasePage
+    {
+        /// <summary>
+        /// Filled from the trailing route segment. On the route without a segment it is not
+        /// supplied.
+        /// </summary>
+        [Parameter] public string ReportType { get; set; }
+        private Tab tab;
+
+        protected override Task OnInitializedAsync()
+        {
+            return base.OnInitializedAsync();
+        }
+    }
+}

@@ -1,0 +1,30 @@
+using BootstrapBlazor.Components;
+using Microsoft.AspNetCore.Components;
+using DALLALIN.RENRIRA.AndroidClient.Controls;
+using DALLALIN.RENRIRA.AndroidClient.Data;
+using DALLALIN.RENRIRA.AndroidClient.Shared;
+using System.Threading.Tasks;
+
+namespace DALLALIN.RENRIRA.AndroidClient.Pages.Reports
+{
+    [Route("/report-payflow-index")]
+    [Route("/report-payflow-index/{ReportType}")]
+    public partial class ReportPayFlowIndex : BasePage
+    {
+        /// <summary>
+        /// Comes from the segment after the page path. It is absent when the shorter route matched.
+        /// </summary>
+        [Parameter] public string ReportType { get; set; }
+        private Tab tab;
+
+        /// <summary>
+        /// Adds nothing to the base initialization.
+        /// </summary>
+        protected override Task OnInitializedAsync()
+        {
+            return base.OnInitializedAsync();
+        }
+
+
+    }
+}

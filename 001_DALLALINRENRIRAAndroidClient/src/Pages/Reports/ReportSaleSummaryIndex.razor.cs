@@ -1,0 +1,25 @@
+using BootstrapBlazor.Components;
+using Microsoft.AspNetCore.Components;
+using DALLALIN.RENRIRA.AndroidClient.Controls;
+using DALLALIN.RENRIRA.AndroidClient.Data;
+using DALLALIN.RENRIRA.AndroidClient.Shared;
+using System.Threading.Tasks;
+
+namespace DALLALIN.RENRIRA.AndroidClient.Pages.Reports
+{
+    [Route("/report-salesum-index")]
+    [Route("/report-salesum-index/{ReportType}")]
+    public partial class ReportSaleSummaryIndex : BasePage
+    {
+        [Parameter] public string ReportType { get; set; }
+        private Tab tab;
+
+        protected override Task OnInitializedAsync()
+        {
+            return base.OnInitializedAsync();
+        }
+
+
+
+    }
+}

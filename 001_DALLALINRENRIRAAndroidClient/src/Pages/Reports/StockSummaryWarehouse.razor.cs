@@ -1,0 +1,57 @@
+using BootstrapBlazor.Components;
+using Microsoft.AspNetCore.Components;
+using Newtonsoft.Json.Linq;
+using DALLALIN.RENRIRA.AndroidClient.Controls;
+using DALLALIN.RENRIRA.AndroidClient.Data;
+using DALLALIN.RENRIRA.AndroidClient.Shared;
+using System.Collections.Generic;
+using System.Web;
+using ZXing;
+using DALLALIN.RENRIRA.AndroidModel;
+using DALLALIN.RENRIRA.AndroidBusiness;
+
+namespace DALLALIN.RENRIRA.AndroidClient.Pages.Reports
+{
+    public class StockSummaryWarehouse : BaseComponent
+    {
+        [Inject]
+        private BusinessDataService BusinessDataService { get; set; }
+
+        private string barCodeWarehouse;
+        private string subNoWarehouse;
+        private string productNameWarehouse;
+        private string remWarehouse;
+        /// <summary>
+        /// The limits are text fields, so blank or non-numeric input is stored unchanged.
+        /// </summary>
+        private string minLimitWarehouse;
+        private string maxLimitWarehouse;
+        private List<TreeViewItem<TreeData>> productCategory;
+        private TreeData categoryWarehouse;
+        private List<SelectedItem> productBrands;
+        private List<SelectedItem> stores;
+        private List<SelectedItem> warehouses;
+        private string brandWarehouse;
+        private string storeWarehouse;
+        /// <summary>
+        /// Null until a warehouse is chosen from the list.
+        /// </summary>
+        private string warehouseId;
+        private bool isNonzeroWarehouse;
+        private bool isPriceAuth;
+        private int warehousePageCount;
+        private int warehousePageIndex;
+        private int pageSize;
+        /// <summary>
+        /// The rows are untyped objects and start null.
+        /// </summary>
+        List<object> listData;
+        private bool isLoading;
+        /// <summary>
+        /// Totals come as a JToken, looked up by key at runtime, and are null before the first
+        /// load.
+        /// </summary>
+        private JToken sumData;
+
+    }
+}

@@ -1,0 +1,6 @@
+namespace DALLALIN.RENRIRA.SELVITIA.Common
+{
+    public class Resource : _Microsoft.Android.Resource.Designer.Resource
+    {
+    }
+}

@@ -1,0 +1,34 @@
+using DALLALIN.RENRIRA.SELVITIA.Common.Attributes;
+
+namespace DALLALIN.RENRIRA.SELVITIA.Model.Enums
+{
+    /// <summary>
+    /// 会员卡管理类型
+    /// </summary>
+    public enum CardManageType
+    {
+        /// <summary>
+        /// 会员卡挂失
+        /// </summary>
+        [Mark(Description = "会员卡挂失")]
+        GuaShi = 3,
+
+        /// <summary>
+        /// 会员卡解挂
+        /// </summary>
+        [Mark(Description = "会员卡解挂")]
+        JieGua = 4,
+
+        /// <summary>
+        /// 会员卡冻结
+        /// </summary>
+        [Mark(Description = "会员卡冻结")]
+        DongJie = 5,
+
+        /// <summary>
+        /// 会员卡解冻
+        /// </summary>
+        [Mark(Description = "会员卡解冻")]
+        JieDong = 6
+    }
+}
