@@ -8,6 +8,15 @@ namespace DALLALIN.RENRIRA.SELVITIA.Common.Attributes
     public class MarkAttribute : Attribute
     {//Attribute 基类定义
 
+        public MarkAttribute()
+        {
+        }
+
+        public MarkAttribute(string description)
+        {
+            Description = description;
+        }
+
         //描述
         public string Description
         {

@@ -24,7 +24,17 @@ namespace VelviNix
         [MarkAttribute(Description = "退款失败")]
         RefundFail = 7,
         [MarkAttribute(Description = "退款异常")]
-        RefundException = 8
+        RefundException = 8,
+        [MarkAttribute(Description = "支付中")]
+        AllPaying = 9,
+        [MarkAttribute(Description = "已完成")]
+        Confirm = 10,
+        [MarkAttribute(Description = "已拒绝")]
+        Refusal = 11,
+        [MarkAttribute(Description = "已取消")]
+        Cancel = 12,
+        [MarkAttribute(Description = "已失效")]
+        Invalid = 13
     }
     /// <summary>
     /// 支付方式

@@ -1,4 +1,3 @@
-using DALLALIN.RENRIRA.SELVITIA.Model.Tables;
 
 namespace DALLALIN.RENRIRA.SELVITIA.Model.ViewModels.Purchase
 {

@@ -89,5 +89,6 @@ namespace DALLALIN.RENRIRA.SELVITIA.Model.Enums
         /// 材质
         /// </summary>
         texture,
+        PointAdjustReason,
     }
 }

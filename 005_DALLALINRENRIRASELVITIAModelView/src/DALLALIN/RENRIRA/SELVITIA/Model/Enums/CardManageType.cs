@@ -29,6 +29,22 @@ namespace DALLALIN.RENRIRA.SELVITIA.Model.Enums
         /// 会员卡解冻
         /// </summary>
         [Mark(Description = "会员卡解冻")]
-        JieDong = 6
+        JieDong = 6,
+        [Mark(Description = "会员卡挂失")]
+        挂失 = GuaShi,
+        [Mark(Description = "会员卡解挂")]
+        解挂 = JieGua,
+        [Mark(Description = "会员卡冻结")]
+        冻结 = DongJie,
+        [Mark(Description = "会员卡解冻")]
+        解冻 = JieDong,
+        [Mark(Description = "会员卡挂失")]
+        CardReportLoss = GuaShi,
+        [Mark(Description = "会员卡解挂")]
+        CardLossUnfreezing = JieGua,
+        [Mark(Description = "会员卡激活")]
+        CardActivation = 7,
+        [Mark(Description = "会员卡注销")]
+        CardLogOff = 8
     }
 }

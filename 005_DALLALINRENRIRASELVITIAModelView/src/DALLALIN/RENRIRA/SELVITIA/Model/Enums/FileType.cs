@@ -23,6 +23,8 @@ namespace DALLALIN.RENRIRA.SELVITIA.Model.Enums
         /// <summary>
         /// Excel文件
         /// </summary>   
-        Excel = 3
+        Excel = 3,
+        Normal = 4,
+        Error = 5
     }
 }

@@ -29,7 +29,17 @@ namespace DALLALIN.RENRIRA.SELVITIA.Model.Enums
         /// 销户
         /// </summary>
         [Mark(Description = "销户")]
-        Closed = 5
+        Closed = 5,
+        [Mark(Description = "正常")]
+        正常 = Normal,
+        [Mark(Description = "挂失")]
+        挂失 = Loss,
+        [Mark(Description = "冻结")]
+        冻结 = Frozen,
+        [Mark(Description = "挂失")]
+        Reported_Loss = Loss,
+        [Mark(Description = "销户")]
+        Cancelled = Closed
     }
 
 }

@@ -13,6 +13,7 @@ namespace DALLALIN.RENRIRA.SELVITIA.Model.Enums
         /// <summary>
         /// 查询
         /// </summary>
-        Query = 1
+        Query = 1,
+        StartPay = Launch
     }
 }

@@ -105,5 +105,36 @@ namespace DALLALIN.RENRIRA.SELVITIA.Model.Enums
         [Mark(Description = "扫码支付", Sign = "9999")]
         SCANPAY = 9999,
 
+        [Mark(Description = "现金", Sign = "01")]
+        Money = 101,
+        [Mark(Description = "现金", Sign = "01")]
+        Cash = 102,
+        [Mark(Description = "银行卡", Sign = "03")]
+        Bank = 103,
+        [Mark(Description = "银行卡", Sign = "03")]
+        BankCard = 104,
+        [Mark(Description = "支付宝", Sign = "04")]
+        Alipay = 105,
+        [Mark(Description = "微信", Sign = "05")]
+        WxPay = 106,
+        [Mark(Description = "转账", Sign = "06")]
+        Transfer = 107,
+        [Mark(Description = "微信小程序", Sign = "17")]
+        WechatMini = 108,
+        [Mark(Description = "钱包支付", Sign = "18")]
+        JWallet = 109,
+        [Mark(Description = "扫码支付", Sign = "9999")]
+        ScanPay = 110,
+        /// <summary>
+        /// 线上支付，与Other同一个编号：收银台选中Other即发起线上支付
+        /// </summary>
+        [Mark(Description = "线上支付", Sign = "99")]
+        Online = 111,
+        /// <summary>
+        /// 线上支付方式合并显示的支付方式
+        /// </summary>
+        [Mark(Description = "扫码支付", Sign = "99")]
+        Other = 112,
+
     }
 }

@@ -47,6 +47,48 @@ namespace DALLALIN.RENRIRA.SELVITIA.Model.Enums
         /// 成交价
         /// </summary>
         [Mark(Sign = "costprice")]
-        CostPrice = 6
+        CostPrice = 6,
+
+        /// <summary>
+        /// 进价（采购）
+        /// </summary>
+        [Mark(Sign = "purprice")]
+        Purchase = 7,
+
+        /// <summary>
+        /// 进价
+        /// </summary>
+        [Mark(Sign = "purprice")]
+        PurchasePrice = 8,
+
+        /// <summary>
+        /// 批发价（批发）
+        /// </summary>
+        [Mark(Sign = "batchprice")]
+        Wholesale = 9,
+
+        /// <summary>
+        /// 批发价
+        /// </summary>
+        [Mark(Sign = "batchprice")]
+        WholesalePrice = 10,
+
+        /// <summary>
+        /// 零售价
+        /// </summary>
+        [Mark(Sign = "saleprice")]
+        Sale = 11,
+
+        /// <summary>
+        /// 建议价
+        /// </summary>
+        [Mark(Sign = "adviceprice")]
+        Advice = 12,
+
+        /// <summary>
+        /// 单价
+        /// </summary>
+        [Mark(Sign = "unitprice")]
+        Unit = 13
     }
 }

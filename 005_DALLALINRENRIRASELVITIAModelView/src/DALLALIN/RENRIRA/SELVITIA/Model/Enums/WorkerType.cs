@@ -42,5 +42,7 @@ namespace DALLALIN.RENRIRA.SELVITIA.Model.Enums
         /// </summary>
         [Mark(Description = "配送员")]
         PSY = 6,
+        [Mark(Description = "导购")]
+        营业员 = DG,
     }
 }

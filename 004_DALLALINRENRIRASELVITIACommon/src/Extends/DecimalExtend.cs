@@ -1,0 +1,30 @@
+using DALLALIN.RENRIRA.SELVITIA.Common.Utils;
+
+namespace DALLALIN.RENRIRA.SELVITIA.Common
+{
+    /// <summary>
+    /// decimal扩展，舍入均为四舍五入
+    /// </summary>
+    public static class DecimalExtend
+    {
+        public static decimal Retain2Fix(this decimal value)
+        {
+            return ToFixed(value, 2);
+        }
+
+        public static decimal Retain4Fix(this decimal value)
+        {
+            return ToFixed(value, 4);
+        }
+
+        public static decimal ToFixed(this decimal value, int decimals)
+        {
+            return Math.Round(value, decimals, MidpointRounding.AwayFromZero);
+        }
+
+        public static decimal Divide4Fix(this decimal divisor, decimal dividend, decimal dividendWhenZore = 1m)
+        {
+            return MathUtil.Divide4Fix(divisor, dividend, dividendWhenZore);
+        }
+    }
+}
