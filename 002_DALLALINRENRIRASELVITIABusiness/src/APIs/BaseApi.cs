@@ -38,7 +38,7 @@ public abstract class BaseApi
         using HttpContent postContent = new StreamContent(ms);
         try
         {
-            string url = "https://shop-api.example/app/api";
+            string url = ConfigConsts.API_URL;
             // The header "compress" must match the isCompress value that was passed to
             // GetRequestData.
             var response = await url.WithHeader("X-Requested-With", "XMLHttpRequest")
@@ -89,7 +89,7 @@ public abstract class BaseApi
         using HttpContent postContent = new StreamContent(ms);
         try
         {
-            string url = "https://shop-api.example/app/api";
+            string url = ConfigConsts.API_URL;
             var response = await url.WithHeader("X-Requested-With", "XMLHttpRequest")
                 .WithHeader("ajax", true)
                 .WithHeader("Content-Type", "application/json")
@@ -120,7 +120,7 @@ public abstract class BaseApi
     /// optional: null or empty sends only the model part. A nonzero code throws with the server's
     /// message.
     /// </summary>
-    protected async Task<T> Post<T>(string api, object data, List<UploadFileVModel>? files=null, int timeOut = -1,bool compress=true,string tenantId="")
+    protected async Task<T> Post<T>(string api, object data = null, List<UploadFileVModel>? files=null, int timeOut = -1,bool compress=true,string tenantId="")
     {
         timeOut = timeOut > 0 ? timeOut : TIME_OUT;
         RequestData requestData = GetRequestData(api, data, compress);
@@ -140,7 +140,7 @@ public abstract class BaseApi
 
         try
         {
-            string url = "https://shop-api.example/app/api";
+            string url = ConfigConsts.API_URL;
             var response = await url.WithHeader("X-Requested-With", "XMLHttpRequest")
                 .WithHeader("ajax", true)
                 .WithHeader("compress", compress ? "1" : "0")
@@ -227,7 +227,7 @@ public abstract class BaseApi
 
         try
         {
-            string url = "https://shop-api.example/app/api";
+            string url = ConfigConsts.API_URL;
             var response = await url.WithHeader("X-Requested-With", "XMLHttpRequest")
                 .WithHeader("ajax", true)
                 .WithHeader("compress", compress ? "1" : "0")

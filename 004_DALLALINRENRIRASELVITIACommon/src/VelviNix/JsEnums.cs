@@ -34,7 +34,13 @@ namespace VelviNix
         [MarkAttribute(Description = "已取消")]
         Cancel = 12,
         [MarkAttribute(Description = "已失效")]
-        Invalid = 13
+        Invalid = 13,
+        [MarkAttribute(Description = "逻辑错误")]
+        LOGICALERROR = 14,
+        [MarkAttribute(Description = "支付取消")]
+        PayCancel = Cancelled,
+        [MarkAttribute(Description = "退款成功")]
+        REFUNDED = RefundSuccess
     }
     /// <summary>
     /// 支付方式

@@ -1,5 +1,4 @@
 using DALLALIN.RENRIRA.SELVITIA.Business.APIs.Product;
-using DALLALIN.RENRIRA.SELVITIA.Model.ViewModels.Api.Product;
 using DALLALIN.RENRIRA.SELVITIA.Model.ViewModels.Product;
 
 namespace DALLALIN.RENRIRA.SELVITIA.Business.Services.Product;
