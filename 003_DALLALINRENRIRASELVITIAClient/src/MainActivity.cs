@@ -123,7 +123,7 @@ namespace DALLALIN.RENRIRA.SELVITIA.Client
             if (_curPauseTime >= 180)
             {
                 LogUtil.ConsoleLog($"应用退出超3分钟，刷新页面[{_curPauseTime}s]");
-                EventsManager.MsgEvent.Send("RefreshPage");
+                RENRIRA.SELVITIA.Common.EventsManager.MsgEvent.Send("RefreshPage", null);
             }
             else
             {

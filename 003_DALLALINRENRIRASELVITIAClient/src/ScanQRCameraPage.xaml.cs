@@ -1,7 +1,6 @@
 using BarcodeScanning;
 using CommunityToolkit.Maui.Core;
 using CommunityToolkit.Maui.Views;
-using CommunityToolkit.Maui.Extensions;
 using Microsoft.Extensions.DependencyInjection;
 using DALLALIN.RENRIRA.SELVITIA.Client.Common;
 using DALLALIN.RENRIRA.SELVITIA.Common;

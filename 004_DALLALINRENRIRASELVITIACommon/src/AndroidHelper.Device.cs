@@ -11,6 +11,18 @@ namespace DALLALIN.RENRIRA.SELVITIA.Common
         }
 
         /// <summary>
+        /// 本机网卡MAC地址（AA:BB:CC:DD:EE:FF），没有时返回空字符串
+        /// </summary>
+        public static string GetMacAddress()
+        {
+            var address = System.Net.NetworkInformation.NetworkInterface.GetAllNetworkInterfaces()
+                .Where(o => o.OperationalStatus == System.Net.NetworkInformation.OperationalStatus.Up && o.NetworkInterfaceType != System.Net.NetworkInformation.NetworkInterfaceType.Loopback)
+                .Select(o => o.GetPhysicalAddress().GetAddressBytes())
+                .FirstOrDefault(o => o.Length > 0);
+            return address == null ? string.Empty : string.Join(":", address.Select(b => b.ToString("X2")));
+        }
+
+        /// <summary>
         /// 宽度比例：显示宽度相对设计宽度（360）
         /// </summary>
         public static double GetWidthRate()

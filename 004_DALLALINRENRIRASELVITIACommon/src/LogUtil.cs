@@ -17,6 +17,11 @@ namespace DALLALIN.RENRIRA.SELVITIA.Common
         private static string LogDir => Path.Combine(Microsoft.Maui.Storage.FileSystem.AppDataDirectory, "logs");
 
         /// <summary>
+        /// 日志目录
+        /// </summary>
+        public static string LogPath => LogDir;
+
+        /// <summary>
         /// 控制台输出
         /// </summary>
         public static void ConsoleLog(string msg)
@@ -55,6 +60,16 @@ namespace DALLALIN.RENRIRA.SELVITIA.Common
         public static Task Warn(string msg)
         {
             return Write("WARN", msg);
+        }
+
+        public static Task Info(string msg)
+        {
+            return Write("INFO", msg);
+        }
+
+        public static Task Debug(string msg)
+        {
+            return Write("DEBUG", msg);
         }
 
         /// <summary>

@@ -1,5 +1,4 @@
 using BarcodeScanning;
-using CommunityToolkit.Maui.Alerts;
 using CommunityToolkit.Maui.Views;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Maui;

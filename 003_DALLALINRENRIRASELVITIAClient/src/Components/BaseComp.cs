@@ -518,7 +518,7 @@ namespace DALLALIN.RENRIRA.SELVITIA.Client.Components
             if (resId <= 0)
                 return 0;
             int pixelHeight = context.Resources.GetDimensionPixelSize(resId);
-            float density = DeviceDisplay.MainDisplayInfo.Density;
+            float density = (float)DeviceDisplay.MainDisplayInfo.Density;
             // The cast truncates, so 73 px at density 3.0 gives 24, not 24.33.
             return (int)(pixelHeight / density);
         }

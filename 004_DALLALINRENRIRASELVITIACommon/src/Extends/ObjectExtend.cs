@@ -66,6 +66,23 @@ namespace DALLALIN.RENRIRA.SELVITIA.Common
             return double.TryParse(obj.ToString(), System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture, out var result) ? result : defValue;
         }
 
+        /// <summary>
+        /// 按设备显示比例换算尺寸（如字号），换算失败时原值返回并返回false
+        /// </summary>
+        public static bool TryParseDoubleForIdiom(double value, out double result)
+        {
+            try
+            {
+                result = value * AndroidHelper.GetCommonRate();
+                return true;
+            }
+            catch
+            {
+                result = value;
+                return false;
+            }
+        }
+
         public static ulong ToUInt64(this object obj, ulong defValue = 0UL)
         {
             if (obj == null || obj is DBNull) return defValue;

@@ -13,6 +13,27 @@ namespace DALLALIN.RENRIRA.SELVITIA.Common
             return string.IsNullOrEmpty(str);
         }
 
+        public static bool IsNullOrWhiteSpace(this string str)
+        {
+            return string.IsNullOrWhiteSpace(str);
+        }
+
+        /// <summary>
+        /// 转decimal，失败返回0
+        /// </summary>
+        public static decimal GetDecimal(string str)
+        {
+            return str.ToDecimal();
+        }
+
+        /// <summary>
+        /// 转int，失败返回0
+        /// </summary>
+        public static int ToInt(string str)
+        {
+            return ObjectExtend.ToInt(str);
+        }
+
         /// <summary>
         /// 是否手机号（1开头的11位数字）
         /// </summary>

@@ -16,6 +16,14 @@ namespace DALLALIN.RENRIRA.SELVITIA.Common
         }
 
         /// <summary>
+        /// 枚举值对应的整数值
+        /// </summary>
+        public static int ConvertInt(this Enum e)
+        {
+            return Convert.ToInt32(e);
+        }
+
+        /// <summary>
         /// 类型在程序集内的模块路径，如 Components/Pages/LoginPage
         /// </summary>
         public static string GetTypeModuleName(this Type type)

@@ -19,6 +19,31 @@ namespace DALLALIN.RENRIRA.SELVITIA.Common
             return Convert.ToBase64String(output.ToArray());
         }
 
+        /// <summary>
+        /// gzip压缩
+        /// </summary>
+        public static byte[] CompressByGZip(byte[] bytes)
+        {
+            using var output = new MemoryStream();
+            using (var gzip = new GZipStream(output, CompressionMode.Compress))
+            {
+                gzip.Write(bytes, 0, bytes.Length);
+            }
+            return output.ToArray();
+        }
+
+        /// <summary>
+        /// gzip解压
+        /// </summary>
+        public static byte[] UnCompressByGZip(byte[] bytes)
+        {
+            using var input = new MemoryStream(bytes);
+            using var gzip = new GZipStream(input, CompressionMode.Decompress);
+            using var output = new MemoryStream();
+            gzip.CopyTo(output);
+            return output.ToArray();
+        }
+
         public static string UnCompressString(string str)
         {
             if (string.IsNullOrEmpty(str))

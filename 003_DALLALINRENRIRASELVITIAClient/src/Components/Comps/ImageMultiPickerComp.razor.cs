@@ -3,7 +3,6 @@ using Microsoft.Maui.Storage;
 using DALLALIN.RENRIRA.SELVITIA.Business.Services;
 using DALLALIN.RENRIRA.SELVITIA.Client.Common;
 using DALLALIN.RENRIRA.SELVITIA.Client.Components.Comps.Dialog;
-using DALLALIN.RENRIRA.SELVITIA.Client.Platforms.Android.Services;
 using DALLALIN.RENRIRA.SELVITIA.Common;
 using DALLALIN.RENRIRA.SELVITIA.Model.ViewModels.Common;
 

@@ -1,7 +1,6 @@
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Web;
 using DALLALIN.RENRIRA.SELVITIA.Client.Common;
-using DALLALIN.RENRIRA.SELVITIA.Client.Platforms.Android.Services;
 using DALLALIN.RENRIRA.SELVITIA.Common;
 
 namespace DALLALIN.RENRIRA.SELVITIA.Client.Components.Comps

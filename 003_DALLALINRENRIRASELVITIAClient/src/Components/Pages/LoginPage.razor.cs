@@ -71,7 +71,7 @@ public class LoginPage : BasePage
 			await CommonService.Login(Login, IsRemember);
 
 			await NavigateTo("home");
-		}, null, LoadingType: DialogType.CommonConfirm, hasMask: true, Text: "正在登录...");
+		}, null, confirmType: DialogType.CommonConfirm, loadingMsg: "正在登录...");
 	}
 
 	protected override void BuildRenderTree(RenderTreeBuilder builder)

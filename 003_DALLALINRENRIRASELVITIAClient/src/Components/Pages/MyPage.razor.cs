@@ -77,7 +77,7 @@ namespace DALLALIN.RENRIRA.SELVITIA.Client.Components.Pages
                             ["FileName"] = $"{AppInfo.PackageName}.apk",
                             ["DownloadFinished"] = EventCallback.Factory.Create<string>(this, (fileFullName) => { apkFullName = fileFullName; return Task.CompletedTask; })
                         });
-                    }, message: $"新版本：{version.newVersionNum}，是否升级？");
+                    }, confirmMsg: $"新版本：{version.newVersionNum}，是否升级？");
                     // The installer runs only after the dialog call returns, using the path that
                     // DownloadFinished passed back.
                     if (!apkFullName.IsNullOrEmpty())

@@ -84,7 +84,7 @@ public class FieldSelectComp<[DynamicallyAccessedMembers(DynamicallyAccessedMemb
         if (isFirst || !Equals(SelectedValue, OldSelectedValue))
         {
             isFirst = false;
-            await Invoke(async () =>
+            await InvokeInLoading(async () =>
             {
                 // Recorded before the await, so a re-entrant parameter pass with the same value
                 // does not fetch again.
@@ -115,7 +115,7 @@ public class FieldSelectComp<[DynamicallyAccessedMembers(DynamicallyAccessedMemb
                     }
                 }
                 return;
-            }, null, string.Empty, string.Empty, DialogType.CommonConfirm, null, showLoading: true, hideDialog: false);
+            }, null, string.Empty, string.Empty, DialogType.CommonConfirm, null);
         }
         await base.OnParametersSetAsync();
     }

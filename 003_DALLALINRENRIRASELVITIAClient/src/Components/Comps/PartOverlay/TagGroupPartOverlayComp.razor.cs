@@ -1,8 +1,6 @@
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
-using DALLALIN.RENRIRA.SELVITIA.Client.Components.Comps.Tag;
-using DALLALIN.RENRIRA.SELVITIA.Client.Components.PartOverlay;
 using DALLALIN.RENRIRA.SELVITIA.Model.ViewModels.Common;
 using System.Threading.Tasks;
 

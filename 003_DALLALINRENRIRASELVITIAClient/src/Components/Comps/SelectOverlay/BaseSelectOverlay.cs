@@ -1,4 +1,5 @@
 using DALLALIN.RENRIRA.SELVITIA.Client.Components.Comps;
+using Microsoft.AspNetCore.Components;
 
 using System.Diagnostics.CodeAnalysis;
 

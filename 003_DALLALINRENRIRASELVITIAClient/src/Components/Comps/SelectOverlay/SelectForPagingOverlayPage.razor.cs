@@ -91,7 +91,7 @@ namespace DALLALIN.RENRIRA.SELVITIA.Client.Components.Comps.SelectOverlay
                 // Needed because this runs inside the loading wrapper rather than as a component
                 // event.
                 StateHasChanged();
-            }, displayMsg: "加载中...");
+            }, loadingMsg: "加载中...");
 
             #endregion
         }
@@ -119,7 +119,7 @@ namespace DALLALIN.RENRIRA.SELVITIA.Client.Components.Comps.SelectOverlay
                 // selection.
                 PageData = this.RefreshPageData(PageData, pageData, step);
                 StateHasChanged();
-            }, displayMsg: "加载中...");
+            }, loadingMsg: "加载中...");
         }
 
         protected override void BuildRenderTree(RenderTreeBuilder __builder)

@@ -80,7 +80,7 @@ namespace DALLALIN.RENRIRA.SELVITIA.Client.Components.Comps.SelectOverlay
                     SelectedItem = default;
                 }
                 StateHasChanged();
-            }, displayMsg: "加载中...");
+            }, loadingMsg: "加载中...");
 
             #endregion
         }

@@ -2,12 +2,10 @@ using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using DALLALIN.RENRIRA.SELVITIA.Client.Components.Comps;
 using DALLALIN.RENRIRA.SELVITIA.Client.Components.Comps.FieldSelect;
-using DALLALIN.RENRIRA.SELVITIA.Client.Components.Comps.Form;
 using DALLALIN.RENRIRA.SELVITIA.Client.Components.Comps.Layout;
 using DALLALIN.RENRIRA.SELVITIA.Client.Components.Pages.Common.FieldSelect;
 using DALLALIN.RENRIRA.SELVITIA.Common;
 using DALLALIN.RENRIRA.SELVITIA.Model.ViewModels.Inventory;
-using DALLALIN.RENRIRA.SELVITIA.Model.ViewModels.Warehouse;
 
 namespace DALLALIN.RENRIRA.SELVITIA.Client.Components.Pages.Inventory
 {

@@ -2,7 +2,6 @@ using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using MudBlazor;
 using DALLALIN.RENRIRA.SELVITIA.Business;
-using DALLALIN.RENRIRA.SELVITIA.Client.Components.Comps.Basic;
 
 using DALLALIN.RENRIRA.SELVITIA.Client.Components.Comps.Dialog;
 

@@ -245,8 +245,8 @@ namespace DALLALIN.RENRIRA.SELVITIA.Client.Components.Pages.Member
                 }, true);
 
                 await Close(true);
-            }, tip: $"<p>确认要执行退卡操作吗？</p><p>退款金额 <span style=\"color: #F55805;\">{RefundInfo.refundAmount}</span> 元</p>",
-            dialogType: DialogType.CommonConfirm);
+            }, confirmMsg: $"<p>确认要执行退卡操作吗？</p><p>退款金额 <span style=\"color: #F55805;\">{RefundInfo.refundAmount}</span> 元</p>",
+            confirmType: DialogType.CommonConfirm);
         }
         #endregion
 

@@ -11,6 +11,7 @@ using DALLALIN.RENRIRA.SELVITIA.Client.Components.Layout;
 using DALLALIN.RENRIRA.SELVITIA.Common;
 using DALLALIN.RENRIRA.SELVITIA.Model.ViewModels.BaseData;
 using DALLALIN.RENRIRA.SELVITIA.Model.ViewModels.Member;
+using Color = MudBlazor.Color;
 
 namespace DALLALIN.RENRIRA.SELVITIA.Client.Components.Pages.Member
 {

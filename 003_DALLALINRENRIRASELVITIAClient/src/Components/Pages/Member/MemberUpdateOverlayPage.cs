@@ -47,7 +47,7 @@ public class MemberUpdateOverlayPage : BaseOverlayComp
         {
             Setting = await MemberService.MemberSetting();
 
-        }, loadingTip: "");
+        });
 
         await base.OnInitializedAsync();
     }

@@ -2,7 +2,6 @@ using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using DALLALIN.RENRIRA.SELVITIA.Client.Components.Comps;
 using DALLALIN.RENRIRA.SELVITIA.Client.Components.Comps.Layout;
-using DALLALIN.RENRIRA.SELVITIA.Model.ViewModels.Retail;
 
 namespace DALLALIN.RENRIRA.SELVITIA.Client.Components.Pages.Member
 {

@@ -41,7 +41,7 @@ namespace DALLALIN.RENRIRA.SELVITIA.Client.Components.Pages.Member
                 // TagGroups starts as an empty list, so the render loop has nothing to draw until
                 // this load finishes rather than failing on null.
                 TagGroups = await BaseDataService.MemberTags();
-            }, null, DialogType: DialogType.CommonConfirm, IsLoadCanClose: true);
+            }, null, confirmType: DialogType.CommonConfirm);
 
             await base.OnInitializedAsync();
         }

@@ -131,7 +131,7 @@ namespace DALLALIN.RENRIRA.SELVITIA.Client.Components.Pages.Wholesale
                 return;
             }
 
-            await Invoke(Close, msg: $"返回将清除单据已选商品，确定离开？");
+            await Invoke(Close, confirmMsg: $"返回将清除单据已选商品，确定离开？");
         }
 
         protected async Task ToggleSortOption()

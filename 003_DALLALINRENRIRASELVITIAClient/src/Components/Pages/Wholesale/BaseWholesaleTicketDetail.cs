@@ -3,28 +3,10 @@ using Microsoft.AspNetCore.Components;
 using Microsoft.Maui.Dispatching;
 using DALLALIN.RENRIRA.SELVITIA.Business.Services.Wholesale;
 using DALLALIN.RENRIRA.SELVITIA.Client.Common;
-using DALLALIN.RENRIRA.SELVITIA.Client.Common.AppManage;
-using DALLALIN.RENRIRA.SELVITIA.Client.Common.ServicComp;
-using DALLALIN.RENRIRA.SELVITIA.Client.Components.Comps.Button;
-using DALLALIN.RENRIRA.SELVITIA.Client.Components.Comps.Cell;
 using DALLALIN.RENRIRA.SELVITIA.Client.Components.Comps.Dialog;
-using DALLALIN.RENRIRA.SELVITIA.Client.Components.Comps.EditList;
-using DALLALIN.RENRIRA.SELVITIA.Client.Components.Comps.FieldInput;
 using DALLALIN.RENRIRA.SELVITIA.Client.Components.Comps.FieldSelect;
-using DALLALIN.RENRIRA.SELVITIA.Client.Components.Comps.Input;
-using DALLALIN.RENRIRA.SELVITIA.Client.Components.Comps.InputPagingList;
-using DALLALIN.RENRIRA.SELVITIA.Client.Components.Comps.Label;
-using DALLALIN.RENRIRA.SELVITIA.Client.Components.Comps.MaskOverlay;
-using DALLALIN.RENRIRA.SELVITIA.Client.Components.Comps.PageContentOverlay;
-using DALLALIN.RENRIRA.SELVITIA.Client.Components.Comps.SearchOverlay;
 using DALLALIN.RENRIRA.SELVITIA.Client.Components.Comps.SelectOverlay;
-using DALLALIN.RENRIRA.SELVITIA.Client.Components.Comps.TabPage;
-using DALLALIN.RENRIRA.SELVITIA.Client.Components.Comps.Toolbar;
-using DALLALIN.RENRIRA.SELVITIA.Client.Components.Comps.ToolbarSearch;
-using DALLALIN.RENRIRA.SELVITIA.Client.Components.Overlays.Components.Prompts;
 using DALLALIN.RENRIRA.SELVITIA.Common;
-using DALLALIN.RENRIRA.SELVITIA.Common.Enums;
-using DALLALIN.RENRIRA.SELVITIA.Common.Exceptions;
 using DALLALIN.RENRIRA.SELVITIA.Model;
 using DALLALIN.RENRIRA.SELVITIA.Model.ViewModels;
 using DALLALIN.RENRIRA.SELVITIA.Model.ViewModels.Api;
@@ -32,7 +14,6 @@ using DALLALIN.RENRIRA.SELVITIA.Model.ViewModels.Wholesale;
 using static System.Decimal;
 using static System.Convert;
 using FirstOrDefaultExtend = DALLALIN.RENRIRA.SELVITIA.Common.FirstOrDefaultExtend;
-using Wholesale = DALLALIN.RENRIRA.SELVITIA.Client.Common.ServicComp.Wholesale;
 
 namespace DALLALIN.RENRIRA.SELVITIA.Client.Components.Pages.Wholesale
 {

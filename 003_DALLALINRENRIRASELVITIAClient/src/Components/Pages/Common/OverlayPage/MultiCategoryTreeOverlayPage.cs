@@ -11,6 +11,7 @@ using DALLALIN.RENRIRA.SELVITIA.Model.ViewModels;
 using DALLALIN.RENRIRA.SELVITIA.Model.ViewModels.Api.BaseData;
 using DALLALIN.RENRIRA.SELVITIA.Model.ViewModels.Api.Member;
 using DALLALIN.RENRIRA.SELVITIA.Model.ViewModels.BaseData;
+using Color = MudBlazor.Color;
 
 
 namespace DALLALIN.RENRIRA.SELVITIA.Client.Components.Pages.Common.OverlayPage;

@@ -99,7 +99,7 @@ namespace DALLALIN.RENRIRA.SELVITIA.Client.Components.Pages.Common.OverlayPage
                     // the list before the loading wrapper returns.
                     StateHasChanged();
                 }
-            },showLoadingStr: "加载中...");
+            },loadingMsg: "加载中...");
         }
 
         /// <summary>

@@ -1,7 +1,6 @@
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using DALLALIN.RENRIRA.SELVITIA.Client.Common;
-using DALLALIN.RENRIRA.SELVITIA.Client.Components.Comps.Common;
 using DALLALIN.RENRIRA.SELVITIA.Client.Components.Comps.List;
 using DALLALIN.RENRIRA.SELVITIA.Client.Components.Comps.SelectOverlay;
 using DALLALIN.RENRIRA.SELVITIA.Business.Services;

@@ -1,3 +1,6 @@
+using Microsoft.AspNetCore.Components;
+using DALLALIN.RENRIRA.SELVITIA.Model.ViewModels.Common;
+
 namespace DALLALIN.RENRIRA.SELVITIA.Client.Components.Pages.Common.Popup
 {
     /// <summary>

@@ -3,7 +3,6 @@ using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Routing;
 using Microsoft.AspNetCore.Components.Web;
 using DALLALIN.RENRIRA.SELVITIA.Business;
-using DALLALIN.RENRIRA.SELVITIA.Business.Helper;
 using DALLALIN.RENRIRA.SELVITIA.Business.Services.Inventory;
 using DALLALIN.RENRIRA.SELVITIA.Client.Components.Comps;
 using DALLALIN.RENRIRA.SELVITIA.Client.Components.Comps.Dialog;

@@ -40,7 +40,7 @@ namespace DALLALIN.RENRIRA.SELVITIA.Client.Components.Pages.Inventory.InventoryA
         {
             // Deletes only after the user confirms the warning dialog; on success the page
             // navigates back, since the deleted batch can no longer be shown.
-            await InvokeInLoading(async () => await InventoryApplyService.InventoryApplyDelete(TicketId), () => GoBack(), "您确定要删除该盘点批号？", "", type: DialogType.Warn);
+            await InvokeInLoading(async () => await InventoryApplyService.InventoryApplyDelete(TicketId), () => GoBack(), "您确定要删除该盘点批号？", "", confirmType: DialogType.Warn);
         }
     }
 }

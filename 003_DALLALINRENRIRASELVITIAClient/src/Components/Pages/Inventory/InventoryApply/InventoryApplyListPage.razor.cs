@@ -1,3 +1,10 @@
+using Microsoft.AspNetCore.Components;
+using DALLALIN.RENRIRA.SELVITIA.Business.Services.Inventory;
+using DALLALIN.RENRIRA.SELVITIA.Client.Components.Layout;
+using DALLALIN.RENRIRA.SELVITIA.Common;
+using DALLALIN.RENRIRA.SELVITIA.Model.ViewModels.Api;
+using DALLALIN.RENRIRA.SELVITIA.Model.ViewModels.Api.Inventory;
+
 namespace DALLALIN.RENRIRA.SELVITIA.Client.Components.Pages.Inventory.InventoryApply
 {
     [Layout(typeof(NormalLayout))]

@@ -243,7 +243,7 @@ public class CheckProductListOverlayPage : BaseOverlayComp
             Result = this.RefreshPageData(Result, data, RequestData);
             RefreshProductSelectInfo();
             StateHasChanged();
-        }, it: "加载中...");
+        }, loadingMsg: "加载中...");
     }
 
     /// <summary>
@@ -348,7 +348,7 @@ public class CheckProductListOverlayPage : BaseOverlayComp
         await InvokeInLoading(async () =>
         {
             ticket = await InventoryCheckService.InventoryCheckSubmit(ApplyTicket, CheckTicket, SelectedItems.Values.ToList());
-        }, it: "加载中...");
+        }, loadingMsg: "加载中...");
         if (ticket != null)
         {
             await ShowInfo($"存库盘点单保存成功[{ticket.ticketNo}]");

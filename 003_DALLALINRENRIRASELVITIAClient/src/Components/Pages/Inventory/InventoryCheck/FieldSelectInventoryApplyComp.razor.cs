@@ -3,7 +3,6 @@ using DALLALIN.RENRIRA.SELVITIA.Business.Services.Inventory;
 using DALLALIN.RENRIRA.SELVITIA.Client.Components.Comps.Dialog;
 using DALLALIN.RENRIRA.SELVITIA.Client.Components.Comps.FieldSelect;
 using DALLALIN.RENRIRA.SELVITIA.Common;
-using DALLALIN.RENRIRA.SELVITIA.Model.Models;
 using DALLALIN.RENRIRA.SELVITIA.Model.ViewModels.Inventory;
 
 namespace DALLALIN.RENRIRA.SELVITIA.Client.Components.Pages.Inventory.InventoryCheck;

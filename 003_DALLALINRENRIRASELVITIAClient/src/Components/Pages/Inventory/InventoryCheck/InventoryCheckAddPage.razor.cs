@@ -6,8 +6,6 @@
     using DALLALIN.RENRIRA.SELVITIA.Client.Components.Comps;
     using DALLALIN.RENRIRA.SELVITIA.Client.Components.Comps.Dialog;
     using DALLALIN.RENRIRA.SELVITIA.Client.Components.Layout;
-    using DALLALIN.RENRIRA.SELVITIA.Model.ApiResult;
-    using DALLALIN.RENRIRA.SELVITIA.Model.DTOs.Query;
     using DALLALIN.RENRIRA.SELVITIA.Model.ViewModels.Inventory;
 
     namespace DALLALIN.RENRIRA.SELVITIA.Client.Components.Pages.Inventory.InventoryCheck;

@@ -66,7 +66,7 @@ public class QuickCheckProductListOverlayPage : BaseOverlayComp
         {
             InitRequestData();
             return LoadTabs();
-        }, isCallBack: true);
+        });
         await Query();
         await base.OnInitializedAsync();
     }
@@ -142,7 +142,7 @@ public class QuickCheckProductListOverlayPage : BaseOverlayComp
         }
         else
         {
-            await Invoke(Close, null, "返回将清除单据已选商品，确定离开？", isAlert: true);
+            await Invoke(Close, null, "返回将清除单据已选商品，确定离开？");
         }
     }
 
@@ -346,14 +346,14 @@ public class QuickCheckProductListOverlayPage : BaseOverlayComp
             }).ToList();
             ticket = await QuickInventoryService.QuickInventorySubmit(SubmitData);
 
-        }, isAlert: true);
+        });
 
         // ticket stays null when the submit fails. In that case no approval prompt is shown and
         // the page stays open.
         if (ticket != null)
         {
             await InvokeAfterTicketSuccess("快速盘点单保存成功", ticket.ticketNo,
-                action: async () =>
+                funcYes: async () =>
                 {
                     await InvokeInLoading(async () =>
                     {
@@ -365,9 +365,9 @@ public class QuickCheckProductListOverlayPage : BaseOverlayComp
                     {
                         await ShowInfo("审核成功");
                         await NavigateTo("inventory/quick/list");
-                    }, isAlert: true);
+                    });
                 },
-                closed: async () =>
+                funcNo: async () =>
                 {
                     await NavigateTo("inventory/quick/list");
                 }

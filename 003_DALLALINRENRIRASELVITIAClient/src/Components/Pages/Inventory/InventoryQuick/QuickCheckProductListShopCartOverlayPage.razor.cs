@@ -9,8 +9,6 @@ using DALLALIN.RENRIRA.SELVITIA.Client.Components.Comps.Dialog;
 using DALLALIN.RENRIRA.SELVITIA.Client.Components.Comps.Layout;
 using DALLALIN.RENRIRA.SELVITIA.Client.Components.Comps.List;
 using DALLALIN.RENRIRA.SELVITIA.Common;
-using DALLALIN.RENRIRA.SELVITIA.Model.Enums.Api;
-using DALLALIN.RENRIRA.SELVITIA.Model.Enums.Inventory;
 using DALLALIN.RENRIRA.SELVITIA.Model.ViewModels;
 using DALLALIN.RENRIRA.SELVITIA.Model.ViewModels.Api.Inventory;
 using DALLALIN.RENRIRA.SELVITIA.Model.ViewModels.Inventory;

@@ -5,17 +5,13 @@ using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
 using DALLALIN.RENRIRA.SELVITIA.Business;
 using DALLALIN.RENRIRA.SELVITIA.Model.Enums;
-using DALLALIN.RENRIRA.SELVITIA.Model.Models;
 using DALLALIN.RENRIRA.SELVITIA.Model.ViewModels.Api;
-using DALLALIN.RENRIRA.SELVITIA.Model.ViewModels.Api.CommonRequests;
 using DALLALIN.RENRIRA.SELVITIA.Model.ViewModels.Api.Inventory;
-using DALLALIN.RENRIRA.SELVITIA.Model.ViewModels.Api.Workshop;
 using DALLALIN.RENRIRA.SELVITIA.Client.Components.Comps;
 using DALLALIN.RENRIRA.SELVITIA.Client.Components.Layout;
 using MudBlazor;
 using DALLALIN.RENRIRA.SELVITIA.Client.Components.Pages.Common;
 using DALLALIN.RENRIRA.SELVITIA.Client.Components.Pages.Common.FieldSelect;
-using DALLALIN.RENRIRA.SELVITIA.Client.Components.Comps.OverlayComps;
 
 [Route("/inventory/quick/add")]
 [Layout(typeof(NormalLayout))]

@@ -242,7 +242,7 @@ namespace DALLALIN.RENRIRA.SELVITIA.Client.Components.Pages.Inventory.InventoryV
             {
                 await InventoryVarianceService.InventoryVarianceSelectAllOrNot(
                     ApplyTicket.id, value ? 1 : 0);
-            }, content: "加载中...");
+            }, loadingMsg: "加载中...");
         }
 
         private async Task FillInReason(Dictionary<string, object> item, string reason)
@@ -272,7 +272,7 @@ namespace DALLALIN.RENRIRA.SELVITIA.Client.Components.Pages.Inventory.InventoryV
                 // Runs only after the audit call succeeds, then returns to the previous page.
                 await ShowInfo("审核成功");
                 await GoBack();
-            }, "是否确定审核差异？", content: "加载中...");
+            }, "是否确定审核差异？", loadingMsg: "加载中...");
         }
     }
 }

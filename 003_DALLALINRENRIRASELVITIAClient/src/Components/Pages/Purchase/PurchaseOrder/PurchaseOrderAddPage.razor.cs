@@ -4,7 +4,6 @@ using DALLALIN.RENRIRA.SELVITIA.Client.Components.Comps;
 using DALLALIN.RENRIRA.SELVITIA.Client.Components.Comps.Dialog;
 using DALLALIN.RENRIRA.SELVITIA.Client.Components.Layout;
 using DALLALIN.RENRIRA.SELVITIA.Client.Components.Pages.Common.FieldSelect;
-using DALLALIN.RENRIRA.SELVITIA.Client.Components.Pages.Common.Purchase;
 using DALLALIN.RENRIRA.SELVITIA.Model.ViewModels.BaseData;
 using DALLALIN.RENRIRA.SELVITIA.Model.ViewModels.Purchase;
 using System;

@@ -4,7 +4,6 @@ using DALLALIN.RENRIRA.SELVITIA.Client.Components.Comps;
 using DALLALIN.RENRIRA.SELVITIA.Client.Components.Comps.Dialog;
 using DALLALIN.RENRIRA.SELVITIA.Client.Components.Comps.Layout;
 using DALLALIN.RENRIRA.SELVITIA.Client.Components.Comps.List;
-using DALLALIN.RENRIRA.SELVITIA.Client.Components.Comps.Overlay;
 using DALLALIN.RENRIRA.SELVITIA.Common;
 using DALLALIN.RENRIRA.SELVITIA.Model.Enums;
 using DALLALIN.RENRIRA.SELVITIA.Model.ViewModels;
@@ -79,8 +78,8 @@ public partial class PurchaseOrderProductListConfirmOverlayPage : BaseOverlayCom
                             {
                                 await ShowInfo("审核成功");
                                 await NavigateTo("purchase/order/list");
-                            }, loadingText: "加载中...");
+                            }, loadingMsg: "加载中...");
                     }, async () => { await NavigateTo("purchase/order/list"); });
-            }, dialogType: DialogType.CommonConfirm, showDialog: true, loadingText: "加载中...");
+            }, confirmType: DialogType.CommonConfirm, loadingMsg: "加载中...");
     }
 }

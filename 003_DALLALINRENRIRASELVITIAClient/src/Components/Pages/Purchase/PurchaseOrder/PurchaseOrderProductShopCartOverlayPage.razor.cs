@@ -8,23 +8,9 @@ using DALLALIN.RENRIRA.SELVITIA.Client.Components.Comps;
 using DALLALIN.RENRIRA.SELVITIA.Client.Components.Comps.Dialog;
 using DALLALIN.RENRIRA.SELVITIA.Client.Components.Comps.Layout;
 using DALLALIN.RENRIRA.SELVITIA.Client.Components.Comps.List;
-using DALLALIN.RENRIRA.SELVITIA.Client.Components.Comps.NavBar;
-using DALLALIN.RENRIRA.SELVITIA.Client.Components.Comps.Product;
-using DALLALIN.RENRIRA.SELVITIA.Client.Components.Comps.Table;
-using DALLALIN.RENRIRA.SELVITIA.Client.Components.Comps.Tabs;
-using DALLALIN.RENRIRA.SELVITIA.Client.Components.Pages.Produce;
-using DALLALIN.RENRIRA.SELVITIA.Client.Components.Pages.Produce.ProduceReportOrder;
 using DALLALIN.RENRIRA.SELVITIA.Common;
-using DALLALIN.RENRIRA.SELVITIA.Model.Constants;
-using DALLALIN.RENRIRA.SELVITIA.Model.Dtos.Component;
-using DALLALIN.RENRIRA.SELVITIA.Model.Dtos.Print;
 using DALLALIN.RENRIRA.SELVITIA.Model.Enums;
-using DALLALIN.RENRIRA.SELVITIA.Model.ViewModels.Fiannce;
-using DALLALIN.RENRIRA.SELVITIA.Model.ViewModels.Produces;
 using DALLALIN.RENRIRA.SELVITIA.Model.ViewModels.Purchase;
-using DALLALIN.RENRIRA.SELVITIA.Model.ViewModels.Sale;
-using DALLALIN.RENRIRA.SELVITIA.Model.ViewModels.Component;
-using DALLALIN.RENRIRA.SELVITIA.Model.ViewModels.Stocks;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -72,7 +58,7 @@ public class PurchaseOrderProductShopCartOverlayPage : BaseOverlayComp
             SelectedItemsForShow.Clear();
             StateHasChanged();
             return Task.CompletedTask;
-        }, message: "是否确认清空全部商品？", type: DialogType.Warn);
+        }, confirmMsg: "是否确认清空全部商品？", confirmType: DialogType.Warn);
     }
 
     /// <summary>
@@ -118,7 +104,7 @@ public class PurchaseOrderProductShopCartOverlayPage : BaseOverlayComp
                 SelectedItems.Remove(specId);
                 StateHasChanged();
                 return Task.CompletedTask;
-            }, message: $"{item.GetValueOrDefault("productName").ToStr()}", information: "是否确认删除？", type: DialogType.Warn);
+            }, confirmMsg: $"{item.GetValueOrDefault("productName").ToStr()}", confirmTitle: "是否确认删除？", confirmType: DialogType.Warn);
         }
     }
 
@@ -194,7 +180,7 @@ public class PurchaseOrderProductShopCartOverlayPage : BaseOverlayComp
                     // row that is a different instance for the same spec.
                     SelectedItemsForShow.RemoveAll(o => o.GetValueOrDefault("specId").ToLong() == specId);
                     return Task.CompletedTask;
-                }, message: $"{item.GetValueOrDefault("productName").ToStr()}", information: "是否确认删除？", type: DialogType.Warn);
+                }, confirmMsg: $"{item.GetValueOrDefault("productName").ToStr()}", confirmTitle: "是否确认删除？", confirmType: DialogType.Warn);
             }
         }
         StateHasChanged();

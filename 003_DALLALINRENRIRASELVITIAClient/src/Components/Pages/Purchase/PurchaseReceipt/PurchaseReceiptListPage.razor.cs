@@ -7,21 +7,12 @@ using DALLALIN.RENRIRA.SELVITIA.Business.Services.Purchase;
 using DALLALIN.RENRIRA.SELVITIA.Client.Components.Comps;
 using DALLALIN.RENRIRA.SELVITIA.Client.Components.Comps.Dialog;
 using DALLALIN.RENRIRA.SELVITIA.Client.Components.Comps.List;
-using DALLALIN.RENRIRA.SELVITIA.Client.Helpers;
-using DALLALIN.RENRIRA.SELVITIA.Client.Infra.Config;
 using DALLALIN.RENRIRA.SELVITIA.Common;
-using DALLALIN.RENRIRA.SELVITIA.Common.WebEnv;
-using DALLALIN.RENRIRA.SELVITIA.Model.Dtos;
 using DALLALIN.RENRIRA.SELVITIA.Model.Enums;
-using DALLALIN.RENRIRA.SELVITIA.Model.ErpEntity.MtConst;
 using DALLALIN.RENRIRA.SELVITIA.Model.ViewModels;
 using DALLALIN.RENRIRA.SELVITIA.Model.ViewModels.Api;
 using DALLALIN.RENRIRA.SELVITIA.Model.ViewModels.Api.Purchase;
-using DALLALIN.RENRIRA.SELVITIA.Model.ViewModels.Api.Purchase.PurchaseReceipt;
-using DALLALIN.RENRIRA.SELVITIA.Model.ViewModels.Api.Sale.SaleReceipt;
 using DALLALIN.RENRIRA.SELVITIA.Model.ViewModels.Common;
-using DALLALIN.RENRIRA.SELVITIA.Model.ViewModels.Reports;
-using DALLALIN.RENRIRA.SELVITIA.Shared;
 
 namespace DALLALIN.RENRIRA.SELVITIA.Client.Components.Pages.Purchase.PurchaseReceipt
 {

@@ -78,11 +78,11 @@ namespace DALLALIN.RENRIRA.SELVITIA.Client.Components.Pages.Purchase.PurchaseRet
             // lists; zero is passed as is when unset.
             var parameters = new Dictionary<string, object>
             {
-                [nameof(SelectedItem)] = item,
+                [nameof(SelectPurchaseReceiptOverlayPage.SelectedItem)] = item,
                 [nameof(SupplierId)] = SupplierId,
                 [nameof(WarehouseId)] = WarehouseId,
                 [nameof(Required)] = Required,
-                [nameof(ItemTemplate)] = ListItemTemplate,
+                [nameof(SelectPurchaseReceiptOverlayPage.ItemTemplate)] = ListItemTemplate,
             };
 
             // Returns the item picked on the overlay page.

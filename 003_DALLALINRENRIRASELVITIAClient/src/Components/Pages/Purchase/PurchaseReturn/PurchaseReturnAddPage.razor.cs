@@ -2,14 +2,11 @@ using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
 using DALLALIN.RENRIRA.SELVITIA.Business.Services.Purchase;
-using DALLALIN.RENRIRA.SELVITIA.Client.Cache;
 using DALLALIN.RENRIRA.SELVITIA.Client.Components.Comps;
 using DALLALIN.RENRIRA.SELVITIA.Client.Components.Comps.Dialog;
 using DALLALIN.RENRIRA.SELVITIA.Client.Components.Layout;
 using DALLALIN.RENRIRA.SELVITIA.Client.Components.Pages.Common.FieldSelect;
 using DALLALIN.RENRIRA.SELVITIA.Client.Components.Pages.Purchase.PurchaseOrder;
-using DALLALIN.RENRIRA.SELVITIA.Client.Helper;
-using DALLALIN.RENRIRA.SELVITIA.Client.Services;
 using DALLALIN.RENRIRA.SELVITIA.Common;
 using DALLALIN.RENRIRA.SELVITIA.Model;
 using DALLALIN.RENRIRA.SELVITIA.Model.ViewModels.BaseData;
@@ -107,7 +104,7 @@ namespace DALLALIN.RENRIRA.SELVITIA.Client.Components.Pages.Purchase.PurchaseRet
                     StateHasChanged();
 
                     return Task.CompletedTask;
-                } , confirmDialogType: DialogType.CommonConfirm);
+                } , confirmType: DialogType.CommonConfirm);
             }
             else
             {
@@ -167,7 +164,7 @@ namespace DALLALIN.RENRIRA.SELVITIA.Client.Components.Pages.Purchase.PurchaseRet
                         ["SelectedItems"] = SelectedItems
                     });
                 }
-            } , confirmDialogType: DialogType.CommonConfirm);
+            } , confirmType: DialogType.CommonConfirm);
         }
 
         protected override void BuildRenderTree(RenderTreeBuilder builder)

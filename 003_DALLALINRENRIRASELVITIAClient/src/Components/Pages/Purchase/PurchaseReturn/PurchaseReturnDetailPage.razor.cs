@@ -73,7 +73,7 @@ public class PurchaseReturnDetailPage : BasePage
             // Purchase settings are fetched only for an unapproved return. For any other status
             // Setting keeps its default-constructed values, which the edit controls are never
             // shown for.
-            if (Ticket.status == (int)AuditStatus.未审核)
+            if (Ticket.status == (int)AuditStatusEnum.NotAudit)
             {
                 var setting = await PurchaseOrderService.PurchaseSetting();
                 Setting = setting;
@@ -299,7 +299,7 @@ public class PurchaseReturnDetailPage : BasePage
         {
             await ShowInfo("删除成功");
             await GoBack();
-        }, "是否确定删除该单据？", dialogType: DialogType.Warn);
+        }, "是否确定删除该单据？", confirmType: DialogType.Warn);
     }
 
     private async Task Audit()

@@ -7,6 +7,7 @@ using DALLALIN.RENRIRA.SELVITIA.Client.Components.Comps;
 using DALLALIN.RENRIRA.SELVITIA.Common;
 using DALLALIN.RENRIRA.SELVITIA.Model.Enums;
 using DALLALIN.RENRIRA.SELVITIA.Model.ViewModels.Purchase;
+using Size = MudBlazor.Size;
 
 namespace DALLALIN.RENRIRA.SELVITIA.Client.Components.Pages.Purchase.PurchaseReturn
 {

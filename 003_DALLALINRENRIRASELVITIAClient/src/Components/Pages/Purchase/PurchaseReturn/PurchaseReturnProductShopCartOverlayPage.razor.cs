@@ -3,7 +3,6 @@ using Microsoft.AspNetCore.Components.Web;
 using DALLALIN.RENRIRA.SELVITIA.Client.Components.Comps;
 using DALLALIN.RENRIRA.SELVITIA.Client.Components.Comps.Dialog;
 using DALLALIN.RENRIRA.SELVITIA.Client.Components.Comps.List;
-using DALLALIN.RENRIRA.SELVITIA.Client.Components.Comps.Page;
 using DALLALIN.RENRIRA.SELVITIA.Common;
 using DALLALIN.RENRIRA.SELVITIA.Model.Enums;
 using DALLALIN.RENRIRA.SELVITIA.Model.ViewModels.Purchase;

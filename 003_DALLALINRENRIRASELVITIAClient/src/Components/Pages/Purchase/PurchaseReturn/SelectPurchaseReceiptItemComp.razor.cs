@@ -1,5 +1,4 @@
 using DALLALIN.RENRIRA.SELVITIA.Client.Components.Comps.List;
-using DALLALIN.RENRIRA.SELVITIA.Client.Components.Comps.PriceRecord;
 using DALLALIN.RENRIRA.SELVITIA.Common;
 using DALLALIN.RENRIRA.SELVITIA.Business;
 using DALLALIN.RENRIRA.SELVITIA.Model.Enums;

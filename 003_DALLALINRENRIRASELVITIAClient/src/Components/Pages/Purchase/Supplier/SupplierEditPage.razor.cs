@@ -18,6 +18,7 @@ using Microsoft.Maui.Layouts;
 using MudBlazor;
 using System.Net.NetworkInformation;
 using CommonUtil = DALLALIN.RENRIRA.SELVITIA.Common.CommonUtil;
+using FocusEventArgs = Microsoft.AspNetCore.Components.Web.FocusEventArgs;
 
 namespace DALLALIN.RENRIRA.SELVITIA.Client.Components.Pages.Purchase.Supplier
 {

@@ -31,7 +31,7 @@ public partial class WholesaleOrderDetailPage : BaseWholesaleTicketDetail<Wholes
             // SelectedItemsForShow is the list the page renders, while SelectedItems is what gets
             // summed and submitted; both start out holding the same loaded items.
             SelectedItemsForShow.AddRange(SelectedItems);
-        }, customInfo: "加载中...");
+        }, loadingMsg: "加载中...");
 
         // The base class initialises only after the ticket and items have loaded, so it can use
         // them.
@@ -89,7 +89,7 @@ public partial class WholesaleOrderDetailPage : BaseWholesaleTicketDetail<Wholes
             {
                 await ShowInfo("删除成功");
                 await GoBack();
-            }, "是否确定删除该单据？", dialogType: DialogType.Warn, customInfo: "加载中...");
+            }, "是否确定删除该单据？", confirmType: DialogType.Warn, loadingMsg: "加载中...");
     }
 
     /// <summary>
@@ -102,7 +102,7 @@ public partial class WholesaleOrderDetailPage : BaseWholesaleTicketDetail<Wholes
             {
                 await ShowInfo("终止成功");
                 await GoBack();
-            }, "是否确定终止该单据？", dialogType: DialogType.Warn, customInfo: "加载中...");
+            }, "是否确定终止该单据？", confirmType: DialogType.Warn, loadingMsg: "加载中...");
     }
 
     /// <summary>
@@ -115,7 +115,7 @@ public partial class WholesaleOrderDetailPage : BaseWholesaleTicketDetail<Wholes
             {
                 await ShowInfo("审核成功");
                 await GoBack();
-            }, "是否确定审核？", customInfo: "加载中...");
+            }, "是否确定审核？", loadingMsg: "加载中...");
     }
 
     /// <summary>
@@ -153,6 +153,6 @@ public partial class WholesaleOrderDetailPage : BaseWholesaleTicketDetail<Wholes
                         );
                     }
                 }
-            , customInfo: "加载中...");
+            , loadingMsg: "加载中...");
     }
 }

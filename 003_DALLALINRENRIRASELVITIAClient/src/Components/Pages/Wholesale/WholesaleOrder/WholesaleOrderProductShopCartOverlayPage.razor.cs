@@ -1,10 +1,7 @@
 using Microsoft.AspNetCore.Components;
-using DALLALIN.RENRIRA.SELVITIA.Client.Base;
 using DALLALIN.RENRIRA.SELVITIA.Client.Components.Comps.Dialog;
 using DALLALIN.RENRIRA.SELVITIA.Common;
-using DALLALIN.RENRIRA.SELVITIA.Model.Cmd.Wholesale;
 using DALLALIN.RENRIRA.SELVITIA.Model.Enums;
-using DALLALIN.RENRIRA.SELVITIA.Model.ViewModels.Base;
 using DALLALIN.RENRIRA.SELVITIA.Model.ViewModels.Wholesale;
 using System.Threading.Tasks;
 

@@ -2,7 +2,6 @@ using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using DALLALIN.RENRIRA.SELVITIA.Business.Services.Wholesale;
 using DALLALIN.RENRIRA.SELVITIA.Client.Components.Comps.SelectOverlay;
-using DALLALIN.RENRIRA.SELVITIA.Client.Services.Overlay;
 using DALLALIN.RENRIRA.SELVITIA.Common;
 using DALLALIN.RENRIRA.SELVITIA.Model.ViewModels.Api.Wholesale;
 

@@ -4,7 +4,6 @@ using Microsoft.AspNetCore.Components.Web;
 using Newtonsoft.Json;
 using DALLALIN.RENRIRA.SELVITIA.Business.Services.Wholesale;
 using DALLALIN.RENRIRA.SELVITIA.Client.Components.Comps;
-using DALLALIN.RENRIRA.SELVITIA.Client.Components.Comps.ActionSheet;
 using DALLALIN.RENRIRA.SELVITIA.Client.Components.Comps.Dialog;
 using DALLALIN.RENRIRA.SELVITIA.Client.Components.Comps.Layout;
 using DALLALIN.RENRIRA.SELVITIA.Client.Components.Comps.List;

@@ -7,9 +7,7 @@ using DALLALIN.RENRIRA.SELVITIA.Client.Components.Comps;
 using DALLALIN.RENRIRA.SELVITIA.Client.Components.Comps.Dialog;
 using DALLALIN.RENRIRA.SELVITIA.Client.Components.Comps.Layout;
 using DALLALIN.RENRIRA.SELVITIA.Client.Components.Comps.List;
-using DALLALIN.RENRIRA.SELVITIA.Client.Services.PageStates;
 using DALLALIN.RENRIRA.SELVITIA.Model.Enums;
-using DALLALIN.RENRIRA.SELVITIA.Model.PagerResult;
 using DALLALIN.RENRIRA.SELVITIA.Model.ViewModels.Wholesale;
 using DALLALIN.RENRIRA.SELVITIA.Common;
 

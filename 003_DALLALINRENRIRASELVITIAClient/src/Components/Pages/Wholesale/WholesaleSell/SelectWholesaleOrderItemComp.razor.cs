@@ -1,8 +1,6 @@
 using DALLALIN.RENRIRA.SELVITIA.Client.Components.Comps.List;
 using DALLALIN.RENRIRA.SELVITIA.Common;
-using DALLALIN.RENRIRA.SELVITIA.Common.ViewModels;
 using DALLALIN.RENRIRA.SELVITIA.Model.ViewModels.Wholesale;
-using DALLALIN.RENRIRA.SELVITIA.Model.ViewModels.Wholesale.Business;
 using System.Collections.Generic;
 using DALLALIN.RENRIRA.SELVITIA.Business;
 using Microsoft.AspNetCore.Components;

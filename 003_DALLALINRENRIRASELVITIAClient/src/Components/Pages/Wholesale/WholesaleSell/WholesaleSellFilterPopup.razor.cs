@@ -4,7 +4,6 @@ using Microsoft.AspNetCore.Components.Web;
 using DALLALIN.RENRIRA.SELVITIA.Business;
 using DALLALIN.RENRIRA.SELVITIA.Client.Components.Comps;
 using DALLALIN.RENRIRA.SELVITIA.Client.Components.Comps.Layout;
-using DALLALIN.RENRIRA.SELVITIA.Model.Models;
 using DALLALIN.RENRIRA.SELVITIA.Model.ViewModels.Api.Wholesale;
 using DALLALIN.RENRIRA.SELVITIA.Model.ViewModels.Common;
 

@@ -8,7 +8,6 @@ using DALLALIN.RENRIRA.SELVITIA.Client.Components.Comps;
 using DALLALIN.RENRIRA.SELVITIA.Client.Components.Comps.Dialog;
 using DALLALIN.RENRIRA.SELVITIA.Client.Components.Comps.List;
 using DALLALIN.RENRIRA.SELVITIA.Client.Components.Layout;
-using DALLALIN.RENRIRA.SELVITIA.Client.Helpers;
 using DALLALIN.RENRIRA.SELVITIA.Common;
 using DALLALIN.RENRIRA.SELVITIA.Model.ViewModels.Api;
 using DALLALIN.RENRIRA.SELVITIA.Model.ViewModels.Api.Wholesale;

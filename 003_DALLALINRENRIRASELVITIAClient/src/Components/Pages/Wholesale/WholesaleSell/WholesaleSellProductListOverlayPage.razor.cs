@@ -7,7 +7,6 @@ using DALLALIN.RENRIRA.SELVITIA.Client.Components.Comps.Dialog;
 using DALLALIN.RENRIRA.SELVITIA.Client.Components.Comps.Layout;
 using DALLALIN.RENRIRA.SELVITIA.Client.Components.Comps.List;
 using DALLALIN.RENRIRA.SELVITIA.Client.Components.Comps.PartOverlay;
-using DALLALIN.RENRIRA.SELVITIA.Client.Utils;
 using DALLALIN.RENRIRA.SELVITIA.Common;
 using DALLALIN.RENRIRA.SELVITIA.Model.Enums;
 using DALLALIN.RENRIRA.SELVITIA.Model.ViewModels.Common;

@@ -8,7 +8,6 @@ using DALLALIN.RENRIRA.SELVITIA.Client.Components.Comps.List;
 using DALLALIN.RENRIRA.SELVITIA.Common;
 using DALLALIN.RENRIRA.SELVITIA.Model.Enums;
 using DALLALIN.RENRIRA.SELVITIA.Model.ViewModels.Wholesale;
-using DALLALIN.RENRIRA.SELVITIA.Model.ViewModels.Wholesale.Business;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,0 +1,42 @@
+// Stand-in for Mono.Android's Android.Content.Intent: a request to start another activity.
+namespace Android.Content
+{
+    public class Intent
+    {
+        public const string ActionView = "android.intent.action.VIEW";
+
+        public Intent(string action)
+        {
+            Action = action;
+        }
+
+        public string Action { get; }
+
+        public ActivityFlags Flags { get; private set; }
+
+        public Android.Net.Uri Data { get; private set; }
+
+        public string Type { get; private set; }
+
+        public Intent SetFlags(ActivityFlags flags)
+        {
+            Flags = flags;
+            return this;
+        }
+
+        public Intent AddFlags(ActivityFlags flags)
+        {
+            Flags |= flags;
+            return this;
+        }
+
+        public Intent SetDataAndType(Android.Net.Uri data, string type)
+        {
+            Data = data;
+            Type = type;
+            return this;
+        }
+
+        public override string ToString() => $"Intent {{ act={Action} dat={Data} typ={Type} flg=0x{(int)Flags:x} }}";
+    }
+}

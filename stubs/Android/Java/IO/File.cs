@@ -1,0 +1,17 @@
+// Stand-in for Mono.Android's Java.IO.File: a file path.
+namespace Java.IO
+{
+    public class File : Java.Lang.Object
+    {
+        public File(string pathname)
+        {
+            Path = pathname;
+        }
+
+        public string Path { get; }
+
+        public string AbsolutePath => System.IO.Path.GetFullPath(Path);
+
+        public string Name => System.IO.Path.GetFileName(Path);
+    }
+}

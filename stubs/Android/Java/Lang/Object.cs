@@ -1,0 +1,16 @@
+// Stand-in for Mono.Android's Java.Lang.Object: the base of every Java-side object.
+namespace Java.Lang
+{
+    public class Object : IDisposable
+    {
+        public void Dispose()
+        {
+            Dispose(true);
+            GC.SuppressFinalize(this);
+        }
+
+        protected virtual void Dispose(bool disposing)
+        {
+        }
+    }
+}
