@@ -10,6 +10,14 @@ namespace Microsoft.AspNetCore.Components.WebView.Maui
     public class BlazorWebView : View
     {
         /// <summary>
+        /// The view is shown by a platform web view from the start, as on a device.
+        /// </summary>
+        public BlazorWebView()
+        {
+            Handler = new BlazorWebViewHandler();
+        }
+
+        /// <summary>
         /// The page that loads the Blazor app, relative to the app's package files (e.g. wwwroot/index.html).
         /// </summary>
         public string HostPage { get; set; }
@@ -31,6 +39,18 @@ namespace Microsoft.AspNetCore.Components.WebView.Maui
         {
             BlazorWebViewInitialized?.Invoke(this, args);
         }
+    }
+
+    /// <summary>
+    /// The handler whose platform view is the Android web view.
+    /// </summary>
+    public class BlazorWebViewHandler : Microsoft.Maui.Handlers.ViewHandler<BlazorWebView, Android.Webkit.WebView>
+    {
+        public BlazorWebViewHandler() : base(ViewMapper)
+        {
+        }
+
+        protected override Android.Webkit.WebView CreatePlatformView() => new Android.Webkit.WebView();
     }
 
     public class RootComponentsCollection : System.Collections.ObjectModel.ObservableCollection<RootComponent>

@@ -1,0 +1,58 @@
+// Stand-in for MAUI's Android platform and its BlazorWebView. It gives MAUI Essentials their platform part,
+// starts the app as Android would, reads the BlazorWebView's host page and root component, and serves that
+// component with Blazor Server (interactive, no prerendering) on 127.0.0.1 with the services the app registered.
+//   dotnet run --project stubs/Host/App -- selvitia [--urls http://127.0.0.1:5000] [--api http://127.0.0.1:5080] [--data DIR]
+using Host;
+using Microsoft.AspNetCore.Components.Web;
+using Microsoft.Extensions.DependencyInjection.Extensions;
+using Microsoft.Extensions.FileProviders;
+
+var options = HostArgs.Parse(args);
+var repo = HostArgs.FindRepo();
+var apps = new Dictionary<string, (string Src, string Package, string ApiVariable, string ApiPath, Type Application, Type Activity)>
+{
+    ["selvitia"] = (Path.Combine(repo, "003_DALLALINRENRIRASELVITIAClient", "src"), "com.renrira.selvitia", "SELVITIA_API_URL", "/app/api",
+        typeof(DALLALIN.RENRIRA.SELVITIA.Client.MainApplication), typeof(DALLALIN.RENRIRA.SELVITIA.Client.MainActivity)),
+};
+var target = apps[options.App];
+
+// The app's server address setting points at the server stand-in.
+Environment.SetEnvironmentVariable(target.ApiVariable, options.Api.TrimEnd('/') + target.ApiPath);
+HostPlatform.EssentialsPlatform.Init(options.Data ?? Path.Combine(repo, ".data", options.App), target.Src, target.Package);
+
+var runtime = new AndroidRuntime();
+runtime.Start(target.Application, target.Activity);
+KeyInput.Runtime = runtime;
+var mauiServices = IPlatformApplication.Current.Services;
+var root = runtime.WebView.RootComponents.Single();
+
+var builder = WebApplication.CreateBuilder(new WebApplicationOptions { Args = args, ContentRootPath = AppContext.BaseDirectory });
+builder.WebHost.UseStaticWebAssets();
+builder.WebHost.UseUrls(options.Urls);
+// The app's registrations: singletons are the very instances the app already uses; the rest are
+// created per circuit as the web view would.
+foreach (var descriptor in BlazorWebViewServiceCollectionExtensions.Services)
+{
+    if (descriptor.Lifetime == ServiceLifetime.Singleton && !descriptor.ServiceType.IsGenericTypeDefinition && !descriptor.IsKeyedService)
+    {
+        builder.Services.TryAdd(ServiceDescriptor.Singleton(descriptor.ServiceType, _ => mauiServices.GetService(descriptor.ServiceType)));
+    }
+    else
+    {
+        builder.Services.TryAdd(descriptor);
+    }
+}
+builder.Services.AddServerSideBlazor(o => o.RootComponents.RegisterForJavaScript(root.ComponentType, "app-root"));
+
+var web = builder.Build();
+var hostPage = Path.Combine(target.Src, runtime.WebView.HostPage);
+web.MapGet("/", () => Results.Content(HostArgs.RewriteHostPage(File.ReadAllText(hostPage), root.Selector), "text/html"));
+web.UseStaticFiles(new StaticFileOptions { FileProvider = new PhysicalFileProvider(Path.GetDirectoryName(hostPage)) });
+// Collocated *.razor.js modules sit beside their components, as the app package lays them out.
+web.UseStaticFiles(new StaticFileOptions { FileProvider = new ModuleFileProvider(target.Src) });
+web.UseStaticFiles();
+web.MapBlazorHub();
+web.MapFallback(() => Results.Content(HostArgs.RewriteHostPage(File.ReadAllText(hostPage), root.Selector), "text/html"));
+web.Lifetime.ApplicationStopping.Register(runtime.Pause);
+Console.WriteLine($"{options.App} is served at {options.Urls} (API {options.Api})");
+web.Run();
