@@ -9,5 +9,10 @@ namespace DALLALIN.RENRIRA.SELVITIA.Common
         /// 空日期，表示未设置
         /// </summary>
         public static readonly DateTime NullDate = new DateTime(1900, 1, 1);
+
+        /// <summary>
+        /// 默认分页大小
+        /// </summary>
+        public const int DEFAULT_PAGESIZE = 20;
     }
 }

@@ -62,6 +62,22 @@ namespace DALLALIN.RENRIRA.SELVITIA.Common
             return Write("WARN", msg);
         }
 
+        /// <summary>
+        /// 记录警告，type为记录来源
+        /// </summary>
+        public static Task Warn(string msg, Type type)
+        {
+            return Write("WARN", type == null ? msg : $"[{type.FullName}]{msg}");
+        }
+
+        /// <summary>
+        /// 记录错误，type为记录来源
+        /// </summary>
+        public static Task Error(string msg, Exception ex, Type type)
+        {
+            return Error($"{msg}{Environment.NewLine}{ex}", type);
+        }
+
         public static Task Info(string msg)
         {
             return Write("INFO", msg);
@@ -70,6 +86,22 @@ namespace DALLALIN.RENRIRA.SELVITIA.Common
         public static Task Debug(string msg)
         {
             return Write("DEBUG", msg);
+        }
+
+        /// <summary>
+        /// 记录信息，type为记录来源
+        /// </summary>
+        public static Task Info(string msg, Type type)
+        {
+            return Write("INFO", type == null ? msg : $"[{type.FullName}]{msg}");
+        }
+
+        /// <summary>
+        /// 记录调试信息，type为记录来源
+        /// </summary>
+        public static Task Debug(string msg, Type type)
+        {
+            return Write("DEBUG", type == null ? msg : $"[{type.FullName}]{msg}");
         }
 
         /// <summary>

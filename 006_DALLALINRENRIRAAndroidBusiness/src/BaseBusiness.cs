@@ -665,7 +665,7 @@ public abstract class BaseBusiness
         }
         catch (Exception ex)
         {
-            DALLALIN.RENRIRA.AndroidCommon.LogUtil.Error(ex, "保存配置中的键和值异常");
+            DALLALIN.RENRIRA.SELVITIA.Common.LogUtil.Error(ex, "保存配置中的键和值异常");
         }
 
         return config;

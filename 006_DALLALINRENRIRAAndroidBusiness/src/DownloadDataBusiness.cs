@@ -158,7 +158,7 @@ namespace DALLALIN.RENRIRA.AndroidBusiness
                         await DownloadProductDataForIncrement(dataVersion);
                     }
                     // Sent after both product paths so that the hot-selling list reloads.
-                    await AndroidCommon.EventsManager.MsgEvent.Send("hotSellingProduct:change");
+                    await EventsManager.MsgEvent.Send("hotSellingProduct:change");
                     break;
                 case "WORKER":
                     await DownloadWorker();

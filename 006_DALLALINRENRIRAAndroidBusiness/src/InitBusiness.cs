@@ -1,6 +1,5 @@
 using DALLALIN.RENRIRA.AndroidCommon;
 using DALLALIN.RENRIRA.AndroidModel;
-using DALLALIN.RENRIRA.AndroidModel.Debug;
 using SQLite;
 using System.Reflection;
 

@@ -5,7 +5,6 @@ using DALLALIN.RENRIRA.AndroidModel.DataModels;
 using DALLALIN.RENRIRA.AndroidModel.VModels;
 using System.Transactions;
 using System;
-using DALLALIN.RENRIRA.AndroidCommon.Models;
 
 namespace DALLALIN.RENRIRA.AndroidBusiness;
 

@@ -4,8 +4,6 @@ using DALLALIN.RENRIRA.AndroidBusiness.PrintEngine.Printer;
 using DALLALIN.RENRIRA.AndroidBusiness.PrintEngine.Template;
 using DALLALIN.RENRIRA.AndroidCommon;
 using DALLALIN.RENRIRA.AndroidModel;
-using DALLALIN.RENRIRA.AndroidModel.Business;
-using DALLALIN.RENRIRA.AndroidModel.PrintEngine.Template;
 using System;
 using System.Collections.Generic;
 using System.Dynamic;

@@ -7,7 +7,6 @@ using DALLALIN.RENRIRA.AndroidBusiness.PrintEngine.Printer;
 using DALLALIN.RENRIRA.AndroidBusiness.PrintEngine.Template;
 using DALLALIN.RENRIRA.AndroidBusiness.Utils;
 using DALLALIN.RENRIRA.AndroidCommon;
-using DALLALIN.RENRIRA.AndroidCommon.Hardware;
 using DALLALIN.RENRIRA.AndroidModel;
 using DALLALIN.RENRIRA.AndroidModel.DataModels;
 
@@ -27,7 +26,7 @@ public static partial class PrintHelper
         // The order is deep-cloned first because later steps remove items from it, overwrite item
         // prices and fill in Member, Pays and CouponList. Those changes must stay on the copy and
         // never reach the caller's order.
-        var orderObject = DALLALIN.RENRIRA.AndroidCommon.ObjectCopyUtil.DeepCloneByEmit(orderObjects);
+        var orderObject = DALLALIN.RENRIRA.SELVITIA.Common.ObjectCopyUtil.DeepCloneByEmit(orderObjects);
         //检查是否有打印小票模板
         var tickParamer = GetSalesOrderTemplate(ticket, pobject.PageWidth);
         decimal cardChangeAmount;
@@ -380,7 +379,7 @@ public static partial class PrintHelper
                 NewLine = true,
                 Width = width
             };
-            var itemsTwo = DALLALIN.RENRIRA.AndroidCommon.ObjectCopyUtil.DeepCloneByEmit(itemsOne);
+            var itemsTwo = DALLALIN.RENRIRA.SELVITIA.Common.ObjectCopyUtil.DeepCloneByEmit(itemsOne);
             itemsTwo.ItemType = PrintItemType.Text;
             //图片和说明
             var items = new List<PrintItemTemplate>()
@@ -392,7 +391,7 @@ public static partial class PrintHelper
 
 
             //底部图片
-            items = DALLALIN.RENRIRA.AndroidCommon.ObjectCopyUtil.DeepCloneByEmit(items);
+            items = DALLALIN.RENRIRA.SELVITIA.Common.ObjectCopyUtil.DeepCloneByEmit(items);
             var foot = printImg.FirstOrDefault(x => x.Type == ((int)ImgType.Foot));
             await BuildImags(tickParamer, foot, items, 13);
         }
@@ -541,7 +540,7 @@ public static partial class PrintHelper
         }
         catch (Exception ex)//图片解析失败
         {
-            DALLALIN.RENRIRA.AndroidCommon.LogUtil.Error("打印图片异常:" + ex.Message);
+            DALLALIN.RENRIRA.SELVITIA.Common.LogUtil.Error("打印图片异常:" + ex.Message);
         }
     }
 }

@@ -348,12 +348,12 @@ namespace DALLALIN.RENRIRA.AndroidBusiness
             //称重商品单价转换
             if (product.WeightFlag == 1 && product.WeightWay == 1)
             {
-                data.Add("#SalePrice#", isCheckedJinNum ? DALLALIN.RENRIRA.AndroidCommon.DecimalUtils.ToRound((product.SalePrice / 2), 2) : product.SalePrice);
-                data.Add("#VipPrice#", isCheckedJinNum ? DALLALIN.RENRIRA.AndroidCommon.DecimalUtils.ToRound((product.VipPrice / 2), 2) : product.VipPrice);
-                data.Add("#VipPrice2#", isCheckedJinNum ? DALLALIN.RENRIRA.AndroidCommon.DecimalUtils.ToRound((product.VipPrice2 / 2), 2) : product.VipPrice2);
-                data.Add("#VipPrice3#", isCheckedJinNum ? DALLALIN.RENRIRA.AndroidCommon.DecimalUtils.ToRound((product.VipPrice3 / 2), 2) : product.VipPrice3);
-                data.Add("#VipPrice4#", isCheckedJinNum ? DALLALIN.RENRIRA.AndroidCommon.DecimalUtils.ToRound((product.VipPrice4 / 2), 2) : product.VipPrice4);
-                data.Add("#SpecialPrice#", isCheckedJinNum ? DALLALIN.RENRIRA.AndroidCommon.DecimalUtils.ToRound((product.SpecialPrice / 2), 2) : product.SpecialPrice);
+                data.Add("#SalePrice#", isCheckedJinNum ? DALLALIN.RENRIRA.SELVITIA.Common.DecimalUtils.ToRound((product.SalePrice / 2), 2) : product.SalePrice);
+                data.Add("#VipPrice#", isCheckedJinNum ? DALLALIN.RENRIRA.SELVITIA.Common.DecimalUtils.ToRound((product.VipPrice / 2), 2) : product.VipPrice);
+                data.Add("#VipPrice2#", isCheckedJinNum ? DALLALIN.RENRIRA.SELVITIA.Common.DecimalUtils.ToRound((product.VipPrice2 / 2), 2) : product.VipPrice2);
+                data.Add("#VipPrice3#", isCheckedJinNum ? DALLALIN.RENRIRA.SELVITIA.Common.DecimalUtils.ToRound((product.VipPrice3 / 2), 2) : product.VipPrice3);
+                data.Add("#VipPrice4#", isCheckedJinNum ? DALLALIN.RENRIRA.SELVITIA.Common.DecimalUtils.ToRound((product.VipPrice4 / 2), 2) : product.VipPrice4);
+                data.Add("#SpecialPrice#", isCheckedJinNum ? DALLALIN.RENRIRA.SELVITIA.Common.DecimalUtils.ToRound((product.SpecialPrice / 2), 2) : product.SpecialPrice);
                 data.Add("#UnitName#", isCheckedJinNum ? weight_jin_price_unit : product.UnitName);
             }
             else

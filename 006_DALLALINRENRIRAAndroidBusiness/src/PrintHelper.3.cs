@@ -5,7 +5,6 @@ using DALLALIN.RENRIRA.AndroidBusiness.PrintEngine.Printer;
 using DALLALIN.RENRIRA.AndroidCommon;
 using DALLALIN.RENRIRA.AndroidModel;
 using DALLALIN.RENRIRA.AndroidModel.DataModels;
-using DALLALIN.RENRIRA.AndroidModel.ViewNavModel;
 using System;
 using System.Collections;
 using System.Collections.Generic;

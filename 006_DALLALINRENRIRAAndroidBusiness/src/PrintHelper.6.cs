@@ -8,9 +8,7 @@ using DALLALIN.RENRIRA.AndroidModel.VModels;
 using DALLALIN.RENRIRA.AndroidCommon;
 using DALLALIN.RENRIRA.AndroidBusiness.PrintEngine;
 using DALLALIN.RENRIRA.AndroidModel.VModels.Api;
-using DALLALIN.RENRIRA.AndroidModel.RestResopnse;
 using DALLALIN.RENRIRA.AndroidBusiness.Utils;
-using DALLALIN.RENRIRA.AndroidModel.VModels.SyncData;
 
 namespace DALLALIN.RENRIRA.AndroidBusiness
 {

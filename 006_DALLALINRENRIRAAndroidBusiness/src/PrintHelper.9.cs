@@ -5,7 +5,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using DALLALIN.RENRIRA.AndroidBusiness.Utils;
-using DALLALIN.RENRIRA.AndroidCommon.Models;
 using DALLALIN.RENRIRA.AndroidBusiness.PrintEngine.Printer.Report;
 using DALLALIN.RENRIRA.AndroidBusiness.PrintEngine.Printer.HmQuickPay_58mm;
 using DALLALIN.RENRIRA.AndroidBusiness.PrintEngine.Printer.ItemCount;

@@ -1,7 +1,7 @@
 using DALLALIN.RENRIRA.AndroidBusiness.Apis;
 using DALLALIN.RENRIRA.AndroidBusiness.Utils;
 using DALLALIN.RENRIRA.AndroidCommon;
-using DALLALIN.RENRIRA.AndroidCommon.EventsManager;
+using DALLALIN.RENRIRA.SELVITIA.Common.EventsManager;
 using DALLALIN.RENRIRA.AndroidModel;
 using DALLALIN.RENRIRA.AndroidModel.VModels;
 using System;

@@ -803,7 +803,7 @@ namespace DALLALIN.RENRIRA.AndroidBusiness
                             #endregion
                     }
                 }
-                DALLALIN.RENRIRA.AndroidCommon.LogUtil.Info($"Calculate 耗时2：{stopwatch.ElapsedMilliseconds}");
+                DALLALIN.RENRIRA.SELVITIA.Common.LogUtil.Info($"Calculate 耗时2：{stopwatch.ElapsedMilliseconds}");
                 // The line's attended promotions are replaced as a whole, so results from
                 // promotions that no longer apply are dropped. If an exception is thrown, this
                 // does not run and the old list stays.
@@ -813,9 +813,9 @@ namespace DALLALIN.RENRIRA.AndroidBusiness
             {
                 // Errors are logged and swallowed. The flags gathered up to that point are still
                 // returned.
-                DALLALIN.RENRIRA.AndroidCommon.LogUtil.Error(ex, "单品促销引擎异常");
+                DALLALIN.RENRIRA.SELVITIA.Common.LogUtil.Error(ex, "单品促销引擎异常");
             }
-            DALLALIN.RENRIRA.AndroidCommon.LogUtil.Info($"Calculate 耗时3：{stopwatch.ElapsedMilliseconds}");
+            DALLALIN.RENRIRA.SELVITIA.Common.LogUtil.Info($"Calculate 耗时3：{stopwatch.ElapsedMilliseconds}");
 
             return new Tuple<bool, bool, decimal>(isEffect, effectOrder, effectiveNum);
         }

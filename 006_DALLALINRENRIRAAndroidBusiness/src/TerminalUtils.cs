@@ -3,7 +3,6 @@ using System;
 using System.Collections.Concurrent;
 using System.Text;
 using DALLALIN.RENRIRA.AndroidCommon;
-using DALLALIN.RENRIRA.AndroidCommon.Utils;
 using DALLALIN.RENRIRA.AndroidModel;
 
 namespace DALLALIN.RENRIRA.AndroidBusiness

@@ -6,7 +6,6 @@ using DALLALIN.RENRIRA.AndroidClient.Shared;
 using DALLALIN.RENRIRA.AndroidModel;
 using DALLALIN.RENRIRA.AndroidModel.DataModels;
 using DALLALIN.RENRIRA.AndroidModel.VModels;
-using DALLALIN.RENRIRA.AndroidModel.VParamsModels;
 using SQLite;
 
 namespace DALLALIN.RENRIRA.AndroidClient.Components;

@@ -11,8 +11,6 @@ using DALLALIN.RENRIRA.AndroidClient.Shared;
 using DALLALIN.RENRIRA.AndroidCommon;
 using DALLALIN.RENRIRA.AndroidModel;
 using DALLALIN.RENRIRA.AndroidModel.DataModels;
-using DALLALIN.RENRIRA.AndroidModel.Interface.Api;
-using DALLALIN.RENRIRA.AndroidModel.Interface.Client;
 using DALLALIN.RENRIRA.AndroidModel.VModels.Api;
 using System;
 using System.Data.Common;

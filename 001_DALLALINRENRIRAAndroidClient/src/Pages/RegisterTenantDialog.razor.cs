@@ -1,8 +1,6 @@
 using DALLALIN.RENRIRA.AndroidClient.Shared;
 using Microsoft.AspNetCore.Components;
 using DALLALIN.RENRIRA.AndroidClient.Platforms.Android;
-using DALLALIN.RENRIRA.AndroidModel.Constant;
-using DALLALIN.RENRIRA.AndroidModel.SettingModels;
 using DALLALIN.RENRIRA.AndroidModel.VModels;
 using BootstrapBlazor.Components;
 

@@ -9,7 +9,6 @@ using DALLALIN.RENRIRA.AndroidClient.Infrastructure;
 using DALLALIN.RENRIRA.AndroidClient.Shared;
 using DALLALIN.RENRIRA.AndroidModel;
 using DALLALIN.RENRIRA.AndroidModel.DataModels;
-using DALLALIN.RENRIRA.AndroidModel.Interface.Api;
 using DALLALIN.RENRIRA.AndroidModel.VModels.Api;
 using System.Net.Http.Json;
 

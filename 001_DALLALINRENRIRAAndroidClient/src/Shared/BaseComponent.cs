@@ -2,7 +2,6 @@ using BootstrapBlazor.Components;
 using Microsoft.AspNetCore.Components;
 using DALLALIN.RENRIRA.AndroidClient.Common;
 using DALLALIN.RENRIRA.AndroidCommon;
-using DALLALIN.RENRIRA.AndroidCommon.Enums;
 using DALLALIN.RENRIRA.AndroidModel;
 using System.Security.Claims;
 

@@ -37,6 +37,16 @@ public class MsgEvent
     }
 
     /// <summary>
+    /// 发送不带数据的消息
+    /// </summary>
+    /// <param name="msgType">消息类型</param>
+    /// <returns></returns>
+    public static Task Send(string msgType)
+    {
+        return Send(msgType, null);
+    }
+
+    /// <summary>
     /// 消息事件的消息接受
     /// </summary>
     /// <param name="msgType">

@@ -17,6 +17,22 @@ namespace DALLALIN.RENRIRA.SELVITIA.Common
             return ToFixed(value, 4);
         }
 
+        /// <summary>
+        /// 四舍五入，默认保留2位小数
+        /// </summary>
+        public static decimal ToRound(this decimal value, int decimals = 2)
+        {
+            return ToFixed(value, decimals);
+        }
+
+        /// <summary>
+        /// 按小数位数格式化，如 12.5 按2位为"12.50"
+        /// </summary>
+        public static string FormatDataSwitch(this decimal value, int decimals)
+        {
+            return ToFixed(value, decimals).ToString("F" + Math.Max(decimals, 0));
+        }
+
         public static decimal ToFixed(this decimal value, int decimals)
         {
             return Math.Round(value, decimals, MidpointRounding.AwayFromZero);

@@ -83,6 +83,34 @@ namespace DALLALIN.RENRIRA.SELVITIA.Common
             }
         }
 
+        /// <summary>
+        /// 转decimal，失败返回0
+        /// </summary>
+        public static decimal GetDecimal(this object obj)
+        {
+            return obj.ToDecimal();
+        }
+
+        /// <summary>
+        /// 是否为null
+        /// </summary>
+        public static bool IsNull(this object obj)
+        {
+            return obj == null;
+        }
+
+        /// <summary>
+        /// obj为null且forceError时抛出提示消息异常，否则原样返回
+        /// </summary>
+        public static T ReturnOrThrow<T>(this T obj, bool forceError, string errMsg)
+        {
+            if (obj == null && forceError)
+            {
+                throw MessageException.GetException(errMsg);
+            }
+            return obj;
+        }
+
         public static ulong ToUInt64(this object obj, ulong defValue = 0UL)
         {
             if (obj == null || obj is DBNull) return defValue;

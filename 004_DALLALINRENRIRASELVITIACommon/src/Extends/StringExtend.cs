@@ -43,6 +43,68 @@ namespace DALLALIN.RENRIRA.SELVITIA.Common
         }
 
         /// <summary>
+        /// 是否手机号（1开头的11位数字）
+        /// </summary>
+        public static bool IsPhone(this string str)
+        {
+            return str.IsMobilePhone();
+        }
+
+        /// <summary>
+        /// 按GBK计算的长度（汉字算2）
+        /// </summary>
+        public static int GetStringLen(this string str)
+        {
+            if (string.IsNullOrEmpty(str))
+            {
+                return 0;
+            }
+            return str.Sum(c => c > 0xFF ? 2 : 1);
+        }
+
+        /// <summary>
+        /// 两边补齐到length（按GBK长度），字符串居中
+        /// </summary>
+        public static string PadBSide(this string str, int length, char paddingChar)
+        {
+            str ??= string.Empty;
+            int padding = length - str.GetStringLen();
+            if (padding <= 0)
+            {
+                return str;
+            }
+            int left = padding / 2;
+            return new string(paddingChar, left) + str + new string(paddingChar, padding - left);
+        }
+
+        /// <summary>
+        /// 汉字转区位码（每个汉字4位数字），其它字符不变
+        /// </summary>
+        public static string ChineseToCoding(this string str)
+        {
+            if (string.IsNullOrEmpty(str))
+            {
+                return str;
+            }
+            Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
+            var gb2312 = Encoding.GetEncoding("GB2312");
+            var sb = new StringBuilder();
+            foreach (var c in str)
+            {
+                var bytes = gb2312.GetBytes(c.ToString());
+                if (bytes.Length == 2)
+                {
+                    sb.Append((bytes[0] - 0xA0).ToString("D2")).Append((bytes[1] - 0xA0).ToString("D2"));
+                }
+                else
+                {
+                    sb.Append(c);
+                }
+            }
+            return sb.ToString();
+        }
+
+        /// <summary>
         /// 是否全为数字
         /// </summary>
         public static bool IsNumber(this string str)

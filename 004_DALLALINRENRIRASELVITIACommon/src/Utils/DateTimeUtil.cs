@@ -22,6 +22,14 @@ namespace DALLALIN.RENRIRA.SELVITIA.Common
         }
 
         /// <summary>
+        /// 当前时间，按format格式化
+        /// </summary>
+        public static string GetNowFormat(string format)
+        {
+            return DateTime.Now.ToString(format);
+        }
+
+        /// <summary>
         /// 两个时间相差的分钟数（start - end）
         /// </summary>
         public static double TotalMinutesDiff(DateTime start, DateTime end)

@@ -21,5 +21,13 @@ namespace DALLALIN.RENRIRA.SELVITIA.Common
                 .FirstOrDefault(o => o.AddressFamily == AddressFamily.InterNetwork);
             return address?.ToString() ?? string.Empty;
         }
+
+        /// <summary>
+        /// 是否联网（同AndroidHelper.NetIsConnected）
+        /// </summary>
+        public static bool IsConnectedToInternet()
+        {
+            return AndroidHelper.NetIsConnected();
+        }
     }
 }

@@ -37,6 +37,26 @@ namespace DALLALIN.RENRIRA.SELVITIA.Common
             return JsonConvert.DeserializeObject<TTarget>(JsonConvert.SerializeObject(source));
         }
 
+        /// <summary>
+        /// 把source中与target同名、可赋值的属性复制到target，返回target
+        /// </summary>
+        public static TTarget CopyFrom<TSource, TTarget>(TSource source, TTarget target)
+        {
+            if (source == null || target == null)
+            {
+                return target;
+            }
+            var targetProps = typeof(TTarget).GetProperties(BindingFlags.Instance | BindingFlags.Public).Where(o => o.CanWrite).ToDictionary(o => o.Name);
+            foreach (var prop in typeof(TSource).GetProperties(BindingFlags.Instance | BindingFlags.Public).Where(o => o.CanRead && o.GetIndexParameters().Length == 0))
+            {
+                if (targetProps.TryGetValue(prop.Name, out var targetProp) && targetProp.PropertyType.IsAssignableFrom(prop.PropertyType))
+                {
+                    targetProp.SetValue(target, prop.GetValue(source));
+                }
+            }
+            return target;
+        }
+
         private static object Clone(object obj, Dictionary<object, object> cloned)
         {
             if (obj == null)

@@ -2,7 +2,6 @@ using Newtonsoft.Json;
 using DALLALIN.RENRIRA.AndroidCommon;
 using DALLALIN.RENRIRA.AndroidModel;
 using DALLALIN.RENRIRA.AndroidModel.VModels.Api;
-using DALLALIN.RENRIRA.AndroidModel.VModels.Http;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;

@@ -1,7 +1,6 @@
 using DALLALIN.RENRIRA.AndroidModel;
 using DALLALIN.RENRIRA.AndroidModel.VModels;
 using DALLALIN.RENRIRA.AndroidModel.VModels.Api;
-using DALLALIN.RENRIRA.AndroidModel.VModels.Http;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 

@@ -2,7 +2,6 @@ using System.Threading.Tasks;
 using DALLALIN.RENRIRA.AndroidModel;
 using DALLALIN.RENRIRA.AndroidModel.VModels;
 using DALLALIN.RENRIRA.AndroidModel.VModels.Api;
-using DALLALIN.RENRIRA.AndroidModel.VModels.Http;
 
 namespace DALLALIN.RENRIRA.AndroidBusiness.Apis
 {

@@ -1,4 +1,3 @@
-using DALLALIN.RENRIRA.AndroidModel.AttributeExt;
 
 namespace DALLALIN.RENRIRA.AndroidBusiness.PrintEngine;
 

@@ -1,7 +1,6 @@
 using Android.Hardware.Usb;
 using DALLALIN.RENRIRA.AndroidCommon;
 using DALLALIN.RENRIRA.AndroidModel;
-using DALLALIN.RENRIRA.AndroidModel.UsbScanBoxs;
 using System;
 
 namespace DALLALIN.RENRIRA.AndroidBusiness.Printers

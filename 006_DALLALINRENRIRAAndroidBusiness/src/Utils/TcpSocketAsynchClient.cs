@@ -109,7 +109,7 @@ namespace DALLALIN.RENRIRA.AndroidBusiness.Utils
             }
             catch (Exception ex)
             {
-                DALLALIN.RENRIRA.AndroidCommon.LogUtil.Error("发送数据错误", ex);
+                DALLALIN.RENRIRA.SELVITIA.Common.LogUtil.Error("发送数据错误", ex);
                 return false;
             }
         }
@@ -181,7 +181,7 @@ namespace DALLALIN.RENRIRA.AndroidBusiness.Utils
             }
             catch (Exception exx)
             {
-                DALLALIN.RENRIRA.AndroidCommon.LogUtil.Error("发送数据错误", exx);
+                DALLALIN.RENRIRA.SELVITIA.Common.LogUtil.Error("发送数据错误", exx);
                 return null;
             }
         }

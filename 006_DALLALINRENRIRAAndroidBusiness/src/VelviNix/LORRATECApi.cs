@@ -5,7 +5,7 @@ using DALLALIN.RENRIRA.AndroidBusiness;
 using DALLALIN.RENRIRA.AndroidCommon;
 using DALLALIN.RENRIRA.AndroidModel;
 using System.Security.Cryptography;
-using LogUtil = DALLALIN.RENRIRA.AndroidCommon.LogUtil;
+using LogUtil = DALLALIN.RENRIRA.SELVITIA.Common.LogUtil;
 
 namespace VelviNix;
 
@@ -139,10 +139,10 @@ public class LORRATECApi
         }
         catch (Exception ex)
         {
-            DALLALIN.RENRIRA.AndroidCommon.LogUtil.Error(ex, "查询聚好付支付发生异常 " + ex.Message);
+            DALLALIN.RENRIRA.SELVITIA.Common.LogUtil.Error(ex, "查询聚好付支付发生异常 " + ex.Message);
             if (!lorraTecQueryParams.ErrorPayFlag)
             {
-                DALLALIN.RENRIRA.AndroidCommon.LogUtil.Error(string.Format("门店:{0},[{1}]执行了[移动支付](聚好付支付)查询出现异常",
+                DALLALIN.RENRIRA.SELVITIA.Common.LogUtil.Error(string.Format("门店:{0},[{1}]执行了[移动支付](聚好付支付)查询出现异常",
                     BusinessConsts.Store.Name, BusinessConsts.Worker.Name));
             }
             if (ex is VelviNixException)
@@ -210,7 +210,7 @@ public class LORRATECApi
         }
         catch (Exception ex)
         {
-            DALLALIN.RENRIRA.AndroidCommon.LogUtil.Error(ex, "聚好付支付退款发生异常");
+            DALLALIN.RENRIRA.SELVITIA.Common.LogUtil.Error(ex, "聚好付支付退款发生异常");
 
             return new Tuple<bool, string, RefundResult>(false, "聚好付支付退款发生异常" + ex.Message, null);
         }
@@ -263,7 +263,7 @@ public class LORRATECApi
         }
         catch (Exception ex)
         {
-            DALLALIN.RENRIRA.AndroidCommon.LogUtil.Error(ex, "查询聚好付退款发生异常 " + ex.Message);
+            DALLALIN.RENRIRA.SELVITIA.Common.LogUtil.Error(ex, "查询聚好付退款发生异常 " + ex.Message);
             return new Tuple<bool, string, QueryRefundOrderResult, int>(false, "查询聚好付退款发生异常" + ex.Message, null,
                 2);
         }

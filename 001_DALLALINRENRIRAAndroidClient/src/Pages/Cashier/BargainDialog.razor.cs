@@ -6,9 +6,7 @@ using DALLALIN.RENRIRA.AndroidClient.Pages.Cashier.Components;
 using DALLALIN.RENRIRA.AndroidClient.Shared;
 using DALLALIN.RENRIRA.AndroidCommon;
 using DALLALIN.RENRIRA.AndroidModel;
-using DALLALIN.RENRIRA.AndroidModel.BusinessModels;
 using DALLALIN.RENRIRA.AndroidModel.DataModels;
-using DALLALIN.RENRIRA.AndroidModel.ModelVerify;
 using DALLALIN.RENRIRA.AndroidModel.VModels;
 
 namespace DALLALIN.RENRIRA.AndroidClient.Pages.Cashier;

@@ -19,7 +19,6 @@ using DALLALIN.RENRIRA.AndroidClient.Platforms.Android;
 using DALLALIN.RENRIRA.AndroidClient.Shared;
 using DALLALIN.RENRIRA.AndroidModel;
 using DALLALIN.RENRIRA.AndroidModel.DataModels;
-using DALLALIN.RENRIRA.AndroidModel.HttpModel;
 using DALLALIN.RENRIRA.AndroidModel.VModels;
 using CashierService = DALLALIN.RENRIRA.AndroidClient.Common.CashierService;
 using Color = System.Drawing.Color;

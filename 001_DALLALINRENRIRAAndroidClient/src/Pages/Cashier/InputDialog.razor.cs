@@ -4,7 +4,6 @@ using DALLALIN.RENRIRA.AndroidClient.Shared;
 using DALLALIN.RENRIRA.AndroidClient.Shared.JsInterops;
 using DALLALIN.RENRIRA.AndroidClient.Shared.Services;
 using DALLALIN.RENRIRA.AndroidModel;
-using DALLALIN.RENRIRA.AndroidModel.Enums;
 using DALLALIN.RENRIRA.AndroidBusiness;
 
 namespace DALLALIN.RENRIRA.AndroidClient.Pages.Cashier

@@ -1,11 +1,9 @@
 using BootstrapBlazor.Components;
 using Microsoft.AspNetCore.Components;
-using DALLALIN.RENRIRA.AndroidCommon.Extensions.String;
 using DALLALIN.RENRIRA.AndroidClient.Shared;
 using DALLALIN.RENRIRA.AndroidClient.Shared.JsInterops;
 using DALLALIN.RENRIRA.AndroidClient.Shared.Services;
 using DALLALIN.RENRIRA.AndroidModel;
-using DALLALIN.RENRIRA.AndroidModel.Enums;
 using DALLALIN.RENRIRA.AndroidBusiness;
 
 

@@ -8,7 +8,6 @@ using DALLALIN.RENRIRA.AndroidModel;
 using DALLALIN.RENRIRA.AndroidModel.DataModels;
 using DALLALIN.RENRIRA.AndroidModel.VModels;
 using DALLALIN.RENRIRA.AndroidBusiness;
-using DALLALIN.RENRIRA.AndroidModel.Enums;
 
 namespace DALLALIN.RENRIRA.AndroidClient.Pages.Cashier
 {

@@ -6,13 +6,9 @@ using DALLALIN.RENRIRA.AndroidClient.Data;
 using DALLALIN.RENRIRA.AndroidClient.Pages;
 using DALLALIN.RENRIRA.AndroidClient.Shared;
 using DALLALIN.RENRIRA.AndroidModel;
-using DALLALIN.RENRIRA.AndroidCommon.Extensions.String;
-using DALLALIN.RENRIRA.AndroidCommon.ValueCheckers;
 using SQLite;
-using DALLALIN.RENRIRA.AndroidModel.Enums;
 using DALLALIN.RENRIRA.AndroidBusiness;
 using static SQLite.SQLite3;
-using DALLALIN.RENRIRA.AndroidCommon.Attribute;
 using DALLALIN.RENRIRA.AndroidCommon.Helpers;
 
 namespace DALLALIN.RENRIRA.AndroidClient.Pages.Cashier

@@ -4,7 +4,6 @@ using Microsoft.AspNetCore.Components;
 using DALLALIN.RENRIRA.AndroidClient.Shared;
 using DALLALIN.RENRIRA.AndroidClient.Shared.JsInterops;
 using DALLALIN.RENRIRA.AndroidModel;
-using DALLALIN.RENRIRA.AndroidCommon.Helpers.Logger;
 using DALLALIN.RENRIRA.AndroidBusiness;
 
 namespace DALLALIN.RENRIRA.AndroidClient.Pages.Cashier

@@ -1,11 +1,9 @@
 using BootstrapBlazor.Components;
 using Microsoft.AspNetCore.Components;
-using DALLALIN.RENRIRA.AndroidCommon.Helpers.Logger;
 using DALLALIN.RENRIRA.AndroidClient.Shared;
 using DALLALIN.RENRIRA.AndroidClient.Shared.JsInterops;
 using DALLALIN.RENRIRA.AndroidClient.Shared.Services;
 using DALLALIN.RENRIRA.AndroidModel;
-using DALLALIN.RENRIRA.AndroidModel.Enums;
 using DALLALIN.RENRIRA.AndroidModel.VModels.Api;
 using DALLALIN.RENRIRA.AndroidBusiness;
 

@@ -1,14 +1,9 @@
 using BootstrapBlazor.Components;
 using Microsoft.AspNetCore.Components;
-using DALLALIN.RENRIRA.AndroidCommon.Extensions;
-using DALLALIN.RENRIRA.AndroidCommon.Helpers.Logger;
-using DALLALIN.RENRIRA.AndroidCommon.ValueCheckers;
 using DALLALIN.RENRIRA.AndroidClient.Shared;
 using DALLALIN.RENRIRA.AndroidClient.Shared.JsInterops;
 using DALLALIN.RENRIRA.AndroidModel;
-using DALLALIN.RENRIRA.AndroidModel.Enums;
 using DALLALIN.RENRIRA.AndroidModel.VModels;
-using DALLALIN.RENRIRA.AndroidCommon.Extensions.String;
 using DALLALIN.RENRIRA.AndroidBusiness;
 
 namespace DALLALIN.RENRIRA.AndroidClient.Pages.Cashier

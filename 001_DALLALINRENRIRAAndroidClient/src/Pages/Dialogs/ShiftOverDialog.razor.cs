@@ -8,7 +8,6 @@ using DALLALIN.RENRIRA.AndroidClient.Shared;
 using DALLALIN.RENRIRA.AndroidCommon;
 using DALLALIN.RENRIRA.AndroidModel;
 using DALLALIN.RENRIRA.AndroidModel.DataModels;
-using DALLALIN.RENRIRA.AndroidModel.ModelVerify;
 using DALLALIN.RENRIRA.AndroidModel.VModels;
 using System.Net.Http.Json;
 

@@ -3,7 +3,6 @@ using BootstrapBlazor.Components;
 using DALLALIN.RENRIRA.AndroidBusiness;
 using DALLALIN.RENRIRA.AndroidBusiness.Member;
 using DALLALIN.RENRIRA.AndroidBusiness.Synchronize.Upload;
-using DALLALIN.RENRIRA.AndroidCommon.Extensions;
 using DALLALIN.RENRIRA.AndroidCommon.Helpers;
 using DALLALIN.RENRIRA.AndroidBusiness.Order;
 using Newtonsoft.Json;
@@ -15,7 +14,6 @@ using DALLALIN.RENRIRA.AndroidClient.Pages.Order;
 using DALLALIN.RENRIRA.AndroidClient.Shared;
 using DALLALIN.RENRIRA.AndroidClient.Components;
 using DALLALIN.RENRIRA.AndroidModel;
-using DALLALIN.RENRIRA.AndroidModel.Enum;
 using DALLALIN.RENRIRA.AndroidModel.VModels;
 using Microsoft.AspNetCore.Components.Web;
 

@@ -6,7 +6,6 @@ using DALLALIN.RENRIRA.AndroidClient.Common;
 using DALLALIN.RENRIRA.AndroidClient.Data;
 using DALLALIN.RENRIRA.AndroidClient.Shared;
 using DALLALIN.RENRIRA.AndroidModel;
-using DALLALIN.RENRIRA.AndroidModel.Enum;
 namespace DALLALIN.RENRIRA.AndroidClient.Pages.Member
 {
     /// <summary>

@@ -2,12 +2,10 @@
 using BootstrapBlazor.Components;
 using DALLALIN.RENRIRA.AndroidBusiness;
 using DALLALIN.RENRIRA.AndroidBusiness.Member;
-using DALLALIN.RENRIRA.AndroidCommon.Extensions;
 using Newtonsoft.Json;
 using DALLALIN.RENRIRA.AndroidClient.Data;
 using DALLALIN.RENRIRA.AndroidClient.Shared;
 using DALLALIN.RENRIRA.AndroidModel;
-using DALLALIN.RENRIRA.AndroidModel.Enum;
 namespace DALLALIN.RENRIRA.AndroidClient.Pages.Member
 {
     /// <summary>

@@ -6,9 +6,7 @@ using Microsoft.JSInterop;
 using DALLALIN.RENRIRA.AndroidClient.Repositories;
 using DALLALIN.RENRIRA.AndroidClient.Services;
 using DALLALIN.RENRIRA.AndroidCommon;
-using DALLALIN.RENRIRA.AndroidCommon.Log;
 using DALLALIN.RENRIRA.AndroidModel;
-using DALLALIN.RENRIRA.AndroidModel.PageWorker;
 
 namespace DALLALIN.RENRIRA.AndroidClient.Pages.Member
 {

@@ -4,7 +4,6 @@ using Newtonsoft.Json;
 using DALLALIN.RENRIRA.AndroidClient.Repositories;
 using DALLALIN.RENRIRA.AndroidClient.Services;
 using DALLALIN.RENRIRA.AndroidCommon;
-using DALLALIN.RENRIRA.AndroidCommon.Utils;
 using DALLALIN.RENRIRA.AndroidModel;
 using DALLALIN.RENRIRA.AndroidModel.VModels;
 using DALLALIN.RENRIRA.AndroidModel.VModels.Api;

@@ -1,7 +1,6 @@
 using BootstrapBlazor.Components;
 using Microsoft.AspNetCore.Components;
 using DALLALIN.RENRIRA.AndroidModel;
-using DALLALIN.RENRIRA.AndroidModel.PageWorker;
 
 namespace DALLALIN.RENRIRA.AndroidClient.Pages.Member
 {

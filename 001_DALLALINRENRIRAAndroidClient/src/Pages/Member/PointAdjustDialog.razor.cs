@@ -4,7 +4,6 @@ using System.Numerics;
 using DALLALIN.RENRIRA.AndroidClient.Repositories;
 using DALLALIN.RENRIRA.AndroidClient.Shared;
 using DALLALIN.RENRIRA.AndroidCommon;
-using DALLALIN.RENRIRA.AndroidCommon.Log;
 using static DALLALIN.RENRIRA.AndroidModel.GlobalStaticConfig;
 using DALLALIN.RENRIRA.AndroidModel;
 

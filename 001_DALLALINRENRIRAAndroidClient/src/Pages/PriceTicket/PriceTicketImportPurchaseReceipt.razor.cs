@@ -6,9 +6,8 @@ using System.Collections.Generic;
 using DALLALIN.RENRIRA.AndroidClient.Utils;
 using DALLALIN.RENRIRA.AndroidModel;
 using DALLALIN.RENRIRA.AndroidModel.VModels.Api;
-using DALLALIN.RENRIRA.AndroidModel.VModels.Form;
 using DALLALIN.RENRIRA.AndroidClient.Models;
-using DALLALIN.RENRIRA.AndroidComm;
+using DALLALIN.RENRIRA.AndroidCommon;
 
 using DALLALIN.RENRIRA.AndroidClient.Shared;
 using DALLALIN.RENRIRA.AndroidClient.Data;

@@ -7,7 +7,6 @@ using DALLALIN.RENRIRA.AndroidClient.Business;
 using DALLALIN.RENRIRA.AndroidClient.Data;
 using DALLALIN.RENRIRA.AndroidClient.Shared;
 using DALLALIN.RENRIRA.AndroidModel;
-using DALLALIN.RENRIRA.AndroidModel.Enum;
 using DALLALIN.RENRIRA.AndroidModel.VModels.Api;
 using System;
 using System.Collections.Generic;

@@ -9,7 +9,6 @@ using DALLALIN.RENRIRA.AndroidClient.Pages.Common;
 using DALLALIN.RENRIRA.AndroidClient.Shared;
 using DALLALIN.RENRIRA.AndroidClient.Utils;
 using DALLALIN.RENRIRA.AndroidModel;
-using DALLALIN.RENRIRA.AndroidModel.DataModel.Print.Validate;
 using DALLALIN.RENRIRA.AndroidModel.VModels.Api;
 using System;
 

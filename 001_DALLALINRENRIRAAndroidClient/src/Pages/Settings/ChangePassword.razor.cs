@@ -3,10 +3,9 @@ using DALLALIN.RENRIRA.AndroidClient.Data;
 using DALLALIN.RENRIRA.AndroidClient.Shared;
 using System;
 using System.Collections.Generic;
-using DALLALIN.RENRIRA.AndroidModel.VModels.Form;
 using Microsoft.AspNetCore.Components;
 using DALLALIN.RENRIRA.AndroidClient.Models;
-using DALLALIN.RENRIRA.AndroidComm;
+using DALLALIN.RENRIRA.AndroidCommon;
 
 namespace DALLALIN.RENRIRA.AndroidClient.Pages.Settings
 {

@@ -12,7 +12,6 @@ using PrintItemAlign = DALLALIN.RENRIRA.AndroidBusiness.PrintEngine.PrintItemAli
 using DALLALIN.RENRIRA.AndroidBusiness.PrintEngine.Define;
 using DALLALIN.RENRIRA.AndroidBusiness.PrintEngine.Template;
 using DALLALIN.RENRIRA.AndroidCommon.Helpers;
-using DALLALIN.RENRIRA.AndroidModel.Enum;
 using System.Text.Json;
 using DALLALIN.RENRIRA.AndroidBusiness.EventProcessing;
 using DALLALIN.RENRIRA.AndroidClient.Data.PrintData;

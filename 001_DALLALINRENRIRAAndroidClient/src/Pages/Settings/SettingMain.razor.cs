@@ -6,7 +6,7 @@ using DALLALIN.RENRIRA.AndroidClient.Data;
 using DALLALIN.RENRIRA.AndroidClient.Pages.Common;
 using DALLALIN.RENRIRA.AndroidClient.Shared;
 using DALLALIN.RENRIRA.AndroidClient.Utils;
-using DALLALIN.RENRIRA.AndroidComm.FileUtil;
+using DALLALIN.RENRIRA.AndroidCommon;
 using DALLALIN.RENRIRA.AndroidModel;
 using DALLALIN.RENRIRA.AndroidModel.VModels.Api;
 

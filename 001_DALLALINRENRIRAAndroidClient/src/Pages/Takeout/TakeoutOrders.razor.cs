@@ -4,7 +4,6 @@ using DALLALIN.RENRIRA.AndroidBusiness;
 using DALLALIN.RENRIRA.AndroidClient.Data;
 using DALLALIN.RENRIRA.AndroidClient.Shared;
 using DALLALIN.RENRIRA.AndroidModel;
-using DALLALIN.RENRIRA.AndroidModel.Interface.Client;
 using DALLALIN.RENRIRA.AndroidModel.VModels.Api;
 using System;
 using System.Collections.Generic;

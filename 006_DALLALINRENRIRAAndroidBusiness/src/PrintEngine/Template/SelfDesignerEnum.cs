@@ -1,4 +1,4 @@
-using DALLALIN.RENRIRA.AndroidCommon.Attributes;
+using DALLALIN.RENRIRA.SELVITIA.Common.Attributes;
 
 namespace DALLALIN.RENRIRA.AndroidBusiness.PrintEngine.Template;
 

@@ -1,0 +1,23 @@
+namespace DALLALIN.RENRIRA.AndroidModel
+{
+    /// <summary>
+    /// 会员礼品
+    /// </summary>
+    public class MemberGiftInfo
+    {
+        /// <summary>
+        /// 名称
+        /// </summary>
+        public string Name { get; set; }
+
+        /// <summary>
+        /// 积分
+        /// </summary>
+        public decimal Point { get; set; }
+
+        /// <summary>
+        /// 数量
+        /// </summary>
+        public decimal Quantity { get; set; }
+    }
+}

@@ -1,0 +1,26 @@
+using SQLite;
+
+namespace DALLALIN.RENRIRA.AndroidModel
+{
+    /// <summary>
+    /// 线上支付流水（pos_online_pay_log）
+    /// </summary>
+    [Table("pos_online_pay_log")]
+    public class OnLinePayLog : BaseEntity
+    {
+        /// <summary>
+        /// 支付单号
+        /// </summary>
+        public string PayNo { get; set; }
+
+        /// <summary>
+        /// 支付方式编码
+        /// </summary>
+        public string PayTypeNo { get; set; }
+
+        /// <summary>
+        /// 支付状态：1已支付，0已撤销
+        /// </summary>
+        public int PayStatus { get; set; }
+    }
+}

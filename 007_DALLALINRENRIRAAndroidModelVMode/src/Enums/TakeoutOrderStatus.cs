@@ -1,0 +1,33 @@
+namespace DALLALIN.RENRIRA.AndroidModel
+{
+    /// <summary>
+    /// 外卖订单状态（0为无法识别的状态）
+    /// </summary>
+    public enum TakeoutOrderStatus
+    {
+        /// <summary>
+        /// 待处理
+        /// </summary>
+        NeedHandle = 1,
+
+        /// <summary>
+        /// 已接单
+        /// </summary>
+        Received = 2,
+
+        /// <summary>
+        /// 已完成
+        /// </summary>
+        Finished = 3,
+
+        /// <summary>
+        /// 已拒单
+        /// </summary>
+        Rejected = 4,
+
+        /// <summary>
+        /// 已取消
+        /// </summary>
+        Canceled = -1,
+    }
+}

@@ -1,0 +1,13 @@
+namespace DALLALIN.RENRIRA.AndroidModel.VModels.Api
+{
+    /// <summary>
+    /// 分页数据应答
+    /// </summary>
+    public class BasePagerResponseData<T>
+    {
+        /// <summary>
+        /// 本页数据
+        /// </summary>
+        public List<T> ListData { get; set; }
+    }
+}

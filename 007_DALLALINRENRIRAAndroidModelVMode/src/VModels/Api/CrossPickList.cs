@@ -1,0 +1,9 @@
+namespace DALLALIN.RENRIRA.AndroidModel.VModels.Api
+{
+    /// <summary>
+    /// 跨店取货记录
+    /// </summary>
+    public class CrossPickList
+    {
+    }
+}

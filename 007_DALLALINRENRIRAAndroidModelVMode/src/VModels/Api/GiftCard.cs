@@ -1,0 +1,9 @@
+namespace DALLALIN.RENRIRA.AndroidModel.VModels.Api
+{
+    /// <summary>
+    /// 礼品卡
+    /// </summary>
+    public class GiftCard
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace DALLALIN.RENRIRA.AndroidModel.VModels.Api
+{
+    /// <summary>
+    /// 礼品卡退款结果
+    /// </summary>
+    public class GiftCardTradeRefundResponse
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace DALLALIN.RENRIRA.AndroidModel.VModels.Api
+{
+    /// <summary>
+    /// 价签单明细
+    /// </summary>
+    public class ProductPriceLabelTicketDetailResponse
+    {
+    }
+}

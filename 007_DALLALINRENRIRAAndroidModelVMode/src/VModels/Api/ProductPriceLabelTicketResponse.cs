@@ -1,0 +1,9 @@
+namespace DALLALIN.RENRIRA.AndroidModel.VModels.Api
+{
+    /// <summary>
+    /// 价签单
+    /// </summary>
+    public class ProductPriceLabelTicketResponse
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace DALLALIN.RENRIRA.AndroidModel.VModels.Api
+{
+    /// <summary>
+    /// 注册结果
+    /// </summary>
+    public class RegiserResponse
+    {
+    }
+}

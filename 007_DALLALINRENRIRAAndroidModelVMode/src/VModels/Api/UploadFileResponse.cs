@@ -1,0 +1,9 @@
+namespace DALLALIN.RENRIRA.AndroidModel.VModels.Api
+{
+    /// <summary>
+    /// 文件上传结果
+    /// </summary>
+    public class UploadFileResponse
+    {
+    }
+}
