@@ -20,4 +20,8 @@ public partial class Main : IDisposable
     {
         await base.OnInitializedAsync();
     }
+
+    public void Dispose()
+    {
+    }
 }

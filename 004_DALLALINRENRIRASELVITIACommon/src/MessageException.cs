@@ -10,6 +10,10 @@ namespace DALLALIN.RENRIRA.SELVITIA.Common
         {
         }
 
+        public MessageException(string message, Exception innerException) : base(message, innerException)
+        {
+        }
+
         public static MessageException GetException(string message)
         {
             return new MessageException(message);

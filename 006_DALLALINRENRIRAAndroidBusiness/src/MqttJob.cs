@@ -2,7 +2,6 @@ using System.Text;
 using Microsoft.Maui.Devices;
 using Microsoft.Maui.Platform;
 using MQTTnet;
-using MQTTnet.Client;
 using DALLALIN.RENRIRA.AndroidBusiness.Apis;
 using DALLALIN.RENRIRA.AndroidBusiness.Tasks;
 using DALLALIN.RENRIRA.AndroidCommon;
@@ -20,6 +19,12 @@ namespace DALLALIN.RENRIRA.AndroidBusiness
         private static SemaphoreSlim _mqttLock = new SemaphoreSlim(1);
 
         private static IMqttClient _mqttClient = null;
+
+        /// <summary>
+        /// MQTT服务地址与端口，环境变量POS_MQTT_HOST、POS_MQTT_PORT可改写
+        /// </summary>
+        private static readonly string MqttHost = Environment.GetEnvironmentVariable("POS_MQTT_HOST") ?? "iot.mqtt-broker.example";
+        private static readonly int MqttPort = (Environment.GetEnvironmentVariable("POS_MQTT_PORT") ?? "1883").ToInt(1883);
 
         private static bool _isConnecting = false;
         
@@ -67,7 +72,7 @@ namespace DALLALIN.RENRIRA.AndroidBusiness
             {
                 _isConnecting = true;
 
-                var mqttFactory = new MqttFactory();
+                var mqttFactory = new MqttClientFactory();
 
                 //创建mqtt客户端
                 if (_mqttClient == null)
@@ -82,7 +87,7 @@ namespace DALLALIN.RENRIRA.AndroidBusiness
                     
                     // 连接mqtt服务器
                     var mqttClientOptions = new MqttClientOptionsBuilder()
-                        .WithTcpServer("iot.mqtt-broker.example", 1883)
+                        .WithTcpServer(MqttHost, MqttPort)
                         .WithClientId(clientId)
                         .Build();
 

@@ -8,7 +8,7 @@ using System;
 
 namespace DALLALIN.RENRIRA.AndroidBusiness;
 
-public class OrderBusiness : BaseBusiness
+public partial class OrderBusiness : BaseBusiness
 {
     private bool? _canSendTotalAmountToGuestShow = null;
 

@@ -2,7 +2,6 @@ using System.Net;
 using Newtonsoft.Json;
 using DALLALIN.RENRIRA.AndroidBusiness.PrintEngine;
 using DALLALIN.RENRIRA.AndroidBusiness.PrintEngine.Define;
-using DALLALIN.RENRIRA.AndroidBusiness.PrintEngine.GraphicsSharp;
 using DALLALIN.RENRIRA.AndroidBusiness.PrintEngine.Printer;
 using DALLALIN.RENRIRA.AndroidBusiness.PrintEngine.Template;
 using DALLALIN.RENRIRA.AndroidBusiness.Utils;

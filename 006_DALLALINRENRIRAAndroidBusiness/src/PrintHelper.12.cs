@@ -7,7 +7,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using static DALLALIN.RENRIRA.AndroidBusiness.PrintEngine.Printer;
+using DALLALIN.RENRIRA.AndroidBusiness.PrintEngine.Printer;
 
 namespace DALLALIN.RENRIRA.AndroidBusiness;
 

@@ -116,7 +116,7 @@ namespace DALLALIN.RENRIRA.AndroidBusiness
                 }
                 else
                 {
-                    LogUtil.Error("生成条码错误<" + result.Item2 + ">", null);
+                    LogUtil.Error("生成条码错误<" + result.Item2 + ">", (Exception)null);
                     variable.Add("#条形码#", string.Empty);
                 }
             }

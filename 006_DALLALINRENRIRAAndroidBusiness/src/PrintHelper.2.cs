@@ -1,5 +1,6 @@
 using DALLALIN.RENRIRA.AndroidBusiness.PrintEngine;
 using DALLALIN.RENRIRA.AndroidBusiness.PrintEngine.Printer;
+using DALLALIN.RENRIRA.AndroidBusiness.PrintEngine.TicketSetting;
 using DALLALIN.RENRIRA.AndroidBusiness.Utils;
 using DALLALIN.RENRIRA.AndroidCommon;
 using DALLALIN.RENRIRA.AndroidModel;

@@ -2,6 +2,7 @@ using Newtonsoft.Json.Linq;
 using DALLALIN.RENRIRA.AndroidBusiness.PrintEngine;
 using DALLALIN.RENRIRA.AndroidBusiness.PrintEngine.Define;
 using DALLALIN.RENRIRA.AndroidBusiness.PrintEngine.Printer;
+using DALLALIN.RENRIRA.AndroidBusiness.PrintEngine.TicketSetting;
 using DALLALIN.RENRIRA.AndroidCommon;
 using DALLALIN.RENRIRA.AndroidModel;
 using DALLALIN.RENRIRA.AndroidModel.DataModels;
@@ -592,7 +593,7 @@ namespace DALLALIN.RENRIRA.AndroidBusiness
 
             printerObject.HeaderLines = printer.HeaderLines;
             printerObject.FooterLines = printer.FooterLines;
-            printerObject.Rotation = printer.Rotation;
+            printerObject.Rotation = printer.Rotation.ToInt();
 
             return printerObject;
         }

@@ -1,6 +1,5 @@
 using DALLALIN.RENRIRA.AndroidBusiness.PrintEngine.Define;
 using DALLALIN.RENRIRA.AndroidBusiness.PrintEngine.Printer;
-using DALLALIN.RENRIRA.AndroidBusiness.Rabbit.Pay;
 using DALLALIN.RENRIRA.AndroidBusiness.Utils;
 using DALLALIN.RENRIRA.AndroidCommon;
 using DALLALIN.RENRIRA.AndroidModel;
@@ -455,13 +454,13 @@ namespace DALLALIN.RENRIRA.AndroidBusiness
         /// header fields and one list source with a name, spec and quantity for each item. The keys
         /// must match the placeholders in the printer template exactly.
         /// </summary>
-        private static List<Printer.VariableValue> BuilderDepositTicketVariable(DepositOrder order, string title)
+        private static List<PrintEngine.Printer.VariableValue> BuilderDepositTicketVariable(DepositOrder order, string title)
         {
-            List<Printer.VariableValue> variableValues = new List<Printer.VariableValue>();
+            List<PrintEngine.Printer.VariableValue> variableValues = new List<PrintEngine.Printer.VariableValue>();
 
-            var value = new Printer.VariableValue();
+            var value = new PrintEngine.Printer.VariableValue();
             value.Key = "默认数据源";
-            value.DataType = Printer.DataType.Simple;
+            value.DataType = PrintEngine.Printer.DataType.Simple;
             var val = new Dictionary<string, string>();
             // Dictionary.Add throws on a duplicate key, so every placeholder here must stay
             // unique.
@@ -481,9 +480,9 @@ namespace DALLALIN.RENRIRA.AndroidBusiness
             value.Value = JsonUtils.Serialize(val);
             variableValues.Add(value);
 
-            value = new Printer.VariableValue();
+            value = new PrintEngine.Printer.VariableValue();
             value.Key = "商品列表";
-            value.DataType = Printer.DataType.List;
+            value.DataType = PrintEngine.Printer.DataType.List;
             List<Dictionary<string, string>> vals = new List<Dictionary<string, string>>();
             // With no items, the list source is still sent, serialized as an empty list.
             if (order.Items != null && order.Items.Count > 0)
@@ -550,12 +549,12 @@ namespace DALLALIN.RENRIRA.AndroidBusiness
         /// This builds the single simple variable source for a points-to-balance slip. Every amount
         /// and point value arrives as a string and is parsed here.
         /// </summary>
-        private static List<Printer.VariableValue> BuilderVipRechargeAmountVariable(MemberPointExchange response, string exchangeMode, string exchangeRatio, Member member)
+        private static List<PrintEngine.Printer.VariableValue> BuilderVipRechargeAmountVariable(MemberPointExchange response, string exchangeMode, string exchangeRatio, Member member)
         {
-            List<Printer.VariableValue> variableValues = new List<Printer.VariableValue>();
-            var value = new Printer.VariableValue();
+            List<PrintEngine.Printer.VariableValue> variableValues = new List<PrintEngine.Printer.VariableValue>();
+            var value = new PrintEngine.Printer.VariableValue();
             value.Key = "默认数据源";
-            value.DataType = Printer.DataType.Simple;
+            value.DataType = PrintEngine.Printer.DataType.Simple;
             var val = new Dictionary<string, string>();
             val.Add("@门店名称@", BusinessConsts.Store.PrintName);
             val.Add("@门店编码@", BusinessConsts.StoreNo);

@@ -22,8 +22,8 @@ namespace DALLALIN.RENRIRA.AndroidBusiness
         /// </summary>
         private static List<DALLALIN.RENRIRA.AndroidBusiness.PrintEngine.Printer.VariableValue> BuilderVipTimeRechargeTicketVariable(MemberTimesRechargeOrder response)
         {
-            List<Printer.VariableValue> vars = new List<Printer.VariableValue>();
-            Printer.VariableValue defVar = new Printer.VariableValue();
+            List<PrintEngine.Printer.VariableValue> vars = new List<PrintEngine.Printer.VariableValue>();
+            PrintEngine.Printer.VariableValue defVar = new PrintEngine.Printer.VariableValue();
             defVar.Key = "默认数据源";
             defVar.DataType = DALLALIN.RENRIRA.AndroidBusiness.PrintEngine.Printer.DataType.Simple;
             Dictionary<string, string> defValue = new Dictionary<string, string>();
@@ -114,8 +114,8 @@ namespace DALLALIN.RENRIRA.AndroidBusiness
         /// </summary>
         private static List<DALLALIN.RENRIRA.AndroidBusiness.PrintEngine.Printer.VariableValue> BuilderVipRechargeErrorTicketVariable(Dictionary<string, object> dic)
         {
-            List<Printer.VariableValue> vars = new List<Printer.VariableValue>();
-            Printer.VariableValue defVar = new Printer.VariableValue();
+            List<PrintEngine.Printer.VariableValue> vars = new List<PrintEngine.Printer.VariableValue>();
+            PrintEngine.Printer.VariableValue defVar = new PrintEngine.Printer.VariableValue();
             defVar.Key = "默认数据源";
             defVar.DataType = DALLALIN.RENRIRA.AndroidBusiness.PrintEngine.Printer.DataType.Simple;
             Dictionary<string, string> defValue = new Dictionary<string, string>();
@@ -188,11 +188,11 @@ namespace DALLALIN.RENRIRA.AndroidBusiness
         /// </summary>
         private static List<DALLALIN.RENRIRA.AndroidBusiness.PrintEngine.Printer.VariableValue> BuilderConsumeTimesVariable(MemberConsumeTimesResponse consumeTimesData, string description)
         {
-            List<Printer.VariableValue> vars = new List<Printer.VariableValue>();
+            List<PrintEngine.Printer.VariableValue> vars = new List<PrintEngine.Printer.VariableValue>();
             if (consumeTimesData != null)
             {
                 #region 添加默认数据源
-                Printer.VariableValue defVar = new Printer.VariableValue();
+                PrintEngine.Printer.VariableValue defVar = new PrintEngine.Printer.VariableValue();
                 defVar.Key = "默认数据源";
                 defVar.DataType = DALLALIN.RENRIRA.AndroidBusiness.PrintEngine.Printer.DataType.Simple;
                 Dictionary<string, string> defValue = new Dictionary<string, string>();
@@ -211,7 +211,7 @@ namespace DALLALIN.RENRIRA.AndroidBusiness
                 vars.Add(defVar);
                 #endregion
                 #region 添加计次消费汇总
-                defVar = new Printer.VariableValue();
+                defVar = new PrintEngine.Printer.VariableValue();
                 defVar.Key = "计次消费汇总";
                 defVar.DataType = DALLALIN.RENRIRA.AndroidBusiness.PrintEngine.Printer.DataType.List;
                 List<Dictionary<string, string>> defValueList = new List<Dictionary<string, string>>();

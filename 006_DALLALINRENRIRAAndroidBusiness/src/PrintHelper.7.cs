@@ -1,6 +1,5 @@
 using Microsoft.Maui.Media;
 using DALLALIN.RENRIRA.AndroidBusiness.PrintEngine.Printer;
-using DALLALIN.RENRIRA.AndroidBusiness.PrintEngine.Serialization;
 using DALLALIN.RENRIRA.AndroidBusiness.Utils;
 using DALLALIN.RENRIRA.AndroidCommon;
 using DALLALIN.RENRIRA.AndroidModel;

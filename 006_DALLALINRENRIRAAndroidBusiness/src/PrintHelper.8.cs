@@ -294,7 +294,7 @@ namespace DALLALIN.RENRIRA.AndroidBusiness
             }
         }
 
-        private static async Task<bool> PrintTicket(PrintTicketEnum ticket, PrinterObject pobject, List<VariableValue> args, string busNo, List<PrintContent> printContents = null)
+        private static async Task<bool> PrintTicket(PrintTicketEnum ticket, PrinterObject pobject, List<VariableValue> args, string busNo = null, List<PrintContent> printContents = null)
         {
             bool isException = false;
             try

@@ -5,12 +5,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using DALLALIN.RENRIRA.AndroidBusiness.Utils;
-using DALLALIN.RENRIRA.AndroidBusiness.PrintEngine.Printer.Report;
-using DALLALIN.RENRIRA.AndroidBusiness.PrintEngine.Printer.HmQuickPay_58mm;
-using DALLALIN.RENRIRA.AndroidBusiness.PrintEngine.Printer.ItemCount;
-using DALLALIN.RENRIRA.AndroidBusiness.PrintEngine.Printer.ItemGroup;
-using DALLALIN.RENRIRA.AndroidBusiness.PrintEngine.Printer.QuickPay_58mm;
-using DALLALIN.RENRIRA.AndroidBusiness.PrintEngine.Printer.TimeCard;
 namespace DALLALIN.RENRIRA.AndroidBusiness
 {
     /// <summary>
@@ -207,7 +201,7 @@ namespace DALLALIN.RENRIRA.AndroidBusiness
                         {
                             var dicInfo2 = new Dictionary<string, string>
                             {
-                                { "@POS收入来源@", StringExpand.PadBSide("销售", length, ' ') }
+                                { "@POS收入来源@", StringExtend.PadBSide("销售", length, ' ') }
                             };
                             dicInfo2.Add("@单数@", salePay.Quantity.ToString());
                             dicInfo2.Add("@金额@",
@@ -222,7 +216,7 @@ namespace DALLALIN.RENRIRA.AndroidBusiness
                         {
                             var dicInfo2 = new Dictionary<string, string>
                             {
-                                { "@POS收入来源@", StringExpand.PadBSide("退货", length, ' ') }
+                                { "@POS收入来源@", StringExtend.PadBSide("退货", length, ' ') }
                             };
                             dicInfo2.Add("@单数@", refundPay.Quantity.ToString());
                             dicInfo2.Add("@金额@",

@@ -6,7 +6,7 @@ namespace DALLALIN.RENRIRA.AndroidBusiness;
 /// Print(msgs) passes close = false to the two-argument overload, so the parameter defaults in
 /// subclasses apply only when calling through the subclass type.
 /// </summary>
-public abstract class Printer
+public abstract class Printer : PrintEngine.Printer.IPrinter
 {
     public abstract Task Print(List<string> msgs, bool close);
     public abstract Task Print(List<byte[]> msgs, bool close);

@@ -10,6 +10,55 @@ namespace DALLALIN.RENRIRA.AndroidBusiness
 {
     public partial class PromotionBusiness
     {
+        #region 计算上下文
+
+        /// <summary>
+        /// 当前计算的订单
+        /// </summary>
+        private PromotionOrder order;
+
+        /// <summary>
+        /// 当前计算的促销方案
+        /// </summary>
+        private PromotionTicket ticket;
+
+        /// <summary>
+        /// 当前促销方案编号
+        /// </summary>
+        private string promotionId;
+
+        /// <summary>
+        /// 参与的促销记录
+        /// </summary>
+        private List<PromotionOrder> attendPromotions = new List<PromotionOrder>();
+
+        /// <summary>
+        /// 方案商品规则（按商品编号）
+        /// </summary>
+        private Dictionary<string, PromotionProduct> productList = new Dictionary<string, PromotionProduct>();
+
+        /// <summary>
+        /// 方案指定的商品规格
+        /// </summary>
+        private List<string> whiteSpecIds = new List<string>();
+
+        /// <summary>
+        /// 方案赠品
+        /// </summary>
+        private List<PromotionGiftProduct> combinationGiftProducts = new List<PromotionGiftProduct>();
+
+        /// <summary>
+        /// 赠品转订单商品
+        /// </summary>
+        private OrderItemProductMapper orderItemProductMapper = new OrderItemProductMapper();
+
+        /// <summary>
+        /// 应用的商品规则
+        /// </summary>
+        private List<PromotionProduct> ApplyPromotionList = new List<PromotionProduct>();
+
+        #endregion
+
         #region 满足满赠
 
         /// <summary>
@@ -222,7 +271,7 @@ namespace DALLALIN.RENRIRA.AndroidBusiness
                     PromotionPlan = ticket.Type,
                     ScheduleId = ticket.ScheduleId,
                     ScheduleSn = ticket.ScheduleSn,
-                    PromotionType = (int)PromotionType.FullReduction,
+                    PromotionType = PromotionType.FullReduction,
                     GiftProducts = giftProducts,
                     EffectItems = giftProducts.Select(x => x.OrderItem).ToList()
                 };
@@ -480,7 +529,7 @@ namespace DALLALIN.RENRIRA.AndroidBusiness
                     PromotionPlan = ticket.Type,
                     ScheduleId = ticket.ScheduleId,
                     ScheduleSn = ticket.ScheduleSn,
-                    PromotionType = (int)PromotionType.FullReduction,
+                    PromotionType = PromotionType.FullReduction,
                     GiftProducts = giftMixProducts,
                     EffectItems = giftMixProducts.Select(x => x.OrderItem).ToList()
                 };
@@ -660,7 +709,7 @@ namespace DALLALIN.RENRIRA.AndroidBusiness
                     PromotionPlan = ticket.Type,
                     ScheduleId = ticket.ScheduleId,
                     ScheduleSn = ticket.ScheduleSn,
-                    PromotionType = (int)PromotionType.FullReduction,
+                    PromotionType = PromotionType.FullReduction,
                     GiftProducts = giftMixProducts,
                     EffectItems = giftMixProducts.Select(x => x.OrderItem).ToList()
                 };
@@ -843,7 +892,7 @@ namespace DALLALIN.RENRIRA.AndroidBusiness
                         PromotionPlan = ticket.Type,
                         ScheduleId = ticket.ScheduleId,
                         ScheduleSn = ticket.ScheduleSn,
-                        PromotionType = (int)PromotionType.FullReduction,
+                        PromotionType = PromotionType.FullReduction,
                         GiftProducts = giftMixProducts,
                         EffectItems = giftMixProducts.Select(x => x.OrderItem).ToList()
                     };
@@ -1021,7 +1070,7 @@ namespace DALLALIN.RENRIRA.AndroidBusiness
                         PromotionPlan = ticket.Type,
                         ScheduleId = ticket.ScheduleId,
                         ScheduleSn = ticket.ScheduleSn,
-                        PromotionType = (int)PromotionType.FullReduction,
+                        PromotionType = PromotionType.FullReduction,
                         GiftProducts = giftMixProducts,
                         EffectItems = giftMixProducts.Select(x => x.OrderItem).ToList()
                     };
@@ -1346,7 +1395,7 @@ namespace DALLALIN.RENRIRA.AndroidBusiness
                     PromotionPlan = ticket.Type,
                     ScheduleId = ticket.ScheduleId,
                     ScheduleSn = ticket.ScheduleSn,
-                    PromotionType = (int)PromotionType.FullReduction,
+                    PromotionType = PromotionType.FullReduction,
                     GiftProducts = giftProducts,
                     EffectItems = giftProducts.Select(x => x.OrderItem).ToList()
                 };

@@ -30,6 +30,34 @@ namespace DALLALIN.RENRIRA.AndroidBusiness
         }
 
         /// <summary>
+        /// 归整赠品特价：赠品规格有特价规则时，赠品的赠后价格取规则特价
+        /// </summary>
+        /// <param name="giftProducts">赠品</param>
+        /// <param name="specRules">匹配的商品特价规则</param>
+        /// <param name="blackSpecIds">不参与的规格，空时不限</param>
+        /// <param name="whiteSpecIds">只参与的规格，空时不限</param>
+        /// <param name="items">赠品须在其中的明细，空时不限</param>
+        private void OverflowIntegralGift(List<PromotionGiftProduct> giftProducts, List<PromotionProduct> specRules, List<string> blackSpecIds, List<string> whiteSpecIds, List<OrderItem> items)
+        {
+            if (giftProducts == null || specRules == null)
+                return;
+            foreach (var gift in giftProducts)
+            {
+                if (blackSpecIds != null && blackSpecIds.Contains(gift.DetailId))
+                    continue;
+                if (whiteSpecIds != null && whiteSpecIds.Count > 0 && !whiteSpecIds.Contains(gift.DetailId))
+                    continue;
+                if (items != null && !items.Exists(x => x.SpecId == gift.DetailId))
+                    continue;
+                var specRule = specRules.FirstOrDefault(x => x.SpecId == gift.DetailId);
+                if (specRule != null)
+                {
+                    gift.ItemPriceAfter = specRule.SpecialPrice;
+                }
+            }
+        }
+
+        /// <summary>
         /// 自动验证折让
         /// </summary>
         /// <param name="args">折让参数</param>

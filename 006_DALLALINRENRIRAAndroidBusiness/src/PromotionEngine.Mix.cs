@@ -24,7 +24,7 @@ namespace DALLALIN.RENRIRA.AndroidBusiness
         private void ByClassicMix(PromotionOrder order, PromotionAttempt attempt)
         {
             //加载整单优先特价
-            var attendPromotion = attempt.ftOfOrder.attendPromotions.FirstOrDefault(x => x.OnlineFlag == 1 && (x.PromotionPlan == (int)PromotionType.搭配 || x.PromotionPlan == (int)PromotionType.折扣) && x.GiftFlag == true);
+            var attendPromotion = attempt.ftOfOrder.attendPromotions.FirstOrDefault(x => x.OnlineFlag == 1 && (x.PromotionType == PromotionType.搭配 || x.PromotionType == PromotionType.折扣) && x.GiftFlag == true);
             if (attendPromotion.IsNull() || attendPromotion.SplitList.IsEmpty())
                 return;
             //加载策略
@@ -83,7 +83,7 @@ namespace DALLALIN.RENRIRA.AndroidBusiness
                         promotionOrder.PromotionId = attempt.promotionId;
                         // The list is created on first use so that repeated promotions add to it.
                         if (searchItems.FirstOrDefault().AttendPromotions == null)
-                            searchItems.FirstOrDefault().AttendPromotions = new List<PromotionOrder>();
+                            searchItems.FirstOrDefault().AttendPromotions = new List<PromotionItem>();
                         searchItems.FirstOrDefault().AttendPromotions.Add(promotionOrder);
                     }
                 }

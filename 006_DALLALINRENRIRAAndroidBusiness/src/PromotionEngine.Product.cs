@@ -75,7 +75,7 @@ namespace DALLALIN.RENRIRA.AndroidBusiness
         private void ByClassicCommodity(PromotionOrder order, PromotionAttempt attempt)
         {
             //加载整单优先特价
-            var attendPromotion = attempt.ftOfOrder.attendPromotions.FirstOrDefault(x => x.OnlineFlag == 1 && x.PromotionPlan == (int)PromotionType.组合 && x.GiftFlag == false);
+            var attendPromotion = attempt.ftOfOrder.attendPromotions.FirstOrDefault(x => x.OnlineFlag == 1 && x.PromotionType == PromotionType.组合 && x.GiftFlag == false);
             // Runs only after an earlier pass has recorded an active non-gift combination record,
             // so this step depends on that order of calls.
             if (attendPromotion.IsNull() || attendPromotion.OnlineFlag != 1)

@@ -64,7 +64,7 @@ namespace DALLALIN.RENRIRA.AndroidBusiness
                         promotionOrder.PromotionId = attempt.promotionId;
                         promotionOrder.ScheduleId = attempt.ftOfOrder.ticket.ScheduleId;
                         promotionOrder.ScheduleSn = attempt.ftOfOrder.ticket.ScheduleSn;
-                        promotionOrder.PromotionMode = 1;
+                        promotionOrder.PromotionMode = "1";
                         promotionOrder.EffectItems = items;
                         promotionOrder.Reason = $"满金额减:{strategy.ticket.Title}";
                         promotionOrder.PromotionReason = fineRule.Name;
@@ -127,7 +127,7 @@ namespace DALLALIN.RENRIRA.AndroidBusiness
                         promotionOrder.PromotionId = attempt.promotionId;
                         promotionOrder.ScheduleId = attempt.ftOfOrder.ticket.ScheduleId;
                         promotionOrder.ScheduleSn = attempt.ftOfOrder.ticket.ScheduleSn;
-                        promotionOrder.PromotionMode = 1;
+                        promotionOrder.PromotionMode = "1";
                         promotionOrder.EffectItems = items;
                         promotionOrder.Reason = $"阶梯赠送:{strategy.ticket.Title}";
                         promotionOrder.PromotionReason = fineRule.Name;
@@ -185,7 +185,7 @@ namespace DALLALIN.RENRIRA.AndroidBusiness
                         promotionOrder.PromotionId = attempt.promotionId;
                         promotionOrder.ScheduleId = attempt.ftOfOrder.ticket.ScheduleId;
                         promotionOrder.ScheduleSn = attempt.ftOfOrder.ticket.ScheduleSn;
-                        promotionOrder.PromotionMode = 1;
+                        promotionOrder.PromotionMode = "1";
                         promotionOrder.EffectItems = items;
                         promotionOrder.Reason = $"满数量折扣:{strategy.ticket.Title}";
                         promotionOrder.PromotionReason = fineRule.Name;
@@ -241,7 +241,7 @@ namespace DALLALIN.RENRIRA.AndroidBusiness
                         promotionOrder.PromotionId = attempt.promotionId;
                         promotionOrder.ScheduleId = attempt.ftOfOrder.ticket.ScheduleId;
                         promotionOrder.ScheduleSn = attempt.ftOfOrder.ticket.ScheduleSn;
-                        promotionOrder.PromotionMode = 1;
+                        promotionOrder.PromotionMode = "1";
                         promotionOrder.EffectItems = items;
                         promotionOrder.Reason = $"阶梯赠送:{strategy.ticket.Title}";
                         promotionOrder.PromotionReason = fineRule.Name;

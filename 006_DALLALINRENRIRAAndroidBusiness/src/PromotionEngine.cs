@@ -239,7 +239,7 @@ namespace DALLALIN.RENRIRA.AndroidBusiness
                                 { 
                                     break;
                                 }
-                                var product = products.FirstOrDefault(OrderBusiness.Instance.ProductConditionHandler());
+                                var product = products.FirstOrDefault(OrderBusiness.Instance.ProductConditionHandler(item));
                                 if (product == null)
                                 {
                                     break;
@@ -279,9 +279,9 @@ namespace DALLALIN.RENRIRA.AndroidBusiness
                                 {
                                     break;
                                 }
-                                // The brand handler is called without arguments, so the match
-                                // depends only on what the handler itself checks.
-                                var brand = brands.FirstOrDefault(OrderBusiness.Instance.BrandConditionHandler());
+                                // The brand handler matches the brand entry against this
+                                // item's BrandId.
+                                var brand = brands.FirstOrDefault(OrderBusiness.Instance.BrandConditionHandler(item));
                                 if (brand == null)
                                 {
                                     break;
@@ -318,7 +318,7 @@ namespace DALLALIN.RENRIRA.AndroidBusiness
                             {
                                 if (categorys != null && categorys.Count > 0)
                                 {
-                                    var category = categorys.FirstOrDefault(OrderBusiness.Instance.CategoryConditionHandler());
+                                    var category = categorys.FirstOrDefault(OrderBusiness.Instance.CategoryConditionHandler(item));
                                     if (category == null)
                                     {
                                         break;
@@ -390,7 +390,7 @@ namespace DALLALIN.RENRIRA.AndroidBusiness
                                 {
                                     // The variable `p` here is the ticket's matching product; the
                                     // lambda below declares its own `p` in a nested scope.
-                                    var p = products.FirstOrDefault(OrderBusiness.Instance.ProductConditionHandler());
+                                    var p = products.FirstOrDefault(OrderBusiness.Instance.ProductConditionHandler(item));
                                     if (p == null)
                                     {
                                         break;
@@ -526,7 +526,7 @@ namespace DALLALIN.RENRIRA.AndroidBusiness
                         // brand configured under that category supplies the rate.
                         case "cab_d_m_zjzk":                                                    //混合满足直接折
                             {
-                                var category = categorys?.FirstOrDefault(OrderBusiness.Instance.CategoryConditionHandler());
+                                var category = categorys?.FirstOrDefault(OrderBusiness.Instance.CategoryConditionHandler(item));
                                 if (category == null || brands == null || brands.Count == 0)
                                 {
                                     break;
@@ -534,7 +534,7 @@ namespace DALLALIN.RENRIRA.AndroidBusiness
                                 // Brands are limited to the matched category's CategoryId. A brand
                                 // listed under another category is never used, even if it matches
                                 // the item.
-                                var brand = brands.FindAll(x => x.CategoryId == category.CategoryId)?.FirstOrDefault(OrderBusiness.Instance.BrandConditionHandler());
+                                var brand = brands.FindAll(x => x.CategoryId == category.CategoryId)?.FirstOrDefault(OrderBusiness.Instance.BrandConditionHandler(item));
                                 if (brand == null)
                                 {
                                     break;

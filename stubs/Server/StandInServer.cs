@@ -2,7 +2,9 @@
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Http;
+using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Logging;
+using StandIn.Server.Pos;
 using StandIn.Server.Selvitia;
 
 namespace StandIn.Server
@@ -16,9 +18,14 @@ namespace StandIn.Server
         /// Builds and starts the server on <paramref name="url"/> (e.g. http://127.0.0.1:5080).
         /// <paramref name="dataDir"/> holds what the server writes (uploaded files); <paramref name="seedFile"/> is the seed.json the data is read from.
         /// </summary>
-        public static async Task<WebApplication> StartAsync(string url, string dataDir, string seedFile)
+        public static Task<WebApplication> StartAsync(string url, string dataDir, string seedFile) => StartAsync(url, dataDir, seedFile, 0);
+
+        /// <summary>
+        /// Builds and starts the server, and the POS MQTT broker on 127.0.0.1:<paramref name="mqttPort"/> (0: no broker).
+        /// </summary>
+        public static async Task<WebApplication> StartAsync(string url, string dataDir, string seedFile, int mqttPort)
         {
-            var app = Build(url, dataDir, seedFile);
+            var app = Build(url, dataDir, seedFile, mqttPort);
             await app.StartAsync();
             return app;
         }
@@ -26,7 +33,13 @@ namespace StandIn.Server
         /// <summary>
         /// Builds the server without starting it.
         /// </summary>
-        public static WebApplication Build(string url, string dataDir, string seedFile)
+        public static WebApplication Build(string url, string dataDir, string seedFile) => Build(url, dataDir, seedFile, 0);
+
+        /// <summary>
+        /// Builds the server without starting it; with <paramref name="mqttPort"/> above 0 the host also runs the POS MQTT broker
+        /// (a <see cref="PosMqttBroker"/> service) on that port.
+        /// </summary>
+        public static WebApplication Build(string url, string dataDir, string seedFile, int mqttPort)
         {
             Directory.CreateDirectory(dataDir);
             var builder = WebApplication.CreateSlimBuilder(new WebApplicationOptions
@@ -35,10 +48,16 @@ namespace StandIn.Server
             });
             builder.WebHost.UseUrls(url);
             builder.Logging.SetMinimumLevel(LogLevel.Warning);
+            if (mqttPort > 0)
+            {
+                builder.Services.AddSingleton(sp => new PosMqttBroker(mqttPort));
+                builder.Services.AddHostedService(sp => sp.GetRequiredService<PosMqttBroker>());
+            }
             var app = builder.Build();
 
             app.MapGet("/", () => Results.Text("ok"));
             app.MapSelvitia(SelvitiaBackend.Create(dataDir, seedFile));
+            app.MapPos(PosBackend.Create(dataDir, seedFile));
             return app;
         }
     }

@@ -2,6 +2,7 @@ using BootstrapBlazor.Components;
 using Microsoft.AspNetCore.Components;
 using DALLALIN.RENRIRA.AndroidClient.Components;
 using DALLALIN.RENRIRA.AndroidClient.Shared;
+using Console = System.Console;
 using DALLALIN.RENRIRA.AndroidCommon;
 using System.Collections.Concurrent;
 using System.Diagnostics.CodeAnalysis;

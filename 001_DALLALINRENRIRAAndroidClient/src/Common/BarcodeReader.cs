@@ -1,4 +1,3 @@
-using CommunityToolkit.Maui.Layouts;
 using CommunityToolkit.Maui.Views;
 
 namespace DALLALIN.RENRIRA.AndroidClient.Common
@@ -8,5 +7,9 @@ namespace DALLALIN.RENRIRA.AndroidClient.Common
     /// </summary>
     public class BarcodeReader
     {
+        /// <summary>
+        /// 扫码完成，参数为扫到的内容
+        /// </summary>
+        public event Action<string> OnScanCompleted;
     }
 }

@@ -8,6 +8,10 @@ namespace DALLALIN.RENRIRA.AndroidClient.Common
     /// </summary>
     public class ErrorBoundaryLogger : IErrorBoundaryLogger
     {
-       
+        public ValueTask LogErrorAsync(Exception exception)
+        {
+            LogUtil.Error(exception, "ErrorBoundary");
+            return ValueTask.CompletedTask;
+        }
     }
 }

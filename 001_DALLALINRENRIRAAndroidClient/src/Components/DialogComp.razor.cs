@@ -69,6 +69,63 @@ namespace DALLALIN.RENRIRA.AndroidClient.Components
         {
            // The base initialization runs first. Any setup added here should follow this call.
            await base.OnInitializedAsync();
+           AlertDialog.AddDialog(this);
         }
-    }
+    
+
+        /// <summary>
+        /// 弹窗显示与关闭的通知
+        /// </summary>
+        [Inject]
+        private Common.DialogService DialogService { get; set; }
+
+        /// <summary>
+        /// 按参数显示弹窗；弹窗完全显示后完成 option.ShowTask
+        /// </summary>
+        /// <param name="option"></param>
+        /// <returns></returns>
+        public async Task Show(DialogCompOption option)
+        {
+            option.ShowTask = new TaskCompletionSource<bool>();
+            IsKeyboard = option.IsKeyboard;
+            IsBackdrop = option.IsBackdrop;
+            ZIndex = option.ZIndex;
+            DialogParameter = new Dictionary<string, object>()
+            {
+                { nameof(ModalDialog.Title), option.Title },
+                { nameof(ModalDialog.Class), option.Class },
+                { nameof(ModalDialog.Size), option.Size },
+                { nameof(ModalDialog.ShowHeader), option.ShowHeader },
+                { nameof(ModalDialog.ShowHeaderCloseButton), false },
+                { nameof(ModalDialog.ShowFooter), false },
+                { nameof(ModalDialog.BodyTemplate), option.BodyTemplate },
+                { nameof(ModalDialog.HeaderToolbarTemplate), option.HeaderToolbarTemplate }
+            };
+            OnShownAsync = async () =>
+            {
+                if (option.OnShownAsync != null)
+                {
+                    await option.OnShownAsync();
+                }
+                option.ShowTask.TrySetResult(true);
+                DialogService.Shown();
+            };
+            OnCloseAsync = async () =>
+            {
+                DialogParameter = null;
+                if (option.OnCloseAsync != null)
+                {
+                    await option.OnCloseAsync();
+                }
+                DialogService.Closed();
+            };
+            await InvokeAsync(StateHasChanged);
+            await container.Show();
+        }
+
+        public void Dispose()
+        {
+            AlertDialog.RemoveDialog(this);
+        }
+}
 }

@@ -1,4 +1,5 @@
 using BootstrapBlazor.Components;
+using Size = BootstrapBlazor.Components.Size;
 using Microsoft.AspNetCore.Components;
 using System;
 using System.Collections.Generic;

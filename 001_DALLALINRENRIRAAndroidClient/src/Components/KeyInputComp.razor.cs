@@ -16,4 +16,8 @@ public partial class KeyInputComp : BaseComponent, IDisposable
     [Parameter] public bool Disable { get; set; }
 
 	[Parameter] public bool CheckRangeText { get; set; }
+
+    public void Dispose()
+    {
+    }
 }

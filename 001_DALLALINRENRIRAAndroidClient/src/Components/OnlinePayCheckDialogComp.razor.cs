@@ -1,7 +1,5 @@
 using BootstrapBlazor.Components;
 using Microsoft.AspNetCore.Components;
-using DALLALIN.RENRIRA.AndroidClient.Models;
-using DALLALIN.RENRIRA.AndroidClient.Services;
 using DALLALIN.RENRIRA.AndroidClient.Shared;
 using DALLALIN.RENRIRA.AndroidCommon;
 using DALLALIN.RENRIRA.AndroidModel;

@@ -56,4 +56,40 @@ public partial class ScanPayDialogComp : BaseDialog<BootstrapBlazor.Components.D
 	private PayChannelEnum PayChannel => GetPayChannel(this.PayMode);
 
 	private PayParameterSignEnum PaySign => GetPaySign(this.PayMode);
+
+    /// <summary>
+    /// 支付方式对应的参数标识：支付宝、微信，其他为聚好付
+    /// </summary>
+    private PayParameterSignEnum GetPaySign(PayMode payMode)
+    {
+        switch (payMode?.No)
+        {
+            case StaticConfigModel.PayMode_code.ZFB_Code:
+                return PayParameterSignEnum.alipay;
+            case StaticConfigModel.PayMode_code.WX_Code:
+                return PayParameterSignEnum.wxpay;
+            default:
+                return PayParameterSignEnum.HLKPAYOFFLINE;
+        }
+    }
+
+    /// <summary>
+    /// 支付方式对应的扫码支付通道
+    /// </summary>
+    private PayChannelEnum GetPayChannel(PayMode payMode)
+    {
+        return PayChannelEnum.None;
+    }
+
+    /// <summary>
+    /// 支付方式的图标
+    /// </summary>
+    private string GetLogo(PayMode payMode)
+    {
+        return $"images/pay/{GetPaySign(payMode)}.png";
+    }
+
+    public void Dispose()
+    {
+    }
 }

@@ -20,4 +20,9 @@ public partial class ShowDateTimeComp : ComponentBase, IDisposable
 	/// 自定义样式
 	/// </summary>
 	[Parameter] public string Style { get; set; }
+
+	public void Dispose()
+	{
+		timer?.Dispose();
+	}
 }

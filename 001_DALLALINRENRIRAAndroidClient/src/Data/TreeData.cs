@@ -1,7 +1,16 @@
+using DALLALIN.RENRIRA.AndroidModel;
+
 namespace DALLALIN.RENRIRA.AndroidClient.Data;
 
 public class TreeData
 {
+    public TreeData(CategoryTreeNodeModel node)
+    {
+        Key = node.Id;
+        Title = node.Name;
+        Children = node.Children?.Select(x => new TreeData(x)).ToList();
+    }
+
     public string Key { get; set; }
 
     public string Title { get; set; }

@@ -3,10 +3,8 @@ using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
 using Microsoft.JSInterop;
-using DALLALIN.RENRIRA.AndroidBusiness.Enums;
 using DALLALIN.RENRIRA.AndroidClient.Common;
 using DALLALIN.RENRIRA.AndroidClient.Data;
-using DALLALIN.RENRIRA.AndroidClient.Infrastructure;
 using DALLALIN.RENRIRA.AndroidClient.Shared;
 using DALLALIN.RENRIRA.AndroidCommon;
 using DALLALIN.RENRIRA.AndroidModel;
@@ -85,5 +83,9 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages
 			await base.OnInitializedAsync();
 		}
 		#endregion
+
+		public void Dispose()
+		{
+		}
 	}
 }

@@ -4,10 +4,8 @@ using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
 using Microsoft.JSInterop;
 using DALLALIN.RENRIRA.AndroidBusiness;
-using DALLALIN.RENRIRA.AndroidBusiness.Enums;
 using DALLALIN.RENRIRA.AndroidClient.Business;
 using DALLALIN.RENRIRA.AndroidClient.Data;
-using DALLALIN.RENRIRA.AndroidClient.Infrastructure;
 using DALLALIN.RENRIRA.AndroidClient.Shared;
 using DALLALIN.RENRIRA.AndroidModel;
 using DALLALIN.RENRIRA.AndroidModel.DataModels;
@@ -90,5 +88,9 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages
             await base.OnInitializedAsync();
         }
         #endregion
+
+        public void Dispose()
+        {
+        }
     }
 }

@@ -1,11 +1,12 @@
 using BootstrapBlazor.Components;
+using Tab = BootstrapBlazor.Components.Tab;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
 using Microsoft.JSInterop;
-using DALLALIN.RENRIRA.AndroidBusiness.Enums;
+using DALLALIN.RENRIRA.AndroidBusiness;
+using DALLALIN.RENRIRA.AndroidBusiness.Utils;
 using DALLALIN.RENRIRA.AndroidClient.Data;
-using DALLALIN.RENRIRA.AndroidClient.Infrastructure;
 using DALLALIN.RENRIRA.AndroidClient.Pages.Takeout;
 using DALLALIN.RENRIRA.AndroidClient.Shared;
 using DALLALIN.RENRIRA.AndroidModel;
@@ -31,6 +32,20 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages
         /// 是否有权限
         /// </summary>
         private bool hasCheckRole;
+        /// <summary>
+        /// 当前门店编号
+        /// </summary>
+        private string siteno => BusinessConsts.StoreNo;
+
+        /// <summary>
+        /// 当前收银员在门店 siteno 是否有模块的权限（收银员的权限随登录门店下发）
+        /// </summary>
+        private Task<bool> Check(ModuleKeyCode code, string siteno)
+        {
+            var permission = PermissionUtils.GetModulePermission(code);
+            var worker = BusinessConsts.Worker;
+            return Task.FromResult(worker?.Permission != null && worker.Permission.Contains(permission));
+        }
 
         /// <summary>
         /// The role check runs and completes before the base initializer. Until that awaited call

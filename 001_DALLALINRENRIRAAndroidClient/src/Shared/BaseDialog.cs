@@ -1,4 +1,5 @@
 using BootstrapBlazor.Components;
+using Size = BootstrapBlazor.Components.Size;
 using DALLALIN.RENRIRA.AndroidBusiness.Apis;
 using DALLALIN.RENRIRA.AndroidClient.Common;
 using DALLALIN.RENRIRA.AndroidClient.Platforms.Android;
@@ -61,6 +62,25 @@ namespace DALLALIN.RENRIRA.AndroidClient.Shared
         {
             // By default Enter runs Submit and then re-renders.
             AddEnterKey(async () => { await Submit(); StateHasChanged(); });
+        }
+
+        /// <summary>
+        /// 注册快捷键
+        /// </summary>
+        /// <param name="code"></param>
+        /// <param name="callback"></param>
+        protected void AddShortcutKey(Keycode code, Func<Task> callback)
+        {
+            KeyService.RegisterShortcutKey(code, callback);
+        }
+
+        /// <summary>
+        /// 注册Enter快捷键
+        /// </summary>
+        /// <param name="callback"></param>
+        protected void AddEnterKey(Func<Task> callback)
+        {
+            KeyService.RegisterShortcutKey(Keycode.Enter, callback);
         }
 
         /// <summary>

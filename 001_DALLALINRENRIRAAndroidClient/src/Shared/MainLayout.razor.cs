@@ -146,6 +146,16 @@ namespace DALLALIN.RENRIRA.AndroidClient.Shared
         }
 
         /// <summary>
+        /// 关闭应用
+        /// </summary>
+        /// <returns></returns>
+        private Task Close()
+        {
+            Application.Current?.Quit();
+            return Task.CompletedTask;
+        }
+
+        /// <summary>
         /// Must run before the layout is dropped so HandleLocationChanged is no longer called.
         /// </summary>
         public void Dispose()

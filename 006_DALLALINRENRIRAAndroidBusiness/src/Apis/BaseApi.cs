@@ -12,6 +12,11 @@ namespace DALLALIN.RENRIRA.AndroidBusiness.Apis
     {
         protected const int TIME_OUT = 30;
 
+        /// <summary>
+        /// 服务地址，环境变量POS_API_URL可改写
+        /// </summary>
+        public static readonly string ApiHost = Environment.GetEnvironmentVariable("POS_API_URL") ?? "http://pos-service.example";
+
         private Task<string> PostData(string apiUrl, object requestModel, int timeout = -1)
         {
             int tt = timeout > 0 ? timeout : TIME_OUT;
@@ -29,7 +34,7 @@ namespace DALLALIN.RENRIRA.AndroidBusiness.Apis
         {
             try
             {
-                string apiUrl = useExtendApi ? "http://pos-service.example/api/extend" : "http://pos-service.example/api";
+                string apiUrl = useExtendApi ? $"{ApiHost}/api/extend" : $"{ApiHost}/api";
                 var requestModel = (useExtendApi) ? postData : BuildRequest(api, postData);
                 string response = await PostData(apiUrl, requestModel, timeout: timeout);
                 if (isNormalApi)
@@ -58,7 +63,7 @@ namespace DALLALIN.RENRIRA.AndroidBusiness.Apis
         {
             try
             {
-                string apiUrl = "http://pos-service.example/api";
+                string apiUrl = $"{ApiHost}/api";
                 var requestModel = BuildRequest(api, postData);
                 string response = await PostData(apiUrl, requestModel);
                 Console.WriteLine($"请求地址:{apiUrl},参数:{Newtonsoft.Json.JsonConvert.SerializeObject(requestModel)},返回:{response}");
@@ -80,7 +85,7 @@ namespace DALLALIN.RENRIRA.AndroidBusiness.Apis
         {
             try
             {
-                string apiUrl = useExtendApi ? "http://pos-service.example/api/extend" : "http://pos-service.example/api";
+                string apiUrl = useExtendApi ? $"{ApiHost}/api/extend" : $"{ApiHost}/api";
                 var requestModel = (useExtendApi) ? postData : BuildRequest(api, postData);
                 string response = await PostData(apiUrl, requestModel);
                 Console.WriteLine($"请求地址:{apiUrl},参数:{Newtonsoft.Json.JsonConvert.SerializeObject(requestModel)},返回:{response}");
@@ -104,7 +109,7 @@ namespace DALLALIN.RENRIRA.AndroidBusiness.Apis
         {
             try
             {
-                string apiUrl = "http://pos-service.example/api/upload/zip";
+                string apiUrl = $"{ApiHost}/api/upload/zip";
                 var requestModel = BuildRequest(api, postData);
                 string response = await apiUrl
                                .WithHeader("tenantId", BusinessConsts.TenantId)
@@ -139,7 +144,7 @@ namespace DALLALIN.RENRIRA.AndroidBusiness.Apis
 
         protected async Task<T> Get<T>(string api, List<KeyValuePair<string, string>> keyValuePairs, bool useExtendApi = false)
         {
-            string url = useExtendApi ? "http://pos-service.example/api/extend" : "http://pos-service.example/api";
+            string url = useExtendApi ? $"{ApiHost}/api/extend" : $"{ApiHost}/api";
             try
             {
                 var responseModel = await url.WithHeader("tenantId", BusinessConsts.TenantId)

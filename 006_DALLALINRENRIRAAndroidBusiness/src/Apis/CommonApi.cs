@@ -375,7 +375,7 @@ namespace DALLALIN.RENRIRA.AndroidBusiness.Apis
 
         public Task<OemTemplateVModel> GetOem()
         {
-            return Post<OemTemplateVModel>("agent.oem.template.info");
+            return Post<OemTemplateVModel>("agent.oem.template.info", null);
         }
 
         public Task<ApiResponse<Dictionary<string, object>>> EOrderSend(OrderObject orderObject)

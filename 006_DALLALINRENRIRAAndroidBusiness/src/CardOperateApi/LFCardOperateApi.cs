@@ -1,9 +1,7 @@
 using System;
 using Android.Content;
-using Android.OS.Strictmode;
 using NLog;
 using DALLALIN.RENRIRA.AndroidCommon;
-using static Android.Provider.DocumentsContract;
 using System.Text;
 
 namespace DALLALIN.RENRIRA.AndroidBusiness.CardOperateApi

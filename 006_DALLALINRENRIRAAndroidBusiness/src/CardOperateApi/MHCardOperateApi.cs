@@ -1,6 +1,5 @@
 using System;
 using Android.Content;
-using Android.OS.Strictmode;
 using DALLALIN.RENRIRA.AndroidCommon;
 using System.Threading;
 

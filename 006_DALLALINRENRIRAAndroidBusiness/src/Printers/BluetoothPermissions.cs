@@ -12,7 +12,7 @@ namespace DALLALIN.RENRIRA.AndroidBusiness.Printers
     /// </summary>
     public class BluetoothPermissions : Permissions.BasePlatformPermission
     {
-        public override (string androidPermission, bool isRuntime)[] RequiredPermissions
+        public virtual (string androidPermission, bool isRuntime)[] RequiredPermissions
         {
             get
             {

@@ -7,7 +7,7 @@ using DALLALIN.RENRIRA.AndroidModel;
 using System.Text;
 using DALLALIN.RENRIRA.AndroidModel.DataModels;
 using TicketForPricePrintItem = DALLALIN.RENRIRA.AndroidBusiness.PrintEngine.TicketSetting.TicketForPricePrintItem;
-using GuestShowUtils = DALLALIN.RENRIRA.AndroidBusiness.Utils.GuestShowUtils;
+using GuestShowUtils = DALLALIN.RENRIRA.AndroidBusiness.GuestShowUtils;
 
 namespace DALLALIN.RENRIRA.AndroidBusiness.Tasks
 {

@@ -13,7 +13,7 @@ public class SFAIPermission
     /// </summary>
     public class FilePermissions : BasePlatformPermission
     {
-        public override (string androidPermission, bool isRuntime)[] RequiredPermissions
+        public virtual (string androidPermission, bool isRuntime)[] RequiredPermissions
         {
             get => GetRequiredPermissions();
         }

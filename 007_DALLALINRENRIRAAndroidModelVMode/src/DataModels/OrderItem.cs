@@ -9,10 +9,36 @@ namespace DALLALIN.RENRIRA.AndroidModel.DataModels
     [Table("pos_order_item")]
     public class OrderItem : BaseEntity
     {
+        private string _displayName;
+        private string _showProductSpec;
+
+        public OrderItem()
+        {
+        }
+
         /// <summary>
-        /// 显示名称
+        /// 按销售设置 pos_show_product_spec 生成显示名称
         /// </summary>
-        public string DisplayName { get; set; }
+        /// <param name="showProductSpec">"0" 时单规格商品不显示规格</param>
+        public OrderItem(string showProductSpec)
+        {
+            _showProductSpec = showProductSpec;
+        }
+
+        /// <summary>
+        /// 显示名称（未设置时为 商品名称(规格名称)，单规格且设置不显示规格时为商品名称）
+        /// </summary>
+        public string DisplayName
+        {
+            get
+            {
+                if (_displayName != null) return _displayName;
+                if (string.IsNullOrEmpty(SpecName)) return ProductName;
+                if (_showProductSpec == "0" && ProductExt?.SpecList != null && ProductExt.SpecList.Count == 1) return ProductName;
+                return $"{ProductName}({SpecName})";
+            }
+            set { _displayName = value; }
+        }
 
         /// <summary>
         /// 金额
@@ -646,5 +672,11 @@ namespace DALLALIN.RENRIRA.AndroidModel.DataModels
         /// 结账口味名称
         /// </summary>
         public string CheckoutFlavorNames { get; set; }
+
+        /// <summary>
+        /// 明细编号
+        /// </summary>
+        [Ignore]
+        public string ItemId => Id;
     }
 }

@@ -167,8 +167,7 @@ namespace DALLALIN.RENRIRA.AndroidModel.DataModels
         /// <summary>
         /// 支付编码
         /// </summary>
-        [Ignore]
-        public object[] PayNo { get; set; }
+        public string PayNo { get; set; }
 
         /// <summary>
         /// 支付时间

@@ -22,5 +22,25 @@ namespace DALLALIN.RENRIRA.AndroidModel
         /// 支付状态：1已支付，0已撤销
         /// </summary>
         public int PayStatus { get; set; }
+
+        /// <summary>
+        /// 支付凭证号
+        /// </summary>
+        public string VoucherNo { get; set; }
+
+        /// <summary>
+        /// 引用状态：订单已引用此支付
+        /// </summary>
+        public OnlinePayQuoteStatusEnum QuoteStatus { get; set; }
+
+        /// <summary>
+        /// 引用的订单交易号
+        /// </summary>
+        public string QuoteTradeNo { get; set; }
+
+        /// <summary>
+        /// 引用的支付单号
+        /// </summary>
+        public string QuotePayNo { get; set; }
     }
 }

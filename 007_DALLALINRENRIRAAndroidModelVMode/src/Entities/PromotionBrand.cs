@@ -43,5 +43,11 @@ namespace DALLALIN.RENRIRA.AndroidModel
         /// 价格
         /// </summary>
         public decimal Price { get; set; }
+    
+
+        /// <summary>
+        /// 原因
+        /// </summary>
+        public string Reason { get; set; }
     }
 }

@@ -47,5 +47,11 @@ namespace DALLALIN.RENRIRA.AndroidModel
         /// 原编号
         /// </summary>
         public string OriginId { get; set; }
+    
+
+        /// <summary>
+        /// 原因
+        /// </summary>
+        public string Reason { get; set; }
     }
 }

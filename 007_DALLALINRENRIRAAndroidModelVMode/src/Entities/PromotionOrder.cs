@@ -9,6 +9,21 @@ namespace DALLALIN.RENRIRA.AndroidModel
     [Table("pos_order_promotion")]
     public class PromotionOrder : OrderObject
     {
+        public PromotionOrder()
+        {
+        }
+
+        /// <summary>
+        /// 订单的促销记录
+        /// </summary>
+        public PromotionOrder(OrderObject orderObject)
+        {
+            Id = SnowFlakeUtil.GetIdStr();
+            TenantId = orderObject.TenantId;
+            OrderId = orderObject.Id;
+            TradeNo = orderObject.TradeNo;
+        }
+
         /// <summary>
         /// 订单编号
         /// </summary>
@@ -130,7 +145,7 @@ namespace DALLALIN.RENRIRA.AndroidModel
         /// 赠品明细
         /// </summary>
         [Ignore]
-        public List<OrderGiftItem> GiftProducts { get; set; }
+        public List<PromotionGiftProduct> GiftProducts { get; set; }
 
         /// <summary>
         /// 分摊（金额，促销规则）
@@ -139,11 +154,78 @@ namespace DALLALIN.RENRIRA.AndroidModel
         public List<Tuple<decimal, PromotionEntity>> SplitList { get; set; }
 
         /// <summary>
+        /// 赠品改价：标记为赠品促销，合计为赠品的赠后价格
+        /// </summary>
+        public void ModifyGiftPrice(bool giftFlag)
+        {
+            GiftFlag = giftFlag;
+            TotalAmount = PromotionGiftProducts == null ? 0m : PromotionGiftProducts.Sum(x => x.ItemPriceAfter * x.ItemAfter);
+        }
+
+        /// <summary>
+        /// 整单促销记录作为明细促销记录
+        /// </summary>
+        public static implicit operator PromotionItem(PromotionOrder promotionOrder)
+        {
+            return new PromotionItem()
+            {
+                Id = promotionOrder.Id,
+                TenantId = promotionOrder.TenantId,
+                OrderId = promotionOrder.OrderId,
+                TradeNo = promotionOrder.TradeNo,
+                PromotionType = promotionOrder.PromotionType,
+                PromotionId = promotionOrder.PromotionId,
+                PromotionPlan = promotionOrder.PromotionPlan,
+                PromotionMode = promotionOrder.PromotionMode,
+                PromotionSn = promotionOrder.PromotionSn,
+                ScheduleId = promotionOrder.ScheduleId,
+                ScheduleSn = promotionOrder.ScheduleSn,
+                ScopeType = promotionOrder.ScopeType,
+                Reason = promotionOrder.Reason,
+                OnlineFlag = promotionOrder.OnlineFlag,
+                Enabled = promotionOrder.Enabled,
+                BargainPrice = promotionOrder.BargainPrice,
+                DiscountAmount = promotionOrder.DiscountAmount
+            };
+        }
+
+        /// <summary>
         /// 浅复制
         /// </summary>
         public PromotionOrder Clone()
         {
             return (PromotionOrder)MemberwiseClone();
         }
+    
+
+        /// <summary>
+        /// 订单商品
+        /// </summary>
+        [Ignore]
+        public List<OrderItemProductEntity> Products { get; set; }
+
+        /// <summary>
+        /// 订单分类汇总
+        /// </summary>
+        [Ignore]
+        public List<PromotionOrderCategory> Categorys { get; set; }
+
+        /// <summary>
+        /// 普通明细
+        /// </summary>
+        [Ignore]
+        public List<OrderItem> NormalItems { get; set; }
+
+        /// <summary>
+        /// 原始明细（含赠品明细）
+        /// </summary>
+        [Ignore]
+        public List<OrderItem> OriginalItems { get; set; }
+
+        /// <summary>
+        /// 计入的赠品
+        /// </summary>
+        [Ignore]
+        public List<OrderGiftItem> CountingGifts { get; set; }
     }
 }

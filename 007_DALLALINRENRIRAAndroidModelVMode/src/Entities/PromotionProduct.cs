@@ -166,6 +166,28 @@ namespace DALLALIN.RENRIRA.AndroidModel
         /// <summary>
         /// 类型
         /// </summary>
-        public string Type { get; set; }
+        public int Type { get; set; }
+    
+
+        /// <summary>
+        /// 原因
+        /// </summary>
+        public string Reason { get; set; }
+
+        /// <summary>
+        /// 促销类型
+        /// </summary>
+        public int PromotionType { get; set; }
+
+        /// <summary>
+        /// 数量
+        /// </summary>
+        public decimal Quantity { get; set; }
+
+        /// <summary>
+        /// 各档金额
+        /// </summary>
+        [Ignore]
+        public List<decimal> Amounts { get; set; }
     }
 }

@@ -29,5 +29,14 @@ namespace DALLALIN.RENRIRA.AndroidModel
         /// 组合的搭配规则
         /// </summary>
         public List<PromotionMixRule> Combined { get; set; } = new List<PromotionMixRule>();
+    
+
+        /// <summary>
+        /// 商品规则作为组合规则
+        /// </summary>
+        public static implicit operator PromotionCombinedRule(PromotionProduct product)
+        {
+            return new PromotionCombinedRule() { Id = product.Id, Name = product.Name, Amount = product.Amount };
+        }
     }
 }

@@ -54,5 +54,14 @@ namespace DALLALIN.RENRIRA.AndroidModel
         /// 数量
         /// </summary>
         public decimal Quantity { get; set; }
+    
+
+        /// <summary>
+        /// 单个商品规则作为促销实体
+        /// </summary>
+        public static implicit operator PromotionEntity(PromotionProduct product)
+        {
+            return new PromotionEntity() { Products = new List<PromotionProduct>() { product } };
+        }
     }
 }

@@ -9,7 +9,12 @@ namespace Android.App
 {
     public class Activity : Context
     {
-        public Window Window { get; } = new Window();
+        public Activity()
+        {
+            Window = new Window { Owner = this };
+        }
+
+        public Window Window { get; }
 
         protected virtual void OnCreate(Bundle savedInstanceState)
         {

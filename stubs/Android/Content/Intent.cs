@@ -37,6 +37,28 @@ namespace Android.Content
             return this;
         }
 
+        /// <summary>
+        /// The object extra of that name. The only intents read for extras here are USB broadcasts,
+        /// and with no USB device none is ever sent, so there is none.
+        /// </summary>
+        public Java.Lang.Object GetParcelableExtra(string name)
+        {
+            return null;
+        }
+
+        public Java.Lang.Object GetParcelableExtra(string name, Java.Lang.Class clazz)
+        {
+            return GetParcelableExtra(name);
+        }
+
+        /// <summary>
+        /// The boolean extra of that name; defaultValue when it has none (see GetParcelableExtra).
+        /// </summary>
+        public bool GetBooleanExtra(string name, bool defaultValue)
+        {
+            return defaultValue;
+        }
+
         public override string ToString() => $"Intent {{ act={Action} dat={Data} typ={Type} flg=0x{(int)Flags:x} }}";
     }
 }

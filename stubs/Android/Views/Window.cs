@@ -13,6 +13,20 @@ namespace Android.Views
 
         public View DecorView { get; }
 
+        /// <summary>
+        /// The activity whose window this is; it gets the key events first.
+        /// </summary>
+        internal Android.App.Activity Owner { get; set; }
+
+        /// <summary>
+        /// Delivers a key event as if typed on this window: to the activity's DispatchKeyEvent (or
+        /// the top view when the window has no activity). True when it was handled.
+        /// </summary>
+        public bool InjectInputEvent(KeyEvent e)
+        {
+            return Owner != null ? Owner.DispatchKeyEvent(e) : DecorView.DispatchKeyEvent(e);
+        }
+
         public WindowManagerFlags Flags { get; private set; }
 
         public Android.Graphics.Color StatusBarColor { get; private set; }

@@ -4,6 +4,8 @@ namespace Plugin.Maui.Audio
     public interface IAudioManager
     {
         AsyncAudioPlayer CreateAsyncPlayer(Stream audioStream);
+
+        IAudioPlayer CreatePlayer(Stream audioStream);
     }
 
     public class AudioManager : IAudioManager
@@ -13,6 +15,11 @@ namespace Plugin.Maui.Audio
         public AsyncAudioPlayer CreateAsyncPlayer(Stream audioStream)
         {
             return new AsyncAudioPlayer(audioStream);
+        }
+
+        public IAudioPlayer CreatePlayer(Stream audioStream)
+        {
+            return new AudioPlayer(audioStream);
         }
     }
 }

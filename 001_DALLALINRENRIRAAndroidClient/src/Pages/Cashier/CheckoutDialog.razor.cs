@@ -98,5 +98,9 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Cashier
         bool isPayExecuting;
 
         protected override bool EnabledShortcutKey => true;
+
+        public void Dispose()
+        {
+        }
     }
 }

@@ -30,5 +30,9 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Cashier
         [Parameter] public decimal amount { get; set; }
 
         protected override bool EnabledShortcutKey => true;
+
+        public void Dispose()
+        {
+        }
     }
 }

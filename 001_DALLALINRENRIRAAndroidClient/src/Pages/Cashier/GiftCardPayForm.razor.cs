@@ -49,5 +49,9 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Cashier
         /// selected.
         /// </summary>
         public string currentSelect { get; set; } = string.Empty;
+
+        public void Dispose()
+        {
+        }
     }
 }

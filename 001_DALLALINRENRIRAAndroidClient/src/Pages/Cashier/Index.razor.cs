@@ -1,5 +1,4 @@
 using BootstrapBlazor.Components;
-using BootstrapBlazor.Data;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Forms;
 using Microsoft.AspNetCore.Components.Routing;
@@ -14,14 +13,13 @@ using DALLALIN.RENRIRA.AndroidClient.Common;
 using DALLALIN.RENRIRA.AndroidClient.Components;
 using DALLALIN.RENRIRA.AndroidClient.Data;
 using DALLALIN.RENRIRA.AndroidClient.Pages.Cashier.Components;
-using DALLALIN.RENRIRA.AndroidClient.Pages.Setting;
 using DALLALIN.RENRIRA.AndroidClient.Platforms.Android;
 using DALLALIN.RENRIRA.AndroidClient.Shared;
 using DALLALIN.RENRIRA.AndroidModel;
 using DALLALIN.RENRIRA.AndroidModel.DataModels;
 using DALLALIN.RENRIRA.AndroidModel.VModels;
-using CashierService = DALLALIN.RENRIRA.AndroidClient.Common.CashierService;
 using Color = System.Drawing.Color;
+using DialogService = DALLALIN.RENRIRA.AndroidClient.Common.DialogService;
 
 namespace DALLALIN.RENRIRA.AndroidClient.Pages.Cashier
 {
@@ -33,7 +31,7 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Cashier
 
         List<ProductExt> products = new List<ProductExt>();
         List<ProductExt> allProducts = new List<ProductExt>();
-        OrderBusiness orderBusiness = new OrderBusiness();
+        OrderBusiness orderBusiness = OrderBusiness.Instance;
         OrderObject orderObject = new OrderObject();
         OrderItem selectedOrderItem = null;
         [Inject] BarcodeReader ScanBarcode { get; set; }
@@ -82,6 +80,29 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Cashier
         Action printLableAction;
 
         protected override bool EnabledShortcutKey => true;
+
+        [Inject] DialogService dialogService { get; set; }
+        [Inject] IJSRuntime js { get; set; }
+        /// <summary>
+        /// 商品搜索输入框的ID
+        /// </summary>
+        string SearchInputId = "cashier-search-input";
+        /// <summary>
+        /// 是否已提示过
+        /// </summary>
+        bool _warned;
+        EventAggregator _eventAggregator = new EventAggregator();
+
+        /// <summary>
+        /// 扫码完成：扫到的内容作为商品搜索内容
+        /// </summary>
+        /// <param name="value"></param>
+        private void Scan_OnCompletedCall(string value)
+        {
+            _lastInputValue = value;
+            SearchText = value;
+            InvokeAsync(StateHasChanged);
+        }
 
         protected override async Task OnInitializedAsync()
         {

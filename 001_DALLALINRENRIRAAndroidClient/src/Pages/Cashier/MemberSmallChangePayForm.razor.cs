@@ -2,14 +2,13 @@ using BootstrapBlazor.Components;
 using Microsoft.AspNetCore.Components;
 
 using DALLALIN.RENRIRA.AndroidClient.Shared;
-using DALLALIN.RENRIRA.AndroidClient.Shared.JsInterops;
-using DALLALIN.RENRIRA.AndroidClient.Shared.Services;
 using DALLALIN.RENRIRA.AndroidModel;
 using DALLALIN.RENRIRA.AndroidModel.DataModels;
 using DALLALIN.RENRIRA.AndroidBusiness;
 
 namespace DALLALIN.RENRIRA.AndroidClient.Pages.Cashier
 {
+    using Member = DALLALIN.RENRIRA.AndroidModel.Member;
     public partial class MemberSmallChangePayForm : BaseDialog<DialogResult>
     {
      

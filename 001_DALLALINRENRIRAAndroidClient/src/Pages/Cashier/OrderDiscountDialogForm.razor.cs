@@ -3,7 +3,6 @@ using Microsoft.AspNetCore.Components;
 
 using DALLALIN.RENRIRA.AndroidClient.Pages.Cashier;
 using DALLALIN.RENRIRA.AndroidClient.Shared;
-using DALLALIN.RENRIRA.AndroidClient.Shared.JsInterops;
 using DALLALIN.RENRIRA.AndroidModel;
 using DALLALIN.RENRIRA.AndroidModel.DataModels;
 using DALLALIN.RENRIRA.AndroidModel.VModels;

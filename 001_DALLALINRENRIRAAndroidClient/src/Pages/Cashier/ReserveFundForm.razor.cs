@@ -1,8 +1,6 @@
 using BootstrapBlazor.Components;
 using Microsoft.AspNetCore.Components;
 using DALLALIN.RENRIRA.AndroidClient.Shared;
-using DALLALIN.RENRIRA.AndroidClient.Shared.JsInterops;
-using DALLALIN.RENRIRA.AndroidClient.Shared.Services;
 using DALLALIN.RENRIRA.AndroidModel;
 using DALLALIN.RENRIRA.AndroidModel.VModels.Api;
 using DALLALIN.RENRIRA.AndroidBusiness;

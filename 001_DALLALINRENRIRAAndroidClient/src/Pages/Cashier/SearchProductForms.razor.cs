@@ -9,7 +9,6 @@ using DALLALIN.RENRIRA.AndroidClient.Data;
 using DALLALIN.RENRIRA.AndroidClient.Shared;
 using DALLALIN.RENRIRA.AndroidModel;
 using System.Runtime.CompilerServices;
-using CashierService = DALLALIN.RENRIRA.AndroidClient.Common.CashierService;
 
 namespace DALLALIN.RENRIRA.AndroidClient.Pages.Cashier
 {
@@ -38,5 +37,9 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Cashier
         /// lifecycle methods run.
         /// </summary>
         [Inject] BusinessDataService businessDataService { get; set; } = null!;
+
+        public void Dispose()
+        {
+        }
     }
 }

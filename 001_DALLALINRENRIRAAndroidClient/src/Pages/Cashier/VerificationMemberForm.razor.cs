@@ -1,6 +1,5 @@
 using DALLALIN.RENRIRA.AndroidBusiness;
 using DALLALIN.RENRIRA.AndroidClient.Shared;
-using DALLALIN.RENRIRA.AndroidClient.Shared.Components;
 using DALLALIN.RENRIRA.AndroidModel;
 using DALLALIN.RENRIRA.AndroidModel.Dtos;
 using Microsoft.AspNetCore.Components;

@@ -8,10 +8,10 @@ using BootstrapBlazor.Components;
 using Microsoft.AspNetCore.Components.Forms;
 using Microsoft.AspNetCore.Components;
 using DALLALIN.RENRIRA.AndroidModel.Dtos;
-using DALLALIN.RENRIRA.AndroidClient.Shared.Components;
 
 namespace DALLALIN.RENRIRA.AndroidClient.Pages.Cashier
 {
+    using Member = DALLALIN.RENRIRA.AndroidModel.Member;
     /// <summary>
     /// 会员查看详细
     /// </summary>

@@ -6,6 +6,7 @@ using DALLALIN.RENRIRA.AndroidBusiness;
 
 namespace DALLALIN.RENRIRA.AndroidClient.Pages.Cashier
 {
+    using Member = DALLALIN.RENRIRA.AndroidModel.Member;
     /// <summary>
     /// 会员充值的弹窗
     /// </summary>

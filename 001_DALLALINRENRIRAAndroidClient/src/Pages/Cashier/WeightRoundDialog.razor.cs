@@ -2,7 +2,6 @@ using BootstrapBlazor.Components;
 using Microsoft.AspNetCore.Components;
 
 using DALLALIN.RENRIRA.AndroidClient.Shared;
-using DALLALIN.RENRIRA.AndroidClient.Shared.JsInterops;
 using DALLALIN.RENRIRA.AndroidBusiness;
 using DALLALIN.RENRIRA.AndroidModel.DataModels;
 using DALLALIN.RENRIRA.AndroidModel;
@@ -42,5 +41,8 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Cashier
         OrderItem _orderItem;
         [Parameter] public OrderItem OrderItem { get => _orderItem; set => _orderItem = value; }
 
+        public void Dispose()
+        {
+        }
     }
 }

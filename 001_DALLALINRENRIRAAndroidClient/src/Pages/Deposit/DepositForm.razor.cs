@@ -1,7 +1,6 @@
 using BootstrapBlazor.Components;
 using Microsoft.AspNetCore.Components;
 using DALLALIN.RENRIRA.AndroidModel.DataModels;
-using DALLALIN.RENRIRA.AndroidClient.Models;
 using DALLALIN.RENRIRA.AndroidClient.Shared;
 using DALLALIN.RENRIRA.AndroidBusiness;
 

@@ -54,5 +54,9 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Dialogs
         public bool IsMultipleSelect { get; set; }
         [Inject]
         private BusinessDataService businessDataService { get; set; } = null!;
+
+        public void Dispose()
+        {
+        }
     }
 }

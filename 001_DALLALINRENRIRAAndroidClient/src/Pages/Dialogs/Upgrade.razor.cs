@@ -3,12 +3,10 @@ using Microsoft.AspNetCore.Components;
 using Newtonsoft.Json;
 using DALLALIN.RENRIRA.AndroidBusiness;
 using DALLALIN.RENRIRA.AndroidClient.Data;
-using DALLALIN.RENRIRA.AndroidClient.Pages.Upgrade;
 using DALLALIN.RENRIRA.AndroidClient.Shared;
 using DALLALIN.RENRIRA.AndroidCommon;
 using DALLALIN.RENRIRA.AndroidModel.VModels;
 using Microsoft.JSInterop;
-using DALLALIN.RENRIRA.AndroidClient.Comm;
 
 
 #nullable disable

@@ -1,15 +1,11 @@
 using BootstrapBlazor.Components;
-using Java.Sql;
+using Microsoft.AspNetCore.Components;
 using DALLALIN.RENRIRA.AndroidBusiness;
-using DALLALIN.RENRIRA.AndroidBusiness.Order;
-using DALLALIN.RENRIRA.AndroidBusiness.Synchronize.Upload;
 using DALLALIN.RENRIRA.AndroidClient.Data;
 using DALLALIN.RENRIRA.AndroidClient.Shared;
-using DALLALIN.RENRIRA.AndroidClient.Data.PagerData;
 using DALLALIN.RENRIRA.AndroidModel;
 using DALLALIN.RENRIRA.AndroidModel.VModels;
 using DALLALIN.RENRIRA.AndroidModel.VModels.Api;
-using DALLALIN.RENRIRA.AndroidClient.Pages.Order;
 using DALLALIN.RENRIRA.AndroidBusiness.PrintEngine;
 namespace DALLALIN.RENRIRA.AndroidClient.Pages.Member
 {

@@ -1,6 +1,6 @@
 using BootstrapBlazor.Components;
+using Button = BootstrapBlazor.Components.Button;
 using Microsoft.AspNetCore.Components;
-using DALLALIN.RENRIRA.AndroidClient.Services.BusinessServce;
 using DALLALIN.RENRIRA.AndroidCommon;
 using DALLALIN.RENRIRA.AndroidModel;
 using static DALLALIN.RENRIRA.AndroidModel.GlobalStaticConfig;

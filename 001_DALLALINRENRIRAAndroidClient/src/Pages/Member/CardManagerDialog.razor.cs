@@ -1,6 +1,5 @@
 using BootstrapBlazor.Components;
 using Microsoft.AspNetCore.Components;
-using DALLALIN.RENRIRA.AndroidClient.Repositories;
 using DALLALIN.RENRIRA.AndroidModel;
 using static DALLALIN.RENRIRA.AndroidModel.GlobalStaticConfig;
 

@@ -1,7 +1,6 @@
 using BootstrapBlazor.Components;
+using Microsoft.AspNetCore.Components;
 using DALLALIN.RENRIRA.AndroidBusiness;
-using DALLALIN.RENRIRA.AndroidBusiness.Order;
-using DALLALIN.RENRIRA.AndroidBusiness.Synchronize.Upload;
 using DALLALIN.RENRIRA.AndroidClient.Common;
 using DALLALIN.RENRIRA.AndroidClient.Data;
 using DALLALIN.RENRIRA.AndroidClient.Shared;

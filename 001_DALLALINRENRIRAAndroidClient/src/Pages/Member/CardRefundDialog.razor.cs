@@ -1,6 +1,5 @@
 using BootstrapBlazor.Components;
 using Microsoft.AspNetCore.Components;
-using DALLALIN.RENRIRA.AndroidClient.Services.BusinessServce;
 using DALLALIN.RENRIRA.AndroidClient.Shared;
 using DALLALIN.RENRIRA.AndroidCommon;
 using static DALLALIN.RENRIRA.AndroidModel.GlobalStaticConfig;

@@ -1,16 +1,11 @@
 #pragma warning disable BL0007
 using BootstrapBlazor.Components;
+using Microsoft.AspNetCore.Components;
 using DALLALIN.RENRIRA.AndroidBusiness;
-using DALLALIN.RENRIRA.AndroidBusiness.Member;
-using DALLALIN.RENRIRA.AndroidBusiness.Synchronize.Upload;
 using DALLALIN.RENRIRA.AndroidCommon.Helpers;
-using DALLALIN.RENRIRA.AndroidBusiness.Order;
 using Newtonsoft.Json;
 using DALLALIN.RENRIRA.AndroidClient.Common;
 using DALLALIN.RENRIRA.AndroidClient.Data;
-using DALLALIN.RENRIRA.AndroidClient.Data.PagerData;
-using DALLALIN.RENRIRA.AndroidClient.Pages.Common;
-using DALLALIN.RENRIRA.AndroidClient.Pages.Order;
 using DALLALIN.RENRIRA.AndroidClient.Shared;
 using DALLALIN.RENRIRA.AndroidClient.Components;
 using DALLALIN.RENRIRA.AndroidModel;

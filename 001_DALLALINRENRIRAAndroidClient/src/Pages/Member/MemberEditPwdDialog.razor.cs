@@ -1,7 +1,7 @@
 #pragma warning disable BL0007
 using BootstrapBlazor.Components;
+using Microsoft.AspNetCore.Components;
 using DALLALIN.RENRIRA.AndroidBusiness;
-using DALLALIN.RENRIRA.AndroidBusiness.Member;
 using Newtonsoft.Json;
 using DALLALIN.RENRIRA.AndroidClient.Data;
 using DALLALIN.RENRIRA.AndroidClient.Shared;

@@ -3,8 +3,6 @@ using DALLALIN.RENRIRA.AndroidClient.Pages.Member.Components;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Forms;
 using Microsoft.JSInterop;
-using DALLALIN.RENRIRA.AndroidClient.Repositories;
-using DALLALIN.RENRIRA.AndroidClient.Services;
 using DALLALIN.RENRIRA.AndroidCommon;
 using DALLALIN.RENRIRA.AndroidModel;
 

@@ -3,10 +3,8 @@ using Microsoft.AspNetCore.Components;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
-using DALLALIN.RENRIRA.AndroidClient.Utils;
 using DALLALIN.RENRIRA.AndroidModel;
 using DALLALIN.RENRIRA.AndroidModel.VModels.Api;
-using DALLALIN.RENRIRA.AndroidClient.Models;
 using DALLALIN.RENRIRA.AndroidCommon;
 
 using DALLALIN.RENRIRA.AndroidClient.Shared;
@@ -49,5 +47,9 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.PriceTicket
         Dictionary<String, ProductExt> allProducts = new Dictionary<string, ProductExt>();
      
         #endregion
+
+        public void Dispose()
+        {
+        }
     }
 }

@@ -5,7 +5,6 @@ using DALLALIN.RENRIRA.AndroidBusiness;
 using DALLALIN.RENRIRA.AndroidClient.Components;
 using DALLALIN.RENRIRA.AndroidClient.Pages.PriceTicket;
 using DALLALIN.RENRIRA.AndroidClient.Shared;
-using DALLALIN.RENRIRA.AndroidClient.Utils;
 using DALLALIN.RENRIRA.AndroidModel;
 using System;
 using System.Collections.Generic;
@@ -48,5 +47,9 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.PriceTicket
         /// This is separate from searchText, so the two can differ once the input changes.
         /// </summary>
         String lastSearchText = "";
+
+        public void Dispose()
+        {
+        }
     }
 }

@@ -2,9 +2,9 @@ using Android.Bluetooth;
 using BootstrapBlazor.Components;
 using Microsoft.AspNetCore.Components;
 using DALLALIN.RENRIRA.AndroidBusiness.PrintEngine;
+using Printer = DALLALIN.RENRIRA.AndroidBusiness.PrintEngine.Printer;
 using DALLALIN.RENRIRA.AndroidClient.Data;
 using DALLALIN.RENRIRA.AndroidClient.Shared;
-using DALLALIN.RENRIRA.AndroidClient.Utils;
 using DALLALIN.RENRIRA.AndroidModel;
 using System.Collections.Generic;
 using static Android.Bluetooth.BluetoothClass;
@@ -26,7 +26,7 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.PriceTicket
         /// The port type starts as Serial, and separate device-name fields exist for the serial,
         /// USB and Bluetooth cases.
         /// </summary>
-        Printer.PortType selectedPrinterPort = Printer.PortType.Serial;
+        Printer.PortType selectedPrinterPort = Printer.PortType.串口;
 
         List<SelectedItem> bqxzes = new List<SelectedItem>();
 

@@ -4,7 +4,6 @@ using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
 using Microsoft.JSInterop;
 using DALLALIN.RENRIRA.AndroidBusiness;
-using DALLALIN.RENRIRA.AndroidBusiness.Enums;
 using DALLALIN.RENRIRA.AndroidClient.Components;
 using DALLALIN.RENRIRA.AndroidClient.Shared;
 using DALLALIN.RENRIRA.AndroidModel;

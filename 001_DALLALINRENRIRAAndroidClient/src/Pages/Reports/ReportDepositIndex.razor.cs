@@ -1,4 +1,5 @@
 using BootstrapBlazor.Components;
+using Tab = BootstrapBlazor.Components.Tab;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;

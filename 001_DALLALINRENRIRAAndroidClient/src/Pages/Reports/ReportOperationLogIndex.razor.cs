@@ -1,6 +1,6 @@
 using BootstrapBlazor.Components;
+using Tab = BootstrapBlazor.Components.Tab;
 using Microsoft.AspNetCore.Components;
-using DALLALIN.RENRIRA.AndroidBusiness.ReportBusiness;
 using DALLALIN.RENRIRA.AndroidClient.Controls;
 using DALLALIN.RENRIRA.AndroidClient.Data;
 using DALLALIN.RENRIRA.AndroidClient.Shared;

@@ -1,4 +1,5 @@
 using BootstrapBlazor.Components;
+using Tab = BootstrapBlazor.Components.Tab;
 using Microsoft.AspNetCore.Components;
 using DALLALIN.RENRIRA.AndroidClient.Controls;
 using DALLALIN.RENRIRA.AndroidClient.Data;

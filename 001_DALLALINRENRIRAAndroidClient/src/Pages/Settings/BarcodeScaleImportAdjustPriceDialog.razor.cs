@@ -1,7 +1,5 @@
 using BootstrapBlazor.Components;
-using DALLALIN.RENRIRA.AndroidClient.Models;
 using DALLALIN.RENRIRA.AndroidClient.Shared;
-using DALLALIN.RENRIRA.AndroidClient.Utils;
 using DALLALIN.RENRIRA.AndroidModel;
 using DALLALIN.RENRIRA.AndroidModel.VModels.Api;
 using System;

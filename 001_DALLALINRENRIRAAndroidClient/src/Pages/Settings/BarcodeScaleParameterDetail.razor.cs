@@ -1,10 +1,7 @@
-using Android.App.Admin;
-using AndroidX.Activity.Result;
 using BootstrapBlazor.Components;
 using Microsoft.AspNetCore.Components;
 using DALLALIN.RENRIRA.AndroidClient.Data;
 using DALLALIN.RENRIRA.AndroidClient.Shared;
-using DALLALIN.RENRIRA.AndroidClient.Utils;
 using DALLALIN.RENRIRA.AndroidModel;
 using DALLALIN.RENRIRA.AndroidModel.VModels.Api;
 using System;

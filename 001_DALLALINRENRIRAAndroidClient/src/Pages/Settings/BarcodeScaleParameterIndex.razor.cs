@@ -1,9 +1,7 @@
 using BootstrapBlazor.Components;
 using Microsoft.AspNetCore.Components;
 using DALLALIN.RENRIRA.AndroidClient.Data;
-using DALLALIN.RENRIRA.AndroidClient.Models;
 using DALLALIN.RENRIRA.AndroidClient.Shared;
-using DALLALIN.RENRIRA.AndroidClient.Utils;
 using DALLALIN.RENRIRA.AndroidModel;
 using System.Collections.Generic;
 using System.Runtime.CompilerServices;

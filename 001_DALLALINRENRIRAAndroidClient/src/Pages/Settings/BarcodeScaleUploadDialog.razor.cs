@@ -6,7 +6,6 @@ using Microsoft.Extensions.Logging;
 using DALLALIN.RENRIRA.AndroidBusiness;
 using DALLALIN.RENRIRA.AndroidClient.Data;
 using DALLALIN.RENRIRA.AndroidClient.Shared;
-using DALLALIN.RENRIRA.AndroidClient.Utils;
 using DALLALIN.RENRIRA.AndroidModel;
 using System;
 using System.Collections.Generic;
@@ -27,5 +26,9 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Settings
         /// Messages are kept in the order they are added.
         /// </summary>
         List<String> Msgs = new List<String>();
+
+        public void Dispose()
+        {
+        }
     }
 }

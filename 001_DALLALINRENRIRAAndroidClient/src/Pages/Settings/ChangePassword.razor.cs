@@ -4,7 +4,6 @@ using DALLALIN.RENRIRA.AndroidClient.Shared;
 using System;
 using System.Collections.Generic;
 using Microsoft.AspNetCore.Components;
-using DALLALIN.RENRIRA.AndroidClient.Models;
 using DALLALIN.RENRIRA.AndroidCommon;
 
 namespace DALLALIN.RENRIRA.AndroidClient.Pages.Settings

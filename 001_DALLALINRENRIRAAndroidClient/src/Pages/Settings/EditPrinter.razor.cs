@@ -1,11 +1,9 @@
-using Android.App.Admin;
 using Android.Bluetooth;
-using AndroidX.Activity.Result;
 using BootstrapBlazor.Components;
+using Printer = DALLALIN.RENRIRA.AndroidBusiness.PrintEngine.Printer;
 using Microsoft.AspNetCore.Components;
 using DALLALIN.RENRIRA.AndroidClient.Data;
 using DALLALIN.RENRIRA.AndroidClient.Shared;
-using DALLALIN.RENRIRA.AndroidClient.Utils;
 using DALLALIN.RENRIRA.AndroidModel;
 using System;
 using System.Collections.Generic;
@@ -47,7 +45,7 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Settings
 
         List<SelectedItem> printerPorts = new List<SelectedItem>();
 
-        Printer.PortType selectedPrinterPort = Printer.PortType.Serial;
+        Printer.PortType selectedPrinterPort = Printer.PortType.串口;
 
         String printerName = "";
         String printerIp = "";

@@ -1,5 +1,5 @@
 using Microsoft.AspNetCore.Components;
-using DALLALIN.RENRIRA.AndroidClient.Models;
+using DALLALIN.RENRIRA.AndroidBusiness;
 using DALLALIN.RENRIRA.AndroidClient.Shared;
 using DALLALIN.RENRIRA.AndroidCommon;
 using DALLALIN.RENRIRA.AndroidModel;
@@ -47,6 +47,24 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Settings
         }
 
         #endregion
+
+        /// <summary>
+        /// 畅销品设置（本地配置 hotSellingProductEnable / hotSellingProductDays）
+        /// </summary>
+        static class settingModel
+        {
+            public static class Mem
+            {
+                public static class CurrentUserInfo
+                {
+                    /// <summary>
+                    /// 0 关闭 1任意商品 2本地商品
+                    /// </summary>
+                    public static int HotSellingProductEnableType => BusinessDataCache.Cache.GetConfigIntValue(BusinessConsts.HOTSELLING_PRODUCT_ENABLE, 0);
+                    public static int HotSellingProductDays => BusinessDataCache.Cache.GetConfigIntValue(BusinessConsts.HOTSELLING_PRODUCT_DAYS, 0);
+                }
+            }
+        }
     }
 
 }

@@ -1,5 +1,6 @@
 using System.Text;
 using BootstrapBlazor.Components;
+using Microsoft.AspNetCore.Components;
 using DALLALIN.RENRIRA.AndroidBusiness.PrintEngine;
 using DALLALIN.RENRIRA.AndroidBusiness.PrintEngine.Printer;
 using DALLALIN.RENRIRA.AndroidClient.Common;
@@ -13,10 +14,7 @@ using DALLALIN.RENRIRA.AndroidBusiness.PrintEngine.Define;
 using DALLALIN.RENRIRA.AndroidBusiness.PrintEngine.Template;
 using DALLALIN.RENRIRA.AndroidCommon.Helpers;
 using System.Text.Json;
-using DALLALIN.RENRIRA.AndroidBusiness.EventProcessing;
-using DALLALIN.RENRIRA.AndroidClient.Data.PrintData;
 using Microsoft.AspNetCore.Components.Web;
-using DALLALIN.RENRIRA.AndroidClient.Data.PagerData;
 namespace DALLALIN.RENRIRA.AndroidClient.Pages.Settings
 {
     [Route("/setting-systemlog")]
@@ -67,6 +65,56 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Settings
                 },
             }).ToList();
         }
+        [Inject]
+        private ToastService ToastService { get; set; } = default!;
+
+        /// <summary>
+        /// 删除日志文件
+        /// </summary>
+        /// <param name="file"></param>
+        private void DeleteLogFile(FileInfo file)
+        {
+            file.Delete();
+            fileDatas.RemoveAll(x => x.Path == file.FullName);
+            StateHasChanged();
+        }
+
+        /// <summary>
+        /// 查看日志文件
+        /// </summary>
+        /// <param name="file"></param>
+        private void ReadLogFile(FileInfo file)
+        {
+            _ = AlertDialog.ShowDialog<ReadSystemLog, DialogResult>(new Components.DialogCompOption()
+            {
+                Title = file.Name,
+                ComponentParamters = new Dictionary<string, object?>()
+                {
+                    { nameof(ReadSystemLog.FilePath), file.FullName }
+                }
+            });
+        }
+
+        /// <summary>
+        /// 上传日志文件
+        /// </summary>
+        /// <param name="file"></param>
+        /// <returns></returns>
+        private async Task UploadLog(FileInfo file)
+        {
+            await Invoke(async () =>
+            {
+                string data;
+                using (var reader = new StreamReader(new FileStream(file.FullName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
+                {
+                    data = await reader.ReadToEndAsync();
+                }
+                await new DALLALIN.RENRIRA.AndroidBusiness.Apis.CommonApi().UploadLogs(data, file.Name);
+                await ToastService.Success("提示", "日志上传成功");
+                return true;
+            });
+        }
+
         /// <summary>
         /// One row of the log list. Length is the size in bytes, as FileInfo.Length reports it.
         /// </summary>
@@ -148,7 +196,7 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Settings
         /// </summary>
         bool chkProductName = false;
 
-        SelfDesignerEnum designerStyle = SelfDesignerEnum.VsDesigner;
+        SelfDesignerEnum designerStyle = SelfDesignerEnum.自定义;
 
         string txtProductName = string.Empty;
         //格子韩元宽度

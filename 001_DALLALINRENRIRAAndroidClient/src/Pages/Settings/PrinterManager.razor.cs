@@ -1,8 +1,6 @@
 using Microsoft.AspNetCore.Components;
 using DALLALIN.RENRIRA.AndroidClient.Data;
-using DALLALIN.RENRIRA.AndroidClient.Models;
 using DALLALIN.RENRIRA.AndroidClient.Shared;
-using DALLALIN.RENRIRA.AndroidClient.Utils;
 using DALLALIN.RENRIRA.AndroidModel;
 using System.Collections.Generic;
 

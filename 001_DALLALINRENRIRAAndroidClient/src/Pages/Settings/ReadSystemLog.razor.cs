@@ -25,5 +25,10 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Settings
         /// IDisposable.
         /// </summary>
         private StreamReader reader;
+
+        public void Dispose()
+        {
+            reader?.Dispose();
+        }
     }
 }

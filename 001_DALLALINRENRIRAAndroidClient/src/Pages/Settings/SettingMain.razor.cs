@@ -1,11 +1,8 @@
-using Android.R.Attr;
 using BootstrapBlazor.Components;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Forms;
 using DALLALIN.RENRIRA.AndroidClient.Data;
-using DALLALIN.RENRIRA.AndroidClient.Pages.Common;
 using DALLALIN.RENRIRA.AndroidClient.Shared;
-using DALLALIN.RENRIRA.AndroidClient.Utils;
 using DALLALIN.RENRIRA.AndroidCommon;
 using DALLALIN.RENRIRA.AndroidModel;
 using DALLALIN.RENRIRA.AndroidModel.VModels.Api;

@@ -171,5 +171,9 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Takeout
                 orderStuatusList.Add(new SelectedItem { Text = item.ToString(), Value = ((int)item).ToString() });
             }
         }
+
+        public void Dispose()
+        {
+        }
     }
 }

@@ -2,7 +2,6 @@ using BootstrapBlazor.Components;
 using Microsoft.AspNetCore.Components;
 using Microsoft.JSInterop;
 using DALLALIN.RENRIRA.AndroidClient.Data;
-using DALLALIN.RENRIRA.AndroidClient.Infrastructure;
 using DALLALIN.RENRIRA.AndroidClient.Shared;
 using DALLALIN.RENRIRA.AndroidModel.VModels.Api;
 using System.Threading.Tasks;

@@ -1,4 +1,3 @@
-using DALLALIN.RENRIRA.AndroidClient.Activity;
 using DALLALIN.RENRIRA.AndroidClient.Common;
 using DALLALIN.RENRIRA.AndroidCommon;
 using System.Collections.Generic;

@@ -8,13 +8,10 @@ using Android.OS;
 using DALLALIN.RENRIRA.AndroidClient.Common;
 using Java.Lang;
 using Android.Content.PM;
-using Java.Net;
 using DALLALIN.RENRIRA.AndroidCommon;
 using AndroidX.Core.View;
 using Microsoft.Maui.Platform;
 using Android.App;
-using DALLALIN.RENRIRA.AndroidClient.Activity;
-using Java.Interop;
 
 namespace DALLALIN.RENRIRA.AndroidClient.Platforms.Android
 {

@@ -5,5 +5,9 @@ namespace DALLALIN.RENRIRA.AndroidModel.VModels.Api
     /// </summary>
     public class ElecCouponResponse
     {
+        /// <summary>
+        /// 电子券列表
+        /// </summary>
+        public List<ElecCoupon> list { get; set; }
     }
 }

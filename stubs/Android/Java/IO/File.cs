@@ -13,5 +13,14 @@ namespace Java.IO
         public string AbsolutePath => System.IO.Path.GetFullPath(Path);
 
         public string Name => System.IO.Path.GetFileName(Path);
+
+        /// <summary>
+        /// The file's size in bytes; 0 when it does not exist.
+        /// </summary>
+        public long Length()
+        {
+            var info = new System.IO.FileInfo(Path);
+            return info.Exists ? info.Length : 0;
+        }
     }
 }

@@ -3,6 +3,7 @@ using DALLALIN.RENRIRA.AndroidModel;
 
 using BootstrapBlazor.Components;
 namespace DALLALIN.RENRIRA.AndroidClient.Pages.Cashier.Components;
+using Member = DALLALIN.RENRIRA.AndroidModel.Member;
 
 public partial class RecognizeResultProduct:IDisposable
 {
@@ -31,4 +32,8 @@ public partial class RecognizeResultProduct:IDisposable
     /// </summary>
     [Parameter]
     public EventCallback<Tuple<ProductExt, OrderItemJoinType>> OnClick { get; set; }
+
+    public void Dispose()
+    {
+    }
 }

@@ -1,8 +1,8 @@
-using DALLALIN.RENRIRA.AndroidBusiness.DataConvert;
 using DALLALIN.RENRIRA.AndroidClient.Shared;
 using DALLALIN.RENRIRA.AndroidModel;
 
 using BootstrapBlazor.Components;
+using Color = BootstrapBlazor.Components.Color;
 namespace DALLALIN.RENRIRA.AndroidClient.Pages.Cashier.Components;
 
 public partial class WeightControl:BaseComponent,IDisposable
@@ -22,4 +22,8 @@ public partial class WeightControl:BaseComponent,IDisposable
     /// Starts false, unlike ProductCategoryControl and ShopingCartList, where it starts true.
     /// </summary>
     private bool shouldRender;
+
+    public void Dispose()
+    {
+    }
 }

@@ -1,7 +1,5 @@
 using Microsoft.AspNetCore.Components;
 using Microsoft.JSInterop;
-using DALLALIN.RENRIRA.AndroidClient.Comm;
-using DALLALIN.RENRIRA.AndroidClient.Comm.ExtensionMethods;
 using DALLALIN.RENRIRA.AndroidClient.Shared;
 using DALLALIN.RENRIRA.AndroidModel;
 

@@ -1,0 +1,9 @@
+namespace DALLALIN.RENRIRA.AndroidClient.Business
+{
+    /// <summary>
+    /// 营业日报-支付方式
+    /// </summary>
+    public class BusinessDayReportPayItem
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace DALLALIN.RENRIRA.AndroidClient.Business
+{
+    /// <summary>
+    /// 购物卡售卡流水
+    /// </summary>
+    public class ReportGiftCardSaleFlowData
+    {
+    }
+}

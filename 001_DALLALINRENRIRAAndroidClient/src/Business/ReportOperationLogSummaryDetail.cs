@@ -1,0 +1,9 @@
+namespace DALLALIN.RENRIRA.AndroidClient.Business
+{
+    /// <summary>
+    /// 操作日志明细
+    /// </summary>
+    public class ReportOperationLogSummaryDetail
+    {
+    }
+}

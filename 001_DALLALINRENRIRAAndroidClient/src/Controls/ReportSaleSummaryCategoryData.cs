@@ -1,0 +1,9 @@
+namespace DALLALIN.RENRIRA.AndroidClient.Controls
+{
+    /// <summary>
+    /// 类别销售汇总
+    /// </summary>
+    public class ReportSaleSummaryCategoryData
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace DALLALIN.RENRIRA.AndroidClient.Controls
+{
+    /// <summary>
+    /// 门店销售汇总
+    /// </summary>
+    public class ReportSaleSummaryStoreData
+    {
+    }
+}

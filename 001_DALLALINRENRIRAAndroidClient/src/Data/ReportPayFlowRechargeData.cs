@@ -1,0 +1,9 @@
+namespace DALLALIN.RENRIRA.AndroidClient.Data
+{
+    /// <summary>
+    /// 充值支付流水
+    /// </summary>
+    public class ReportPayFlowRechargeData
+    {
+    }
+}

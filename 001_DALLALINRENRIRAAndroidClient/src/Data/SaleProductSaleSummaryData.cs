@@ -1,0 +1,9 @@
+namespace DALLALIN.RENRIRA.AndroidClient.Data
+{
+    /// <summary>
+    /// 商品销售合计
+    /// </summary>
+    public class SaleProductSaleSummaryData
+    {
+    }
+}

@@ -1,0 +1,111 @@
+using DALLALIN.RENRIRA.AndroidBusiness.Apis;
+using DALLALIN.RENRIRA.AndroidCommon;
+using DALLALIN.RENRIRA.AndroidModel;
+using DALLALIN.RENRIRA.AndroidModel.VModels.Api;
+
+namespace DALLALIN.RENRIRA.AndroidBusiness;
+
+/// <summary>
+/// 会员业务：会员等级、会员信息显示（脱敏）、会员与电子券查询
+/// </summary>
+public class MemberBusiness
+{
+    #region 单例
+    private static object _lock = new object();
+
+    private MemberBusiness() { }
+
+    private static MemberBusiness _instance = null;
+    public static MemberBusiness Instance
+    {
+        get
+        {
+            if (_instance == null)
+            {
+                lock (_lock)
+                {
+                    if (_instance == null)
+                    {
+                        _instance = new MemberBusiness();
+                    }
+                }
+            }
+            return _instance;
+        }
+    }
+    #endregion
+
+    /// <summary>
+    /// 按等级编码取缓存的会员等级
+    /// </summary>
+    public MemberLevel GetMemberLevel(string memberLevelNo)
+    {
+        return BusinessDataCache.Cache.MemberLevels?.FirstOrDefault(x => x.No == memberLevelNo);
+    }
+
+    /// <summary>
+    /// 显示的会员号：卡面号优先，其次卡号，再次手机号（脱敏）
+    /// </summary>
+    public string GetMemberCardNoShow(string cardFaceNo, string cardNo, string mobile, string defaultValue = null)
+    {
+        if (!string.IsNullOrWhiteSpace(cardFaceNo)) return cardFaceNo;
+        if (!string.IsNullOrWhiteSpace(cardNo)) return cardNo;
+        if (!string.IsNullOrWhiteSpace(mobile)) return GetMemberMobileShow(mobile);
+        return defaultValue ?? string.Empty;
+    }
+
+    /// <summary>
+    /// 显示的会员姓名：只显示姓，例如 张三 显示为 张*
+    /// </summary>
+    public string GetMemberNameShow(string name)
+    {
+        if (string.IsNullOrEmpty(name)) return string.Empty;
+        return name.Substring(0, 1) + new string('*', name.Length - 1);
+    }
+
+    /// <summary>
+    /// 显示的手机号：11位手机号中间4位隐藏，例如 13812345678 显示为 138****5678
+    /// </summary>
+    public string GetMemberMobileShow(string mobile)
+    {
+        if (string.IsNullOrEmpty(mobile) || mobile.Length != 11) return mobile ?? string.Empty;
+        return mobile.Substring(0, 3) + "****" + mobile.Substring(7);
+    }
+
+    /// <summary>
+    /// 按会员卡号查询会员，失败返回空
+    /// </summary>
+    public async Task<(string msg, Member memberModel)?> QueryMemberInfo(string memberNo)
+    {
+        try
+        {
+            var member = await new MemberApi().QueryMemberInfo("cardNo", memberNo, false);
+            if (member != null && !string.IsNullOrEmpty(member.MemberLevelNo))
+            {
+                member.MemberLevel = GetMemberLevel(member.MemberLevelNo);
+            }
+            return ("", member);
+        }
+        catch (Exception e)
+        {
+            LogUtil.Error(e, $"查询会员<{memberNo}>信息异常");
+        }
+        return null;
+    }
+
+    /// <summary>
+    /// 会员未使用的电子券，失败返回空
+    /// </summary>
+    public async Task<ElecCouponResponse> ElecCouponList(string memberId)
+    {
+        try
+        {
+            return await new MemberApi().ElecCouponList(memberId, "", 1, 1, 100);
+        }
+        catch (Exception e)
+        {
+            LogUtil.Error(e, $"查询会员<{memberId}>电子券异常");
+        }
+        return null;
+    }
+}
