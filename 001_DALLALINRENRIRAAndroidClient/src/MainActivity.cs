@@ -1,8 +1,12 @@
 using Android.App;
 using Android.Content.PM;
+using Android.OS;
+using Android.Views;
 using Android.Widget;
 using Microsoft.Maui;
 using Newtonsoft.Json;
+using DALLALIN.RENRIRA.AndroidBusiness;
+using DALLALIN.RENRIRA.AndroidBusiness.Printers;
 using DALLALIN.RENRIRA.AndroidCommon;
 using DALLALIN.RENRIRA.AndroidModel;
 using DALLALIN.RENRIRA.AndroidClient.Common;
@@ -30,6 +34,69 @@ public class MainActivity : MauiAppCompatActivity
     private ScanKeyManager? _scanKeyManager;
     private CancellationTokenSource _tokenSource = null!;
     private int _curPauseTime;
+
+    protected override void OnCreate(Bundle? savedInstanceState)
+    {
+        LogUtil.ConsoleLog("OnCreate");
+        base.OnCreate(savedInstanceState);
+
+        JsonConvert.DefaultSettings = () => _jsonSetting;
+
+        #region 依赖注入
+        _scanKeyManager = IPlatformApplication.Current.Services.GetRequiredService<ScanKeyManager>();
+        #endregion
+
+        #region USB设备插拔监听（打印机、扫码盒）
+        UsbDeviceManager.Register();
+        #endregion
+    }
+
+    #region 按键事件(实体键盘、扫码枪按键处理)
+    public override bool DispatchKeyEvent(KeyEvent e)
+    {
+        _scanKeyManager?.ReceiveKeyEvent(e);
+        return base.DispatchKeyEvent(e);
+    }
+    #endregion
+
+    #region 应用程序从暂停状态被激活
+    protected override void OnResume()
+    {
+        LogUtil.ConsoleLog("OnResume");
+        //离开超过3分钟，通知页面刷新
+        if (_curPauseTime >= 180)
+        {
+            EventsManager.MsgEvent.Send(BusinessConsts.REFRESH_PAGE, null);
+        }
+        if (_tokenSource != null)
+        {
+            _tokenSource.Cancel();
+            _tokenSource = null!;
+        }
+        base.OnResume();
+    }
+    #endregion
+
+    #region 应用程序被暂停
+    protected override void OnPause()
+    {
+        LogUtil.ConsoleLog("OnPause");
+        _tokenSource = new CancellationTokenSource();
+        var token = _tokenSource.Token;
+        Task.Run(async () =>
+        {
+            //每秒计数，直到重新激活
+            _curPauseTime = 0;
+            while (!token.IsCancellationRequested)
+            {
+                _curPauseTime++;
+                await Task.Delay(1000);
+            }
+            _curPauseTime = 0;
+        });
+        base.OnPause();
+    }
+    #endregion
 }
 
 public class OnLongClickListener : Java.Lang.Object, View.IOnLongClickListener

@@ -9,6 +9,7 @@ namespace DALLALIN.RENRIRA.Tests;
 /// <summary>
 /// The POS order rules: the rounding-off ("抹零") rules and a single-item promotion priced into an order's totals.
 /// </summary>
+[Collection("api")]
 public class PosOrderTests
 {
     [Theory]

@@ -12,6 +12,7 @@ namespace DALLALIN.RENRIRA.Tests;
 /// The POS print path: a ticket built by PrintHelper goes through the print engine (template → lines →
 /// ESC/POS bytes in GBK) to the network printer configured for it, here a listener on loopback.
 /// </summary>
+[Collection("api")]
 public class PosPrintTests
 {
     [Fact]

@@ -18,6 +18,7 @@ public static class TestPlatform
     static TestPlatform()
     {
         Environment.SetEnvironmentVariable("SELVITIA_API_URL", $"http://127.0.0.1:{ApiPort}/app/api");
+        Environment.SetEnvironmentVariable("POS_API_URL", $"http://127.0.0.1:{ApiPort}");
         HostPlatform.EssentialsPlatform.Init(DataDir, AppContext.BaseDirectory, "com.renrira.tests");
     }
 

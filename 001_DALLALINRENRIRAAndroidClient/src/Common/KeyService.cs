@@ -108,11 +108,13 @@ public class KeyService : IDisposable
 		_isFunctionKey = false;
 		_timer.Enabled = false;
 
+		// 回调在注册它的组件的渲染线程中执行
 		if (keys.Count > 4)
 		{
-			if (_curKeyInputCallback != null && !await IsInputFoucs())
+			var keyInputCallback = _curKeyInputCallback;
+			if (keyInputCallback != null && !await IsInputFoucs())
 			{
-				await _curKeyInputCallback(keys);
+				await _curKeyInputCallbackComponent.InvokeOnRenderer(() => keyInputCallback(keys));
 			}
 		}
 		else if (keys.Count > 0)
@@ -120,7 +122,7 @@ public class KeyService : IDisposable
 			var key = keys[keys.Count - 1];
 			if (_curShortcutKey != null && _curShortcutKey.TryGetValue(key.Code.ToString(), out var callback) && callback != null)
 			{
-				await callback();
+				await _curShortcutKeyComponent.InvokeOnRenderer(callback);
 			}
 		}
 	}

@@ -23,4 +23,20 @@ public partial class ConfirmDialogComp : BaseDialog<BootstrapBlazor.Components.D
 	[Parameter] public string ConfirmText { get; set; }
 
 	[Parameter] public string CancelText { get; set; }
+
+	/// <summary>
+	/// 确认（回车键同）
+	/// </summary>
+	public override Task Submit()
+	{
+		return Close(DialogResult.Yes);
+	}
+
+	/// <summary>
+	/// 取消
+	/// </summary>
+	private Task Cancel()
+	{
+		return Close(DialogResult.No);
+	}
 }

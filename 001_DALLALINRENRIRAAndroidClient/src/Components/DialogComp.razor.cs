@@ -87,6 +87,7 @@ namespace DALLALIN.RENRIRA.AndroidClient.Components
         public async Task Show(DialogCompOption option)
         {
             option.ShowTask = new TaskCompletionSource<bool>();
+            _shownTask = option.ShowTask.Task;
             IsKeyboard = option.IsKeyboard;
             IsBackdrop = option.IsBackdrop;
             ZIndex = option.ZIndex;
@@ -98,7 +99,7 @@ namespace DALLALIN.RENRIRA.AndroidClient.Components
                 { nameof(ModalDialog.ShowHeader), option.ShowHeader },
                 { nameof(ModalDialog.ShowHeaderCloseButton), false },
                 { nameof(ModalDialog.ShowFooter), false },
-                { nameof(ModalDialog.BodyTemplate), option.BodyTemplate },
+                { nameof(ModalDialog.BodyTemplate), CloseableBody(option.BodyTemplate) },
                 { nameof(ModalDialog.HeaderToolbarTemplate), option.HeaderToolbarTemplate }
             };
             OnShownAsync = async () =>
@@ -119,8 +120,38 @@ namespace DALLALIN.RENRIRA.AndroidClient.Components
                 }
                 DialogService.Closed();
             };
+            // 弹窗内容到了页面上才能显示弹窗
+            _renderedTask = new TaskCompletionSource();
             await InvokeAsync(StateHasChanged);
+            await _renderedTask.Task;
             await container.Show();
+        }
+
+        /// <summary>
+        /// 渲染完成的通知（Show 等它）
+        /// </summary>
+        private TaskCompletionSource _renderedTask;
+
+        /// <summary>
+        /// 弹窗完全显示的通知（关闭弹窗等它）
+        /// </summary>
+        private Task _shownTask = Task.CompletedTask;
+
+        protected override void OnAfterRender(bool firstRender)
+        {
+            base.OnAfterRender(firstRender);
+            _renderedTask?.TrySetResult();
+        }
+
+        /// <summary>
+        /// 关闭弹窗（弹窗内的组件经级联参数 OnCloseAsync 调用）
+        /// </summary>
+        /// <returns></returns>
+        private async Task CloseAsync()
+        {
+            // 显示动画中的弹窗关不掉：等它完全显示
+            await _shownTask;
+            await container.Close();
         }
 
         public void Dispose()

@@ -42,12 +42,21 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages
         [CascadingParameter]
         protected bool IsSecondary { get; set; } = false;
         /// <summary>
-        /// BasePage does all of the initialization. The injected services are set before this runs.
+        /// 启动：创建数据表，读出本机的授权信息；没有注册的设备去注册，否则去登录
         /// </summary>
         protected override async Task OnInitializedAsync()
         {
-            // This page adds no startup steps of its own beyond the base call.
             await base.OnInitializedAsync();
+            var started = await Invoke(async () =>
+            {
+                await new InitBusiness().CreateTables();
+                await BusinessDataCache.Cache.UpdateCache<Authc>();
+                return true;
+            });
+            if (started)
+            {
+                navigationManager.NavigateTo(BusinessDataCache.Cache.Authc == null ? "/register" : "/login");
+            }
         }
         #endregion
     }

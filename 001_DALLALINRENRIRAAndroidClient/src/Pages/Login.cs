@@ -1,9 +1,14 @@
 using BootstrapBlazor.Components;
+using DALLALIN.RENRIRA.AndroidBusiness;
+using DALLALIN.RENRIRA.AndroidBusiness.Apis;
+using DALLALIN.RENRIRA.AndroidBusiness.Tasks;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
 using Microsoft.JSInterop;
 using DALLALIN.RENRIRA.AndroidClient.Common;
+using DALLALIN.RENRIRA.AndroidClient.Components;
+using DALLALIN.RENRIRA.AndroidClient.Pages.Dialogs;
 using DALLALIN.RENRIRA.AndroidClient.Data;
 using DALLALIN.RENRIRA.AndroidClient.Shared;
 using DALLALIN.RENRIRA.AndroidCommon;
@@ -73,14 +78,56 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages
 		private NavigationManager navigationManager { get; set; } = null!;
 
 		/// <summary>
-		/// BasePage does all of the initialization. The text fields start empty, dataLoaded starts
-		/// false, and secondaryResult stays null until something creates it.
+		/// 加载本地数据缓存（逐项显示加载提示）与断电保护的订单，完成后才能登录
 		/// </summary>
 		protected override async Task OnInitializedAsync()
 		{
-			// This page adds no startup steps of its own, so any new setup belongs after this
-			// awaited base call.
 			await base.OnInitializedAsync();
+			deviceSn = AndroidHelper.GetDeviceSn();
+			dataLoaded = await Invoke(async () =>
+			{
+				await BusinessDataCache.LoadCache(msg =>
+				{
+					loadMsg = $"正在加载{msg}...";
+					InvokeAsync(StateHasChanged);
+				});
+				await OrderBusiness.Instance.LoadLocalOrder();
+				return true;
+			});
+			tenantId = BusinessConsts.TenantId;
+			storeInfo = $"{BusinessConsts.StoreName}({BusinessConsts.StoreNo}) 收银机{BusinessConsts.PosNo}";
+		}
+		#endregion
+
+		#region 登录
+		/// <summary>
+		/// 收银员登录：成功后下载更新的数据，启动后台任务，进入收银；失败时提示服务端的原因
+		/// </summary>
+		private async Task OnLogin()
+		{
+			if (string.IsNullOrWhiteSpace(userName) || string.IsNullOrWhiteSpace(userPassword))
+			{
+				await AlertDialog.ShowErrorMessage("请输入工号和密码");
+				return;
+			}
+			var result = await InvokeInLoading(() => new CommonApi().Login(new { WorkerNo = userName.Trim(), Password = userPassword }), "正在登录...");
+			if (result == null)
+			{
+				return;
+			}
+			if (result.Item1 != 0)
+			{
+				await AlertDialog.ShowErrorMessage(result.Item2);
+				return;
+			}
+			BusinessConsts.Worker = result.Item3;
+			await AlertDialog.ShowDialog<DownLoadData, DialogResult>(new DialogCompOption()
+			{
+				Title = "数据下载",
+				ShowHeaderCloseButton = false
+			});
+			JobManager.Start();
+			navigationManager.NavigateTo("/index");
 		}
 		#endregion
 

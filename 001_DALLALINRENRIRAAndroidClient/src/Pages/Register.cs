@@ -1,4 +1,6 @@
 using BootstrapBlazor.Components;
+using DALLALIN.RENRIRA.AndroidBusiness;
+using DALLALIN.RENRIRA.AndroidBusiness.Apis;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
@@ -47,6 +49,31 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages
         {
 			
 		}
+        #endregion
+
+        #region 注册
+        /// <summary>
+        /// 注册设备：服务端答复的授权信息存入本地（BusinessConsts 由此读出商户、门店、收银机号与密钥），再去登录
+        /// </summary>
+        private async Task OnRegister()
+        {
+            if (string.IsNullOrWhiteSpace(tenantCode) || string.IsNullOrWhiteSpace(storeNo))
+            {
+                await AlertDialog.ShowErrorMessage("请输入商户号和门店编码");
+                return;
+            }
+            var registered = await InvokeInLoading(async () =>
+            {
+                var authc = await new CommonApi().Register(tenantCode.Trim(), storeNo.Trim(), BusinessConsts.CurrentTerminalType, AppInfo.VersionString);
+                await BusinessDataCache.Cache.Save(authc.CopyFrom<RegiserResponse, Authc>());
+                await BusinessDataCache.Cache.UpdateCache<Authc>();
+                return true;
+            }, "正在注册...");
+            if (registered)
+            {
+                navigationManager.NavigateTo("/login");
+            }
+        }
         #endregion
 
         #region 加载器

@@ -19,6 +19,14 @@ public class BaseComponent : BootstrapComponentBase
     protected HashSet<ModuleKeyCode>? CurrentRoleRightMapping;
 
     /// <summary>
+    /// 在组件的渲染线程中执行（KeyService 的按键回调来自定时器线程）
+    /// </summary>
+    public Task InvokeOnRenderer(Func<Task> func)
+    {
+        return InvokeAsync(func);
+    }
+
+    /// <summary>
     ///  在等待框中执行任务方法
     /// </summary>
     protected Task<T> InvokeInLoading<T>(Func<Task<T>> func, string loadingMsg = "加载中，请稍后...", Func<Task>? catchFunc = null, Func<Task>? finallyAction = null,int showLoadingTimer=0)

@@ -10,6 +10,7 @@ namespace Host
         public string App { get; set; } = "selvitia";
         public string Urls { get; set; } = "http://127.0.0.1:5000";
         public string Api { get; set; } = "http://127.0.0.1:5080";
+        public string Mqtt { get; set; } = "1883";
         public string Data { get; set; }
 
         public static HostArgs Parse(string[] args)
@@ -22,6 +23,7 @@ namespace Host
                     case "--urls": options.Urls = args[++i]; break;
                     case "--api": options.Api = args[++i]; break;
                     case "--data": options.Data = args[++i]; break;
+                    case "--mqtt": options.Mqtt = args[++i]; break;
                     default: if (!args[i].StartsWith("-")) options.App = args[i].ToLowerInvariant(); break;
                 }
             }

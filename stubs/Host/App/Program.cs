@@ -1,7 +1,7 @@
 // Stand-in for MAUI's Android platform and its BlazorWebView. It gives MAUI Essentials their platform part,
 // starts the app as Android would, reads the BlazorWebView's host page and root component, and serves that
 // component with Blazor Server (interactive, no prerendering) on 127.0.0.1 with the services the app registered.
-//   dotnet run --project stubs/Host/App -- selvitia [--urls http://127.0.0.1:5000] [--api http://127.0.0.1:5080] [--data DIR]
+//   dotnet run --project stubs/Host/App -- selvitia|pos [--urls http://127.0.0.1:5000] [--api http://127.0.0.1:5080] [--mqtt 1883] [--data DIR]
 using Host;
 using Microsoft.AspNetCore.Components.Web;
 using Microsoft.Extensions.DependencyInjection.Extensions;
@@ -13,11 +13,15 @@ var apps = new Dictionary<string, (string Src, string Package, string ApiVariabl
 {
     ["selvitia"] = (Path.Combine(repo, "003_DALLALINRENRIRASELVITIAClient", "src"), "com.renrira.selvitia", "SELVITIA_API_URL", "/app/api",
         typeof(DALLALIN.RENRIRA.SELVITIA.Client.MainApplication), typeof(DALLALIN.RENRIRA.SELVITIA.Client.MainActivity)),
+    ["pos"] = (Path.Combine(repo, "001_DALLALINRENRIRAAndroidClient", "src"), "com.renrira.pos", "POS_API_URL", "",
+        typeof(DALLALIN.RENRIRA.AndroidClient.MainApplication), typeof(DALLALIN.RENRIRA.AndroidClient.MainActivity)),
 };
 var target = apps[options.App];
 
 // The app's server address setting points at the server stand-in.
 Environment.SetEnvironmentVariable(target.ApiVariable, options.Api.TrimEnd('/') + target.ApiPath);
+Environment.SetEnvironmentVariable("POS_MQTT_HOST", "127.0.0.1");
+Environment.SetEnvironmentVariable("POS_MQTT_PORT", options.Mqtt);
 HostPlatform.EssentialsPlatform.Init(options.Data ?? Path.Combine(repo, ".data", options.App), target.Src, target.Package);
 
 var runtime = new AndroidRuntime();

@@ -108,6 +108,51 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Cashier
         {
             base.OnInitializedAsync();
             _eventAggregator.Subscribe<AuthVModel>(async (a) => { });
+            ScanBarcode.OnScanCompleted += Scan_OnCompletedCall;
+            dialogService.OnShow += OnDialogShow;
+            dialogService.OnClose += OnCloseDialog;
+            //可销售的商品
+            allProducts = ProductBusiness.Instance.GetPosCanSaleProduct() ?? new List<ProductExt>();
+            products = allProducts;
+        }
+
+        /// <summary>
+        /// 一级类别（上级不是类别的）
+        /// </summary>
+        private List<ProductCategory> MainCategorys => BusinessDataCache.Cache.Catgories?.FindAll(x => !BusinessDataCache.Cache.Catgories.Exists(p => p.Id == x.ParentId)) ?? new List<ProductCategory>();
+
+        /// <summary>
+        /// 选择一级类别（null为全部），列出它的下级类别
+        /// </summary>
+        private void SelectMainCategory(ProductCategory? category)
+        {
+            mainCategorySelected = category;
+            subSelectedCategory = null;
+            subCategorys = category == null ? null : BusinessDataCache.Cache.Catgories.FindAll(x => x.ParentId == category.Id);
+            FilterProducts();
+        }
+
+        /// <summary>
+        /// 选择下级类别
+        /// </summary>
+        private void SelectSubCategory(ProductCategory category)
+        {
+            subSelectedCategory = category;
+            FilterProducts();
+        }
+
+        /// <summary>
+        /// 按选中的类别（含其下级类别）与搜索内容（名称、条码、编码）筛选商品
+        /// </summary>
+        private void FilterProducts()
+        {
+            var category = subSelectedCategory ?? mainCategorySelected;
+            selectedCategoryIds = category == null ? null : BusinessDataCache.Cache.Catgories
+                .FindAll(x => x.Id == category.Id || (x.Path ?? "").Split(',').Contains(category.Id))
+                .Select(x => x.Id).ToList();
+            var searchText = SearchText?.Trim();
+            products = allProducts.FindAll(x => (selectedCategoryIds == null || selectedCategoryIds.Contains(x.CategoryId))
+                && (string.IsNullOrEmpty(searchText) || (x.Name ?? "").Contains(searchText) || x.BarCode == searchText || x.No == searchText));
         }
 
 

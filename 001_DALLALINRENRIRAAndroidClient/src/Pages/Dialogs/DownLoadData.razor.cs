@@ -15,7 +15,7 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Dialogs
 {
 
 [Layout(typeof(NormalLayout))]
-public class DownLoadData : BaseDialog<BootstrapBlazor.Components.DialogResult>
+public partial class DownLoadData : BaseDialog<BootstrapBlazor.Components.DialogResult>
 {
 	private int progressPrec;
 	/// <summary>
@@ -36,5 +36,53 @@ public class DownLoadData : BaseDialog<BootstrapBlazor.Components.DialogResult>
 
 	[Inject]
 	private BusinessDataService businessDataService { get; set; } = null!;
+
+	protected override async Task OnAfterRenderAsync(bool firstRender)
+	{
+		await base.OnAfterRenderAsync(firstRender);
+		if (firstRender && IsAutoDownload)
+		{
+			await Download(false);
+		}
+	}
+
+	/// <summary>
+	/// 下载数据：比对服务端与本地的数据版本，下载缺少或过期的资料（downAll为true时全部重新下载），完成后关闭
+	/// </summary>
+	private async Task Download(bool downAll)
+	{
+		isBegin = true;
+		progressPrec = 0;
+		downErrMsg = null;
+		downloadDetailMsg = null;
+		var business = new DownloadDataBusiness(downAll);
+		business.DownloadProgressEvent = prec =>
+		{
+			progressPrec = prec;
+			InvokeAsync(StateHasChanged);
+		};
+		business.DetailDownloadMsg = msg =>
+		{
+			downloadDetailMsg = msg;
+			InvokeAsync(StateHasChanged);
+		};
+		var success = false;
+		business.OnDownloadComplateEvent = (result, msg) =>
+		{
+			success = result;
+			downErrMsg = msg;
+		};
+		await business.StartDownload();
+		isBegin = false;
+		if (success)
+		{
+			await ToastService.Success("数据下载", "数据下载完成");
+			await Close(BootstrapBlazor.Components.DialogResult.Yes);
+		}
+		else
+		{
+			StateHasChanged();
+		}
+	}
 }
 }
