@@ -71,7 +71,6 @@ namespace DALLALIN.RENRIRA.AndroidClient.Components
            await base.OnInitializedAsync();
            AlertDialog.AddDialog(this);
         }
-    
 
         /// <summary>
         /// 弹窗显示与关闭的通知
@@ -158,5 +157,5 @@ namespace DALLALIN.RENRIRA.AndroidClient.Components
         {
             AlertDialog.RemoveDialog(this);
         }
-}
+    }
 }

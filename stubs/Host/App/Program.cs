@@ -50,12 +50,12 @@ builder.Services.AddServerSideBlazor(o => o.RootComponents.RegisterForJavaScript
 
 var web = builder.Build();
 var hostPage = Path.Combine(target.Src, runtime.WebView.HostPage);
-web.MapGet("/", () => Results.Content(HostArgs.RewriteHostPage(File.ReadAllText(hostPage), root.Selector), "text/html"));
 web.UseStaticFiles(new StaticFileOptions { FileProvider = new PhysicalFileProvider(Path.GetDirectoryName(hostPage)) });
 // Collocated *.razor.js modules sit beside their components, as the app package lays them out.
 web.UseStaticFiles(new StaticFileOptions { FileProvider = new ModuleFileProvider(target.Src) });
 web.UseStaticFiles();
 web.MapBlazorHub();
+// Every page address (the app's routes) answers the host page; Blazor routes it.
 web.MapFallback(() => Results.Content(HostArgs.RewriteHostPage(File.ReadAllText(hostPage), root.Selector), "text/html"));
 web.Lifetime.ApplicationStopping.Register(runtime.Pause);
 Console.WriteLine($"{options.App} is served at {options.Urls} (API {options.Api})");
