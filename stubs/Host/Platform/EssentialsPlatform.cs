@@ -41,9 +41,18 @@ namespace HostPlatform
 
             public string AppDataDirectory => dataDir;
 
-            public Task<Stream> OpenAppPackageFileAsync(string filename) => Task.FromResult<Stream>(File.OpenRead(Path.Combine(packageDir, filename)));
+            public Task<Stream> OpenAppPackageFileAsync(string filename) => Task.FromResult<Stream>(File.OpenRead(PackageFile(filename)));
 
-            public Task<bool> AppPackageFileExistsAsync(string filename) => Task.FromResult(File.Exists(Path.Combine(packageDir, filename)));
+            public Task<bool> AppPackageFileExistsAsync(string filename) => Task.FromResult(File.Exists(PackageFile(filename)));
+
+            /// <summary>
+            /// A file the app ships: the package holds Resources/Raw at its root, beside the rest.
+            /// </summary>
+            private string PackageFile(string filename)
+            {
+                var raw = Path.Combine(packageDir, "Resources", "Raw", filename);
+                return File.Exists(raw) ? raw : Path.Combine(packageDir, filename);
+            }
         }
 
         /// <summary>
