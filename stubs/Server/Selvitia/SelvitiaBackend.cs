@@ -60,6 +60,7 @@ namespace StandIn.Server.Selvitia
             var backend = new SelvitiaBackend(dataDir, seedFile);
             CommonHandlers.Register(backend);
             BaseDataHandlers.Register(backend);
+            WholesaleHandlers.Register(backend);
             return backend;
         }
 

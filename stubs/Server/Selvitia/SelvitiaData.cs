@@ -4,6 +4,7 @@
 using DALLALIN.RENRIRA.SELVITIA.Model.ViewModels.BaseData;
 using DALLALIN.RENRIRA.SELVITIA.Model.ViewModels.Member;
 using DALLALIN.RENRIRA.SELVITIA.Model.ViewModels.Product;
+using DALLALIN.RENRIRA.SELVITIA.Model.ViewModels.Wholesale;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
@@ -38,6 +39,10 @@ namespace StandIn.Server.Selvitia
         public List<SeedProduct> products { get; set; } = [];
         public List<SeedStock> stocks { get; set; } = [];
         public ProductSettingVModel productSetting { get; set; } = new();
+        public WholesaleSettingVModel wholesaleSetting { get; set; } = new();
+        public List<WholesaleOrderFullVModel> wholesaleOrders { get; set; } = [];
+        public List<WholesaleSellFullVModel> wholesaleSells { get; set; } = [];
+        public List<WholesaleReturnFullVModel> wholesaleReturns { get; set; } = [];
 
         private long _lastId;
 
