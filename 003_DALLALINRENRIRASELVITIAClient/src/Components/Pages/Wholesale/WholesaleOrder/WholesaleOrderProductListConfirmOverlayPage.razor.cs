@@ -64,7 +64,7 @@ namespace DALLALIN.RENRIRA.SELVITIA.Client.Components.Pages.Wholesale.WholesaleO
                                         // 导航到列表页
                                         await this.NavigateTo(
                                             "wholesale/order/list");
-                                    });
+                                    }, "", "", DialogType.CommonConfirm, null, true, false);
                             },
                             async () =>
                             {
