@@ -8,5 +8,14 @@ namespace DALLALIN.RENRIRA.AndroidModel
     [Table("pos_advert_caption")]
     public class AdvertCaption : BaseEntity
     {
+        /// <summary>
+        /// 字幕内容
+        /// </summary>
+        public string Content { get; set; }
+
+        /// <summary>
+        /// 排序
+        /// </summary>
+        public int OrderNo { get; set; }
     }
 }

@@ -8,5 +8,19 @@ namespace DALLALIN.RENRIRA.AndroidModel
     [Table("pos_advert_picture")]
     public class AdvertPicture : BaseEntity
     {
+        /// <summary>
+        /// 名称
+        /// </summary>
+        public string Name { get; set; }
+
+        /// <summary>
+        /// 图片地址
+        /// </summary>
+        public string Url { get; set; }
+
+        /// <summary>
+        /// 排序
+        /// </summary>
+        public int OrderNo { get; set; }
     }
 }

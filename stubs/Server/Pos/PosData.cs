@@ -2,6 +2,7 @@
 // section of seed.json. The rows are the POS client's own 007 classes (what the downloads hand out), plus a
 // few server-side shapes (tenant, registered terminals, workers with passwords) and what the POS uploaded.
 using DALLALIN.RENRIRA.AndroidModel;
+using DALLALIN.RENRIRA.AndroidModel.VModels;
 using DALLALIN.RENRIRA.AndroidModel.VModels.Api;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -73,6 +74,16 @@ namespace StandIn.Server.Pos
         /// </summary>
         public Dictionary<string, long> dataVersions { get; set; } = [];
 
+        /// <summary>
+        /// store.notice.lists: the notices sent to the stores.
+        /// </summary>
+        public List<PosNotice> notices { get; set; } = [];
+
+        /// <summary>
+        /// server.version.get.new: the newest client version of each terminal type.
+        /// </summary>
+        public List<VersionObject> versions { get; set; } = [];
+
         #region 上传的数据
 
         /// <summary>
@@ -116,6 +127,18 @@ namespace StandIn.Server.Pos
         /// </summary>
         [JsonIgnore]
         public List<PosUpload> LoginLogs { get; } = [];
+
+        /// <summary>
+        /// worker.logout, in the order they came.
+        /// </summary>
+        [JsonIgnore]
+        public List<PosUpload> LogoutLogs { get; } = [];
+
+        /// <summary>
+        /// Merchant sign-ups by QR code (getCreateTenantQr): by device id, the tenant and store once the code was opened, else null.
+        /// </summary>
+        [JsonIgnore]
+        public System.Collections.Concurrent.ConcurrentDictionary<string, RegisterTenantVModel> TenantSignUps { get; } = [];
 
         #endregion
 
@@ -251,6 +274,15 @@ namespace StandIn.Server.Pos
             var result = JObject.FromObject(this, plain).ToObject<Worker>(plain);
             return result;
         }
+    }
+
+    /// <summary>
+    /// A notice as the server keeps it: the client's NoticeDetailInfo plus the store it was sent to and whether the store deleted it.
+    /// </summary>
+    public class PosNotice : NoticeDetailInfo
+    {
+        public string StoreId { get; set; }
+        public int DeleteFlag { get; set; }
     }
 
     /// <summary>

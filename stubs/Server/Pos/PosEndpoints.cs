@@ -15,6 +15,7 @@ namespace StandIn.Server.Pos
             app.MapPost("/api", new RequestDelegate(backend.HandleAsync));
             app.MapPost("/api/extend", new RequestDelegate(backend.HandleExtendAsync));
             app.MapPost("/api/upload/zip", new RequestDelegate(backend.HandleUploadAsync));
+            Handlers.PosShellHandlers.Map(app, backend);
             return app;
         }
     }
