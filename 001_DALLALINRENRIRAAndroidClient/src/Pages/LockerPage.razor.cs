@@ -1,4 +1,6 @@
 using BootstrapBlazor.Components;
+using DALLALIN.RENRIRA.AndroidBusiness;
+using DALLALIN.RENRIRA.AndroidBusiness.Apis;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
@@ -44,6 +46,32 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages
         {
             // This page adds no startup steps of its own beyond the base call.
             await base.OnInitializedAsync();
+        }
+        #endregion
+
+        #region 解锁
+        /// <summary>
+        /// 解锁：当前收银员的密码经服务端验证通过后回到收银界面
+        /// </summary>
+        private async Task OnUnlock()
+        {
+            if (string.IsNullOrWhiteSpace(userPassword))
+            {
+                await AlertDialog.ShowErrorMessage("请输入密码");
+                return;
+            }
+            var result = await InvokeInLoading(() => new CommonApi().Login(new { WorkerNo = BusinessConsts.Worker.No, Password = userPassword }), "正在解锁...");
+            userPassword = "";
+            if (result == null)
+            {
+                return;
+            }
+            if (result.Item1 != 0)
+            {
+                await AlertDialog.ShowErrorMessage(result.Item2);
+                return;
+            }
+            navigationManager.NavigateTo("/index");
         }
         #endregion
     }

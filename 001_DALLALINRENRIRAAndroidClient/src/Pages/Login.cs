@@ -95,6 +95,7 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages
 				return true;
 			});
 			tenantId = BusinessConsts.TenantId;
+			tenantLogo = BusinessConsts.LOGIN_CENTER_LOGO;
 			storeInfo = $"{BusinessConsts.StoreName}({BusinessConsts.StoreNo}) 收银机{BusinessConsts.PosNo}";
 		}
 		#endregion
@@ -126,6 +127,8 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages
 				Title = "数据下载",
 				ShowHeaderCloseButton = false
 			});
+			//打开（或沿用）收银员的班次
+			await new OverShiftBusiness().BuilderShiftLog();
 			JobManager.Start();
 			navigationManager.NavigateTo("/index");
 		}

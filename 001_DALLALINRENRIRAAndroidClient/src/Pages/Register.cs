@@ -10,7 +10,9 @@ using DALLALIN.RENRIRA.AndroidClient.Data;
 using DALLALIN.RENRIRA.AndroidClient.Shared;
 using DALLALIN.RENRIRA.AndroidModel;
 using DALLALIN.RENRIRA.AndroidModel.DataModels;
+using DALLALIN.RENRIRA.AndroidModel.VModels;
 using DALLALIN.RENRIRA.AndroidModel.VModels.Api;
+using DALLALIN.RENRIRA.AndroidClient.Components;
 using System;
 using System.Data.Common;
 using System.Threading.Tasks;
@@ -72,6 +74,22 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages
             if (registered)
             {
                 navigationManager.NavigateTo("/login");
+            }
+        }
+
+        /// <summary>
+        /// 扫码注册商户：注册完成后填入商户号与门店编码
+        /// </summary>
+        private async Task OnRegisterTenant()
+        {
+            var tenant = await AlertDialog.ShowDialog<RegisterTenantDialog, RegisterTenantVModel>(new DialogCompOption()
+            {
+                Title = "注册商户"
+            });
+            if (tenant != null)
+            {
+                tenantCode = tenant.tenantCode;
+                storeNo = tenant.storeNo;
             }
         }
         #endregion

@@ -86,11 +86,60 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages
             // This page adds no startup steps of its own, so any new setup belongs after this
             // awaited base call.
             await base.OnInitializedAsync();
+            EventsManager.MsgEvent.Receive(OrderMsgType, OnOrderChanged, this);
+            try
+            {
+                AdImgs = (await BusinessDataCache.Cache.Query<AdvertPicture>()).OrderBy(o => o.OrderNo).Select(o => o.Url).ToList();
+                TollTxt = string.Join("　", (await BusinessDataCache.Cache.Query<AdvertCaption>()).OrderBy(o => o.OrderNo).Select(o => o.Content));
+                ShowCaption = !string.IsNullOrEmpty(TollTxt);
+            }
+            catch (Exception ex)
+            {
+                LogUtil.Error(ex, "读取副屏广告异常");
+            }
+            lunboTimer = new System.Threading.Timer(_ => InvokeAsync(() =>
+            {
+                adIndex++;
+                StateHasChanged();
+            }), null, LunboInterval, LunboInterval);
+        }
+        #endregion
+
+        #region 当前订单
+        /// <summary>
+        /// 收银界面发出的当前订单消息（消息类型为订单的类名）
+        /// </summary>
+        public static readonly string OrderMsgType = typeof(OrderObject).FullName;
+
+        /// <summary>
+        /// 轮播到第几张广告
+        /// </summary>
+        private int adIndex;
+
+        /// <summary>
+        /// 广告轮播
+        /// </summary>
+        private System.Threading.Timer lunboTimer;
+
+        /// <summary>
+        /// 收银界面的订单变了：显示它的商品与合计，没有商品时显示广告
+        /// </summary>
+        private Task OnOrderChanged(object sender, EventsManager.MsgEventArgs args)
+        {
+            return InvokeAsync(() =>
+            {
+                Order = args.Data as OrderObject;
+                CurOrderItem = Order?.Items?.LastOrDefault();
+                discountAmount = Order?.DiscountAmount ?? 0;
+                StateHasChanged();
+            });
         }
         #endregion
 
         public void Dispose()
         {
+            EventsManager.MsgEvent.RemoveListener(OrderMsgType, OnOrderChanged, this);
+            lunboTimer?.Dispose();
         }
     }
 }

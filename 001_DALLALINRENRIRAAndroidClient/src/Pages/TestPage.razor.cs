@@ -15,7 +15,7 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages
 {
 	[Layout(typeof(NormalLayout))]
 	[Route("/test")]
-	public partial class TestPage : BasePage
+	public partial class TestPage : BasePage, IDisposable
 	{
 		/// <summary>
 		/// The injector assigns BarcodeReader before initialization runs. The null! only satisfies
@@ -29,5 +29,33 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages
 		/// </summary>
 		private string input;
 
+		[Inject]
+		private NavigationManager navigationManager { get; set; } = null!;
+
+		/// <summary>
+		/// 接收扫码：扫码器的扫码结果，与扫码枪（按键输入）扫到的内容
+		/// </summary>
+		protected override void OnInitialized()
+		{
+			base.OnInitialized();
+			BarcodeReader.OnScanCompleted += OnScanCompleted;
+			KeyService.RegisterKeyInputCallback(this, keys =>
+			{
+				OnScanCompleted(string.Concat(keys.Where(x => !x.IsFunctionKey).Select(x => x.Value)));
+				return Task.CompletedTask;
+			});
+		}
+
+		private void OnScanCompleted(string value)
+		{
+			input = value;
+			InvokeAsync(StateHasChanged);
+		}
+
+		public void Dispose()
+		{
+			BarcodeReader.OnScanCompleted -= OnScanCompleted;
+			KeyService.UnRegisterKeyInputCallback(this);
+		}
 	}
 }
