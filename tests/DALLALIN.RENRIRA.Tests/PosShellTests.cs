@@ -75,7 +75,7 @@ public class PosShellTests
     }
 
     [Fact]
-    public async Task TillUnlocksOnlyWithTheLockedWorkersOwnPassword()
+    public async Task TillUnlocksOnlyWithTheLockedWorkersOwnPasswordAndTheWorkerLogsOut()
     {
         await using var server = await StartAndLogIn();
         // 654321 is worker 2001's password.
@@ -83,6 +83,11 @@ public class PosShellTests
         Assert.Equal("工号或密码错误", refused.Item2);
         var unlocked = await new CommonApi().Login(new { WorkerNo = BusinessConsts.Worker.No, Password = "123456" });
         Assert.Equal(0, unlocked.Item1);
+
+        // ServerLogout hands back the request it started; the server refuses a logout it has no login for.
+        await await (Task<Task<RegiserResponse>>)new CommonApi().ServerLogout();
+        BusinessConsts.Worker.LoginLogId = "none";
+        await Assert.ThrowsAsync<MessageException>(async () => await await (Task<Task<RegiserResponse>>)new CommonApi().ServerLogout());
     }
 
     [Fact]
