@@ -1,5 +1,5 @@
 // Stand-in for MAUI's Android platform part of Essentials. On plain net10.0 the Essentials APIs
-// (FileSystem, Preferences, AppInfo, Connectivity, DeviceDisplay, MainThread) have no platform
+// (FileSystem, Preferences, AppInfo, Connectivity, DeviceDisplay, MainThread, FilePicker) have no platform
 // implementation; this gives them one through the hooks they have, keeping app data in a folder.
 using System.Net.NetworkInformation;
 using System.Reflection;
@@ -15,7 +15,8 @@ namespace HostPlatform
     {
         /// <summary>
         /// Gives Essentials their platform part. dataDir holds the app's data and preferences;
-        /// packageDir holds the files the app ships (Resources/Raw, wwwroot).
+        /// packageDir holds the files the app ships (Resources/Raw, wwwroot); the file picker offers the
+        /// files placed in dataDir/pick.
         /// </summary>
         public static void Init(string dataDir, string packageDir, string packageName, string version = "1.0.0")
         {
@@ -25,6 +26,7 @@ namespace HostPlatform
             Hook(typeof(AppInfo), "SetCurrent", new AppInfoPart(packageName, version));
             Hook(typeof(Connectivity), "SetCurrent", new ConnectivityPart());
             Hook(typeof(DeviceDisplay), "SetCurrent", new DeviceDisplayPart());
+            FilePickerPlatform.Init(Path.Combine(dataDir, "pick"));
             // There is no UI thread: work sent to the main thread runs where it is sent.
             typeof(MainThread).GetMethod("SetCustomImplementation", BindingFlags.Static | BindingFlags.NonPublic)!
                 .Invoke(null, new object[] { (Func<bool>)(() => true), (Action<Action>)(action => action()) });

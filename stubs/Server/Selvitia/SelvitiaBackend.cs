@@ -61,6 +61,7 @@ namespace StandIn.Server.Selvitia
             CommonHandlers.Register(backend);
             BaseDataHandlers.Register(backend);
             WholesaleHandlers.Register(backend);
+            PurchaseHandlers.Register(backend);
             return backend;
         }
 

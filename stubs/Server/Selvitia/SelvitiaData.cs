@@ -5,6 +5,7 @@ using DALLALIN.RENRIRA.SELVITIA.Model.ViewModels.BaseData;
 using DALLALIN.RENRIRA.SELVITIA.Model.ViewModels.Member;
 using DALLALIN.RENRIRA.SELVITIA.Model.ViewModels.Product;
 using DALLALIN.RENRIRA.SELVITIA.Model.ViewModels.Wholesale;
+using DALLALIN.RENRIRA.SELVITIA.Model.ViewModels.Purchase;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
@@ -43,6 +44,11 @@ namespace StandIn.Server.Selvitia
         public List<WholesaleOrderFullVModel> wholesaleOrders { get; set; } = [];
         public List<WholesaleSellFullVModel> wholesaleSells { get; set; } = [];
         public List<WholesaleReturnFullVModel> wholesaleReturns { get; set; } = [];
+        public PurchaseSettingVModel purchaseSetting { get; set; } = new();
+        public List<SupplierPeopleVModel> supplierPeoples { get; set; } = [];
+        public List<PurchaseOrderFullVModel> purchaseOrders { get; set; } = [];
+        public List<PurchaseReceiptFullVModel> purchaseReceipts { get; set; } = [];
+        public List<PurchaseReturnFullVModel> purchaseReturns { get; set; } = [];
 
         private long _lastId;
 
