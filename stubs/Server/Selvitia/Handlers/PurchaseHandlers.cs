@@ -4,6 +4,7 @@
 // receipt: their lines count against the source's quantities once submitted, and the *.get.detail.extend calls
 // report what is still open. An audited receipt puts its quantities into the warehouse stock, an audited return
 // takes them out.
+using System.Collections.Concurrent;
 using DALLALIN.RENRIRA.SELVITIA.Common;
 using DALLALIN.RENRIRA.SELVITIA.Common.Utils;
 using DALLALIN.RENRIRA.SELVITIA.Model.ViewModels;
@@ -115,6 +116,11 @@ namespace StandIn.Server.Selvitia.Handlers
         }
 
         /// <summary>
+        /// The last number given out per prefix and day, so a deleted ticket's number is not given again.
+        /// </summary>
+        private static readonly ConcurrentDictionary<string, long> LastNos = new();
+
+        /// <summary>
         /// 单号：前缀 + 日期 + 当日流水（4位）
         /// </summary>
         private static string NextNo(string prefix, IEnumerable<BasePurchaseTicketVModel> tickets)
@@ -123,7 +129,7 @@ namespace StandIn.Server.Selvitia.Handlers
             var last = tickets.Select(o => o.no ?? string.Empty)
                 .Where(o => o.StartsWith(head) && long.TryParse(o[head.Length..], out _))
                 .Select(o => long.Parse(o[head.Length..])).DefaultIfEmpty(0).Max();
-            return head + (last + 1).ToString("D4");
+            return head + LastNos.AddOrUpdate(head, last + 1, (_, given) => Math.Max(given, last) + 1).ToString("D4");
         }
 
         /// <summary>

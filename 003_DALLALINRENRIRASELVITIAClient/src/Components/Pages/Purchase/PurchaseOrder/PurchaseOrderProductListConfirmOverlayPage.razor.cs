@@ -78,7 +78,7 @@ public partial class PurchaseOrderProductListConfirmOverlayPage : BaseOverlayCom
                             {
                                 await ShowInfo("审核成功");
                                 await NavigateTo("purchase/order/list");
-                            }, loadingMsg: "加载中...");
+                            }, checkIsInInvoking: false, loadingMsg: "加载中...");
                     }, async () => { await NavigateTo("purchase/order/list"); });
             }, confirmType: DialogType.CommonConfirm, loadingMsg: "加载中...");
     }
