@@ -1,7 +1,7 @@
 // Stand-in for the online-pay provider's SDK (VelviNixApi and its results), which no registry serves.
 // It keeps its own ledger of barcode payments and refunds in this process and answers each call from it:
-// a payment is recorded with its amount and auth code, a query returns what was recorded, and an unknown
-// order is not found (VelviNixException).
+// a payment is recorded with its amount and auth code and is paid at once, a query returns what was recorded,
+// and an unknown order is not found (VelviNixException).
 using System.Collections.Concurrent;
 
 namespace VelviNix
@@ -19,14 +19,23 @@ namespace VelviNix
         }
 
         /// <summary>
-        /// Barcode (pay code) payment of amount fen.
+        /// Barcode (pay code) payment of amount fen, as an aggregate order: once paid the order stands completed
+        /// (Confirm, one of the statuses the SELVITIA app treats as finished).
         /// </summary>
         public Task<BarcodePayOrderResult> BarcodePay(string outTradeNo, int amount, string notifyUrl, string body, string authCode)
         {
-            return BarcodePay(outTradeNo, PayWay.WXZF, amount, notifyUrl, body, authCode);
+            return Pay(outTradeNo, amount, body, authCode, OrderStaus.Confirm);
         }
 
+        /// <summary>
+        /// Barcode payment through one pay way (the POS app's call): a paid transaction stands PaySuccess.
+        /// </summary>
         public Task<BarcodePayOrderResult> BarcodePay(string outTradeNo, PayWay payWay, int amount, string notifyUrl, string body, string authCode)
+        {
+            return Pay(outTradeNo, amount, body, authCode, OrderStaus.PaySuccess);
+        }
+
+        private Task<BarcodePayOrderResult> Pay(string outTradeNo, int amount, string body, string authCode, OrderStaus paid)
         {
             if (string.IsNullOrEmpty(authCode))
             {
@@ -40,7 +49,7 @@ namespace VelviNix
                 auth_code = authCode,
                 body = body,
                 pay_time = DateTime.Now,
-                status = OrderStaus.PaySuccess,
+                status = paid,
                 result_msg = "支付成功",
             });
             return Task.FromResult(Copy<BarcodePayOrderResult>(payment));
@@ -129,9 +138,9 @@ namespace VelviNix
         public string Msg => string.IsNullOrEmpty(result_msg) ? resp_msg : result_msg;
 
         /// <summary>
-        /// The call went through and the business result is success.
+        /// The call went through and the provider answered it; status then tells how the order stands.
         /// </summary>
-        public bool BusinessSuccessful => resp_code == "0" && result_code == "0" && (status == OrderStaus.PaySuccess || status == OrderStaus.RefundSuccess);
+        public bool BusinessSuccessful => resp_code == "0" && result_code == "0";
     }
 
     public class BarcodePayOrderResult : VelviNixResult

@@ -62,6 +62,8 @@ namespace StandIn.Server.Selvitia
             BaseDataHandlers.Register(backend);
             WholesaleHandlers.Register(backend);
             PurchaseHandlers.Register(backend);
+            MemberHandlers.Register(backend);
+            OnlinePayHandlers.Register(backend);
             return backend;
         }
 

@@ -1,8 +1,10 @@
 // Stand-in for the backend that can't be had: the SELVITIA data kept in memory, read at start from the
 // "selvitia" section of seed.json. The rows are the client's own 005 view-model classes, plus a few
 // server-side shapes (tenant, worker password/price rights, products with specs, stock).
+using DALLALIN.RENRIRA.SELVITIA.Model.ViewModels.Api.Member;
 using DALLALIN.RENRIRA.SELVITIA.Model.ViewModels.BaseData;
 using DALLALIN.RENRIRA.SELVITIA.Model.ViewModels.Member;
+using DALLALIN.RENRIRA.SELVITIA.Model.ViewModels.OnlinePay;
 using DALLALIN.RENRIRA.SELVITIA.Model.ViewModels.Product;
 using DALLALIN.RENRIRA.SELVITIA.Model.ViewModels.Wholesale;
 using DALLALIN.RENRIRA.SELVITIA.Model.ViewModels.Purchase;
@@ -37,6 +39,13 @@ namespace StandIn.Server.Selvitia
         public List<MemberTagVModel> memberTags { get; set; } = [];
         public List<MemberVModel> members { get; set; } = [];
         public List<MemberCardVModel> memberCards { get; set; } = [];
+        public MemberSettingVModel memberSetting { get; set; } = new();
+        public List<SeedMemberTagLink> memberTagLinks { get; set; } = [];
+        public List<MemberCardRechargeSchemeResponse> memberRechargeSchemes { get; set; } = [];
+        public List<MemberCardRechargeResponse> memberRecharges { get; set; } = [];
+        public PayParameterVModel payParameter { get; set; }
+        public PayParameterVModel memberPayParameter { get; set; }
+        public List<OnlinePayVModel> onlinePays { get; set; } = [];
         public List<SeedProduct> products { get; set; } = [];
         public List<SeedStock> stocks { get; set; } = [];
         public ProductSettingVModel productSetting { get; set; } = new();

@@ -1,4 +1,4 @@
-// Stand-in for the backend that can't be had: the SELVITIA routes (POST /app/api, GET /app/files/...).
+// Stand-in for the backend that can't be had: the SELVITIA routes (POST /app/api, GET /app/files/..., GET /app/release/...).
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Routing;
@@ -12,6 +12,12 @@ namespace StandIn.Server.Selvitia
         /// Path under which uploaded files are served; the login's OSSAccessDomain is the server address plus this.
         /// </summary>
         public const string FilesPath = "/app/files";
+
+        /// <summary>
+        /// Path under which the app's release packages (release/ beside the program) are downloaded; get.new.version
+        /// answers the newest one's address under it.
+        /// </summary>
+        public const string ReleasePath = "/app/release";
 
         /// <summary>
         /// Maps the SELVITIA API and the uploaded files onto <paramref name="app"/>.
@@ -33,6 +39,11 @@ namespace StandIn.Server.Selvitia
                     contentType = "application/octet-stream";
                 }
                 return Results.File(full, contentType);
+            });
+            app.MapGet(ReleasePath + "/{name}", (string name) =>
+            {
+                var full = Path.Combine(AppContext.BaseDirectory, "release", Path.GetFileName(name));
+                return File.Exists(full) ? Results.File(full, "application/vnd.android.package-archive") : Results.NotFound();
             });
             return app;
         }

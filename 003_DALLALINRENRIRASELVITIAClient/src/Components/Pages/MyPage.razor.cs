@@ -56,9 +56,9 @@ namespace DALLALIN.RENRIRA.SELVITIA.Client.Components.Pages
             });
             if (version != null)
             {
-                // A hasNew of zero means no update; any other value offers the download. A null
-                // version shows nothing.
-                if (version.hasNew == 0)
+                // hasNew is 0 when a new version exists (NewVersionVModel); any other value means
+                // none. A null version shows nothing.
+                if (version.hasNew != 0)
                 {
                     await ShowInfo("当前已是最新版本");
                 }

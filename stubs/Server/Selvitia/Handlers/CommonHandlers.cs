@@ -104,7 +104,8 @@ namespace StandIn.Server.Selvitia.Handlers
                 newVersionNum = hasNew ? latest.versionNum : current,
                 forceUpload = hasNew ? latest.forceUpload : 0,
                 uploadLog = hasNew ? latest.uploadLog : string.Empty,
-                downloadUrl = hasNew ? latest.downloadUrl : string.Empty,
+                // A download address on this server is answered under the address the client reached it by.
+                downloadUrl = !hasNew ? string.Empty : latest.downloadUrl?.StartsWith('/') == true ? call.BaseUrl + latest.downloadUrl : latest.downloadUrl,
             };
         }
 

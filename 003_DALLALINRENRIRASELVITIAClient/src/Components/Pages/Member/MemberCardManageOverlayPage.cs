@@ -116,6 +116,7 @@ public class MemberCardManageOverlayPage : BaseOverlayComp
             CardManageType.CardLossUnfreezing => MemberCardStatus.Normal,
             CardManageType.CardLogOff => MemberCardStatus.Cancelled,
             CardManageType.CardActivation => MemberCardStatus.Normal,
+            CardManageType.冻结 => MemberCardStatus.冻结,
             _ => throw MessageException.GetException("未知卡管理类型"),
         };
     }

@@ -141,7 +141,10 @@ public class MemberCardRechargeOverlayPage : BaseOverlayComp
                                 // the success page receives the Card just returned by
                                 // MemberCardRecharge.
                                 await ShowSuccessPage(Request, Card);
-                            }
+                            },
+                            // OnEnter's Invoke is still running while the checkout desk is open, so
+                            // the re-entrancy guard must not turn this call away.
+                            checkIsInInvoking: false
                         );
                     }
                 }

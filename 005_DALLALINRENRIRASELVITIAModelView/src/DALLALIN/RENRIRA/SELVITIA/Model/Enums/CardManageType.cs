@@ -42,8 +42,8 @@ namespace DALLALIN.RENRIRA.SELVITIA.Model.Enums
         CardReportLoss = GuaShi,
         [Mark(Description = "会员卡解挂")]
         CardLossUnfreezing = JieGua,
-        [Mark(Description = "会员卡激活")]
-        CardActivation = 7,
+        [Mark(Description = "会员卡解冻")]
+        CardActivation = JieDong,
         [Mark(Description = "会员卡注销")]
         CardLogOff = 8
     }

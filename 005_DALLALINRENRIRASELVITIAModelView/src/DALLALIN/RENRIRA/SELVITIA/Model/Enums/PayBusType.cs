@@ -69,7 +69,7 @@ namespace DALLALIN.RENRIRA.SELVITIA.Model.Enums
         [Mark(Description = "销售")]
         销售 = Sale,
         [Mark(Description = "会员卡充值")]
-        会员卡充值 = 21,
+        会员卡充值 = Recharge,
         [Mark(Description = "缴纳膳食费")]
         缴纳膳食费 = 22,
     }
