@@ -1,4 +1,5 @@
 // Stand-in for the backend that can't be had: builds and starts the web host that answers the apps' APIs.
+using System.Net;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Http;
@@ -23,9 +24,9 @@ namespace StandIn.Server
         /// <summary>
         /// Builds and starts the server, and the POS MQTT broker on 127.0.0.1:<paramref name="mqttPort"/> (0: no broker).
         /// </summary>
-        public static async Task<WebApplication> StartAsync(string url, string dataDir, string seedFile, int mqttPort)
+        public static async Task<WebApplication> StartAsync(string url, string dataDir, string seedFile, int mqttPort, string printerAddress = null)
         {
-            var app = Build(url, dataDir, seedFile, mqttPort);
+            var app = Build(url, dataDir, seedFile, mqttPort, printerAddress);
             await app.StartAsync();
             return app;
         }
@@ -37,9 +38,10 @@ namespace StandIn.Server
 
         /// <summary>
         /// Builds the server without starting it; with <paramref name="mqttPort"/> above 0 the host also runs the POS MQTT broker
-        /// (a <see cref="PosMqttBroker"/> service) on that port.
+        /// (a <see cref="PosMqttBroker"/> service) on that port; with <paramref name="printerAddress"/> (a loopback address) the
+        /// network printer stand-in (<see cref="PrinterListener"/>) listens there on port 9100.
         /// </summary>
-        public static WebApplication Build(string url, string dataDir, string seedFile, int mqttPort)
+        public static WebApplication Build(string url, string dataDir, string seedFile, int mqttPort, string printerAddress = null)
         {
             Directory.CreateDirectory(dataDir);
             var builder = WebApplication.CreateSlimBuilder(new WebApplicationOptions
@@ -53,9 +55,15 @@ namespace StandIn.Server
                 builder.Services.AddSingleton(sp => new PosMqttBroker(mqttPort));
                 builder.Services.AddHostedService(sp => sp.GetRequiredService<PosMqttBroker>());
             }
+            if (!string.IsNullOrEmpty(printerAddress))
+            {
+                builder.Services.AddSingleton(sp => new PrinterListener(IPAddress.Parse(printerAddress), dataDir));
+                builder.Services.AddHostedService(sp => sp.GetRequiredService<PrinterListener>());
+            }
             var app = builder.Build();
 
             app.MapGet("/", () => Results.Text("ok"));
+            app.MapGet("/admin/printer", (IServiceProvider sp) => Results.Text(string.Join("\n----\n", sp.GetService<PrinterListener>()?.Jobs ?? []), "text/plain; charset=utf-8"));
             app.MapSelvitia(SelvitiaBackend.Create(dataDir, seedFile));
             app.MapPos(PosBackend.Create(dataDir, seedFile));
             return app;

@@ -14,6 +14,11 @@ namespace DALLALIN.RENRIRA.AndroidModel
         public string Code { get; set; }
 
         /// <summary>
+        /// 名称
+        /// </summary>
+        public string Name { get; set; }
+
+        /// <summary>
         /// 启用
         /// </summary>
         public int Enabled { get; set; }

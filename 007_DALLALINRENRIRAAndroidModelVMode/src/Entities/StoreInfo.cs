@@ -58,5 +58,20 @@ namespace DALLALIN.RENRIRA.AndroidModel
         /// 仓库编号
         /// </summary>
         public string WarehouseId { get; set; }
+
+        /// <summary>
+        /// 微店营业状态（1营业、0休息）
+        /// </summary>
+        public int MallBusinessFlag { get; set; }
+
+        /// <summary>
+        /// 微店门店（1开通微店）
+        /// </summary>
+        public int MallStoreFlag { get; set; }
+
+        /// <summary>
+        /// 微店出餐时间
+        /// </summary>
+        public string ServingTime { get; set; }
     }
 }

@@ -11,8 +11,8 @@ namespace DALLALIN.RENRIRA.AndroidModel
         WAIMAI = 0,
 
         /// <summary>
-        /// 收到新订单
+        /// 收到新订单（播放外卖提示音）
         /// </summary>
-        收到新订单单笔 = 1,
+        收到新订单单笔 = WAIMAI,
     }
 }

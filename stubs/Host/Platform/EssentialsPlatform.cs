@@ -1,5 +1,5 @@
 // Stand-in for MAUI's Android platform part of Essentials. On plain net10.0 the Essentials APIs
-// (FileSystem, Preferences, AppInfo, Connectivity, DeviceDisplay, MainThread, FilePicker) have no platform
+// (FileSystem, Preferences, AppInfo, Connectivity, DeviceDisplay, DeviceInfo, MainThread, FilePicker) have no platform
 // implementation; this gives them one through the hooks they have, keeping app data in a folder.
 using System.Net.NetworkInformation;
 using System.Reflection;
@@ -27,6 +27,7 @@ namespace HostPlatform
             Hook(typeof(Connectivity), "SetCurrent", new ConnectivityPart());
             Hook(typeof(DeviceDisplay), "SetCurrent", new DeviceDisplayPart());
             FilePickerPlatform.Init(Path.Combine(dataDir, "pick"));
+            Hook(typeof(DeviceInfo), "SetCurrent", new DeviceInfoPart());
             // There is no UI thread: work sent to the main thread runs where it is sent.
             typeof(MainThread).GetMethod("SetCustomImplementation", BindingFlags.Static | BindingFlags.NonPublic)!
                 .Invoke(null, new object[] { (Func<bool>)(() => true), (Action<Action>)(action => action()) });
@@ -141,6 +142,21 @@ namespace HostPlatform
             public bool KeepScreenOn { get; set; }
             public DisplayInfo MainDisplayInfo => new DisplayInfo(1080, 1920, 3, DisplayOrientation.Portrait, DisplayRotation.Rotation0);
             public event EventHandler<DisplayInfoChangedEventArgs>? MainDisplayInfoChanged { add { } remove { } }
+        }
+
+        /// <summary>
+        /// The Android device the apps run on (this machine's name as its model).
+        /// </summary>
+        private class DeviceInfoPart : IDeviceInfo
+        {
+            public string Model => Environment.MachineName;
+            public string Manufacturer => "stand-in";
+            public string Name => Environment.MachineName;
+            public string VersionString => "13";
+            public Version Version => new(13, 0);
+            public DevicePlatform Platform => DevicePlatform.Android;
+            public DeviceIdiom Idiom => DeviceIdiom.Tablet;
+            public DeviceType DeviceType => DeviceType.Physical;
         }
     }
 }

@@ -27,6 +27,11 @@ namespace StandIn.Server.Pos
         private readonly object _lock = new();
 
         /// <summary>
+        /// The lock the handlers run under (for work on <see cref="Data"/> from outside a call).
+        /// </summary>
+        public object SyncRoot => _lock;
+
+        /// <summary>
         /// Newtonsoft's defaults, as the client's BaseApi reads and writes.
         /// </summary>
         public JsonSerializerSettings JsonSettings { get; } = new();
@@ -55,6 +60,7 @@ namespace StandIn.Server.Pos
             PosCommonHandlers.Register(backend);
             PosDownloadHandlers.Register(backend);
             PosUploadHandlers.Register(backend);
+            PosTakeoutDepositHandlers.Register(backend);
             return backend;
         }
 

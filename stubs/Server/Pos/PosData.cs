@@ -65,6 +65,16 @@ namespace StandIn.Server.Pos
         public List<WorkerRole> workerRoles { get; set; } = [];
 
         /// <summary>
+        /// 微店（外卖）订单；OrderStatus: 2待处理 3待发货 4已发货 5已完成 6已退单 11待自提 12退单申请 -1已取消
+        /// </summary>
+        public List<PosMallOrder> takeoutOrders { get; set; } = [];
+
+        /// <summary>
+        /// 拼团订单；Status: 1待处理 2已发货 3已收货
+        /// </summary>
+        public List<PosGroupbyOrder> groupbyOrders { get; set; } = [];
+
+        /// <summary>
         /// store.config per store id: the store's settings as the client reads them after decrypting.
         /// </summary>
         public Dictionary<string, StoreConfigResponse> storeConfigs { get; set; } = [];
@@ -97,6 +107,12 @@ namespace StandIn.Server.Pos
         /// </summary>
         [JsonIgnore]
         public Dictionary<string, PosUpload> DepositOrders { get; } = [];
+
+        /// <summary>
+        /// upload.business.pick: the deposits taken back, in the order they came.
+        /// </summary>
+        [JsonIgnore]
+        public List<PosUpload> DepositPicks { get; } = [];
 
         /// <summary>
         /// upload.shift.ticket, by the client's ticket id.

@@ -16,6 +16,7 @@ namespace StandIn.Server.Pos
             app.MapPost("/api/extend", new RequestDelegate(backend.HandleExtendAsync));
             app.MapPost("/api/upload/zip", new RequestDelegate(backend.HandleUploadAsync));
             Handlers.PosShellHandlers.Map(app, backend);
+            Handlers.PosTakeoutDepositHandlers.MapAdmin(app, backend);
             return app;
         }
     }

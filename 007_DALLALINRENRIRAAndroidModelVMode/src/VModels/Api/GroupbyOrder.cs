@@ -5,8 +5,48 @@ namespace DALLALIN.RENRIRA.AndroidModel.VModels.Api
     /// <summary>
     /// 团购订单
     /// </summary>
-    public class GroupbyOrder
+    public class GroupbyOrder : BaseEntity
     {
+        /// <summary>
+        /// 交易编码
+        /// </summary>
+        public string TradeNo { get; set; }
+
+        /// <summary>
+        /// 订单状态（1待处理、2已发货、3已收货）
+        /// </summary>
+        public int Status { get; set; }
+
+        /// <summary>
+        /// 创建日期
+        /// </summary>
+        public string CreateDate { get; set; }
+
+        /// <summary>
+        /// 金额
+        /// </summary>
+        public decimal Amount { get; set; }
+
+        /// <summary>
+        /// 优惠金额
+        /// </summary>
+        public decimal DiscountAmount { get; set; }
+
+        /// <summary>
+        /// 应收金额
+        /// </summary>
+        public decimal ReceivableAmount { get; set; }
+
+        /// <summary>
+        /// 合计数量
+        /// </summary>
+        public decimal TotalQuantity { get; set; }
+
+        /// <summary>
+        /// 明细数
+        /// </summary>
+        public int ItemCount { get; set; }
+
         /// <summary>
         /// 配送编码
         /// </summary>

@@ -5,7 +5,7 @@ namespace DALLALIN.RENRIRA.AndroidModel.VModels.Api
     /// <summary>
     /// 外卖（微店）订单
     /// </summary>
-    public class TakeoutOrder
+    public class TakeoutOrder : BaseEntity
     {
         /// <summary>
         /// 配送编码
@@ -91,11 +91,6 @@ namespace DALLALIN.RENRIRA.AndroidModel.VModels.Api
         /// 运费金额
         /// </summary>
         public decimal FreightAmount { get; set; }
-
-        /// <summary>
-        /// 编号
-        /// </summary>
-        public string Id { get; set; }
 
         /// <summary>
         /// IP地址
