@@ -2,6 +2,7 @@ using Microsoft.AspNetCore.Components;
 using Microsoft.Extensions.Localization;
 using DALLALIN.RENRIRA.AndroidClient.Shared;
 using DALLALIN.RENRIRA.AndroidModel;
+using DALLALIN.RENRIRA.AndroidBusiness.Utils;
 
 namespace DALLALIN.RENRIRA.AndroidClient.Components;
 
@@ -15,8 +16,12 @@ public partial class ReasonSelectComp : ComponentBase
 	/// </summary>
 	public BaseParameter SelectedReason { get; set; }
 
+	/// <summary>
+	/// 原因列表：基础参数中编码为 ReasonCode 的分类下启用的原因
+	/// </summary>
 	protected override Task OnInitializedAsync()
 	{
+		reasonList = BaseParameterUtils.GetDetailReason(ReasonCode).FindAll(x => x.Enabled == 1).OrderBy(x => x.OrderNo).ToList();
 		return base.OnInitializedAsync();
 	}
 }

@@ -38,13 +38,12 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages
         private string siteno => BusinessConsts.StoreNo;
 
         /// <summary>
-        /// 当前收银员在门店 siteno 是否有模块的权限（收银员的权限随登录门店下发）
+        /// 当前收银员在门店 siteno 是否有模块的权限（收银员的权限随登录门店下发）；没有权限编码的模块不受权限控制
         /// </summary>
         private Task<bool> Check(ModuleKeyCode code, string siteno)
         {
             var permission = PermissionUtils.GetModulePermission(code);
-            var worker = BusinessConsts.Worker;
-            return Task.FromResult(worker?.Permission != null && worker.Permission.Contains(permission));
+            return Task.FromResult(BusinessConsts.Worker != null && (string.IsNullOrEmpty(permission) || BusinessConsts.HasPermission(permission)));
         }
 
         /// <summary>

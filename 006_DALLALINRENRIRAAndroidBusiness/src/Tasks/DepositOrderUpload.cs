@@ -47,6 +47,19 @@ namespace DALLALIN.RENRIRA.AndroidBusiness.Tasks
             }
         }
 
+        /// <summary>
+        /// 保存寄存单（明细存入OrderJson，待上传），并通知上传任务
+        /// </summary>
+        /// <param name="order"></param>
+        /// <returns></returns>
+        public async Task Save(DepositOrder order)
+        {
+            order.UploadStatus = 0;
+            order.OrderJson = JsonUtils.Serialize(order.Items);
+            await Insert(order);
+            BusinessConsts.UploadDepositData4Order = true;
+        }
+
         private async Task UploadOrder(int limit)
         {
             try

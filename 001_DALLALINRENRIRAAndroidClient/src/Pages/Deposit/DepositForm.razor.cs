@@ -6,7 +6,7 @@ using DALLALIN.RENRIRA.AndroidBusiness;
 
 namespace DALLALIN.RENRIRA.AndroidClient.Pages.Deposit
 {
-    public class DepositForm : BaseDialog<DialogResult>
+    public partial class DepositForm : BaseDialog<DialogResult>
     {
         [Parameter]
         public EventCallback<TransparentEventArgs> OnAcceptClick { get; set; }
@@ -22,5 +22,30 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Deposit
         decimal value;
 
         string productName;
+
+        /// <summary>
+        /// 寄存数量默认为购买数量
+        /// </summary>
+        protected override void OnInitialized()
+        {
+            base.OnInitialized();
+            productName = $"{orderItem.ProductName} {orderItem.SpecName}";
+            quantity = orderItem.Quantity;
+            value = quantity;
+        }
+
+        /// <summary>
+        /// 寄存数量须大于0且不超过购买数量，经 OnAcceptClick 交回
+        /// </summary>
+        public override async Task Submit()
+        {
+            if (value <= 0 || value > quantity)
+            {
+                await AlertDialog.ShowErrorMessage($"寄存数量应大于0且不超过购买数量{quantity:0.##}");
+                return;
+            }
+            await OnAcceptClick.InvokeAsync(new TransparentEventArgs(this, value));
+            await Close(DialogResult.Yes);
+        }
     }
 }

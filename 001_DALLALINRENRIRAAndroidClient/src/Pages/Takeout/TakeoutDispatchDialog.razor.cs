@@ -2,6 +2,7 @@ using BootstrapBlazor.Components;
 using Microsoft.AspNetCore.Components;
 using Microsoft.JSInterop;
 using DALLALIN.RENRIRA.AndroidBusiness;
+using DALLALIN.RENRIRA.AndroidBusiness.Apis;
 using DALLALIN.RENRIRA.AndroidClient.Data;
 using DALLALIN.RENRIRA.AndroidClient.Shared;
 using DALLALIN.RENRIRA.AndroidModel;
@@ -41,5 +42,42 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Takeout
 		/// 配送地址
 		/// </summary>
 		private string address;
+
+		/// <summary>
+		/// 配送员取门店的员工，配送地址取订单的收货地址
+		/// </summary>
+		protected override void OnInitialized()
+		{
+			base.OnInitialized();
+			workerItems = (BusinessDataCache.Cache.Workers ?? new List<Worker>()).Select(x => new SelectedItem(x.Id, $"{x.No} {x.Name}")).ToList();
+			address = Order is GroupbyOrder groupby ? groupby.ReceiptAddress : (Order as TakeoutOrder)?.ReceiptAddress;
+		}
+
+		/// <summary>
+		/// 派送：门店配送须选配送员，快递配送须填快递单号
+		/// </summary>
+		public override async Task Submit()
+		{
+			var worker = expressType == 0 ? BusinessDataCache.Cache.Workers?.FirstOrDefault(x => x.Id == workerId) : null;
+			if (expressType == 0 && worker == null)
+			{
+				await AlertDialog.ShowErrorMessage("请选择配送员");
+				return;
+			}
+			if (expressType == 1 && string.IsNullOrWhiteSpace(expressNo))
+			{
+				await AlertDialog.ShowErrorMessage("请填写快递单号");
+				return;
+			}
+			var expressName = expressType == 0 ? "门店配送" : "快递配送";
+			var api = new TakeoutApi();
+			var result = await InvokeInLoading(() => Order is GroupbyOrder
+				? api.GroupbyOrderDispatch(Order.Id, expressName, expressNo?.Trim(), worker?.Id, worker?.No)
+				: api.TakeoutOrderDispatch(Order.Id, expressName, expressNo?.Trim(), worker?.Id, worker?.No), "正在派送...");
+			if (result != null)
+			{
+				await Close(DialogResult.Yes);
+			}
+		}
 	}
 }

@@ -1,6 +1,9 @@
 using BootstrapBlazor.Components;
 using Microsoft.Extensions.Options;
 using DALLALIN.RENRIRA.AndroidBusiness;
+using DALLALIN.RENRIRA.AndroidBusiness.Apis;
+using DALLALIN.RENRIRA.AndroidClient.Components;
+using DALLALIN.RENRIRA.AndroidCommon;
 using DALLALIN.RENRIRA.AndroidClient.Data;
 using DALLALIN.RENRIRA.AndroidClient.Shared;
 using DALLALIN.RENRIRA.AndroidModel;
@@ -170,10 +173,197 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Takeout
                 // gives "11" and 已取消 gives "-1".
                 orderStuatusList.Add(new SelectedItem { Text = item.ToString(), Value = ((int)item).ToString() });
             }
+            // 新订单、退货申请的通知到达时刷新列表
+            EventsManager.MsgEvent.Receive(BusinessConsts.MSG_NOTIFY, OnMsgNotify, this);
+            await LoadOrders();
         }
+
+        private readonly TakeoutApi takeoutApi = new TakeoutApi();
+
+        /// <summary>
+        /// 选择的状态值（未选择时为全部）
+        /// </summary>
+        private int StatusValue => int.TryParse(orderStatus, out var value) ? value : (orderSource == TicketSourceEnum.拼团 ? (int)GroupbyTypeEnum.None : (int)TakeoutTypeEnum.None);
+
+        private Task OnMsgNotify(object sender, EventsManager.MsgEventArgs args)
+        {
+            return InvokeAsync(async () =>
+            {
+                await LoadOrders();
+                StateHasChanged();
+            });
+        }
+
+        /// <summary>
+        /// 切换订单来源：状态选项换成该来源的状态
+        /// </summary>
+        private async Task ChangeSource(TicketSourceEnum source)
+        {
+            orderSource = source;
+            orderStuatusList = source == TicketSourceEnum.拼团
+                ? Enum.GetValues<GroupbyTypeEnum>().Select(x => new SelectedItem { Text = x.ToString(), Value = ((int)x).ToString() }).ToList()
+                : Enum.GetValues<TakeoutTypeEnum>().Select(x => new SelectedItem { Text = x.ToString(), Value = ((int)x).ToString() }).ToList();
+            orderStatus = orderStuatusList[0].Value;
+            await Search();
+        }
+
+        private Task Search()
+        {
+            pageIndex = 1;
+            return LoadOrders();
+        }
+
+        private Task GoPage(int index)
+        {
+            pageIndex = Math.Max(index, 1);
+            return LoadOrders();
+        }
+
+        /// <summary>
+        /// 按来源、状态查询订单：待处理的查待办列表，退单申请查退货申请单，其他按状态查订单列表
+        /// </summary>
+        private async Task LoadOrders()
+        {
+            isLoading = true;
+            var start = beginTime.ToString("yyyy-MM-dd 00:00:00");
+            var end = endTime.ToString("yyyy-MM-dd 23:59:59");
+            var status = StatusValue;
+            await Invoke(async () =>
+            {
+                if (orderSource == TicketSourceEnum.拼团)
+                {
+                    var result = status == (int)GroupbyTypeEnum.待处理
+                        ? await takeoutApi.UnDealGroupByOrderList(keyword, pageIndex, pageSize)
+                        : await takeoutApi.GroupByOrderList(null, null, keyword, status, start, end, pageIndex, pageSize);
+                    groupbyOrders = result?.ListData ?? new List<GroupbyOrder>();
+                    pageCount = groupbyOrders.Count;
+                    takeoutOrderPaiAmountText = $"共{pageCount}单，实付合计￥{groupbyOrders.Sum(x => x.PaidAmount):0.00}";
+                }
+                else
+                {
+                    var result = status switch
+                    {
+                        (int)TakeoutTypeEnum.待处理 => await takeoutApi.UnDealTakeoutOrderList(keyword, pageIndex, pageSize, start, end),
+                        (int)TakeoutTypeEnum.退单申请 => await takeoutApi.ReturnTakeoutOrderList(keyword, start, end, pageIndex, pageSize),
+                        _ => await takeoutApi.TakeoutOrderList(null, null, keyword, status, start, end, pageIndex, pageSize),
+                    };
+                    takeoutOrders = result?.ListData ?? new List<TakeoutOrder>();
+                    pageCount = takeoutOrders.Count;
+                    takeoutOrderPaiAmountText = $"共{pageCount}单，实付合计￥{takeoutOrders.Sum(x => x.PaidAmount):0.00}";
+                }
+                return true;
+            });
+            currentSelected = null;
+            isLoading = false;
+        }
+
+        /// <summary>
+        /// 接单：确认订单仍待处理、本地没有该订单后接单，转为本地订单保存并打印外卖小票
+        /// </summary>
+        private async Task Receive(TakeoutOrder order)
+        {
+            var done = await InvokeInLoading(async () =>
+            {
+                var latest = (await takeoutApi.TakeoutOrder(order.Id)).ListData?.FirstOrDefault();
+                if (latest == null || latest.OrderStatus != TakeoutOrderStatus.NeedHandle)
+                {
+                    throw new MessageException($"微店订单[{order.TradeNo}]已在其他POS处理");
+                }
+                if ((await OrderBusiness.Instance.GetOrderByTradeNo(latest.TradeNo)).Count > 0)
+                {
+                    throw new MessageException($"微店订单[{order.TradeNo}]在本地已存在");
+                }
+                var received = await takeoutApi.TakeoutOrderReceive(order.Id);
+                if (received["status"]?.ToString() != "1")
+                {
+                    throw new MessageException(received["message"]?.ToString());
+                }
+                var converted = await TakeoutOrderBusiness.ConvertToOrder(latest);
+                if (!converted.Item1)
+                {
+                    throw new MessageException(converted.Item2);
+                }
+                var finished = await new TakeoutOrderBusiness().TakeoutOrderFinished(converted.Item3, latest);
+                if (!finished.Item1)
+                {
+                    throw new MessageException(finished.Item2);
+                }
+                return true;
+            }, "正在接单...");
+            await LoadOrders();
+        }
+
+        /// <summary>
+        /// 拒单
+        /// </summary>
+        private Task Reject(TakeoutOrder order)
+        {
+            return ShowAndReload<TakeoutRejectDialog>("拒单", order);
+        }
+
+        /// <summary>
+        /// 派送（微店订单或拼团订单）
+        /// </summary>
+        private Task Dispatch(BaseEntity order)
+        {
+            return ShowAndReload<TakeoutDispatchDialog>("订单派送", order);
+        }
+
+        /// <summary>
+        /// 自提确认提货（微店订单或拼团订单）
+        /// </summary>
+        private Task ReceiptBySelf(BaseEntity order)
+        {
+            return ShowAndReload<TakeoutReceiptBySelfDialog>("自提取货", order);
+        }
+
+        private async Task ShowAndReload<TDialog>(string title, BaseEntity order) where TDialog : BaseDialog<DialogResult>
+        {
+            var result = await AlertDialog.ShowDialog<TDialog, DialogResult>(new DialogCompOption
+            {
+                Title = title,
+                Size = BootstrapBlazor.Components.Size.Medium,
+                ComponentParamters = new Dictionary<string, object> { { "Order", order } }
+            });
+            if (result == DialogResult.Yes)
+            {
+                await LoadOrders();
+            }
+        }
+
+        /// <summary>
+        /// 退货申请审核：同意时门店审核通过后审核入库，否则拒绝
+        /// </summary>
+        private async Task ReturnApply(TakeoutOrder order, bool agree)
+        {
+            var confirm = await AlertDialog.ShowConfirm($"{(agree ? "同意" : "拒绝")}订单[{order.TradeNo}]的退货申请？");
+            if (confirm != DialogResult.Yes)
+            {
+                return;
+            }
+            await InvokeInLoading(async () =>
+            {
+                await takeoutApi.TakeoutOrderReturn(order.Id, agree ? 1 : 2);
+                if (agree)
+                {
+                    await takeoutApi.TakeoutOrderReturnApply(order.Id);
+                }
+                return true;
+            });
+            await LoadOrders();
+        }
+
+        private static string PostWayText(PostWay postWay) => postWay switch
+        {
+            PostWay.SelfPickedUp => "到店自提",
+            PostWay.Ours => "平台配送",
+            PostWay.堂食 => "堂食",
+            _ => "商家配送",
+        };
 
         public void Dispose()
         {
+            EventsManager.MsgEvent.RemoveListener(BusinessConsts.MSG_NOTIFY, OnMsgNotify, this);
         }
     }
 }

@@ -1,6 +1,8 @@
 using BootstrapBlazor.Components;
 using Microsoft.AspNetCore.Components;
 using DALLALIN.RENRIRA.AndroidBusiness;
+using DALLALIN.RENRIRA.AndroidBusiness.Apis;
+using DALLALIN.RENRIRA.AndroidCommon;
 using DALLALIN.RENRIRA.AndroidClient.Data;
 using DALLALIN.RENRIRA.AndroidClient.Shared;
 using DALLALIN.RENRIRA.AndroidModel;
@@ -22,5 +24,46 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Takeout
         /// 自提码
         /// </summary>
         private string receiptCode;
+
+        /// <summary>
+        /// 按提货码确认提货；拼团订单提货后转为本地订单保存并打印拼团小票（微店订单已在接单时转为本地订单）
+        /// </summary>
+        public override async Task Submit()
+        {
+            if (string.IsNullOrWhiteSpace(receiptCode))
+            {
+                await AlertDialog.ShowErrorMessage("请输入提货码");
+                return;
+            }
+            var api = new TakeoutApi();
+            var done = await InvokeInLoading(async () =>
+            {
+                if (Order is GroupbyOrder groupby)
+                {
+                    await api.GroupbyOrderReceiptBySelf(groupby.Id, null, receiptCode.Trim());
+                    var converted = await TakeoutOrderBusiness.ConvertToOrder(groupby);
+                    if (!converted.Item1)
+                    {
+                        throw new MessageException(converted.Item2);
+                    }
+                    var finished = await new TakeoutOrderBusiness().GroupbyOrderFinished(converted.Item3, groupby);
+                    if (!finished.Item1)
+                    {
+                        throw new MessageException(finished.Item2);
+                    }
+                    _ = PrintHelper.PrintGroupbyOrderTicket(PrintTicketEnum.TakeoutOrder, converted.Item3, groupby);
+                }
+                else
+                {
+                    var takeout = (TakeoutOrder)Order;
+                    await api.TakeoutOrderReceiptBySelf(takeout.Id, takeout.MemberId, receiptCode.Trim());
+                }
+                return true;
+            }, "正在提货...");
+            if (done)
+            {
+                await Close(DialogResult.Yes);
+            }
+        }
     }
 }

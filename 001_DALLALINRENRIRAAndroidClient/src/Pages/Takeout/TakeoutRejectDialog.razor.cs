@@ -1,6 +1,7 @@
 using BootstrapBlazor.Components;
 using Microsoft.AspNetCore.Components;
 using Microsoft.JSInterop;
+using DALLALIN.RENRIRA.AndroidBusiness.Apis;
 using DALLALIN.RENRIRA.AndroidClient.Components;
 using DALLALIN.RENRIRA.AndroidClient.Shared;
 using DALLALIN.RENRIRA.AndroidModel.VModels.Api;
@@ -22,6 +23,29 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Takeout
 		/// 退单原因
 		/// </summary>
 		private string refundReason;
+
+		/// <summary>
+		/// 外卖拒单原因（基础参数分类编码）
+		/// </summary>
+		private const string ReasonCode = "TAKEOUT_REFUSE";
+
+		/// <summary>
+		/// 拒单：填写的原因优先，否则取选择的原因
+		/// </summary>
+		public override async Task Submit()
+		{
+			var reason = string.IsNullOrWhiteSpace(refundReason) ? reasonControl?.SelectedReason?.Name : refundReason.Trim();
+			if (string.IsNullOrWhiteSpace(reason))
+			{
+				await AlertDialog.ShowErrorMessage("请选择或填写拒单原因");
+				return;
+			}
+			var result = await InvokeInLoading(() => new TakeoutApi().TakeoutOrderReject(Order.Id, reason), "正在拒单...");
+			if (result != null)
+			{
+				await Close(DialogResult.Yes);
+			}
+		}
 	}
 
 }

@@ -1,6 +1,8 @@
 using BootstrapBlazor.Components;
 using Microsoft.AspNetCore.Components;
 using Microsoft.JSInterop;
+using DALLALIN.RENRIRA.AndroidBusiness;
+using DALLALIN.RENRIRA.AndroidBusiness.Apis;
 using DALLALIN.RENRIRA.AndroidClient.Data;
 using DALLALIN.RENRIRA.AndroidClient.Shared;
 using DALLALIN.RENRIRA.AndroidModel.VModels.Api;
@@ -35,8 +37,38 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Takeout
         /// </summary>
         protected override async Task OnInitializedAsync()
         {
-            // This component adds no startup steps of its own beyond the base call.
             await base.OnInitializedAsync();
+            autoConfirm = BusinessDataCache.Cache.GlobalConfigBoolValue(AutoConfirmKey);
+            var store = await Invoke(async () => (await new TakeoutApi().WeiDianPoiInfo()).ListData?.FirstOrDefault());
+            if (store != null)
+            {
+                servingTime = store.ServingTime;
+                mallBusinessFlag = store.MallBusinessFlag;
+                mallStoreFlag = store.MallStoreFlag;
+            }
+        }
+
+        /// <summary>
+        /// 自动接单的配置（MqttJob 收到新订单时读取）
+        /// </summary>
+        private const string AutoConfirmKey = "weidian_confirm_auto";
+
+        /// <summary>
+        /// 切换营业状态
+        /// </summary>
+        private async Task ChangeBusiness()
+        {
+            var store = await InvokeInLoading(() => new TakeoutApi().WeiDianPoiUpdate(mallBusinessFlag == 1 ? 0 : 1));
+            if (store != null)
+            {
+                mallBusinessFlag = store.MallBusinessFlag;
+            }
+        }
+
+        private async Task ChangeAutoConfirm(ChangeEventArgs e)
+        {
+            autoConfirm = e.Value is bool value && value;
+            await BusinessDataCache.Cache.SaveConfig("weidian", AutoConfirmKey, autoConfirm ? "1" : "0");
         }
     }
 }
