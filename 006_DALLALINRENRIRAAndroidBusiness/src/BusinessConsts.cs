@@ -220,7 +220,10 @@ namespace DALLALIN.RENRIRA.AndroidBusiness
 
         public static bool UploadData4Order { get; set; }
 
-        public static Tuple<string, string> Additional { get; set; }
+        /// <summary>
+        /// 小票上规格（单位）两侧的符号，如“可乐(500ml)”
+        /// </summary>
+        public static Tuple<string, string> Additional { get; set; } = new Tuple<string, string>("(", ")");
 
         public static bool Restart { get; set; }
 

@@ -1,9 +1,12 @@
+using SQLite;
+
 namespace DALLALIN.RENRIRA.AndroidModel
 {
     /// <summary>
-    /// 口味（做法）
+    /// 口味（做法）（pos_order_item_flavor，订单明细的口味）
     /// </summary>
-    public class FlavorItem
+    [Table("pos_order_item_flavor")]
+    public class FlavorItem : BaseEntity
     {
         /// <summary>
         /// 金额
@@ -49,11 +52,6 @@ namespace DALLALIN.RENRIRA.AndroidModel
         /// 手工
         /// </summary>
         public string Hand { get; set; }
-
-        /// <summary>
-        /// 编号
-        /// </summary>
-        public string Id { get; set; }
 
         /// <summary>
         /// 是否单选

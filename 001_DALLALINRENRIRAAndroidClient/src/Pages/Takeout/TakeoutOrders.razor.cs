@@ -173,6 +173,7 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Takeout
                 // gives "11" and 已取消 gives "-1".
                 orderStuatusList.Add(new SelectedItem { Text = item.ToString(), Value = ((int)item).ToString() });
             }
+            orderStatus = ((int)TakeoutTypeEnum.None).ToString();
             // 新订单、退货申请的通知到达时刷新列表
             EventsManager.MsgEvent.Receive(BusinessConsts.MSG_NOTIFY, OnMsgNotify, this);
             await LoadOrders();
