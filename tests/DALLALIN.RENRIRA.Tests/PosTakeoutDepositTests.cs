@@ -25,7 +25,7 @@ namespace DALLALIN.RENRIRA.Tests;
 /// by the server is received by MqttJob into a local order and its ticket; dispatch and pickup by receipt code; reject.
 /// </summary>
 [Collection("api")]
-public class PosTakeoutDepositTests
+public class PosTakeoutDepositTests : IAsyncLifetime
 {
     /// <summary>
     /// MqttJob reads the broker's address once per process.
@@ -52,6 +52,20 @@ public class PosTakeoutDepositTests
         await new OverShiftBusiness().BuilderShiftLog();
         BusinessConsts.Online = true;
         return server;
+    }
+
+    public Task InitializeAsync() => Task.CompletedTask;
+
+    /// <summary>
+    /// The shift the test's orders were booked to is closed, so that a later test opens a shift of its own.
+    /// </summary>
+    public async Task DisposeAsync()
+    {
+        if (BusinessConsts.Shift is { Status: 0 } shift)
+        {
+            shift.Status = 1;
+            await OrderBusiness.Instance.Update(shift);
+        }
     }
 
     [Fact]
