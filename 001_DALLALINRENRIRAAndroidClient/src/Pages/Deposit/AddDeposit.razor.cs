@@ -159,18 +159,18 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Deposit
                     DepositQuantity = x.Quantity,
                 }).ToList(),
             };
-            var saved = await InvokeInLoading(async () =>
+            var saved = await Invoke(async () =>
             {
                 await new DepositOrderUpload().Save(deposit);
                 return true;
-            }, "正在保存寄存单...");
+            });
             if (!saved)
             {
                 return;
             }
             _ = PrintHelper.PrintDepositTicket(PrintTicketEnum.Sell, "寄存单", deposit);
-            await AlertDialog.ShowConfirm($"寄存成功，寄存单号：{deposit.OrderNo}", "提示", false);
             await Close(DialogResult.Yes);
+            await AlertDialog.ShowConfirm($"寄存成功，寄存单号：{deposit.OrderNo}", "提示", false);
         }
     }
 }

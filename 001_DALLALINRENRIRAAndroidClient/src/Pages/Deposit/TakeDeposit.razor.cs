@@ -122,7 +122,7 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Deposit
                 DepositQuantity = x.DepositQuantity,
                 ReceiveQuantity = x.ReceiveQuantity,
             }).ToList();
-            var result = await InvokeInLoading(() => depositOrderApi.DepositOrderReceive(pick), "正在取货...");
+            var result = await Invoke(() => depositOrderApi.DepositOrderReceive(pick));
             if (result == null)
             {
                 return;

@@ -71,9 +71,9 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Takeout
 			}
 			var expressName = expressType == 0 ? "门店配送" : "快递配送";
 			var api = new TakeoutApi();
-			var result = await InvokeInLoading(() => Order is GroupbyOrder
+			var result = await Invoke(() => Order is GroupbyOrder
 				? api.GroupbyOrderDispatch(Order.Id, expressName, expressNo?.Trim(), worker?.Id, worker?.No)
-				: api.TakeoutOrderDispatch(Order.Id, expressName, expressNo?.Trim(), worker?.Id, worker?.No), "正在派送...");
+				: api.TakeoutOrderDispatch(Order.Id, expressName, expressNo?.Trim(), worker?.Id, worker?.No));
 			if (result != null)
 			{
 				await Close(DialogResult.Yes);

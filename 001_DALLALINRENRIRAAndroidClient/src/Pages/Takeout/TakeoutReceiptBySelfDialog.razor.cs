@@ -36,7 +36,7 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Takeout
                 return;
             }
             var api = new TakeoutApi();
-            var done = await InvokeInLoading(async () =>
+            var done = await Invoke(async () =>
             {
                 if (Order is GroupbyOrder groupby)
                 {
@@ -59,7 +59,7 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Takeout
                     await api.TakeoutOrderReceiptBySelf(takeout.Id, takeout.MemberId, receiptCode.Trim());
                 }
                 return true;
-            }, "正在提货...");
+            });
             if (done)
             {
                 await Close(DialogResult.Yes);

@@ -40,7 +40,7 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Takeout
 				await AlertDialog.ShowErrorMessage("请选择或填写拒单原因");
 				return;
 			}
-			var result = await InvokeInLoading(() => new TakeoutApi().TakeoutOrderReject(Order.Id, reason), "正在拒单...");
+			var result = await Invoke(() => new TakeoutApi().TakeoutOrderReject(Order.Id, reason));
 			if (result != null)
 			{
 				await Close(DialogResult.Yes);
