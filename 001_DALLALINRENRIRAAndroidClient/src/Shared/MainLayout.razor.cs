@@ -19,6 +19,7 @@ using DALLALIN.RENRIRA.AndroidBusiness;
 using DALLALIN.RENRIRA.AndroidClient.Components;
 using DALLALIN.RENRIRA.AndroidClient.Pages;
 using DALLALIN.RENRIRA.AndroidClient.Pages.Cashier;
+using DALLALIN.RENRIRA.AndroidClient.Pages.Deposit;
 using DALLALIN.RENRIRA.AndroidClient.Pages.Dialogs;
 
 namespace DALLALIN.RENRIRA.AndroidClient.Shared
@@ -148,7 +149,7 @@ namespace DALLALIN.RENRIRA.AndroidClient.Shared
                 yield return (1, "收银", "/index", image_menu_1);
                 if (memberFlag) yield return (2, "会员", "/member-index", image_menu_2);
                 if (takeawayFlag) yield return (3, "外卖", "/takeout-index", image_menu_3);
-                if (isReserveOpned) yield return (4, "寄存", "/report-deposit-index", image_menu_4);
+                if (isReserveOpned) yield return (4, "寄存", null, image_menu_4);
                 yield return (5, "价签", "/priceticket-index", image_menu_5);
                 if (saleFlag) yield return (6, "报表", null, image_menu_6);
                 if (stockFlag) yield return (7, "库存", "/report-stocksummary", image_menu_7);
@@ -156,6 +157,16 @@ namespace DALLALIN.RENRIRA.AndroidClient.Shared
                 yield return (9, "更多", null, image_menu_9);
             }
         }
+
+        /// <summary>
+        /// 寄存菜单下的功能：存件、取件与寄存报表
+        /// </summary>
+        (string Text, Func<Task> Action)[] Reserves =>
+        [
+            ("存件", () => AddDeposit.Show(AlertDialog)),
+            ("取件", () => TakeDeposit.Show(AlertDialog)),
+            ("寄存报表", () => { navigationManager.NavigateTo("/report-deposit-index"); return Task.CompletedTask; }),
+        ];
 
         /// <summary>
         /// 报表菜单下的报表
