@@ -64,6 +64,7 @@ namespace StandIn.Server.Selvitia
             PurchaseHandlers.Register(backend);
             MemberHandlers.Register(backend);
             OnlinePayHandlers.Register(backend);
+            InventoryHandlers.Register(backend);
             return backend;
         }
 
