@@ -103,7 +103,7 @@ public class MultiCategoryTreeOverlayPage : BaseOverlayComp
         return result;
     }
 
-    private Task OnCheckboxChanged(bool selected, TreeItemData<ProductCategoryVModel> context)
+    private Task OnCheckboxChanged(bool selected, ITreeItemData<ProductCategoryVModel> context)
     {
         context.Selected = selected;
         if (context.Selected)
@@ -169,7 +169,7 @@ public class MultiCategoryTreeOverlayPage : BaseOverlayComp
             content.AddComponentParameter(17, "Class", "tree-view");
             content.AddComponentParameter(18, "Items", (IReadOnlyCollection<TreeItemData<ProductCategoryVModel>>)this.TreeItems);
             content.AddComponentParameter(19, "Ripple", false);
-            content.AddAttribute(20, "ItemTemplate", (RenderFragment<TreeItemData<ProductCategoryVModel>>)(context => node =>
+            content.AddAttribute(20, "ItemTemplate", (RenderFragment<ITreeItemData<ProductCategoryVModel>>)(context => node =>
             {
                 node.OpenComponent<MudTreeViewItem<ProductCategoryVModel>>(21);
                 node.AddComponentParameter(22, "Items", context.Children);
