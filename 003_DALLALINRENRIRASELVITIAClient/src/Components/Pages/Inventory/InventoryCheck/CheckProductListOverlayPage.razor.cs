@@ -75,7 +75,7 @@ public class CheckProductListOverlayPage : BaseOverlayComp
     /// <returns></returns>
     private async Task LoadTabs()
     {
-        if (CheckTicket.type == 4)
+        if (ApplyTicket.type == 4)
         {
             await LoadBrandTabs();
         }

@@ -61,7 +61,7 @@ public class FieldSelectInventoryApplyComp : FieldSelectComp<Dictionary<string, 
             await InvokeInLoading(async () =>
             {
                 ticket = await InventoryApplyService.InventoryApply(checkId);
-            });   
+            }, checkIsInInvoking: false);
             // If the lookup fails or finds nothing, null is returned and the field stays empty.
             if (ticket is not null)
             {
