@@ -73,6 +73,17 @@ namespace StandIn.Server.Selvitia.Handlers
         private static bool InWindow(DateTime date, BasePageRequest req) =>
             (req.startTime.Year <= 1900 || date >= req.startTime) && (req.endTime.Year <= 1900 || date <= req.endTime);
 
+        /// <summary>
+        /// The ticket filters of a count list: status (or statuses), scope, store, warehouse and date window.
+        /// </summary>
+        private static bool Matches(InventoryListRequest req, int status, int type, long storeId, long warehouseId, DateTime setDate) =>
+            (req.status < 0 || status == req.status)
+            && (req.statuses == null || req.statuses.Count == 0 || req.statuses.Contains(status))
+            && (req.type <= 0 || type == req.type)
+            && (req.storeId == 0 || storeId == req.storeId)
+            && (req.warehouseId == 0 || warehouseId == req.warehouseId)
+            && InWindow(setDate, req);
+
         private static bool Has(string value, string keyword) =>
             value != null && value.Contains(keyword.Trim(), StringComparison.OrdinalIgnoreCase);
 
@@ -223,12 +234,7 @@ namespace StandIn.Server.Selvitia.Handlers
             var req = call.Body<InventoryListRequest>();
             var rows = _applies.Where(o => (string.IsNullOrWhiteSpace(req.checkNo) || Has(o.no, req.checkNo))
                 && (string.IsNullOrWhiteSpace(req.keyword) || Has(o.no, req.keyword) || Has(o.description, req.keyword))
-                && (req.status < 0 || o.status == req.status)
-                && (req.statuses == null || req.statuses.Count == 0 || req.statuses.Contains(o.status))
-                && (req.type <= 0 || o.type == req.type)
-                && (req.storeId == 0 || o.storeId == req.storeId)
-                && (req.warehouseId == 0 || o.warehouseId == req.warehouseId)
-                && InWindow(o.setDate, req))
+                && Matches(req, o.status, o.type, o.storeId, o.warehouseId, o.setDate))
                 .OrderByDescending(o => o.setDate).ThenByDescending(o => o.id)
                 .Select(o => Row(call, o));
             return Page(rows, req);
@@ -353,12 +359,7 @@ namespace StandIn.Server.Selvitia.Handlers
             var keyword = string.IsNullOrWhiteSpace(req.checkNo) ? req.keyword : req.checkNo;
             var rows = _checks.Where(o => (string.IsNullOrWhiteSpace(keyword) || Has(o.checkNo, keyword) || Has(o.no, keyword)
                     || o.details.Any(d => Has(d.productNo, keyword) || Has(d.subNo, keyword)))
-                && (req.status < 0 || o.status == req.status)
-                && (req.statuses == null || req.statuses.Count == 0 || req.statuses.Contains(o.status))
-                && (req.type <= 0 || o.type == req.type)
-                && (req.storeId == 0 || o.storeId == req.storeId)
-                && (req.warehouseId == 0 || o.warehouseId == req.warehouseId)
-                && InWindow(o.setDate, req))
+                && Matches(req, o.status, o.type, o.storeId, o.warehouseId, o.setDate))
                 .OrderByDescending(o => o.setDate).ThenByDescending(o => o.id)
                 .Select(o => CheckRow(call, o));
             return Page(rows, req);
