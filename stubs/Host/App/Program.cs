@@ -46,7 +46,13 @@ foreach (var descriptor in BlazorWebViewServiceCollectionExtensions.Services)
         builder.Services.TryAdd(descriptor);
     }
 }
-builder.Services.AddServerSideBlazor(o => o.RootComponents.RegisterForJavaScript(root.ComponentType, "app-root"));
+// A phone has one WebView: a page left or reloaded is disposed at once, so the app's singletons
+// (overlays, key callbacks) serve only the page that is open.
+builder.Services.AddServerSideBlazor(o =>
+{
+    o.RootComponents.RegisterForJavaScript(root.ComponentType, "app-root");
+    o.DisconnectedCircuitMaxRetained = 0;
+});
 
 var web = builder.Build();
 var hostPage = Path.Combine(target.Src, runtime.WebView.HostPage);
