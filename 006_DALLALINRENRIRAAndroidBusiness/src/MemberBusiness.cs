@@ -6,9 +6,9 @@ using DALLALIN.RENRIRA.AndroidModel.VModels.Api;
 namespace DALLALIN.RENRIRA.AndroidBusiness;
 
 /// <summary>
-/// 会员业务：会员等级、会员信息显示（脱敏）、会员与电子券查询
+/// 会员业务：会员等级、会员信息显示（脱敏）、会员与电子券查询，会员业务单据的本机保存
 /// </summary>
-public class MemberBusiness
+public class MemberBusiness : BaseBusiness
 {
     #region 单例
     private static object _lock = new object();
@@ -91,6 +91,48 @@ public class MemberBusiness
             LogUtil.Error(e, $"查询会员<{memberNo}>信息异常");
         }
         return null;
+    }
+
+    /// <summary>
+    /// 按会员编号重新查询会员（会员卡业务之后刷新余额、积分），带上会员等级
+    /// </summary>
+    public async Task<Member> ReloadMember(string memberId)
+    {
+        var member = await new MemberApi().QueryMemberInfo("mebId", memberId, false);
+        if (!string.IsNullOrEmpty(member.MemberLevelNo))
+        {
+            member.MemberLevel = GetMemberLevel(member.MemberLevelNo);
+        }
+        return member;
+    }
+
+    /// <summary>
+    /// 会员业务的交易号：门店编码+收银机号+时间
+    /// </summary>
+    public string NewTradeNo()
+    {
+        return $"{BusinessConsts.StoreNo}{BusinessConsts.PosNo}{DateTime.Now:yyyyMMddHHmmssfff}";
+    }
+
+    /// <summary>
+    /// 本机保存一张会员业务单据（充值、计次充值、付费会员、礼品卡销售）及其付款，记在当前班次，交班时汇总
+    /// </summary>
+    public Task SaveOrder<TPay>(BaseEntity order, List<TPay> pays) where TPay : RechargeOrderPay
+    {
+        order.Id ??= GenerateId().ToString();
+        foreach (var pay in pays)
+        {
+            pay.Id ??= GenerateId().ToString();
+            pay.OrderId = order.Id;
+        }
+        return ExecuteForTran(db =>
+        {
+            db.Insert(order);
+            foreach (var pay in pays)
+            {
+                db.Insert(pay);
+            }
+        });
     }
 
     /// <summary>

@@ -1,4 +1,5 @@
 using Microsoft.AspNetCore.Components;
+using DALLALIN.RENRIRA.AndroidBusiness;
 using DALLALIN.RENRIRA.AndroidClient.Shared;
 using DALLALIN.RENRIRA.AndroidModel;
 
@@ -17,4 +18,48 @@ public partial class SelectWorkerDialogComp : BaseDialog<Worker>
 	[Parameter] public Worker SelectedWorker { get; set; }
 
 	[Parameter] public EventCallback<Worker> SelectedWorkerChanged { get; set; }
+
+	/// <summary>
+	/// 每页人数
+	/// </summary>
+	private const int PageSize = 12;
+
+	private int pageIndex;
+
+	protected override void OnInitialized()
+	{
+		base.OnInitialized();
+		Search();
+	}
+
+	/// <summary>
+	/// 按工号或姓名查找，分页：WorkerType 1 营业员，2 收银员，其他为全部员工
+	/// </summary>
+	private void Search()
+	{
+		var cache = BusinessDataCache.Cache;
+		var workers = WorkerType switch
+		{
+			1 => cache.GetAllSales(),
+			2 => cache.GetAllCashier(),
+			_ => cache.Workers ?? new List<Worker>(),
+		};
+		pageWorkers = workers.Where(x => string.IsNullOrEmpty(key) || (x.No?.Contains(key) ?? false) || (x.Name?.Contains(key) ?? false))
+			.Chunk(PageSize).Select(x => x.ToList()).ToList();
+		pageIndex = 0;
+	}
+
+	private async Task Select(Worker worker)
+	{
+		SelectedWorker = worker;
+		await SelectedWorkerChanged.InvokeAsync(worker);
+	}
+
+	/// <summary>
+	/// 交回选中的员工
+	/// </summary>
+	public override Task Submit()
+	{
+		return Close(SelectedWorker);
+	}
 }

@@ -5,5 +5,15 @@ namespace DALLALIN.RENRIRA.AndroidModel
     /// </summary>
     public class GiftExchangeProduct
     {
+
+        /// <summary>
+        /// 礼品编号
+        /// </summary>
+        public string Id { get; set; }
+
+        /// <summary>
+        /// 兑换数量
+        /// </summary>
+        public int Quantity { get; set; }
     }
 }

@@ -18,5 +18,15 @@ namespace DALLALIN.RENRIRA.AndroidModel
         /// 启用
         /// </summary>
         public int Enable { get; set; }
+
+        /// <summary>
+        /// 名称
+        /// </summary>
+        public string Name { get; set; }
+
+        /// <summary>
+        /// 编码
+        /// </summary>
+        public string No { get; set; }
     }
 }

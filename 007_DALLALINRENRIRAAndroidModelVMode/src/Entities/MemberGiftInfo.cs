@@ -19,5 +19,15 @@ namespace DALLALIN.RENRIRA.AndroidModel
         /// 数量
         /// </summary>
         public decimal Quantity { get; set; }
+
+        /// <summary>
+        /// 礼品编号
+        /// </summary>
+        public string Id { get; set; }
+
+        /// <summary>
+        /// 库存
+        /// </summary>
+        public decimal Stock { get; set; }
     }
 }

@@ -29,5 +29,10 @@ namespace DALLALIN.RENRIRA.AndroidModel
         /// 编码
         /// </summary>
         public string No { get; set; }
+
+        /// <summary>
+        /// 名称
+        /// </summary>
+        public string Name { get; set; }
     }
 }

@@ -18,5 +18,10 @@ namespace DALLALIN.RENRIRA.AndroidModel
         /// 启用
         /// </summary>
         public int Enable { get; set; }
+
+        /// <summary>
+        /// 名称
+        /// </summary>
+        public string Name { get; set; }
     }
 }

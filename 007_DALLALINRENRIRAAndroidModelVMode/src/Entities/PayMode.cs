@@ -38,5 +38,10 @@ namespace DALLALIN.RENRIRA.AndroidModel
         /// 订单编码
         /// </summary>
         public int OrderNo { get; set; }
+
+        /// <summary>
+        /// 名称
+        /// </summary>
+        public string Name { get; set; }
     }
 }

@@ -54,5 +54,30 @@ namespace DALLALIN.RENRIRA.AndroidModel
         /// 赠品券包装固定
         /// </summary>
         public List<GiftCouponPackageItem> GiftCouponPackageFixed { get; set; }
+
+        /// <summary>
+        /// 付费会员方案
+        /// </summary>
+        public string Id { get; set; }
+
+        /// <summary>
+        /// 方案明细
+        /// </summary>
+        public string DetailId { get; set; }
+
+        /// <summary>
+        /// 方案名称
+        /// </summary>
+        public string Name { get; set; }
+
+        /// <summary>
+        /// 售价
+        /// </summary>
+        public decimal Price { get; set; }
+
+        /// <summary>
+        /// 赠送积分
+        /// </summary>
+        public decimal AddPoint { get; set; }
     }
 }

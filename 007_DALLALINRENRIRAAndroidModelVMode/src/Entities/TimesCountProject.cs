@@ -23,5 +23,15 @@ namespace DALLALIN.RENRIRA.AndroidModel
         /// 编码
         /// </summary>
         public string No { get; set; }
+
+        /// <summary>
+        /// 名称
+        /// </summary>
+        public string Name { get; set; }
+
+        /// <summary>
+        /// 单次价格
+        /// </summary>
+        public decimal Price { get; set; }
     }
 }

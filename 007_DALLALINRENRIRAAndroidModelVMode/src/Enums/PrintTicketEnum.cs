@@ -59,5 +59,55 @@ namespace DALLALIN.RENRIRA.AndroidModel
         /// 装箱标签
         /// </summary>
         装箱标签 = 10,
+
+        /// <summary>
+        /// 会员卡充值
+        /// </summary>
+        会员卡充值 = 11,
+
+        /// <summary>
+        /// 会员卡充值冲正
+        /// </summary>
+        会员卡错冲小票 = 12,
+
+        /// <summary>
+        /// 会员卡退卡
+        /// </summary>
+        会员卡退卡 = 13,
+
+        /// <summary>
+        /// 会员卡换卡
+        /// </summary>
+        会员卡换卡 = 14,
+
+        /// <summary>
+        /// 会员计次充值
+        /// </summary>
+        会员计次充值 = 15,
+
+        /// <summary>
+        /// 会员计次消费、退次
+        /// </summary>
+        会员计次消费 = 16,
+
+        /// <summary>
+        /// 会员积分兑换储值
+        /// </summary>
+        会员兑换储值 = 17,
+
+        /// <summary>
+        /// 会员积分兑换礼品
+        /// </summary>
+        会员兑换礼品 = 18,
+
+        /// <summary>
+        /// 会员积分调整
+        /// </summary>
+        会员积分调整 = 19,
+
+        /// <summary>
+        /// 购买付费会员
+        /// </summary>
+        购买PLUS会员 = 20,
     }
 }

@@ -61,6 +61,7 @@ namespace StandIn.Server.Pos
             PosDownloadHandlers.Register(backend);
             PosUploadHandlers.Register(backend);
             PosTakeoutDepositHandlers.Register(backend);
+            PosMemberHandlers.Register(backend);
             return backend;
         }
 

@@ -6,6 +6,7 @@ using DALLALIN.RENRIRA.AndroidModel.VModels;
 using DALLALIN.RENRIRA.AndroidModel.VModels.Api;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
+using StandIn.Server.Pos.Handlers;
 
 namespace StandIn.Server.Pos
 {
@@ -73,6 +74,11 @@ namespace StandIn.Server.Pos
         /// 拼团订单；Status: 1待处理 2已发货 3已收货
         /// </summary>
         public List<PosGroupbyOrder> groupbyOrders { get; set; } = [];
+
+        /// <summary>
+        /// The member side beside members: schemes, gift cards, gifts, passwords and what the member calls record.
+        /// </summary>
+        public PosMemberData member { get; set; } = new();
 
         /// <summary>
         /// store.config per store id: the store's settings as the client reads them after decrypting.

@@ -1,5 +1,6 @@
 using BootstrapBlazor.Components;
 using Microsoft.AspNetCore.Components;
+using DALLALIN.RENRIRA.AndroidBusiness.Apis;
 using DALLALIN.RENRIRA.AndroidModel;
 using static DALLALIN.RENRIRA.AndroidModel.GlobalStaticConfig;
 
@@ -45,6 +46,27 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Member
         /// </summary>
         [Parameter]
         public ModuleKeyCode KeyCode { get; set; }
+
+        /// <summary>
+        /// 卡状态操作：挂失的卡解挂，正常的卡挂失
+        /// </summary>
+        string OperationText => Card?.Status == 1 ? "解挂" : "挂失";
+
+        /// <summary>
+        /// 挂失或解挂（member.card.change：3 挂失，4 解挂）
+        /// </summary>
+        public override async Task Submit()
+        {
+            var sign = Card.Status == 1 ? "4" : "3";
+            var response = await Invoke(() => new MemberApi().MemberCardManager(Card.CardNo, password ?? "", sign));
+            if (response == null)
+            {
+                return;
+            }
+            Card.Status = response.Status;
+            await AlertDialog.ShowConfirm($"会员卡{Card.CardNo}{(Card.Status == 1 ? "已挂失" : "已解挂")}", "提示", false);
+            await Close(DialogResult.Yes);
+        }
 
     }
 }

@@ -1,6 +1,8 @@
 using BootstrapBlazor.Components;
 using Microsoft.AspNetCore.Components;
 using DALLALIN.RENRIRA.AndroidBusiness;
+using DALLALIN.RENRIRA.AndroidBusiness.Apis;
+using DALLALIN.RENRIRA.AndroidClient.Components;
 using DALLALIN.RENRIRA.AndroidClient.Common;
 using DALLALIN.RENRIRA.AndroidClient.Data;
 using DALLALIN.RENRIRA.AndroidClient.Shared;
@@ -14,7 +16,7 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Member
     /// <summary>
     /// 充值会员卡
     /// </summary>
-    public class CardRechargeDialog : BaseDialog<DialogResult>
+    public partial class CardRechargeDialog : BaseDialog<DialogResult>
     {
         private decimal rechargeAmount = 0;
 
@@ -63,6 +65,108 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Member
         List<ElecCoupon>? couponList = new List<ElecCoupon>();
         MemberCardRechargeSchemeResponse? scheme = null;
         private string busNo = default!;
+
+        protected override async Task OnInitializedAsync()
+        {
+            await base.OnInitializedAsync();
+            payModes = MemberData.GetRechargePayModes();
+            payMode = payModes.FirstOrDefault();
+            busNo = MemberBusiness.Instance.NewTradeNo();
+            scheme = await Invoke(() => new MemberApi().QueryMemberCardRechargeScheme(Card.CardNo));
+            if (scheme != null && !string.IsNullOrEmpty(scheme.name))
+            {
+                rechargeSchemeDesc = $"{scheme.name}：{scheme.description}";
+            }
+        }
+
+        /// <summary>
+        /// 充值金额变了，按方案重算赠送金额与积分（起始金额不超过充值金额的最高一档）
+        /// </summary>
+        private void SetAmount(decimal amount)
+        {
+            rechargeAmount = amount;
+            var detail = scheme?.detailList?.Where(x => x.startAmount <= amount).OrderByDescending(x => x.startAmount).FirstOrDefault();
+            giftAmount = detail?.giftAmountValue ?? 0;
+            giftPoint = detail?.giftPointValue ?? 0;
+        }
+
+        private async Task SelectWorker()
+        {
+            worker = await AlertDialog.ShowDialog<SelectWorkerDialogComp, Worker>(new DialogCompOption
+            {
+                Title = "选择营业员",
+                ComponentParamters = new Dictionary<string, object> { { nameof(SelectWorkerDialogComp.WorkerType), 1 }, { nameof(SelectWorkerDialogComp.SelectedWorker), worker! } }
+            }) ?? worker;
+        }
+
+        /// <summary>
+        /// 充值：服务端按方案入账，本机保存充值单（交班汇总），打印充值小票
+        /// </summary>
+        public override async Task Submit()
+        {
+            if (rechargeAmount <= 0)
+            {
+                await AlertDialog.ShowErrorMessage("请输入充值金额");
+                return;
+            }
+            if (payMode == null && !freeFlag)
+            {
+                await AlertDialog.ShowErrorMessage("请选择付款方式");
+                return;
+            }
+            var request = new MemberCardRechargeRequest
+            {
+                TradeNo = busNo,
+                CardNo = Card.CardNo,
+                RechargeAmount = rechargeAmount,
+                ActualAmount = freeFlag ? 0 : rechargeAmount,
+                GiftAmount = giftAmount,
+                GiftPoint = giftPoint,
+                FreeFlag = freeFlag ? 1 : 0,
+                PayTypeNo = payMode?.No,
+                PayTypeName = payMode?.Name,
+                SchemeId = scheme?.id,
+                Description = description,
+                SalesCode = worker?.No,
+                SalesName = worker?.Name,
+            };
+            var response = await InvokeInLoading(() => Invoke(() => new MemberApi().MemberCardRecharge(request)), "充值中...");
+            if (response == null)
+            {
+                return;
+            }
+            var order = new CardRechargeOrder
+            {
+                TradeNo = response.TradeNo ?? busNo,
+                ShiftId = BusinessConsts.Shift?.Id,
+                PayStatus = 1,
+                RechargeStatus = "1",
+                MemberNo = response.MemberNo,
+                MemberName = response.Name,
+                Mobile = response.Mobile,
+                CardNo = response.CardNo,
+                CardFaceNo = response.CardFaceNo,
+                ChargeAmount = response.RechargeAmount,
+                GiftAmount = response.GiftAmount,
+                GiftPoint = response.GiftPoint,
+                ActualAmount = request.ActualAmount,
+                PreAmount = response.PreAmount,
+                AftAmount = response.AftAmount,
+                PrePoint = response.PrePoint,
+                AftPoint = response.AftPoint,
+                PayTypeName = request.PayTypeName,
+                VoucherNo = response.VoucherNo,
+                Description = description,
+            };
+            var pays = new List<CardRechargeOrderPay>();
+            if (request.ActualAmount > 0)
+            {
+                pays.Add(new CardRechargeOrderPay { No = payMode!.No, Name = payMode.Name, PaidAmount = request.ActualAmount, VoucherNo = response.VoucherNo });
+            }
+            await MemberBusiness.Instance.SaveOrder(order, pays);
+            await PrintHelper.PrintVipRechargeTicket(PrintTicketEnum.会员卡充值, order);
+            await Close(DialogResult.Yes);
+        }
     }
 }
 #pragma warning restore BL0007

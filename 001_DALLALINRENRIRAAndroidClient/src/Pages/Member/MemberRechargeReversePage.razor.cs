@@ -1,6 +1,11 @@
 using BootstrapBlazor.Components;
 using Microsoft.AspNetCore.Components;
 using Newtonsoft.Json;
+using DALLALIN.RENRIRA.AndroidBusiness;
+using DALLALIN.RENRIRA.AndroidBusiness.Apis;
+using DALLALIN.RENRIRA.AndroidClient.Components;
+using DALLALIN.RENRIRA.AndroidClient.Data;
+using Size = BootstrapBlazor.Components.Size;
 using DALLALIN.RENRIRA.AndroidCommon;
 using DALLALIN.RENRIRA.AndroidModel;
 using DALLALIN.RENRIRA.AndroidModel.VModels;
@@ -58,6 +63,154 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Member
 
 
         MemberCardRechargeSchemeResponse RechargeScheme { get; set; }
+
+        public MemberRechargeReversePage()
+        {
+            ReturnUrl = "/member-index";
+        }
+
+        protected override async Task OnInitializedAsync()
+        {
+            await base.OnInitializedAsync();
+            pageIndex = pageCount = 1;
+            pageSize = 10;
+            PayModes = MemberData.GetRechargePayModes();
+            PayMode = PayModes.FirstOrDefault();
+            Member = await Invoke(() => new MemberApi().QueryMemberInfo("cardNo", CardNo));
+            Card = Member?.CardList?.FirstOrDefault(x => x.CardNo == CardNo || x.CardFaceNo == CardNo);
+            if (Member == null || Card == null)
+            {
+                return;
+            }
+            Member.DefaultCard = Card;
+            RechargeScheme = await Invoke(() => new MemberApi().QueryMemberCardRechargeScheme(Card.CardNo));
+            await LoadRecords();
+        }
+
+        /// <summary>
+        /// 本店最近的充值记录中这张卡的（可按交易号查）
+        /// </summary>
+        private async Task LoadRecords()
+        {
+            if (Card == null)
+            {
+                return;
+            }
+            isLoading = true;
+            try
+            {
+                var result = await Invoke(() => new MemberApi().MemberRechargeRecordList(long.Parse(Member.Id), pageIndex, pageSize, RechargeNo?.Trim() ?? ""));
+                listData = result?.ListData?.Where(x => x.cardNo == Card.CardNo).Cast<MemberRechargeOrderVModel>().ToList() ?? new List<MemberRechargeOrderVModel>();
+                selectOrder = SelectRechargeOrder = null;
+            }
+            finally
+            {
+                isLoading = false;
+            }
+        }
+
+        /// <summary>
+        /// 选一笔充值：冲正它的充值与赠送金额，和方案给这笔充值的赠送积分
+        /// </summary>
+        private void Select(MemberRechargeOrderVModel order)
+        {
+            selectOrder = SelectRechargeOrder = order;
+            Amount = order.chargeAmount;
+            GiftAmount = order.giftAmount;
+            GiftPoint = RechargeScheme?.detailList?.Where(x => x.startAmount <= order.chargeAmount).OrderByDescending(x => x.startAmount).FirstOrDefault()?.giftPointValue ?? 0;
+        }
+
+        private async Task SelectWorker()
+        {
+            Worker = await AlertDialog.ShowDialog<SelectWorkerDialogComp, Worker>(new DialogCompOption
+            {
+                Title = "选择营业员",
+                ComponentParamters = new Dictionary<string, object> { { nameof(SelectWorkerDialogComp.WorkerType), 1 }, { nameof(SelectWorkerDialogComp.SelectedWorker), Worker } }
+            }) ?? Worker;
+        }
+
+        /// <summary>
+        /// 冲正：确认后服务端扣回，本机记一笔负的充值单（交班扣减），打印冲正小票
+        /// </summary>
+        private async Task Reverse()
+        {
+            var order = SelectRechargeOrder;
+            if (order == null)
+            {
+                return;
+            }
+            if (PayMode == null)
+            {
+                await AlertDialog.ShowErrorMessage("请选择退款方式");
+                return;
+            }
+            var confirm = await AlertDialog.ShowDialog<ConfirmDialogComp, DialogResult>(new DialogCompOption
+            {
+                Title = "充值冲正",
+                Size = Size.Small,
+                ComponentParamters = new Dictionary<string, object>
+                {
+                    { nameof(ConfirmDialogComp.MessageFragment), ConfirmFragment },
+                    { nameof(ConfirmDialogComp.ShowCancel), true },
+                    { nameof(ConfirmDialogComp.ShowConfirm), true },
+                    { nameof(ConfirmDialogComp.ConfirmText), "冲正" },
+                    { nameof(ConfirmDialogComp.CancelText), "取消" },
+                }
+            });
+            if (confirm != DialogResult.Yes)
+            {
+                return;
+            }
+            var response = await Invoke(() => new MemberApi().MemberCardRechargeReverse(order.voucherNo, order.actualAmount, GiftAmount, PayMode.No, PayMode.Name, Worker?.No ?? "", Worker?.Name ?? "", Description ?? ""));
+            if (response == null)
+            {
+                return;
+            }
+            var reverse = new CardRechargeOrder
+            {
+                TradeNo = order.tradeNo,
+                ShiftId = BusinessConsts.Shift?.Id,
+                PayStatus = 1,
+                RechargeStatus = "1",
+                MemberNo = response.MemberNo,
+                MemberName = response.Name,
+                Mobile = response.Mobile,
+                CardNo = response.CardNo,
+                CardFaceNo = response.CardFaceNo,
+                ChargeAmount = response.RechargeAmount,
+                GiftAmount = response.GiftAmount,
+                GiftPoint = response.GiftPoint,
+                ActualAmount = -order.actualAmount,
+                PreAmount = response.PreAmount,
+                AftAmount = response.AftAmount,
+                PrePoint = response.PrePoint,
+                AftPoint = response.AftPoint,
+                PayTypeName = PayMode.Name,
+                VoucherNo = response.VoucherNo,
+                Description = Description,
+            };
+            var pays = new List<CardRechargeOrderPay>();
+            if (order.actualAmount != 0)
+            {
+                pays.Add(new CardRechargeOrderPay { No = PayMode.No, Name = PayMode.Name, PaidAmount = -order.actualAmount, VoucherNo = response.VoucherNo });
+            }
+            await MemberBusiness.Instance.SaveOrder(reverse, pays);
+            await PrintHelper.PrintVipRechargeErrorTicket(PrintTicketEnum.会员卡错冲小票, new Dictionary<string, object>
+            {
+                ["phone"] = MemberBusiness.Instance.GetMemberMobileShow(Member.Mobile),
+                ["memberName"] = Member.Name ?? "",
+                ["cardNo"] = Card.CardNo,
+                ["remark"] = Description ?? "",
+                ["amount"] = order.actualAmount.ToString("0.00"),
+                ["giftAmount"] = GiftAmount.ToString("0.00"),
+                ["preAmount"] = response.PreAmount.ToString("0.00"),
+                ["aftAmount"] = response.AftAmount.ToString("0.00"),
+                ["orderNo"] = response.VoucherNo,
+            });
+            Card.TotalAmount = response.AftAmount;
+            await AlertDialog.ShowConfirm($"已冲正，卡余额{response.AftAmount:0.00}", "提示", false);
+            await LoadRecords();
+        }
 
 
         /// <summary>

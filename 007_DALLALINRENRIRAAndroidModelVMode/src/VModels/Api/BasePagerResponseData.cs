@@ -9,5 +9,10 @@ namespace DALLALIN.RENRIRA.AndroidModel.VModels.Api
         /// 本页数据
         /// </summary>
         public List<T> ListData { get; set; }
+
+        /// <summary>
+        /// 总条数
+        /// </summary>
+        public int TotalCount { get; set; }
     }
 }

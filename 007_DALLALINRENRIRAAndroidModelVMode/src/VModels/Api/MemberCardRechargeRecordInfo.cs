@@ -3,7 +3,7 @@ namespace DALLALIN.RENRIRA.AndroidModel.VModels.Api
     /// <summary>
     /// 会员卡充值记录
     /// </summary>
-    public class MemberCardRechargeRecordInfo
+    public class MemberCardRechargeRecordInfo : MemberRechargeOrderVModel
     {
     }
 }

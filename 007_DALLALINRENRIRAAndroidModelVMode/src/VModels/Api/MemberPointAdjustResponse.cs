@@ -5,5 +5,15 @@ namespace DALLALIN.RENRIRA.AndroidModel.VModels.Api
     /// </summary>
     public class MemberPointAdjustResponse
     {
+
+        /// <summary>
+        /// 调整后的积分
+        /// </summary>
+        public decimal TotalPoint { get; set; }
+
+        /// <summary>
+        /// 调整单号
+        /// </summary>
+        public string OrderNo { get; set; }
     }
 }

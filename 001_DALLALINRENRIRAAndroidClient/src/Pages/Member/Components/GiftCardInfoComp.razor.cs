@@ -10,5 +10,7 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Member.Components
         /// </summary>
         [Parameter]
         public GiftCard Card { get; set; }
+
+        private string StatusText => Card?.Status switch { 0 => "未售", 1 => "已售未激活", 2 => "已激活", _ => "" };
     }
 }

@@ -9,7 +9,7 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Member.Components;
 /// Every variant takes a nullable Member and Card, so its markup has to cope with either being
 /// absent.
 /// </summary>
-public class MemberInfoPartComp_1 : ComponentBase
+public partial class MemberInfoPartComp_1 : ComponentBase
 {
     [Parameter]
     public DALLALIN.RENRIRA.AndroidModel.Member? Member { get; set; }
@@ -17,7 +17,7 @@ public class MemberInfoPartComp_1 : ComponentBase
     public DALLALIN.RENRIRA.AndroidModel.MemberCard? Card { get; set; }
 }
 
-public class MemberInfoPartComp_2 : BaseComponent
+public partial class MemberInfoPartComp_2 : BaseComponent
 {
     [Parameter]
     public string? style { get; set; }
@@ -28,7 +28,7 @@ public class MemberInfoPartComp_2 : BaseComponent
     public DALLALIN.RENRIRA.AndroidModel.MemberCard? Card { get; set; }
 }
 
-public class MemberInfoPartComp_3 : BaseComponent
+public partial class MemberInfoPartComp_3 : BaseComponent
 {
     [Parameter]
     public string? style { get; set; }
@@ -57,7 +57,7 @@ public class MemberInfoPartComp_3 : BaseComponent
     }
 }
 
-public class MemberInfoPartComp_4 : ComponentBase
+public partial class MemberInfoPartComp_4 : ComponentBase
 {
     [Parameter]
     public DALLALIN.RENRIRA.AndroidModel.Member? Member { get; set; }
@@ -81,7 +81,7 @@ public class MemberInfoPartComp_4 : ComponentBase
     }
 }
 
-public class MemberInfoPartComp_5 : BaseComponent
+public partial class MemberInfoPartComp_5 : BaseComponent
 {
     [Parameter]
     public DALLALIN.RENRIRA.AndroidModel.Member? Member { get; set; }

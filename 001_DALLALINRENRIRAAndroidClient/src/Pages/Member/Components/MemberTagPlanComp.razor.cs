@@ -1,10 +1,11 @@
 using Microsoft.AspNetCore.Components;
+using DALLALIN.RENRIRA.AndroidBusiness;
 using Microsoft.JSInterop;
 using DALLALIN.RENRIRA.AndroidClient.Shared;
 using DALLALIN.RENRIRA.AndroidModel;
 
 namespace DALLALIN.RENRIRA.AndroidClient.Pages.Member.Components;
-public class MemberTagPlanComp : BaseComponent
+public partial class MemberTagPlanComp : BaseComponent
 {
     [Parameter]
     public DALLALIN.RENRIRA.AndroidModel.Member Member { get; set; } = new();
@@ -24,5 +25,22 @@ public class MemberTagPlanComp : BaseComponent
     protected override async Task OnInitializedAsync()
     {
         await base.OnInitializedAsync();
+        tagGroups = BusinessDataCache.Cache.MemberTagGroups ?? new();
+        tags = BusinessDataCache.Cache.MemberTags ?? new();
+    }
+
+    private bool IsSelected(MemberTag tag) => Member.TagIds?.Contains(tag.Id) ?? false;
+
+    /// <summary>
+    /// 选中或取消一个标签
+    /// </summary>
+    private async Task Toggle(MemberTag tag)
+    {
+        Member.TagIds ??= new List<string>();
+        if (!Member.TagIds.Remove(tag.Id))
+        {
+            Member.TagIds.Add(tag.Id);
+        }
+        await MemberChanged.InvokeAsync(Member);
     }
 }

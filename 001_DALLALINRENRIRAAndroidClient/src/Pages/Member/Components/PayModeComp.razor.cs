@@ -3,7 +3,7 @@ using DALLALIN.RENRIRA.AndroidClient.Shared;
 using DALLALIN.RENRIRA.AndroidModel;
 
 namespace DALLALIN.RENRIRA.AndroidClient.Pages.Member.Components;
-public class PayModeComp : BaseComponent
+public partial class PayModeComp : BaseComponent
 {
     /// <summary>
     /// Codes are strings, so equality needs the exact text with leading zeros; "003" does not equal
@@ -33,5 +33,19 @@ public class PayModeComp : BaseComponent
     protected override async Task OnInitializedAsync()
     {
         await base.OnInitializedAsync();
+    }
+
+    /// <summary>
+    /// 显示的付款方式：合并扫码时，合并的那几种不单独显示
+    /// </summary>
+    protected override void OnParametersSet()
+    {
+        payModesForDisplay = IsMergeScanPay ? PayModes?.Where(x => !MergePayModeNos!.Contains(x.No)).ToList() : PayModes;
+    }
+
+    private async Task Select(PayMode mode)
+    {
+        SelectedMode = mode;
+        await SelectedModeChanged.InvokeAsync(mode);
     }
 }

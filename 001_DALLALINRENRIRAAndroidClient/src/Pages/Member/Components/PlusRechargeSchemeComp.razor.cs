@@ -3,7 +3,7 @@ using DALLALIN.RENRIRA.AndroidClient.Shared;
 using DALLALIN.RENRIRA.AndroidModel;
 
 namespace DALLALIN.RENRIRA.AndroidClient.Pages.Member.Components;
-public class PlusRechargeSchemeComp : BaseComponent
+public partial class PlusRechargeSchemeComp : BaseComponent
 {
     /// <summary>
     /// Defaults to an empty list, so an unbound parameter renders no schemes rather than failing on
@@ -24,5 +24,11 @@ public class PlusRechargeSchemeComp : BaseComponent
     protected override async Task OnInitializedAsync()
     {
         await base.OnInitializedAsync();
+    }
+
+    private async Task Select(PlusMemberRechargeScheme scheme)
+    {
+        SelectedScheme = scheme;
+        await SelectedSchemeChanged.InvokeAsync(scheme);
     }
 }

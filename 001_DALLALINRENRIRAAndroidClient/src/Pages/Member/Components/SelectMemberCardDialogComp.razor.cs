@@ -8,7 +8,7 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Member.Components;
 /// Member is EditorRequired and starts as default!, so callers must pass it; there is no null
 /// fallback.
 /// </summary>
-public class SelectMemberCardDialogComp : BaseDialog<DialogResult>
+public partial class SelectMemberCardDialogComp : BaseDialog<DialogResult>
 {
     // 添加参数
     [Parameter, EditorRequired]
@@ -20,4 +20,17 @@ public class SelectMemberCardDialogComp : BaseDialog<DialogResult>
     /// Stays null until the user picks a card.
     /// </summary>
     private MemberCard? selectedCard;
+
+    /// <summary>
+    /// 选好卡：交给调用方，关闭
+    /// </summary>
+    public override async Task Submit()
+    {
+        if (selectedCard == null)
+        {
+            return;
+        }
+        await SelectCardChanged.InvokeAsync(selectedCard);
+        await Close(DialogResult.Yes);
+    }
 }

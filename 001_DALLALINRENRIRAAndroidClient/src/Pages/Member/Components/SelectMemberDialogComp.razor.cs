@@ -7,7 +7,7 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Member.Components;
 /// <summary>
 /// Members is EditorRequired and starts as default!, so callers must always pass a list.
 /// </summary>
-public class SelectMemberDialogComp : BaseDialog<DialogResult>
+public partial class SelectMemberDialogComp : BaseDialog<DialogResult>
 {
     // 添加参数
     [Parameter, EditorRequired]
@@ -19,4 +19,17 @@ public class SelectMemberDialogComp : BaseDialog<DialogResult>
     /// Stays null until the user picks a member.
     /// </summary>
     private DALLALIN.RENRIRA.AndroidModel.Member? selectedMember;
+
+    /// <summary>
+    /// 选好会员：交给调用方，关闭
+    /// </summary>
+    public override async Task Submit()
+    {
+        if (selectedMember == null)
+        {
+            return;
+        }
+        await SelectMemberChanged.InvokeAsync(selectedMember);
+        await Close(DialogResult.Yes);
+    }
 }

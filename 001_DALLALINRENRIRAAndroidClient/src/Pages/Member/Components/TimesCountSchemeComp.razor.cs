@@ -3,7 +3,7 @@ using DALLALIN.RENRIRA.AndroidClient.Shared;
 using DALLALIN.RENRIRA.AndroidModel;
 
 namespace DALLALIN.RENRIRA.AndroidClient.Pages.Member.Components;
-public class TimesCountSchemeComp : BaseComponent
+public partial class TimesCountSchemeComp : BaseComponent
 {
     /// <summary>
     /// Defaults to an empty list; SelectedScheme stays null until one is chosen.
@@ -20,5 +20,11 @@ public class TimesCountSchemeComp : BaseComponent
     protected override async Task OnInitializedAsync()
     {
         await base.OnInitializedAsync();
+    }
+
+    private async Task Select(TimesCountScheme scheme)
+    {
+        SelectedScheme = scheme;
+        await SelectedSchemeChanged.InvokeAsync(scheme);
     }
 }
