@@ -19,5 +19,10 @@ namespace DALLALIN.RENRIRA.AndroidModel
         /// 副卡
         /// </summary>
         AccessoryCard = 2,
+
+        /// <summary>
+        /// 修改会员资料
+        /// </summary>
+        EditMember = 3,
     }
 }

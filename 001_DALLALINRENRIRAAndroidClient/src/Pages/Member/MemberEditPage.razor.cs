@@ -70,7 +70,7 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Member
                 cards = null;
                 return;
             }
-            operation = IsAdd ? MemberOperation.AddCard : MemberOperation.AccessoryCard;
+            operation = IsAdd ? MemberOperation.AddCard : MemberOperation.EditMember;
             var property = string.IsNullOrEmpty(Key) ? "mobile" : "mebId";
             var found = await Invoke(() => new AndroidBusiness.Apis.MemberApi().QueryMemberInfo(property, string.IsNullOrEmpty(Key) ? Mobile : Key));
             if (found == null)

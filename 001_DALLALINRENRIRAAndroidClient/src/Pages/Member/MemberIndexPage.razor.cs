@@ -131,10 +131,11 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Member
                     return;
                 }
             }
-            card ??= cards.FirstOrDefault();
+            // 卡都退了时仍显示会员（可以发新卡）
+            card ??= cards.FirstOrDefault() ?? member.CardList?.FirstOrDefault();
             if (card == null)
             {
-                message = $"会员{member.Name}没有可用的会员卡";
+                message = $"会员{member.Name}没有会员卡";
                 return;
             }
             if (!string.IsNullOrEmpty(member.MemberLevelNo))

@@ -114,10 +114,12 @@ public partial class MemberInfoPlanComp : BaseComponent
             return;
         }
         var cardNo = selectCardNo?.Invoke() ?? Card.CardNo;
-        Card = member.CardList?.FirstOrDefault(x => x.CardNo == cardNo) ?? member.DefaultCard ?? Card;
-        member.DefaultCard = Card;
+        // 先取好新的会员与卡再交给调用方：调用方收到会员后重绘，会用它原来的卡覆盖这里的参数
+        var card = member.CardList?.FirstOrDefault(x => x.CardNo == cardNo) ?? member.DefaultCard ?? Card;
+        member.DefaultCard = card;
         Member = member;
-        await MemberChanged.InvokeAsync(Member);
-        await CardChanged.InvokeAsync(Card);
+        Card = card;
+        await MemberChanged.InvokeAsync(member);
+        await CardChanged.InvokeAsync(card);
     }
 }
