@@ -136,6 +136,43 @@ public class MemberBusiness : BaseBusiness
     }
 
     /// <summary>
+    /// 本机保存会员卡充值单（冲正时金额为负）：充值结果加上实收与付款方式，实收不为0时带一条付款
+    /// </summary>
+    public async Task<CardRechargeOrder> SaveCardRechargeOrder(MemberCardRechargeResponse response, decimal actualAmount, PayMode payMode, string description)
+    {
+        var order = new CardRechargeOrder
+        {
+            TradeNo = response.TradeNo,
+            ShiftId = BusinessConsts.Shift?.Id,
+            PayStatus = 1,
+            RechargeStatus = "1",
+            MemberNo = response.MemberNo,
+            MemberName = response.Name,
+            Mobile = response.Mobile,
+            CardNo = response.CardNo,
+            CardFaceNo = response.CardFaceNo,
+            ChargeAmount = response.RechargeAmount,
+            GiftAmount = response.GiftAmount,
+            GiftPoint = response.GiftPoint,
+            ActualAmount = actualAmount,
+            PreAmount = response.PreAmount,
+            AftAmount = response.AftAmount,
+            PrePoint = response.PrePoint,
+            AftPoint = response.AftPoint,
+            PayTypeName = payMode?.Name,
+            VoucherNo = response.VoucherNo,
+            Description = description,
+        };
+        var pays = new List<CardRechargeOrderPay>();
+        if (actualAmount != 0)
+        {
+            pays.Add(new CardRechargeOrderPay { No = payMode.No, Name = payMode.Name, PaidAmount = actualAmount, VoucherNo = response.VoucherNo });
+        }
+        await SaveOrder(order, pays);
+        return order;
+    }
+
+    /// <summary>
     /// 会员未使用的电子券，失败返回空
     /// </summary>
     public async Task<ElecCouponResponse> ElecCouponList(string memberId)

@@ -99,11 +99,8 @@ public class PosMemberTests
         var scheme = await api.QueryMemberCardRechargeScheme(CardNo);
         var recharged = await api.MemberCardRecharge(new MemberCardRechargeRequest { TradeNo = "T1", CardNo = CardNo, RechargeAmount = 500, ActualAmount = 500, SchemeId = scheme.id, PayTypeNo = "01", PayTypeName = "现金" });
         Assert.Equal((80m, 50m, 780m, 550m), (recharged.GiftAmount, recharged.GiftPoint, recharged.AftAmount, recharged.AftPoint));
-        await PrintHelper.PrintVipRechargeTicket(PrintTicketEnum.会员卡充值, new CardRechargeOrder
-        {
-            TradeNo = recharged.TradeNo, VoucherNo = recharged.VoucherNo, CardNo = CardNo, Mobile = Mobile, MemberName = "李四",
-            ChargeAmount = recharged.RechargeAmount, GiftAmount = recharged.GiftAmount, AftAmount = recharged.AftAmount,
-        });
+        var order = await MemberBusiness.Instance.SaveCardRechargeOrder(recharged, 500, new PayMode { No = "01", Name = "现金" }, "");
+        await PrintHelper.PrintVipRechargeTicket(PrintTicketEnum.会员卡充值, order);
         for (var i = 0; i < 100 && printer.Jobs.Count == 0; i++)
         {
             await Task.Delay(200);

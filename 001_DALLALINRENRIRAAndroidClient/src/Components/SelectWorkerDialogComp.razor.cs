@@ -1,5 +1,6 @@
 using Microsoft.AspNetCore.Components;
 using DALLALIN.RENRIRA.AndroidBusiness;
+using DALLALIN.RENRIRA.AndroidClient.Common;
 using DALLALIN.RENRIRA.AndroidClient.Shared;
 using DALLALIN.RENRIRA.AndroidModel;
 
@@ -53,6 +54,18 @@ public partial class SelectWorkerDialogComp : BaseDialog<Worker>
 	{
 		SelectedWorker = worker;
 		await SelectedWorkerChanged.InvokeAsync(worker);
+	}
+
+	/// <summary>
+	/// 打开选员工弹窗；取消时仍是原来选的员工
+	/// </summary>
+	public static async Task<Worker> Show(AlertDialog alertDialog, string title, int workerType, Worker selected)
+	{
+		return await alertDialog.ShowDialog<SelectWorkerDialogComp, Worker>(new DialogCompOption
+		{
+			Title = title,
+			ComponentParamters = new Dictionary<string, object> { { nameof(WorkerType), workerType }, { nameof(SelectedWorker), selected } }
+		}) ?? selected;
 	}
 
 	/// <summary>

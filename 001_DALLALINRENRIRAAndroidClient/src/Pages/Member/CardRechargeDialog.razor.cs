@@ -92,11 +92,7 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Member
 
         private async Task SelectWorker()
         {
-            worker = await AlertDialog.ShowDialog<SelectWorkerDialogComp, Worker>(new DialogCompOption
-            {
-                Title = "选择营业员",
-                ComponentParamters = new Dictionary<string, object> { { nameof(SelectWorkerDialogComp.WorkerType), 1 }, { nameof(SelectWorkerDialogComp.SelectedWorker), worker! } }
-            }) ?? worker;
+            worker = await SelectWorkerDialogComp.Show(AlertDialog, "选择营业员", 1, worker);
         }
 
         /// <summary>
@@ -135,35 +131,8 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Member
             {
                 return;
             }
-            var order = new CardRechargeOrder
-            {
-                TradeNo = response.TradeNo ?? busNo,
-                ShiftId = BusinessConsts.Shift?.Id,
-                PayStatus = 1,
-                RechargeStatus = "1",
-                MemberNo = response.MemberNo,
-                MemberName = response.Name,
-                Mobile = response.Mobile,
-                CardNo = response.CardNo,
-                CardFaceNo = response.CardFaceNo,
-                ChargeAmount = response.RechargeAmount,
-                GiftAmount = response.GiftAmount,
-                GiftPoint = response.GiftPoint,
-                ActualAmount = request.ActualAmount,
-                PreAmount = response.PreAmount,
-                AftAmount = response.AftAmount,
-                PrePoint = response.PrePoint,
-                AftPoint = response.AftPoint,
-                PayTypeName = request.PayTypeName,
-                VoucherNo = response.VoucherNo,
-                Description = description,
-            };
-            var pays = new List<CardRechargeOrderPay>();
-            if (request.ActualAmount > 0)
-            {
-                pays.Add(new CardRechargeOrderPay { No = payMode!.No, Name = payMode.Name, PaidAmount = request.ActualAmount, VoucherNo = response.VoucherNo });
-            }
-            await MemberBusiness.Instance.SaveOrder(order, pays);
+            response.TradeNo ??= busNo;
+            var order = await MemberBusiness.Instance.SaveCardRechargeOrder(response, request.ActualAmount, payMode, description);
             await PrintHelper.PrintVipRechargeTicket(PrintTicketEnum.会员卡充值, order);
             await Close(DialogResult.Yes);
         }

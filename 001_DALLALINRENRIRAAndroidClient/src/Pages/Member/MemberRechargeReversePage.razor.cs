@@ -122,11 +122,7 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Member
 
         private async Task SelectWorker()
         {
-            Worker = await AlertDialog.ShowDialog<SelectWorkerDialogComp, Worker>(new DialogCompOption
-            {
-                Title = "选择营业员",
-                ComponentParamters = new Dictionary<string, object> { { nameof(SelectWorkerDialogComp.WorkerType), 1 }, { nameof(SelectWorkerDialogComp.SelectedWorker), Worker } }
-            }) ?? Worker;
+            Worker = await SelectWorkerDialogComp.Show(AlertDialog, "选择营业员", 1, Worker);
         }
 
         /// <summary>
@@ -166,35 +162,7 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Member
             {
                 return;
             }
-            var reverse = new CardRechargeOrder
-            {
-                TradeNo = order.tradeNo,
-                ShiftId = BusinessConsts.Shift?.Id,
-                PayStatus = 1,
-                RechargeStatus = "1",
-                MemberNo = response.MemberNo,
-                MemberName = response.Name,
-                Mobile = response.Mobile,
-                CardNo = response.CardNo,
-                CardFaceNo = response.CardFaceNo,
-                ChargeAmount = response.RechargeAmount,
-                GiftAmount = response.GiftAmount,
-                GiftPoint = response.GiftPoint,
-                ActualAmount = -order.actualAmount,
-                PreAmount = response.PreAmount,
-                AftAmount = response.AftAmount,
-                PrePoint = response.PrePoint,
-                AftPoint = response.AftPoint,
-                PayTypeName = PayMode.Name,
-                VoucherNo = response.VoucherNo,
-                Description = Description,
-            };
-            var pays = new List<CardRechargeOrderPay>();
-            if (order.actualAmount != 0)
-            {
-                pays.Add(new CardRechargeOrderPay { No = PayMode.No, Name = PayMode.Name, PaidAmount = -order.actualAmount, VoucherNo = response.VoucherNo });
-            }
-            await MemberBusiness.Instance.SaveOrder(reverse, pays);
+            await MemberBusiness.Instance.SaveCardRechargeOrder(response, -order.actualAmount, PayMode, Description);
             await PrintHelper.PrintVipRechargeErrorTicket(PrintTicketEnum.会员卡错冲小票, new Dictionary<string, object>
             {
                 ["phone"] = MemberBusiness.Instance.GetMemberMobileShow(Member.Mobile),

@@ -148,11 +148,7 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Member
 
         private async Task SelectWorker()
         {
-            Worker = await AlertDialog.ShowDialog<SelectWorkerDialogComp, Worker>(new DialogCompOption
-            {
-                Title = "选择营业员",
-                ComponentParamters = new Dictionary<string, object> { { nameof(SelectWorkerDialogComp.WorkerType), 1 }, { nameof(SelectWorkerDialogComp.SelectedWorker), Worker } }
-            }) ?? Worker;
+            Worker = await SelectWorkerDialogComp.Show(AlertDialog, "选择营业员", 1, Worker);
         }
 
         /// <summary>

@@ -498,28 +498,7 @@ namespace StandIn.Server.Pos.Handlers
                 giftAmount = gift?.giftAmountValue ?? 0;
                 giftPoint = gift?.giftPointValue ?? 0;
             }
-            var response = new MemberCardRechargeResponse
-            {
-                TradeNo = call.Str("tradeNo"),
-                VoucherNo = TradeNo(call, "CZ"),
-                CardNo = card.CardNo,
-                CardFaceNo = card.CardFaceNo,
-                Mobile = member.Mobile,
-                Name = member.Name,
-                MemberNo = member.No,
-                PreAmount = card.TotalAmount,
-                RechargeAmount = amount,
-                GiftAmount = giftAmount,
-                PrePoint = member.Point,
-                GiftPoint = giftPoint,
-                RechargeDate = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"),
-            };
-            card.TotalAmount += amount + giftAmount;
-            card.GiftAmount += giftAmount;
-            member.Point += giftPoint;
-            SumAmount(member);
-            response.AftAmount = card.TotalAmount;
-            response.AftPoint = member.Point;
+            var response = ApplyRecharge(member, card, call.Str("tradeNo"), TradeNo(call, "CZ"), amount, giftAmount, giftPoint);
             call.Data.member.Recharges.Add(new PosRecharge
             {
                 memberId = member.Id,
@@ -546,6 +525,36 @@ namespace StandIn.Server.Pos.Handlers
         }
 
         /// <summary>
+        /// 按一笔充值（冲正时为负数）改卡余额、卡里的赠送金额与会员积分，答复改前改后
+        /// </summary>
+        private static MemberCardRechargeResponse ApplyRecharge(Member member, MemberCard card, string tradeNo, string voucherNo, decimal amount, decimal giftAmount, decimal giftPoint)
+        {
+            var response = new MemberCardRechargeResponse
+            {
+                TradeNo = tradeNo,
+                VoucherNo = voucherNo,
+                CardNo = card.CardNo,
+                CardFaceNo = card.CardFaceNo,
+                Mobile = member.Mobile,
+                Name = member.Name,
+                MemberNo = member.No,
+                PreAmount = card.TotalAmount,
+                RechargeAmount = amount,
+                GiftAmount = giftAmount,
+                PrePoint = member.Point,
+                GiftPoint = giftPoint,
+                RechargeDate = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"),
+            };
+            card.TotalAmount += amount + giftAmount;
+            card.GiftAmount = Math.Max(0, card.GiftAmount + giftAmount);
+            member.Point += giftPoint;
+            SumAmount(member);
+            response.AftAmount = card.TotalAmount;
+            response.AftPoint = member.Point;
+            return response;
+        }
+
+        /// <summary>
         /// 充值冲正：按凭证号把一笔充值的充值与赠送金额、赠送积分收回；余额不够收回时不能冲正
         /// </summary>
         private static object RechargeReverse(PosCall call)
@@ -554,29 +563,8 @@ namespace StandIn.Server.Pos.Handlers
             if (recharge.reversed) throw new PosApiException("该充值已冲正");
             var (member, card) = ActiveCard(call, recharge.cardNo);
             if (card.TotalAmount < recharge.totalChargeAmount) throw new PosApiException($"卡内余额不足，不能冲正：余额{card.TotalAmount}");
-            var response = new MemberCardRechargeResponse
-            {
-                TradeNo = recharge.tradeNo,
-                VoucherNo = TradeNo(call, "CC"),
-                CardNo = card.CardNo,
-                CardFaceNo = card.CardFaceNo,
-                Mobile = member.Mobile,
-                Name = member.Name,
-                MemberNo = member.No,
-                PreAmount = card.TotalAmount,
-                RechargeAmount = -recharge.chargeAmount,
-                GiftAmount = -recharge.giftAmount,
-                PrePoint = member.Point,
-                GiftPoint = -recharge.giftPoint,
-                RechargeDate = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"),
-            };
-            card.TotalAmount -= recharge.totalChargeAmount;
-            card.GiftAmount = Math.Max(0, card.GiftAmount - recharge.giftAmount);
-            member.Point -= recharge.giftPoint;
-            SumAmount(member);
+            var response = ApplyRecharge(member, card, recharge.tradeNo, TradeNo(call, "CC"), -recharge.chargeAmount, -recharge.giftAmount, -recharge.giftPoint);
             recharge.reversed = true;
-            response.AftAmount = card.TotalAmount;
-            response.AftPoint = member.Point;
             Log(call, response.VoucherNo, new { recharge.voucherNo, payTypeName = call.Str("payTypeName"), description = call.Str("description") });
             return response;
         }
