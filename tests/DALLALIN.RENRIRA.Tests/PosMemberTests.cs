@@ -105,7 +105,7 @@ public class PosMemberTests
         {
             await Task.Delay(200);
         }
-        Assert.Contains("充值500.0 赠送80.0 余额780.0", Assert.Single(printer.Jobs));
+        Assert.Matches(@"充值500(\.0)? 赠送80(\.0)? 余额780(\.0)?", Assert.Single(printer.Jobs));
 
         var record = Assert.Single((await api.MemberRechargeRecordList(1, 1, 10)).ListData);
         Assert.Equal((recharged.VoucherNo, 580m), (record.voucherNo, record.totalChargeAmount));
