@@ -113,6 +113,8 @@ namespace DALLALIN.RENRIRA.AndroidClient.Components
             OnCloseAsync = async () =>
             {
                 DialogParameter = null;
+                // 关闭后清掉弹窗内容：不重绘时，下次借到这个弹窗打开同类组件会沿用旧实例（不再初始化）
+                await InvokeAsync(StateHasChanged);
                 if (option.OnCloseAsync != null)
                 {
                     await option.OnCloseAsync();
