@@ -62,6 +62,7 @@ namespace StandIn.Server.Pos
             PosUploadHandlers.Register(backend);
             PosTakeoutDepositHandlers.Register(backend);
             PosMemberHandlers.Register(backend);
+            PosPriceTicketHandlers.Register(backend);
             return backend;
         }
 

@@ -100,6 +100,13 @@ namespace StandIn.Server.Pos
         /// </summary>
         public List<VersionObject> versions { get; set; } = [];
 
+        /// <summary>
+        /// 价签单、调价单、进货单（价签打印导入）
+        /// </summary>
+        public List<Handlers.PosPriceLabelTicket> priceLabelTickets { get; set; } = [];
+        public List<Handlers.PosAdjustPriceTicket> adjustPriceTickets { get; set; } = [];
+        public List<Handlers.PosPurchaseReceipt> purchaseReceipts { get; set; } = [];
+
         #region 上传的数据
 
         /// <summary>

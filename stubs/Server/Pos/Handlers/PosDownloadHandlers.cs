@@ -119,7 +119,7 @@ namespace StandIn.Server.Pos.Handlers
         /// <summary>
         /// Page pageNumber (from 1) of pageSize rows; every row when no page size is given.
         /// </summary>
-        private static List<T> Page<T>(PosCall call, List<T> all)
+        internal static List<T> Page<T>(PosCall call, List<T> all)
         {
             var pageNumber = Math.Max(call.Int("pageNumber", 1), 1);
             var pageSize = call.Int("pageSize");
