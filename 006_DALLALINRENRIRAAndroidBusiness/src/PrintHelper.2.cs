@@ -477,7 +477,7 @@ namespace DALLALIN.RENRIRA.AndroidBusiness
                 {
                     // Each generated print object is queued as a separate price-label job.
                     PrinterQueue.Instance.Enqueue(new Tuple<PrintTicketEnum, object>(
-                        PrintTicketEnum.PrintPriceTicket, printObj));
+                        PrintTicketEnum.标价牌, printObj));
                 }
             }
 
