@@ -2,6 +2,7 @@ using BootstrapBlazor.Components;
 using Microsoft.AspNetCore.Components;
 using Newtonsoft.Json.Linq;
 using DALLALIN.RENRIRA.AndroidBusiness;
+using DALLALIN.RENRIRA.AndroidBusiness.Apis;
 using DALLALIN.RENRIRA.AndroidClient.Controls;
 using DALLALIN.RENRIRA.AndroidClient.Data;
 using DALLALIN.RENRIRA.AndroidClient.Shared;
@@ -19,7 +20,7 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.PriceTicket
     /// <summary>
     /// A dialog whose result is a list of products.
     /// </summary>
-    public class PriceTicketImportAdjustPrice : BaseDialog<List<ProductExt>>
+    public partial class PriceTicketImportAdjustPrice : BaseDialog<List<ProductExt>>
     {
         [Inject]
         private BusinessDataService BusinessDataService { get; set; }
@@ -46,5 +47,68 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.PriceTicket
         /// </summary>
         private Dictionary<string, ProductExt> allProducts;
 
+        private string message;
+
+        protected override async Task OnInitializedAsync()
+        {
+            await base.OnInitializedAsync();
+            allProducts = PriceTicketIndex.SpecProducts();
+            await Query();
+        }
+
+        /// <summary>
+        /// 按调价日期、审核状态（空为全部）、调价人、单号查询调价单
+        /// </summary>
+        private async Task Query()
+        {
+            var result = await Invoke(() => new AdjustPriceApi().TicketList(sn, man, string.IsNullOrEmpty(auditStatus) ? -1 : auditStatus.ToInt(), 1, 200, beginTime.ToString("yyyy-MM-dd"), endTime.ToString("yyyy-MM-dd")));
+            tickets = result?.ListData ?? new List<AdjustPriceTicketResponse>();
+            currentSelectedTicket = null;
+            ticketItems = new List<AdjustPriceTicketDetailResponse>();
+            message = tickets.Count == 0 ? "没有符合条件的调价单" : null;
+        }
+
+        /// <summary>
+        /// 选中调价单：列出明细，全部选中
+        /// </summary>
+        private async Task SelectTicket(AdjustPriceTicketResponse ticket)
+        {
+            currentSelectedTicket = ticket;
+            var result = await Invoke(() => new AdjustPriceApi().TicketDetailList(ticket.Id, 1, 1000));
+            ticketItems = result?.ListData ?? new List<AdjustPriceTicketDetailResponse>();
+            selectedTicketItems = ticketItems.ToList();
+        }
+
+        private void Check(AdjustPriceTicketDetailResponse item)
+        {
+            if (!selectedTicketItems.Remove(item))
+            {
+                selectedTicketItems.Add(item);
+            }
+        }
+
+        /// <summary>
+        /// 导入选中明细的商品，各打一张，价签上是调整后的零售价与会员价
+        /// </summary>
+        public override async Task Submit()
+        {
+            var result = new List<ProductExt>();
+            foreach (var item in selectedTicketItems ?? new List<AdjustPriceTicketDetailResponse>())
+            {
+                var product = PriceTicketIndex.LabelProduct(allProducts, item.SpecId, 1);
+                if (product != null)
+                {
+                    product.SalePrice = item.NewSalePrice;
+                    product.VipPrice = item.NewVipPrice;
+                    result.Add(product);
+                }
+            }
+            if (result.Count == 0)
+            {
+                await AlertDialog.ShowErrorMessage("请选择本机有的商品");
+                return;
+            }
+            await Close(result);
+        }
     }
 }

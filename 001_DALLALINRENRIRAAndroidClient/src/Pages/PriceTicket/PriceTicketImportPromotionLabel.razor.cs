@@ -19,7 +19,7 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.PriceTicket
     /// <summary>
     /// A dialog whose result is a list of products.
     /// </summary>
-    public class PriceTicketImportPromotionLabel : BaseDialog<List<ProductExt>>
+    public partial class PriceTicketImportPromotionLabel : BaseDialog<List<ProductExt>>
     {
         [Inject]
         private BusinessDataService BusinessDataService { get; set; }
@@ -45,6 +45,72 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.PriceTicket
         private List<ProductExt> _lastDetailList;
         private PromotionTicket _lastTicket;
 
+        private string message;
+
+        protected override async Task OnInitializedAsync()
+        {
+            await base.OnInitializedAsync();
+            allProducts = PriceTicketIndex.SpecProducts();
+            await Query();
+        }
+
+        /// <summary>
+        /// 下载到本机的促销中，活动期与所选日期有交集、单号包含输入的
+        /// </summary>
+        private async Task Query()
+        {
+            var begin = beginTime.ToString("yyyy-MM-dd");
+            var end = endTime.ToString("yyyy-MM-dd");
+            var all = await Invoke(() => BusinessDataCache.Cache.Query<PromotionTicket>()) ?? new List<PromotionTicket>();
+            tickets = all.FindAll(o => string.CompareOrdinal((o.StartDate ?? "")[..Math.Min(10, (o.StartDate ?? "").Length)], end) <= 0
+                && (string.IsNullOrEmpty(o.EndDate) || string.CompareOrdinal(o.EndDate[..Math.Min(10, o.EndDate.Length)], begin) >= 0)
+                && (string.IsNullOrEmpty(sn) || (o.Sn ?? "").Contains(sn)));
+            currentSelectedTicket = null;
+            message = tickets.Count == 0 ? "没有符合条件的促销" : null;
+        }
+
+        /// <summary>
+        /// 选中促销：列出本机有的促销商品（价签上是促销价与活动期），全部选中
+        /// </summary>
+        private async Task SelectTicket(PromotionTicket ticket)
+        {
+            currentSelectedTicket = ticket;
+            if (ticket != _lastTicket)
+            {
+                var promotionProducts = await Invoke(() => BusinessDataCache.Cache.Query<PromotionProduct>(o => o.PromotionId == ticket.Id)) ?? new List<PromotionProduct>();
+                _lastDetailList = new List<ProductExt>();
+                foreach (var item in promotionProducts)
+                {
+                    var product = PriceTicketIndex.LabelProduct(allProducts, item.SpecId, 1);
+                    if (product != null)
+                    {
+                        product.SpecialPrice = item.SpecialPrice > 0 ? item.SpecialPrice : product.SpecialPrice;
+                        product.SpecialPriceLimitDateDesc = string.IsNullOrEmpty(ticket.ValidDateDesc) ? $"{ticket.StartDate}至{ticket.EndDate}" : ticket.ValidDateDesc;
+                        _lastDetailList.Add(product);
+                    }
+                }
+                _lastTicket = ticket;
+            }
+            selectedTicketItems = _lastDetailList.ToList();
+        }
+
+        private void Check(ProductExt item)
+        {
+            if (!selectedTicketItems.Remove(item))
+            {
+                selectedTicketItems.Add(item);
+            }
+        }
+
+        public override async Task Submit()
+        {
+            if (selectedTicketItems == null || selectedTicketItems.Count == 0)
+            {
+                await AlertDialog.ShowErrorMessage("请选择促销商品");
+                return;
+            }
+            await Close(selectedTicketItems);
+        }
     }
 
 }
