@@ -25,7 +25,7 @@ public class PosShellTests
     /// <summary>
     /// The app started, its device bound and worker 1001 logged in, as after the login page.
     /// </summary>
-    private static async Task<WebApplication> StartAndLogIn()
+    internal static async Task<WebApplication> StartAndLogIn()
     {
         var server = await StandInServer.StartAsync($"http://127.0.0.1:{TestPlatform.ApiPort}", Path.Combine(TestPlatform.DataDir, "server"), Path.Combine(AppContext.BaseDirectory, "seed.json"));
         new DALLALIN.RENRIRA.AndroidClient.MainApplication(IntPtr.Zero, JniHandleOwnership.DoNotTransfer).OnCreate();
