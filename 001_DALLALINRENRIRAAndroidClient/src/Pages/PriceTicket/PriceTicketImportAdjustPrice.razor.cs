@@ -79,30 +79,16 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.PriceTicket
             selectedTicketItems = ticketItems.ToList();
         }
 
-        private void Check(AdjustPriceTicketDetailResponse item)
-        {
-            if (!selectedTicketItems.Remove(item))
-            {
-                selectedTicketItems.Add(item);
-            }
-        }
-
         /// <summary>
         /// 导入选中明细的商品，各打一张，价签上是调整后的零售价与会员价
         /// </summary>
         public override async Task Submit()
         {
-            var result = new List<ProductExt>();
-            foreach (var item in selectedTicketItems ?? new List<AdjustPriceTicketDetailResponse>())
+            var result = PriceTicketIndex.LabelProducts(allProducts, selectedTicketItems, o => o.SpecId, o => 1, (o, product) =>
             {
-                var product = PriceTicketIndex.LabelProduct(allProducts, item.SpecId, 1);
-                if (product != null)
-                {
-                    product.SalePrice = item.NewSalePrice;
-                    product.VipPrice = item.NewVipPrice;
-                    result.Add(product);
-                }
-            }
+                product.SalePrice = o.NewSalePrice;
+                product.VipPrice = o.NewVipPrice;
+            });
             if (result.Count == 0)
             {
                 await AlertDialog.ShowErrorMessage("请选择本机有的商品");

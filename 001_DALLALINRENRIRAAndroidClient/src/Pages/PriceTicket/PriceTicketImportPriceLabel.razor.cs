@@ -76,29 +76,12 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.PriceTicket
             selectedTicketItems = ticketItems.ToList();
         }
 
-        private void Check(ProductPriceLabelTicketDetailResponse item)
-        {
-            if (!selectedTicketItems.Remove(item))
-            {
-                selectedTicketItems.Add(item);
-            }
-        }
-
         /// <summary>
         /// 导入选中明细的商品：按明细张数打印，记下价签单（打印后回写打印次数）
         /// </summary>
         public override async Task Submit()
         {
-            var result = new List<ProductExt>();
-            foreach (var item in selectedTicketItems ?? new List<ProductPriceLabelTicketDetailResponse>())
-            {
-                var product = PriceTicketIndex.LabelProduct(allProducts, item.SpecId, item.LabelNum);
-                if (product != null)
-                {
-                    product.ProductPriceLabelTicket = currentSelectedTicket.Id.ToString();
-                    result.Add(product);
-                }
-            }
+            var result = PriceTicketIndex.LabelProducts(allProducts, selectedTicketItems, o => o.SpecId, o => o.LabelNum, (o, product) => product.ProductPriceLabelTicket = currentSelectedTicket.Id.ToString());
             if (result.Count == 0)
             {
                 await AlertDialog.ShowErrorMessage("请选择本机有的商品");

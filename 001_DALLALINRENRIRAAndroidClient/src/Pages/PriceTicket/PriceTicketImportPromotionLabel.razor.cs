@@ -78,28 +78,14 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.PriceTicket
             if (ticket != _lastTicket)
             {
                 var promotionProducts = await Invoke(() => BusinessDataCache.Cache.Query<PromotionProduct>(o => o.PromotionId == ticket.Id)) ?? new List<PromotionProduct>();
-                _lastDetailList = new List<ProductExt>();
-                foreach (var item in promotionProducts)
+                _lastDetailList = PriceTicketIndex.LabelProducts(allProducts, promotionProducts, o => o.SpecId, o => 1, (o, product) =>
                 {
-                    var product = PriceTicketIndex.LabelProduct(allProducts, item.SpecId, 1);
-                    if (product != null)
-                    {
-                        product.SpecialPrice = item.SpecialPrice > 0 ? item.SpecialPrice : product.SpecialPrice;
-                        product.SpecialPriceLimitDateDesc = string.IsNullOrEmpty(ticket.ValidDateDesc) ? $"{ticket.StartDate}至{ticket.EndDate}" : ticket.ValidDateDesc;
-                        _lastDetailList.Add(product);
-                    }
-                }
+                    product.SpecialPrice = o.SpecialPrice > 0 ? o.SpecialPrice : product.SpecialPrice;
+                    product.SpecialPriceLimitDateDesc = string.IsNullOrEmpty(ticket.ValidDateDesc) ? $"{ticket.StartDate}至{ticket.EndDate}" : ticket.ValidDateDesc;
+                });
                 _lastTicket = ticket;
             }
             selectedTicketItems = _lastDetailList.ToList();
-        }
-
-        private void Check(ProductExt item)
-        {
-            if (!selectedTicketItems.Remove(item))
-            {
-                selectedTicketItems.Add(item);
-            }
         }
 
         public override async Task Submit()

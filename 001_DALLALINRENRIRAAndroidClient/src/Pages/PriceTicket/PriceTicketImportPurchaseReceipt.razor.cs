@@ -82,20 +82,12 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.PriceTicket
             selectedTicketItems = ticketItems.ToList();
         }
 
-        void Check(PurchaseReceiptTicketDetailResponse item)
-        {
-            if (!selectedTicketItems.Remove(item))
-            {
-                selectedTicketItems.Add(item);
-            }
-        }
-
         /// <summary>
         /// 导入选中明细的商品，各打一张
         /// </summary>
         public override async Task Submit()
         {
-            var result = selectedTicketItems.Select(o => PriceTicketIndex.LabelProduct(allProducts, o.SpecId, 1)).Where(o => o != null).ToList();
+            var result = PriceTicketIndex.LabelProducts(allProducts, selectedTicketItems, o => o.SpecId, o => 1);
             if (result.Count == 0)
             {
                 await AlertDialog.ShowErrorMessage("请选择本机有的商品");

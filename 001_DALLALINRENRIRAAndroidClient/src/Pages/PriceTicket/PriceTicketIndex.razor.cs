@@ -223,6 +223,35 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.PriceTicket
             return product;
         }
 
+        /// <summary>
+        /// 单据明细在本机的商品：复制、设好打印张数，再按明细设置（<paramref name="set"/>）；本机没有的略过
+        /// </summary>
+        public static List<ProductExt> LabelProducts<T>(Dictionary<string, ProductExt> allProducts, IEnumerable<T> items, Func<T, string> specId, Func<T, int> printNum, Action<T, ProductExt> set = null)
+        {
+            var result = new List<ProductExt>();
+            foreach (var item in items ?? Enumerable.Empty<T>())
+            {
+                var product = LabelProduct(allProducts, specId(item), printNum(item));
+                if (product != null)
+                {
+                    set?.Invoke(item, product);
+                    result.Add(product);
+                }
+            }
+            return result;
+        }
+
+        /// <summary>
+        /// 勾选、取消勾选一项
+        /// </summary>
+        public static void Toggle<T>(List<T> selected, T item)
+        {
+            if (!selected.Remove(item))
+            {
+                selected.Add(item);
+            }
+        }
+
         public void Dispose()
         {
         }
