@@ -267,7 +267,7 @@ namespace DALLALIN.RENRIRA.AndroidModel
         public ProductExtendInfo ExtendInfoData { get; set; }
 
         /// <summary>
-        /// 价签模板
+        /// 价签单编号（从价签单导入的商品，打印后按它回写打印次数）
         /// </summary>
         public string ProductPriceLabelTicket { get; set; }
     }

@@ -186,7 +186,7 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.PriceTicket
 
         /// <summary>
         /// 本机全部商品规格（按规格编号），导入单据时按明细的规格找商品；缓存里的商品是默认规格，
-        /// 其他规格由它按规格的名称、编码与价格复制
+        /// 其他规格由它按规格的名称、编码（也是规格的条码）与价格复制
         /// </summary>
         public static Dictionary<string, ProductExt> SpecProducts()
         {
@@ -199,6 +199,7 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.PriceTicket
                     specProduct.SpecId = spec.Id;
                     specProduct.SpecName = spec.Specification;
                     specProduct.SpecCode = spec.SpecCode;
+                    specProduct.BarCode = string.IsNullOrEmpty(spec.SpecCode) ? product.BarCode : spec.SpecCode;
                     specProduct.SalePrice = specProduct.SpecialPrice = spec.SalePrice;
                     specProduct.VipPrice = spec.VipPrice;
                     result[spec.Id] = specProduct;
