@@ -30,7 +30,7 @@ public class PosTakeoutDepositTests : IAsyncLifetime
     /// <summary>
     /// MqttJob reads the broker's address once per process.
     /// </summary>
-    private static readonly int MqttPort = TestPlatform.FreePort();
+    private static readonly int MqttPort = TestPlatform.MqttPort;
 
     /// <summary>
     /// The server stand-in with its broker, the terminal registered, the cashier logged in with the store's data and a shift.

@@ -96,7 +96,7 @@ public class PriceTicketTests
         Assert.Equal([("原味 70g", 7.5m, 6.9m), ("黄瓜味 70g", 7.5m, 6.9m)], lines.Select(o => (o.SpecName, o.OldSalePrice, o.NewSalePrice)));
         // The second spec is not the product's default one: it is found by its spec and keeps its own code.
         var spec = PriceTicketIndex.LabelProduct(all, lines[1].SpecId, 1);
-        Assert.Equal(("乐事薯片", "黄瓜味 70g", "6900000000035", "1"), (spec.Name, spec.SpecName, spec.SpecCode, spec.Ext1));
+        Assert.Equal(("乐事薯片", "黄瓜味 70g", "6900000000035", "1"), (spec.Name, spec.SpecName, spec.BarCode, spec.Ext1));
 
         var receiptApi = new PurchaseReceiptApi();
         Assert.Empty((await receiptApi.TicketList("", "", -1, 1, 20, "2026-12-10", "2026-12-31")).ListData);

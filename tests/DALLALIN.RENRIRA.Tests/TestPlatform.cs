@@ -13,12 +13,19 @@ public static class TestPlatform
 {
     public static readonly int ApiPort = FreePort();
 
+    /// <summary>
+    /// The POS broker's port: MqttJob reads its address once per process, whichever test starts it first.
+    /// </summary>
+    public static readonly int MqttPort = FreePort();
+
     public static readonly string DataDir = Path.Combine(Path.GetTempPath(), "renrira-tests-" + Environment.ProcessId);
 
     static TestPlatform()
     {
         Environment.SetEnvironmentVariable("SELVITIA_API_URL", $"http://127.0.0.1:{ApiPort}/app/api");
         Environment.SetEnvironmentVariable("POS_API_URL", $"http://127.0.0.1:{ApiPort}");
+        Environment.SetEnvironmentVariable("POS_MQTT_HOST", "127.0.0.1");
+        Environment.SetEnvironmentVariable("POS_MQTT_PORT", MqttPort.ToString());
         HostPlatform.EssentialsPlatform.Init(DataDir, AppContext.BaseDirectory, "com.renrira.tests");
     }
 
