@@ -101,6 +101,11 @@ namespace DALLALIN.RENRIRA.AndroidBusiness
                 foreach (var promotion in newAllPromotions)
                 {
                     var ticket = promotion.Ticket;
+                    //不在档期时段（日期、时段、每周/每月、会员等级）的方案，或明细规格在方案黑名单中，不参与
+                    if (!CheckPromotionEffect(order, ticket) || !CheckProductBlack(promotion.ProductBlacks, item.SpecId))
+                    {
+                        continue;
+                    }
                     var promotionId = ticket.Id;
                     //促销商品指定规格ID
                     var products = promotion.Products;

@@ -14,4 +14,14 @@ public class EventAggregator
     {
         EventsManager.MsgEvent.Receive(typeof(T).FullName, (sender, args) => handler((T)args.Data), this);
     }
+
+    /// <summary>
+    /// 发布类型为 T 的消息（订阅了 T 的接收方都会收到）
+    /// </summary>
+    /// <typeparam name="T"></typeparam>
+    /// <param name="message"></param>
+    public Task Publish<T>(T message)
+    {
+        return EventsManager.MsgEvent.Send(typeof(T).FullName, message, this);
+    }
 }

@@ -18,4 +18,22 @@ public partial class FloatNoKeyboardFinishedComp : BaseComponent
 	[Parameter] public EventCallback<string> OnFinished { get; set; }
 
 	[Parameter] public bool CheckRangeText { get; set; }
+
+	/// <summary>
+	/// 按键：确定时交回当前值
+	/// </summary>
+	private Task OnKey(string key)
+	{
+		if (key == "确定")
+		{
+			return OnFinished.InvokeAsync(Value);
+		}
+		var value = FloatNoKeyboardComp.Press(Value, key, true);
+		if (CheckRangeText && value.Contains('.') && value.Length - value.IndexOf('.') > 4)
+		{
+			return Task.CompletedTask;
+		}
+		Value = value;
+		return ValueChanged.InvokeAsync(value);
+	}
 }

@@ -16,4 +16,18 @@ public partial class IntNoKeyboardComp : BaseComponent
     [Parameter] public int Length { get; set; }
 
 	[Parameter] public bool CheckRangeText { get; set; }
+
+	/// <summary>
+	/// 按键：只有数字，Length大于0时限制位数
+	/// </summary>
+	private Task OnKey(string key)
+	{
+		var value = FloatNoKeyboardComp.Press(Value, key, false, Length);
+		if (CheckRangeText && value.Length > 0 && !int.TryParse(value, out _))
+		{
+			return Task.CompletedTask;
+		}
+		Value = value;
+		return ValueChanged.InvokeAsync(value);
+	}
 }

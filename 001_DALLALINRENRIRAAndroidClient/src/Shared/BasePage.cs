@@ -12,5 +12,25 @@ namespace DALLALIN.RENRIRA.AndroidClient.Shared
     {
         protected virtual bool NeedConfirmInputFoucs => false;
         protected virtual bool EnabledShortcutKey => false;
+
+        /// <summary>
+        /// 开启快捷键的页面成为当前快捷键的所有者（页面释放时关闭），并注册自己的快捷键
+        /// </summary>
+        protected override void OnInitialized()
+        {
+            if (EnabledShortcutKey)
+            {
+                KeyService.OpenShortcutKey(this, null);
+                RegisterShortcutKey();
+            }
+            base.OnInitialized();
+        }
+
+        /// <summary>
+        /// 注册页面的快捷键
+        /// </summary>
+        protected virtual void RegisterShortcutKey()
+        {
+        }
     }
 }

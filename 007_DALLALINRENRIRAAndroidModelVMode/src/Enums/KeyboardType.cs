@@ -9,5 +9,13 @@ namespace DALLALIN.RENRIRA.AndroidModel
         /// 不显示
         /// </summary>
         None = 0,
+        /// <summary>
+        /// 数字键盘
+        /// </summary>
+        Number = 1,
+        /// <summary>
+        /// 字母键盘
+        /// </summary>
+        Letter = 2,
     }
 }
