@@ -2,6 +2,7 @@ using DALLALIN.RENRIRA.AndroidCommon;
 using DALLALIN.RENRIRA.AndroidModel;
 using SQLite;
 using System.Reflection;
+using Module = DALLALIN.RENRIRA.AndroidModel.Module;
 
 namespace DALLALIN.RENRIRA.AndroidBusiness
 {
@@ -17,6 +18,36 @@ namespace DALLALIN.RENRIRA.AndroidBusiness
                 .Where(type => IsTableEntity(type) && type.IsDefined(typeof(TableAttribute), false))
                 .ToArray();
             await GetDb().CreateTablesAsync(CreateFlags.None, types);
+            await InitModules();
+        }
+
+        /// <summary>
+        /// 收银页的模块（快捷栏与“更多”菜单）：本机没有时写入默认的模块
+        /// </summary>
+        private async Task InitModules()
+        {
+            var area = ModuleArea.Android.ToString();
+            if (await GetDb().Table<Module>().Where(x => x.Area == area).CountAsync() > 0)
+            {
+                return;
+            }
+            var modules = new (string Code, string Name, int ShowFlag)[]
+            {
+                ("quantity", "数量", 1), ("changePrice", "改价", 1), ("discount", "折扣", 1), ("delete", "删除", 1),
+                ("hangOrder", "挂单", 1), ("takeOrder", "取单", 1), ("orderDiscount", "整单折扣", 1), ("search", "查询", 1),
+                ("bargain", "议价", 0), ("orderBargain", "整单议价", 0), ("gift", "赠送", 0), ("spec", "规格", 0),
+                ("make", "做法", 0), ("sales", "营业员", 0), ("weightRound", "称重取整", 0), ("promotionPlan", "促销方案", 0),
+                ("giftProduct", "选赠品", 0), ("newProduct", "新建商品", 0), ("aiRecognize", "AI识别", 0), ("clear", "清空", 0),
+            };
+            await GetDb().InsertAllAsync(modules.Select((x, i) => new Module()
+            {
+                Id = SnowFlakeUtil.GetIdStr(),
+                Area = area,
+                Code = x.Code,
+                Name = x.Name,
+                OrderNo = i + 1,
+                ShowFlag = x.ShowFlag,
+            }));
         }
 
         /// <summary>

@@ -38,9 +38,11 @@ namespace DALLALIN.RENRIRA.AndroidBusiness
             if (order?.Items == null) return;
             if (order.Promotions == null) order.Promotions = new List<PromotionOrder>();
 
-            //整单促销每次重算
+            //整单促销每次重算，整单折扣在最后重新分摊（含新加入的明细）
             order.Promotions.RemoveAll(x => x.OnlineFlag == 1);
-            order.Items.ForEach(x => x.Promotions?.RemoveAll(p => p.PromotionType == PromotionType.PromotionOrder));
+            var orderDiscounts = order.Promotions.FindAll(x => x.PromotionType == PromotionType.OrderDiscount);
+            order.Items.ForEach(x => x.Promotions?.RemoveAll(p => p.PromotionType == PromotionType.PromotionOrder || p.PromotionType == PromotionType.OrderDiscount));
+            order.Promotions.RemoveAll(x => x.PromotionType == PromotionType.OrderDiscount);
 
             //单品促销（计算中可能拆出新的明细）
             foreach (var item in order.Items.ToList())
@@ -58,6 +60,7 @@ namespace DALLALIN.RENRIRA.AndroidBusiness
             {
                 try
                 {
+                    if (order.CancelPromotionIds != null && order.CancelPromotionIds.Contains(entity.Ticket.Id)) continue;
                     if (!CheckPromotionEffect(order, entity.Ticket)) continue;
                     foreach (var promotionOrder in new PromotionEngine().Attempt(order, entity))
                     {
@@ -74,6 +77,29 @@ namespace DALLALIN.RENRIRA.AndroidBusiness
                     LogUtil.Error(ex, $"整单促销<{entity.Ticket.Sn}>计算异常");
                 }
             }
+            orderDiscounts.ForEach(x => ApplyOrderPromotion(order, x));
+        }
+
+        /// <summary>
+        /// 整单优惠（整单折扣、整单议价等）：去掉同类的优惠后按明细分摊，记入订单的促销记录
+        /// </summary>
+        public static void ApplyOrderPromotion(OrderObject order, PromotionOrder promotionOrder)
+        {
+            RemoveOrderPromotion(order, promotionOrder.PromotionType);
+            PromotionBusiness.Calculate(order, promotionOrder);
+            order.Promotions.Add(promotionOrder);
+            OrderBusiness.Calculate(order);
+        }
+
+        /// <summary>
+        /// 去掉订单上的一类整单优惠（订单记录与明细上的分摊）
+        /// </summary>
+        public static void RemoveOrderPromotion(OrderObject order, PromotionType promotionType)
+        {
+            if (order.Promotions == null) order.Promotions = new List<PromotionOrder>();
+            order.Promotions.RemoveAll(x => x.PromotionType == promotionType);
+            order.Items?.ForEach(x => x.Promotions?.RemoveAll(p => p.PromotionType == promotionType));
+            OrderBusiness.Calculate(order);
         }
 
         /// <summary>

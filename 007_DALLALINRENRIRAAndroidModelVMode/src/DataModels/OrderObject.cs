@@ -448,6 +448,12 @@ namespace DALLALIN.RENRIRA.AndroidModel.DataModels
         public List<PromotionOrder> AttendPromotions { get; set; }
 
         /// <summary>
+        /// 本单取消的整单促销方案（促销方案编号）
+        /// </summary>
+        [Ignore]
+        public List<string> CancelPromotionIds { get; set; }
+
+        /// <summary>
         /// 可用的电子券
         /// </summary>
         [Ignore]

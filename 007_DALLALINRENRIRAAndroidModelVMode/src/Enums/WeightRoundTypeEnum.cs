@@ -9,5 +9,13 @@ namespace DALLALIN.RENRIRA.AndroidModel
         /// 不取整
         /// </summary>
         None = 0,
+        /// <summary>
+        /// 按金额改单价（重量不变）
+        /// </summary>
+        Price = 1,
+        /// <summary>
+        /// 按金额改重量（单价不变）
+        /// </summary>
+        Weight = 2,
     }
 }

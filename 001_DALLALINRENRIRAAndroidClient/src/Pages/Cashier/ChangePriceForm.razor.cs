@@ -1,3 +1,6 @@
+using DALLALIN.RENRIRA.AndroidCommon;
+using DALLALIN.RENRIRA.AndroidModel;
+using DALLALIN.RENRIRA.AndroidBusiness;
 using BootstrapBlazor.Components;
 using Microsoft.AspNetCore.Components;
 using DALLALIN.RENRIRA.AndroidClient.Common;
@@ -17,5 +20,28 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Cashier
         [Parameter]public EventCallback OnCancelClick { get; set; }
 
         protected override bool EnabledShortcutKey => true;
+
+        /// <summary>
+        /// 确认：新的单价不能小于0
+        /// </summary>
+        public override async Task Submit()
+        {
+            if (!decimal.TryParse(Price, out var price) || price < 0m)
+            {
+                await AlertDialog.ShowErrorMessage("请输入正确的价格");
+                return;
+            }
+            await OnAcceptClick.InvokeAsync(OrderBusiness.ToRound(price));
+            await Close(DialogResult.Yes);
+        }
+
+        /// <summary>
+        /// 取消
+        /// </summary>
+        private async Task Cancel()
+        {
+            await OnCancelClick.InvokeAsync();
+            await Close(DialogResult.No);
+        }
     }
 }

@@ -1,3 +1,4 @@
+using DALLALIN.RENRIRA.AndroidCommon;
 using Microsoft.AspNetCore.Components;
 
 
@@ -23,5 +24,34 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Cashier
         [Parameter] public EventCallback OnCancelClick { get; set; }
         [Parameter] public OrderItem OrderItem { get => _orderItem; set => _orderItem = value; }
         protected override bool EnabledShortcutKey => true;
+
+        private string giftQuantity;
+
+        protected override void OnInitialized()
+        {
+            base.OnInitialized();
+            resonDataSource = BusinessDataCache.Cache.GetDetailReason("gift_reason");
+            giftQuantity = (_orderItem.Quantity - _orderItem.RefundQuantity).ToString("0.###");
+        }
+
+        /// <summary>
+        /// 确认：赠送数量（不超过明细数量）与原因
+        /// </summary>
+        public override async Task Submit()
+        {
+            if (!decimal.TryParse(giftQuantity, out var quantity) || quantity <= 0m || quantity > _orderItem.Quantity)
+            {
+                await AlertDialog.ShowErrorMessage($"赠送数量须大于0且不超过{_orderItem.Quantity:0.###}");
+                return;
+            }
+            await OnAcceptClickEvent.InvokeAsync(new Tuple<decimal, string>(quantity, selectedReason?.Name ?? "赠送"));
+            await Close(DialogResult.Yes);
+        }
+
+        private async Task Cancel()
+        {
+            await OnCancelClick.InvokeAsync();
+            await Close(DialogResult.No);
+        }
     }
 }

@@ -1,3 +1,5 @@
+using DALLALIN.RENRIRA.AndroidCommon;
+using DALLALIN.RENRIRA.AndroidModel.DataModels;
 using BootstrapBlazor.Components;
 using Microsoft.AspNetCore.Components;
 using DALLALIN.RENRIRA.AndroidClient.Shared;
@@ -13,5 +15,13 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Cashier
         public string Input { get => this._input; set => this._input = value; }
 
         protected override bool EnabledShortcutKey => true;
+
+        /// <summary>
+        /// 确认：交回输入的内容
+        /// </summary>
+        public override Task Submit()
+        {
+            return Close(_input?.Trim());
+        }
     }
 }

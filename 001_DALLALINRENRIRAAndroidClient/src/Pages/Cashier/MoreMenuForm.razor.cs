@@ -1,3 +1,5 @@
+using DALLALIN.RENRIRA.AndroidCommon;
+using DALLALIN.RENRIRA.AndroidModel.DataModels;
 using BootstrapBlazor.Components;
 using Microsoft.AspNetCore.Components;
 using DALLALIN.RENRIRA.AndroidClient.Shared;
@@ -15,5 +17,25 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Cashier
 
         List<Module> DataSource;
         EventCallback<TransparentEventArgs> OnAcceptClickEvent; [Parameter] public EventCallback<TransparentEventArgs> OnAcceptClick { get => OnAcceptClickEvent; set => OnAcceptClickEvent = value; }
+
+        /// <summary>
+        /// 收银页的模块（不在快捷栏上的在前）
+        /// </summary>
+        protected override void OnInitialized()
+        {
+            base.OnInitialized();
+            DataSource = (BusinessDataCache.Cache.Modules ?? new List<Module>())
+                .FindAll(x => x.Area == ModuleArea.Android.ToString())
+                .OrderBy(x => x.ShowFlag).ThenBy(x => x.OrderNo).ToList();
+        }
+
+        /// <summary>
+        /// 选择模块
+        /// </summary>
+        private async Task Accept(Module module)
+        {
+            await OnAcceptClickEvent.InvokeAsync(new TransparentEventArgs(this, module));
+            await Close(DialogResult.Yes);
+        }
     }
 }

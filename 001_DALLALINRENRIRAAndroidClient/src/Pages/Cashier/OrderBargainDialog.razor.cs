@@ -1,3 +1,4 @@
+using DALLALIN.RENRIRA.AndroidCommon;
 using BootstrapBlazor.Components;
 using Microsoft.AspNetCore.Components;
 using DALLALIN.RENRIRA.AndroidBusiness;
@@ -34,5 +35,40 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Cashier
         ReasonControl reason;
 
         protected override bool EnabledShortcutKey => true;
+
+        /// <summary>
+        /// 当前应收
+        /// </summary>
+        private decimal receivableAmount;
+
+        protected override void OnInitialized()
+        {
+            base.OnInitialized();
+            _source = PromotionType.ManualDiscount;
+            resonDataSource = BusinessDataCache.Cache.GetDetailReason("bargain_reason");
+            PromotionEngine.RemoveOrderPromotion(orderObject, _source);
+            receivableAmount = orderObject.ReceivableAmount;
+        }
+
+        /// <summary>
+        /// 确认：整单议价为应收的目标金额，差额按明细分摊
+        /// </summary>
+        public override async Task Submit()
+        {
+            if (!decimal.TryParse(bargainValue, out var amount) || amount < 0m || amount >= receivableAmount)
+            {
+                await AlertDialog.ShowErrorMessage($"议价金额须小于应收{receivableAmount:0.00}");
+                return;
+            }
+            var promotionOrder = PromotionBusiness.NewPromotion(orderObject, _source);
+            promotionOrder.BargainPrice = amount;
+            promotionOrder.DiscountAmount = receivableAmount - amount;
+            promotionOrder.Reason = selectedReason?.Name ?? "整单议价";
+            promotionOrder.Enabled = true;
+            promotionOrder.ModifyUser = auth?.WorkerNo;
+            PromotionEngine.ApplyOrderPromotion(orderObject, promotionOrder);
+            await OnAcceptClick.InvokeAsync(new TransparentEventArgs(this, promotionOrder));
+            await Close(DialogResult.Yes);
+        }
     }
 }

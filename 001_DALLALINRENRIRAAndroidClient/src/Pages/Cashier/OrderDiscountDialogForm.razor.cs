@@ -1,3 +1,4 @@
+using DALLALIN.RENRIRA.AndroidCommon;
 using BootstrapBlazor.Components;
 using Microsoft.AspNetCore.Components;
 
@@ -32,5 +33,32 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Cashier
         OrderObject _orderObject; 
         [Parameter] public OrderObject orderObject { get => _orderObject; set => _orderObject = value; }
         protected override bool EnabledShortcutKey => true;
+
+        protected override void OnInitialized()
+        {
+            base.OnInitialized();
+            _source = PromotionType.OrderDiscount;
+            resonDataSource = BusinessDataCache.Cache.GetDetailReason("discount_reason");
+        }
+
+        /// <summary>
+        /// 确认：整单折扣率（1-100）按明细分摊（先去掉已有的整单折扣）
+        /// </summary>
+        public override async Task Submit()
+        {
+            if (!decimal.TryParse(discountValue, out var rate) || rate <= 0m || rate > 100m)
+            {
+                await AlertDialog.ShowErrorMessage("请输入1-100的折扣，例如九折输入90");
+                return;
+            }
+            var promotionOrder = PromotionBusiness.NewPromotion(_orderObject, _source);
+            promotionOrder.DiscountRate = OrderBusiness.Convert2CalculateRate(rate);
+            promotionOrder.Reason = selectedReason?.Name ?? "整单折扣";
+            promotionOrder.Enabled = true;
+            promotionOrder.ModifyUser = _auth?.WorkerNo;
+            PromotionEngine.ApplyOrderPromotion(_orderObject, promotionOrder);
+            await OnAcceptClickEvent.InvokeAsync(new TransparentEventArgs(this, promotionOrder));
+            await Close(DialogResult.Yes);
+        }
     }
 }

@@ -1,3 +1,5 @@
+using DALLALIN.RENRIRA.AndroidCommon;
+using DALLALIN.RENRIRA.AndroidModel.DataModels;
 using BootstrapBlazor.Components;
 using Microsoft.AspNetCore.Components;
 
@@ -28,5 +30,29 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Cashier
         [Parameter] public EventCallback OnCancelClick { get; set; }
 
         protected override bool EnabledShortcutKey => true;
+
+        /// <summary>
+        /// 确认：数量（称重商品为重量）须大于0
+        /// </summary>
+        public override async Task Submit()
+        {
+            if (!decimal.TryParse(_quantity, out var quantity) || quantity <= 0m)
+            {
+                await AlertDialog.ShowErrorMessage(_weightFlag == 1 ? "请输入大于0的重量" : "请输入大于0的数量");
+                return;
+            }
+            disable = true;
+            await OnAcceptClick.InvokeAsync(quantity);
+            await Close(DialogResult.Yes);
+        }
+
+        /// <summary>
+        /// 取消
+        /// </summary>
+        private async Task Cancel()
+        {
+            await OnCancelClick.InvokeAsync();
+            await Close(DialogResult.No);
+        }
     }
 }

@@ -1,3 +1,5 @@
+using DALLALIN.RENRIRA.AndroidCommon;
+using DALLALIN.RENRIRA.AndroidModel.DataModels;
 using Microsoft.AspNetCore.Components;
 using DALLALIN.RENRIRA.AndroidBusiness;
 using DALLALIN.RENRIRA.AndroidClient.Shared;
@@ -23,4 +25,20 @@ public partial class SalesDetailInfoDialog:BaseDialog<DialogResult>
     public Worker Sales { get; set; }
     [Parameter]
     public EventCallback<TransparentEventArgs> OnAcceptClick { get; set; }
+
+    protected override void OnInitialized()
+    {
+        base.OnInitialized();
+        salesNo = Sales?.No;
+        salesName = Sales?.Name;
+    }
+
+    /// <summary>
+    /// 取消营业员
+    /// </summary>
+    private async Task CancelSales()
+    {
+        await OnAcceptClick.InvokeAsync(new TransparentEventArgs(this, Sales, TransparentAction.Cancel));
+        await Close(DialogResult.Yes);
+    }
 }

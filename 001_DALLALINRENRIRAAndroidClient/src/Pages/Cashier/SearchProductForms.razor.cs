@@ -38,6 +38,48 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Cashier
         /// </summary>
         [Inject] BusinessDataService businessDataService { get; set; } = null!;
 
+        /// <summary>
+        /// 符合关键字的商品（名称、简称、条码、编码）
+        /// </summary>
+        private List<ProductExt> Matched => string.IsNullOrWhiteSpace(keyword)
+            ? ProductList ?? new List<ProductExt>()
+            : (ProductList ?? new List<ProductExt>()).FindAll(x => (x.Name ?? "").Contains(keyword.Trim()) || (x.ShortName ?? "").Contains(keyword.Trim())
+                || x.BarCode == keyword.Trim() || x.No == keyword.Trim() || (x.AllCode ?? "").Contains($",{keyword.Trim()},"));
+
+        protected override void OnInitialized()
+        {
+            base.OnInitialized();
+            if (ProductList == null || ProductList.Count == 0)
+            {
+                ProductList = ProductBusiness.Instance.GetPosCanSaleProduct() ?? new List<ProductExt>();
+            }
+        }
+
+        private void OnKeyword()
+        {
+            lastInput = DateTime.Now;
+            currentItem = Matched.FirstOrDefault();
+        }
+
+        /// <summary>
+        /// 确认（回车）：选中的商品
+        /// </summary>
+        public override async Task Submit()
+        {
+            if (currentItem == null)
+            {
+                await AlertDialog.ShowErrorMessage("没有找到商品");
+                return;
+            }
+            await Accept(currentItem);
+        }
+
+        private async Task Accept(ProductExt product)
+        {
+            await OnAcceptClick.InvokeAsync(product);
+            await Close(DialogResult.Yes);
+        }
+
         public void Dispose()
         {
         }

@@ -1,3 +1,4 @@
+using DALLALIN.RENRIRA.AndroidCommon;
 using DALLALIN.RENRIRA.AndroidBusiness;
 using DALLALIN.RENRIRA.AndroidClient.Shared;
 using DALLALIN.RENRIRA.AndroidModel;
@@ -38,6 +39,52 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Cashier
             public decimal SalePrice { get; set; }
             public string ProductId { get; set; }
            
+        }
+
+        protected override void OnInitialized()
+        {
+            base.OnInitialized();
+            giftProductDataSource = promotionOrder?.GiftProducts ?? new List<PromotionGiftProduct>();
+            selectGiftProduct = new List<PromotionGiftProduct>();
+            var allProducts = ProductBusiness.Instance.GetPosCanSaleProduct() ?? new List<ProductExt>();
+            products = giftProductDataSource.Select(x =>
+            {
+                var product = allProducts.Find(p => p.Id == x.ProductId);
+                return new GiftProductExtend()
+                {
+                    ProductId = x.ProductId,
+                    ProductName = x.ProductName ?? product?.Name,
+                    Barcode = x.Barcode ?? product?.BarCode,
+                    Quantity = x.Quantity,
+                    SalePrice = product?.SalePrice ?? x.Price,
+                };
+            }).ToList();
+        }
+
+        private List<GiftProductExtend> Matched => string.IsNullOrWhiteSpace(searchText) ? products
+            : products.FindAll(x => (x.ProductName ?? "").Contains(searchText) || x.Barcode == searchText);
+
+        private void Toggle(GiftProductExtend product)
+        {
+            var gift = giftProductDataSource.Find(x => x.ProductId == product.ProductId);
+            if (!selectGiftProduct.Remove(gift))
+            {
+                selectGiftProduct.Add(gift);
+            }
+        }
+
+        /// <summary>
+        /// 确认：选中的赠品
+        /// </summary>
+        public override async Task Submit()
+        {
+            if (selectGiftProduct.Count == 0)
+            {
+                await AlertDialog.ShowErrorMessage("请选择赠品");
+                return;
+            }
+            await OnAcceptClick.InvokeAsync(new TransparentEventArgs(this, selectGiftProduct));
+            await Close(DialogResult.Yes);
         }
     }
 }

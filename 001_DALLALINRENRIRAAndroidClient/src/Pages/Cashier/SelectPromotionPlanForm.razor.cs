@@ -1,3 +1,4 @@
+using DALLALIN.RENRIRA.AndroidCommon;
 using BootstrapBlazor.Components;
 using DALLALIN.RENRIRA.AndroidBusiness;
 using DALLALIN.RENRIRA.AndroidClient.Shared;
@@ -36,7 +37,36 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Cashier
         /// Starts empty. Add throws on a duplicate key, while the indexer overwrites it.
         /// </summary>
         private Dictionary<string, string> promotionDic = new();
-     
+
+        protected override void OnInitialized()
+        {
+            base.OnInitialized();
+            _dataSource = promotionOrderGroupList ?? new List<PromotionOrderGroup>();
+            selectPromotionOrderGroups = _dataSource.FindAll(x => !x.Cancelled);
+            _dataSource.ForEach(x => promotionDic[x.PromotionId ?? string.Empty] = $"{x.Name}（优惠{x.DiscountAmount:0.00}）");
+            promotionOrderGroup = _dataSource.FirstOrDefault() ?? new PromotionOrderGroup();
+        }
+
+        /// <summary>
+        /// 选中或不选一个方案
+        /// </summary>
+        private void Toggle(PromotionOrderGroup group)
+        {
+            promotionOrderGroup = group;
+            if (!selectPromotionOrderGroups.Remove(group))
+            {
+                selectPromotionOrderGroups.Add(group);
+            }
+        }
+
+        /// <summary>
+        /// 确认：没有选中的方案在本单取消
+        /// </summary>
+        public override async Task Submit()
+        {
+            _dataSource.ForEach(x => x.Cancelled = !selectPromotionOrderGroups.Contains(x));
+            await OnAcceptClick.InvokeAsync(new TransparentEventArgs(this, _dataSource));
+            await Close(DialogResult.Yes);
+        }
     }
-   
 }

@@ -1,3 +1,5 @@
+using DALLALIN.RENRIRA.AndroidCommon;
+using DALLALIN.RENRIRA.AndroidModel.DataModels;
 using BootstrapBlazor.Components;
 using Microsoft.AspNetCore.Components;
 using DALLALIN.RENRIRA.AndroidClient.Shared;
@@ -11,5 +13,14 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Cashier
         [Parameter] public List<ProductExt> productExts { get; set; }
 
         EventCallback<TransparentEventArgs> OnAcceptClickEvent; [Parameter] public EventCallback<TransparentEventArgs> OnAcceptClick { get => OnAcceptClickEvent; set => OnAcceptClickEvent = value; }
+
+        /// <summary>
+        /// 选择一个商品
+        /// </summary>
+        private async Task Accept(ProductExt product)
+        {
+            await OnAcceptClickEvent.InvokeAsync(new TransparentEventArgs(this, product));
+            await Close(DialogResult.Yes);
+        }
     }
 }

@@ -1,3 +1,4 @@
+using DALLALIN.RENRIRA.AndroidCommon;
 using Microsoft.AspNetCore.Components;
 using DALLALIN.RENRIRA.AndroidBusiness;
 using DALLALIN.RENRIRA.AndroidClient.Shared;
@@ -58,5 +59,52 @@ public partial class SelectSpecDialog:BaseDialog<DialogResult>
         public string Price { get; set; }
         public string QuantityShow { get; set; }
         public decimal Quantity { get; set; }
+    }
+
+    protected override void OnInitialized()
+    {
+        base.OnInitialized();
+        showText = $"{ProductExt.Name}：请选择规格";
+        LoadItems();
+    }
+
+    /// <summary>
+    /// 商品的规格（按价格类型显示价格）
+    /// </summary>
+    private void LoadItems()
+    {
+        showItems = (ProductExt.SpecList ?? new List<ProductSpec>()).FindAll(x => x.DeleteFlag == 0).Select(x => new showItem()
+        {
+            Spec = x,
+            SpecName = x.Specification,
+            Price = x.SalePrice.ToString("0.00"),
+            QuantityShow = x.Id == SpecId ? "当前" : string.Empty,
+        }).ToList();
+    }
+
+    /// <summary>
+    /// 选择规格：交回该规格的商品（价格、条码取规格的）
+    /// </summary>
+    private async Task Accept(showItem item)
+    {
+        lock (_lock)
+        {
+            if (_isAcceptIng) return;
+            _isAcceptIng = true;
+        }
+        var product = ObjectCopyUtil.DeepCloneByEmit(ProductExt);
+        product.SpecId = item.Spec.Id;
+        product.SpecName = item.Spec.Specification;
+        product.SpecCode = item.Spec.SpecCode;
+        product.IsDefault = item.Spec.IsDefault;
+        product.SalePrice = item.Spec.SalePrice;
+        product.MinPrice = item.Spec.MinPrice;
+        product.VipPrice = item.Spec.VipPrice;
+        product.PurPrice = item.Spec.PurPrice;
+        product.BatchPrice = item.Spec.BatchPrice;
+        product.OtherPrice = item.Spec.OtherPrice;
+        product.PurchaseSpec = item.Spec.PurchaseSpec;
+        await OnAcceptClick.InvokeAsync(new TransparentEventArgs(this, product, IsModify ? TransparentAction.Replace : TransparentAction.Accept));
+        await Close(DialogResult.Yes);
     }
 }

@@ -1,3 +1,4 @@
+using DALLALIN.RENRIRA.AndroidCommon;
 using BootstrapBlazor.Components;
 using Microsoft.AspNetCore.Components;
 
@@ -40,6 +41,57 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Cashier
 
         OrderItem _orderItem;
         [Parameter] public OrderItem OrderItem { get => _orderItem; set => _orderItem = value; }
+
+        /// <summary>
+        /// 取整的金额
+        /// </summary>
+        string roundText;
+
+        protected override void OnInitialized()
+        {
+            base.OnInitialized();
+            worker = BusinessConsts.Worker;
+            name = _orderItem.ProductName;
+            price = _orderItem.SalePrice;
+            quantity = _orderItem.Quantity;
+            lastWeight = _orderItem.Quantity;
+            amount = _orderItem.TotalReceivableAmonut;
+            _roundType = WeightRoundTypeEnum.Price;
+            noticeSalePriceLtMinPrice = $"取整后单价低于最低售价{_orderItem.MinPrice:0.00}";
+            noticSalePriceMiniPurPrice = $"取整后单价低于进价{_orderItem.PurPrice:0.00}";
+            disallowSalePrice = BusinessDataCache.Cache.GetLineSalesSetting("disallow_sale_price_lt_min_price");
+            disallowPurPrice = BusinessDataCache.Cache.GetLineSalesSetting("disallow_sale_price_lt_pur_price");
+        }
+
+        /// <summary>
+        /// 确认：按金额改单价（重量不变）或按金额改重量（单价不变）
+        /// </summary>
+        public override async Task Submit()
+        {
+            if (!decimal.TryParse(roundText, out roundAmount) || roundAmount <= 0m || quantity <= 0m)
+            {
+                await AlertDialog.ShowErrorMessage("请输入取整后的金额");
+                return;
+            }
+            if (_roundType == WeightRoundTypeEnum.Weight)
+            {
+                _orderItem.Quantity = OrderUtils.ToRound(roundAmount / price, 3);
+            }
+            else
+            {
+                var newPrice = OrderUtils.ToRound(roundAmount / quantity, 4);
+                if (newPrice < _orderItem.MinPrice && !await AlertPriceMsg(disallowSalePrice, noticeSalePriceLtMinPrice)) return;
+                if (newPrice < _orderItem.PurPrice && !await AlertPriceMsg(disallowPurPrice, noticSalePriceMiniPurPrice)) return;
+                _orderItem.Promotions.RemoveAll(x => x.PromotionType == PromotionType.BargainCommodity);
+                var promotion = PromotionBusiness.NewPromotion(_orderItem, PromotionType.BargainCommodity);
+                promotion.BargainPrice = newPrice;
+                promotion.Reason = "称重取整";
+                promotion.ModifyUser = worker?.No;
+                _orderItem.Promotions.Add(promotion);
+            }
+            await OnAcceptClickEvent.InvokeAsync(new TransparentEventArgs(this, _orderItem));
+            await Close(DialogResult.Yes);
+        }
 
         public void Dispose()
         {

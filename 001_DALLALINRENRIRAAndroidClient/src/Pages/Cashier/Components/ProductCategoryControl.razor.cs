@@ -3,6 +3,7 @@ using DALLALIN.RENRIRA.AndroidModel;
 using DALLALIN.RENRIRA.AndroidModel.Dtos;
 using DALLALIN.RENRIRA.AndroidModel.DataModels;
 using Microsoft.AspNetCore.Components;
+using DALLALIN.RENRIRA.AndroidBusiness;
 
 namespace DALLALIN.RENRIRA.AndroidClient.Pages.Cashier.Components
 {
@@ -39,6 +40,44 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Cashier.Components
         protected override async Task OnInitializedAsync()
         {
             await base.OnInitializedAsync();
+            _dataSource = BusinessDataCache.Cache.Catgories ?? new List<ProductCategory>();
+            //一级类别：上级不是类别的
+            mainCategory = _dataSource.FindAll(x => !_dataSource.Exists(p => p.Id == x.ParentId));
+        }
+
+        protected override bool ShouldRender() => shouldRender;
+
+        /// <summary>
+        /// 选择一级类别（null为全部），列出它的下级类别
+        /// </summary>
+        private async Task SelectMain(ProductCategory category)
+        {
+            mainCategorySelected = category;
+            subCategorySelected = null;
+            subCategory = category == null ? new List<ProductCategory>() : _dataSource.FindAll(x => x.ParentId == category.Id);
+            await MainCategorySelectedChanged.InvokeAsync(category);
+            await Selected(category);
+        }
+
+        /// <summary>
+        /// 选择下级类别
+        /// </summary>
+        private async Task SelectSub(ProductCategory category)
+        {
+            subCategorySelected = category;
+            await SubCategorySelectedChanged.InvokeAsync(category);
+            await Selected(category);
+        }
+
+        /// <summary>
+        /// 选中的类别及其所有下级类别（全部时为空），交给页面筛选商品
+        /// </summary>
+        private Task Selected(ProductCategory category)
+        {
+            var categorys = category == null ? new List<ProductCategory>() : _dataSource
+                .FindAll(x => x.Id == category.Id || (x.Path ?? "").Split(',').Contains(category.Id));
+            selectedCategoryIds = categorys.Select(x => x.Id).ToList();
+            return OnClick.InvokeAsync((mainCategorySelected, subCategorySelected, categorys));
         }
     }
 }

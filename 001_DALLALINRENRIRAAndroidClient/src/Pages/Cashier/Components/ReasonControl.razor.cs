@@ -20,5 +20,14 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Cashier.Components
         public BaseParameter Selected { get; set; }
         [Parameter]
         public EventCallback<BaseParameter> SelectedChanged { get; set; }
+
+        /// <summary>
+        /// 选择原因
+        /// </summary>
+        private Task Select(BaseParameter reason)
+        {
+            Selected = reason;
+            return SelectedChanged.InvokeAsync(reason);
+        }
     }
 }

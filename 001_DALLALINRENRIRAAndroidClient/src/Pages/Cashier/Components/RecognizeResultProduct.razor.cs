@@ -1,3 +1,4 @@
+using DALLALIN.RENRIRA.AndroidBusiness;
 using Microsoft.AspNetCore.Components;
 using DALLALIN.RENRIRA.AndroidModel;
 
@@ -33,7 +34,26 @@ public partial class RecognizeResultProduct:IDisposable
     [Parameter]
     public EventCallback<Tuple<ProductExt, OrderItemJoinType>> OnClick { get; set; }
 
+    /// <summary>
+    /// 接收AI秤的识别结果（商品编号）
+    /// </summary>
+    protected override void OnInitialized()
+    {
+        base.OnInitialized();
+        allProductsMap = (ProductBusiness.Instance.GetPosCanSaleProduct() ?? new List<ProductExt>())
+            .GroupBy(x => x.Id).ToDictionary(x => x.Key, x => x.First());
+        EventsManager.MsgEvent.Receive("AISteelyard_RecognizeResult", OnRecognizeResult, this);
+    }
+
+    private Task OnRecognizeResult(object sender, EventsManager.MsgEventArgs args)
+    {
+        var productIds = args.Data as List<string> ?? new List<string>();
+        AIProductResult = productIds.Where(x => allProductsMap.ContainsKey(x)).Select(x => allProductsMap[x]).ToList();
+        return InvokeAsync(StateHasChanged);
+    }
+
     public void Dispose()
     {
+        EventsManager.MsgEvent.RemoveListener("AISteelyard_RecognizeResult", OnRecognizeResult, this);
     }
 }

@@ -39,7 +39,39 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Cashier.Components
         /// </summary>
         [Parameter]
         public bool IsSecondary { get; set; }
-        
-      
+
+        /// <summary>
+        /// 点选明细（次屏只展示，不能点选）
+        /// </summary>
+        private Task OnItemClick(OrderItem item)
+        {
+            if (IsSecondary)
+            {
+                return Task.CompletedTask;
+            }
+            return OnClick.InvokeAsync(item);
+        }
+
+        /// <summary>
+        /// 优惠的名称：原因，没有原因时为优惠类型
+        /// </summary>
+        private static string PromotionName(PromotionItem promotion)
+        {
+            return string.IsNullOrEmpty(promotion.Reason) ? promotion.PromotionType.ToString() : promotion.Reason;
+        }
+
+        /// <summary>
+        /// 选中的明细滚动到可见处
+        /// </summary>
+        protected override async Task OnAfterRenderAsync(bool firstRender)
+        {
+            var hashCode = $"{SelectedItem?.Id}-{orderObject?.Items?.Count}";
+            if (hashCode != lastHashCode)
+            {
+                lastHashCode = hashCode;
+                OnSetShoppingCartScrollTop?.Invoke();
+                await JSRuntime.InvokeVoidAsync("scrollSelectedIntoView", ".cart-item.selected");
+            }
+        }
     }
 }
