@@ -33,11 +33,11 @@ namespace DALLALIN.RENRIRA.AndroidBusiness
             }
             var modules = new (string Code, string Name, int ShowFlag)[]
             {
-                ("quantity", "数量", 1), ("changePrice", "改价", 1), ("discount", "折扣", 1), ("delete", "删除", 1),
-                ("hangOrder", "挂单", 1), ("takeOrder", "取单", 1), ("orderDiscount", "整单折扣", 1), ("search", "查询", 1),
-                ("bargain", "议价", 0), ("orderBargain", "整单议价", 0), ("gift", "赠送", 0), ("spec", "规格", 0),
-                ("make", "做法", 0), ("sales", "营业员", 0), ("weightRound", "称重取整", 0), ("promotionPlan", "促销方案", 0),
-                ("giftProduct", "选赠品", 0), ("newProduct", "新建商品", 0), ("aiRecognize", "AI识别", 0), ("clear", "清空", 0),
+                (ModuleCodes.Quantity, "数量", 1), (ModuleCodes.ChangePrice, "改价", 1), (ModuleCodes.Discount, "折扣", 1), (ModuleCodes.Delete, "删除", 1),
+                (ModuleCodes.HangOrder, "挂单", 1), (ModuleCodes.TakeOrder, "取单", 1), (ModuleCodes.OrderDiscount, "整单折扣", 1), (ModuleCodes.Search, "查询", 1),
+                (ModuleCodes.Bargain, "议价", 0), (ModuleCodes.OrderBargain, "整单议价", 0), (ModuleCodes.Gift, "赠送", 0), (ModuleCodes.Spec, "规格", 0),
+                (ModuleCodes.Make, "做法", 0), (ModuleCodes.Sales, "营业员", 0), (ModuleCodes.WeightRound, "称重取整", 0), (ModuleCodes.PromotionPlan, "促销方案", 0),
+                (ModuleCodes.GiftProduct, "选赠品", 0), (ModuleCodes.NewProduct, "新建商品", 0), (ModuleCodes.AIRecognize, "AI识别", 0), (ModuleCodes.Clear, "清空", 0),
             };
             await GetDb().InsertAllAsync(modules.Select((x, i) => new Module()
             {

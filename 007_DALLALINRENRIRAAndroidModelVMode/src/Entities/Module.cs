@@ -33,4 +33,32 @@ namespace DALLALIN.RENRIRA.AndroidModel
         /// </summary>
         public int ShowFlag { get; set; }
     }
+
+    /// <summary>
+    /// 收银页模块的编码
+    /// </summary>
+    public static class ModuleCodes
+    {
+        public const string Quantity = "quantity";
+        public const string ChangePrice = "changePrice";
+        public const string Discount = "discount";
+        public const string Delete = "delete";
+        public const string HangOrder = "hangOrder";
+        public const string TakeOrder = "takeOrder";
+        public const string OrderDiscount = "orderDiscount";
+        public const string Search = "search";
+        public const string Bargain = "bargain";
+        public const string OrderBargain = "orderBargain";
+        public const string Gift = "gift";
+        public const string Spec = "spec";
+        public const string Make = "make";
+        public const string Sales = "sales";
+        public const string WeightRound = "weightRound";
+        public const string PromotionPlan = "promotionPlan";
+        public const string GiftProduct = "giftProduct";
+        public const string NewProduct = "newProduct";
+        public const string AIRecognize = "aiRecognize";
+        public const string Clear = "clear";
+        public const string More = "more";
+    }
 }

@@ -63,6 +63,7 @@ namespace StandIn.Server.Pos
             PosTakeoutDepositHandlers.Register(backend);
             PosMemberHandlers.Register(backend);
             PosPriceTicketHandlers.Register(backend);
+            PosSaleHandlers.Register(backend);
             return backend;
         }
 

@@ -24,7 +24,7 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Cashier.Components
         /// <summary>
         /// “更多”的模块编码（打开更多菜单）
         /// </summary>
-        public const string MoreCode = "more";
+        public const string MoreCode = ModuleCodes.More;
 
         /// <summary>
         /// 收银页的全部模块（按排序）
