@@ -110,6 +110,7 @@ namespace DALLALIN.RENRIRA.AndroidBusiness
                             PromotionEntity promotion = new PromotionEntity();
                             promotion.Ticket = attempt.ftOfOrder.ticket;
                             promotion.Products = new List<PromotionProduct> { x.Item2 };
+                            promotion.Quantity = x.Item1;
                             splitList.Add(new Tuple<decimal, PromotionEntity>(x.Item1, promotion));
                             // Null rules are added to ApplyPromotionList too, so code that reads
                             // that list must allow for nulls.

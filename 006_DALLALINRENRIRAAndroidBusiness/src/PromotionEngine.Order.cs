@@ -162,9 +162,8 @@ namespace DALLALIN.RENRIRA.AndroidBusiness
                 case "p_t_s_tjzh":
                     //特价组合：分拆组合，再按组合价变价
                     Classic(work, attempt);
-                    ByClassicCommodityDiscount(work, attempt);
                     ByClassicCommodityChange(work, attempt);
-                    ByClassicCommodity(work, attempt);
+                    ByClassicCommodityDiscount(work, attempt);
                     break;
                 case "p_f_s_singlensm":
                 case "p_f_s_doublensm":
@@ -189,8 +188,9 @@ namespace DALLALIN.RENRIRA.AndroidBusiness
                 case "p_f_m_giftlowerproduct":
                 case "cab_f_m_giftlowerproduct":
                 case "cob_f_m_giftlowerproduct":
-                    //一二物：赠品分拆，满件数的赠送特价
+                    //一二物：赠品分拆，按分拆的组合变价，满件数的赠送特价
                     ByClassicGiftro(work, attempt);
+                    ByClassicCommodity(work, attempt);
                     ByChargeOffGift(new PromotionArgs(), attempt);
                     break;
                 case "p_t_s_ryx":

@@ -48,7 +48,7 @@ public class PosOrderTests
         [
             new PromotionEntity
             {
-                Ticket = new PromotionTicket { Id = "p1", Type = "p_t_s_zjtj", Sn = "1", Mode = "1" },
+                Ticket = new PromotionTicket { Id = "p1", Type = "p_t_s_zjtj", Sn = "1", Mode = "1", StartDate = "2020-01-01", EndDate = "2099-12-31", StartTime = "00:00:00", EndTime = "23:59:59" },
                 Products = [new PromotionProduct { Id = "r1", PromotionId = "p1", SpecId = "spec-a", SpecialPrice = 7.5m }]
             }
         ];

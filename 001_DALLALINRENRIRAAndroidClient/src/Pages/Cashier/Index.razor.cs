@@ -807,14 +807,15 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Cashier
         }
 
         /// <summary>
-        /// 取单：当前订单有商品时须先挂单或清空
+        /// 取单：当前订单有商品时先把它挂单
         /// </summary>
         private async Task TakeOrder()
         {
             if (orderObject.Items.Count > 0)
             {
-                await AlertDialog.ShowErrorMessage("当前订单还有商品，请先挂单或清空");
-                return;
+                if (await AlertDialog.ShowConfirm("当前订单还有商品，先挂单再取单？") != DialogResult.Yes) return;
+                await HangOrder();
+                if (orderObject.Items.Count > 0) return;
             }
             await ShowDialog<SelectTempOrderForm>("取单", new Dictionary<string, object>()
             {
