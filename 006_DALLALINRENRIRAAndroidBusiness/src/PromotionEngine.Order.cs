@@ -31,6 +31,15 @@ namespace DALLALIN.RENRIRA.AndroidBusiness
         };
 
         /// <summary>
+        /// 收银员手工定价的优惠类型
+        /// </summary>
+        private static readonly PromotionType[] ManualPriceTypes =
+        {
+            PromotionType.BargainCommodity, PromotionType.SaleW, PromotionType.ProductDiscount, PromotionType.DetailWipe,
+            PromotionType.PromotionModel, PromotionType.PromotionTrans, PromotionType.Gifts,
+        };
+
+        /// <summary>
         /// 订单促销计算：逐行计算单品促销，再逐个计算生效的整单促销方案（优惠分摊到参与的明细，赠品记入订单的促销记录），最后汇总订单
         /// </summary>
         public static async Task CalculateOrder(OrderObject order)
@@ -44,10 +53,15 @@ namespace DALLALIN.RENRIRA.AndroidBusiness
             order.Items.ForEach(x => x.Promotions?.RemoveAll(p => p.PromotionType == PromotionType.PromotionOrder || p.PromotionType == PromotionType.OrderDiscount));
             order.Promotions.RemoveAll(x => x.PromotionType == PromotionType.OrderDiscount);
 
-            //单品促销（计算中可能拆出新的明细）
+            //单品促销（计算中可能拆出新的明细）；手工定价（改价、议价、折扣、赠送）的明细不参与促销
             foreach (var item in order.Items.ToList())
             {
-                if (item.RowType == OrderRowType.Binding || item.PromotionFlag == 0 && item.ProductExt != null && item.ProductExt.PromotionFlag == 0) continue;
+                if (item.RowType == OrderRowType.Binding) continue;
+                if (item.Promotions != null && item.Promotions.Exists(x => ManualPriceTypes.Contains(x.PromotionType)))
+                {
+                    item.AttendPromotions?.Clear();
+                    continue;
+                }
                 if (order.Items.Contains(item))
                 {
                     await Calculate(order, item);
@@ -110,7 +124,7 @@ namespace DALLALIN.RENRIRA.AndroidBusiness
         {
             var ticket = entity.Ticket;
             var items = CheckSpecialPriceForPromotionFullAmount(order.Items.FindAll(x => x.RowType != OrderRowType.Binding && x.RowType != OrderRowType.Service
-                && x.Quantity > 0 && x.GiftQuantity == 0 && CheckProductBlack(entity.ProductBlacks, x.SpecId)));
+                && x.Quantity > 0 && !x.Promotions.Exists(p => ManualPriceTypes.Contains(p.PromotionType)) && CheckProductBlack(entity.ProductBlacks, x.SpecId)));
             var work = new PromotionOrder(order)
             {
                 PromotionType = PromotionType.PromotionOrder,

@@ -52,7 +52,7 @@ public class KeyService : IDisposable
 		_keyInputCallbacks = new();
 		_needConfirmInputs = new();
 		_inputKeys = new();
-		_interval = 30;
+		_interval = 50;
 
 		_scanKeyManager = scanKeyManager;
 		_scanKeyManager.RegisterCallback(OnKeyCallback);

@@ -112,6 +112,7 @@ namespace DALLALIN.RENRIRA.AndroidClient.Components
             };
             OnCloseAsync = async () =>
             {
+                _hiddenTask?.TrySetResult();
                 DialogParameter = null;
                 // 关闭后清掉弹窗内容：不重绘时，下次借到这个弹窗打开同类组件会沿用旧实例（不再初始化）
                 await InvokeAsync(StateHasChanged);
@@ -152,8 +153,16 @@ namespace DALLALIN.RENRIRA.AndroidClient.Components
         {
             // 显示动画中的弹窗关不掉：等它完全显示
             await _shownTask;
+            // 隐藏动画中的弹窗再显示不出来：等它完全隐藏（最多1秒），弹窗才回到弹窗池
+            _hiddenTask = new TaskCompletionSource();
             await container.Close();
+            await Task.WhenAny(_hiddenTask.Task, Task.Delay(1000));
         }
+
+        /// <summary>
+        /// 弹窗完全隐藏的通知（关闭弹窗等它）
+        /// </summary>
+        private TaskCompletionSource _hiddenTask;
 
         public void Dispose()
         {

@@ -437,9 +437,10 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Cashier
             });
             if (product != null)
             {
+                //新建的商品按门店商品（价格、折扣等）从商品库取
                 allProducts = ProductBusiness.Instance.GetPosCanSaleProduct() ?? allProducts;
                 FilterProducts();
-                await AddProduct(product);
+                await AddProduct(allProducts.Find(x => x.Id == product.Id) ?? product);
             }
         }
 
