@@ -169,22 +169,21 @@ namespace DALLALIN.RENRIRA.AndroidBusiness
                                             }
                                             result.AttendPromotions.RemoveAll(x => x.PromotionType == PromotionType.Special);
 
-                                            // The floor and the comparison use the current item's
-                                            // MinPrice and SalePrice for every matching line, not
-                                            // that line's own prices.
+                                            // The floor and the comparison use each matching
+                                            // line's own MinPrice and SalePrice.
                                             decimal price = bargainPrice;
                                             // The promoted price is never below MinPrice. For
                                             // example, a tier price of 7.00 with a MinPrice of
                                             // 7.50 becomes 7.50.
-                                            if (price < item.MinPrice)
+                                            if (price < result.MinPrice)
                                             {
-                                                price = item.MinPrice;
+                                                price = result.MinPrice;
                                             }
                                             // No entry is created when the clamped price is not
                                             // below SalePrice, so a tier can never raise a price.
-                                            if (price < item.SalePrice)
+                                            if (price < result.SalePrice)
                                             {
-                                                var promotionItem = PromotionBusiness.NewPromotion(item, PromotionType.Special);
+                                                var promotionItem = PromotionBusiness.NewPromotion(result, PromotionType.Special);
                                                 promotionItem.Enabled = true;
                                                 promotionItem.PromotionId = promotionId;
                                                 promotionItem.PromotionMode = ticket.Mode;

@@ -72,6 +72,18 @@ public class PosSaleTests
         await Assert.ThrowsAsync<MessageException>(() => OrderBusiness.Instance.HangOrder(OrderBusiness.Instance.NewOrderObject()));
     }
 
+    [Fact]
+    public async Task TierPriceOfALineFollowsItsOwnPricesNotTheLineLastAdded()
+    {
+        await using var server = await StartSale();
+        var order = OrderBusiness.Instance.NewOrderObject();
+        var water = await Add(order, "6", 3m);
+        await Add(order, "1", 1m);
+
+        Assert.Equal(1.5m, water.Price);
+        Assert.Equal(4.5m, water.TotalReceivableAmonut);
+    }
+
     [Theory]
     [InlineData("p_t_s_zjtj", "5", 1, 2.5)]
     [InlineData("p_t_s_fullquantity", "6", 3, 4.5)]

@@ -102,6 +102,11 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Cashier
         /// <param name="value"></param>
         private void Scan_OnCompletedCall(string value)
         {
+            //扫码只交给最后打开的收银页
+            if (_current != this)
+            {
+                return;
+            }
             _lastInputValue = value;
             SearchText = value;
             _scaningFlag = true;
@@ -112,9 +117,15 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Cashier
             });
         }
 
+        /// <summary>
+        /// 最后打开的收银页
+        /// </summary>
+        private static Index _current;
+
         protected override async Task OnInitializedAsync()
         {
             await base.OnInitializedAsync();
+            _current = this;
             _eventAggregator.Subscribe<AuthVModel>(async (a) => { });
             ScanBarcode.OnScanCompleted += Scan_OnCompletedCall;
             dialogService.OnShow += OnDialogShow;
@@ -967,6 +978,7 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Cashier
         public void Dispose()
         {
             this._warned= false;
+            if (_current == this) _current = null;
             KeyService.UnRegisterKeyInputCallback(this);
             KeyService.CloseShortcutKey(this);
             EventsManager.MsgEvent.RemoveListener(BusinessConsts.PRODUCT_CHANGE, OnProductChange, this);
