@@ -122,8 +122,6 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages
 				return;
 			}
 			BusinessConsts.Worker = result.Item3;
-			//当前班次：沿用本机未交班的班次，没有时开新班次
-			await Invoke(async () => { await new OverShiftBusiness().BuilderShiftLog(); return true; });
 			await AlertDialog.ShowDialog<DownLoadData, DialogResult>(new DialogCompOption()
 			{
 				Title = "数据下载",
