@@ -33,7 +33,7 @@ namespace DALLALIN.RENRIRA.AndroidBusiness
         /// <summary>
         /// 收银员手工定价的优惠类型
         /// </summary>
-        private static readonly PromotionType[] ManualPriceTypes =
+        public static readonly PromotionType[] ManualPriceTypes =
         {
             PromotionType.BargainCommodity, PromotionType.SaleW, PromotionType.ProductDiscount, PromotionType.DetailWipe,
             PromotionType.PromotionModel, PromotionType.PromotionTrans, PromotionType.Gifts,

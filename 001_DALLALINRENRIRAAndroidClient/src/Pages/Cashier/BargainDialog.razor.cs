@@ -105,7 +105,7 @@ public partial class BargainDialog : BaseDialog<DialogResult>
         promotion.BargainPrice = price;
         promotion.Reason = selectedReason?.Name ?? selectedType.Text;
         promotion.ModifyUser = auth?.WorkerNo;
-        orderItem.Promotions.RemoveAll(x => items.Exists(i => i.Value == ((int)x.PromotionType).ToString()));
+        orderItem.Promotions.RemoveAll(x => PromotionEngine.ManualPriceTypes.Contains(x.PromotionType));
         orderItem.Promotions.Add(promotion);
         await OnAcceptClick.InvokeAsync(new TransparentEventArgs(this, orderItem));
         await Close(DialogResult.Yes);

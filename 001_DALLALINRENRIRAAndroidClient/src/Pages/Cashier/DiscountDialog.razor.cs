@@ -65,7 +65,7 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Cashier
             promotion.DiscountRate = OrderBusiness.Convert2CalculateRate(rate);
             promotion.Reason = selectedReason?.Name ?? "折扣";
             promotion.ModifyUser = _auth?.WorkerNo;
-            _orderItem.Promotions.RemoveAll(x => x.PromotionType == _source);
+            _orderItem.Promotions.RemoveAll(x => PromotionEngine.ManualPriceTypes.Contains(x.PromotionType));
             _orderItem.Promotions.Add(promotion);
             await OnAcceptClick.InvokeAsync(new TransparentEventArgs(this, _orderItem));
             await Close(DialogResult.Yes);

@@ -722,7 +722,7 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Cashier
                 await AlertDialog.ShowErrorMessage($"单价不能低于最低售价{item.MinPrice:0.00}");
                 return;
             }
-            item.Promotions.RemoveAll(x => x.PromotionType == PromotionType.BargainCommodity);
+            item.Promotions.RemoveAll(x => PromotionEngine.ManualPriceTypes.Contains(x.PromotionType));
             if (price != item.SalePrice)
             {
                 var promotion = PromotionBusiness.NewPromotion(item, PromotionType.BargainCommodity);
@@ -747,7 +747,7 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Cashier
                 giftItem.Quantity = quantity;
                 orderObject.Items.Insert(orderObject.Items.IndexOf(item) + 1, giftItem);
             }
-            giftItem.Promotions.RemoveAll(x => x.PromotionType == PromotionType.Gifts);
+            giftItem.Promotions.RemoveAll(x => PromotionEngine.ManualPriceTypes.Contains(x.PromotionType));
             var promotion = PromotionBusiness.NewPromotion(giftItem, PromotionType.Gifts);
             promotion.BargainPrice = 0m;
             promotion.Reason = reason;

@@ -30,12 +30,12 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Cashier
         }
 
         /// <summary>
-        /// 选择模块
+        /// 选择模块：菜单先关闭，再执行模块（模块可能打开自己的弹窗）
         /// </summary>
         private async Task Accept(Module module)
         {
-            await OnAcceptClickEvent.InvokeAsync(new TransparentEventArgs(this, module));
             await Close(DialogResult.Yes);
+            await OnAcceptClickEvent.InvokeAsync(new TransparentEventArgs(this, module));
         }
     }
 }

@@ -82,7 +82,7 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Cashier
                 var newPrice = OrderUtils.ToRound(roundAmount / quantity, 4);
                 if (newPrice < _orderItem.MinPrice && !await AlertPriceMsg(disallowSalePrice, noticeSalePriceLtMinPrice)) return;
                 if (newPrice < _orderItem.PurPrice && !await AlertPriceMsg(disallowPurPrice, noticSalePriceMiniPurPrice)) return;
-                _orderItem.Promotions.RemoveAll(x => x.PromotionType == PromotionType.BargainCommodity);
+                _orderItem.Promotions.RemoveAll(x => PromotionEngine.ManualPriceTypes.Contains(x.PromotionType));
                 var promotion = PromotionBusiness.NewPromotion(_orderItem, PromotionType.BargainCommodity);
                 promotion.BargainPrice = newPrice;
                 promotion.Reason = "称重取整";
