@@ -60,5 +60,7 @@ namespace DALLALIN.RENRIRA.AndroidModel
         public const string AIRecognize = "aiRecognize";
         public const string Clear = "clear";
         public const string More = "more";
+        public const string Deposit = "deposit";
+        public const string TakeDeposit = "takeDeposit";
     }
 }

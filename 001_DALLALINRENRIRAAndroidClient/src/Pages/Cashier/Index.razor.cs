@@ -23,6 +23,7 @@ using DALLALIN.RENRIRA.AndroidModel.DataModels;
 using DALLALIN.RENRIRA.AndroidModel.VModels;
 using Color = System.Drawing.Color;
 using DialogService = DALLALIN.RENRIRA.AndroidClient.Common.DialogService;
+using DALLALIN.RENRIRA.AndroidClient.Pages.Deposit;
 
 namespace DALLALIN.RENRIRA.AndroidClient.Pages.Cashier
 {
@@ -599,6 +600,12 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Cashier
                     break;
                 case ModuleCodes.Clear:
                     await ClearOrder();
+                    break;
+                case ModuleCodes.Deposit:
+                    await AddDeposit.Show(AlertDialog);
+                    break;
+                case ModuleCodes.TakeDeposit:
+                    await TakeDeposit.Show(AlertDialog);
                     break;
                 default:
                     await OnItemModule(code);
