@@ -91,7 +91,10 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages
             {
                 AdImgs = (await BusinessDataCache.Cache.Query<AdvertPicture>()).OrderBy(o => o.OrderNo).Select(o => o.Url).ToList();
                 TollTxt = string.Join("　", (await BusinessDataCache.Cache.Query<AdvertCaption>()).OrderBy(o => o.OrderNo).Select(o => o.Content));
-                ShowCaption = !string.IsNullOrEmpty(TollTxt);
+                // 副屏设置：轮播间隔、是否显示字幕
+                var setting = Settings.Peripheral.ViceScreenConfig.LoadSetting();
+                LunboInterval = setting.LunboInterval;
+                ShowCaption = setting.ShowCaption && !string.IsNullOrEmpty(TollTxt);
             }
             catch (Exception ex)
             {

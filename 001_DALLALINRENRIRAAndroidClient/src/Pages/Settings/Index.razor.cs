@@ -386,7 +386,13 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Settings
 }
 namespace DALLALIN.RENRIRA.AndroidClient.Pages.Settings.Peripheral
 {
-    public class AIConfig : BaseComponent
+    using DALLALIN.RENRIRA.AndroidBusiness;
+    using DALLALIN.RENRIRA.AndroidBusiness.AISteelyard;
+    using DALLALIN.RENRIRA.AndroidBusiness.Apis;
+    using DALLALIN.RENRIRA.AndroidBusiness.Utils;
+    using DALLALIN.RENRIRA.AndroidCommon;
+    using DALLALIN.RENRIRA.AndroidModel.VModels;
+    public partial class AIConfig : BaseComponent
     {
         /// <summary>
         /// Nullable, and starts as null. Checks must handle null separately from false.
@@ -406,12 +412,62 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Settings.Peripheral
         protected override async Task OnInitializedAsync()
         {
             await base.OnInitializedAsync();
+            enabled = BusinessDataCache.Cache.GlobalConfigBoolValue(BusinessConsts.AI_INDENTIFY_ENABLED);
+            licenseNo = BusinessDataCache.Cache.GlobalConfigStringValue(BusinessConsts.AI_KEY_CODE);
+            isActived = !string.IsNullOrEmpty(licenseNo);
+        }
+
+        /// <summary>
+        /// 激活识别授权码（服务端解码授权码，成功后保存）
+        /// </summary>
+        private async Task Activate()
+        {
+            var data = await Invoke(() => new AISteelyardApi().DecodeCDKey(licenseNo));
+            isActived = !string.IsNullOrEmpty(data);
+            if (isActived == true)
+            {
+                await PeripheralIndex.SaveConfigs(BusinessConsts.AI_INDENTIFY_GROUP, (BusinessConsts.AI_KEY_CODE, licenseNo));
+            }
+        }
+
+        /// <summary>
+        /// 打开摄像头，取当前图像（用来调整识别区域）
+        /// </summary>
+        private async Task TakePicture()
+        {
+            try
+            {
+                AISteelyardUtil.OpenCamera();
+                cameraImage = await AISteelyardUtil.SaveCameraImage();
+                isInitError = false;
+            }
+            catch (Exception ex)
+            {
+                LogUtil.Error(ex, "打开摄像头失败");
+                isInitError = true;
+            }
+        }
+
+        private async Task Save()
+        {
+            Define.SystemConfig.RectX = rectX;
+            Define.SystemConfig.RectY = rectY;
+            Define.SystemConfig.RectWidth = rectWidth;
+            Define.SystemConfig.RectHeight = rectHeight;
+            await PeripheralIndex.SaveConfigs(BusinessConsts.AI_INDENTIFY_GROUP, (BusinessConsts.AI_INDENTIFY_ENABLED, enabled ? "1" : "0"),
+                (BusinessConsts.AI_INDENTIFY_CROPRECT, $"{rectX},{rectY},{rectWidth},{rectHeight}"));
+            await PeripheralIndex.ShowResult(AlertDialog, true, "保存成功", null);
+        }
+
+        private Task ClearData()
+        {
+            return AlertDialog.ShowDialog<AISteelyardnClearData, DialogResult>(new Components.DialogCompOption { Title = "清空秤端数据" });
         }
     }
     /// <summary>
     /// 清空秤端数据
     /// </summary>
-    public class AISteelyardnClearData : BaseDialog<DialogResult>
+    public partial class AISteelyardnClearData : BaseDialog<DialogResult>
     {
         private string searchText = string.Empty;
         private List<ProductExt> products = new List<ProductExt>();
@@ -427,23 +483,33 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Settings.Peripheral
 
         public Task OnSearch()
         {
+            products = ProductBusiness.Instance.GetCanSaleProduct()
+                .Where(x => string.IsNullOrEmpty(searchText) || (x.Name?.Contains(searchText) ?? false) || x.BarCode == searchText).Take(50).ToList();
             return Task.CompletedTask;
         }
 
         private Task Selected(string productId)
         {
+            checkeds[productId] = !checkeds.GetValueOrDefault(productId);
             return Task.CompletedTask;
         }
 
         private Task SelectedAll()
         {
+            var all = products.Any(x => !checkeds.GetValueOrDefault(x.Id));
+            products.ForEach(x => checkeds[x.Id] = all);
             return Task.CompletedTask;
+        }
+
+        protected override Task OnInitializedAsync()
+        {
+            return OnSearch();
         }
     }
     /// <summary>
     /// 副屏配置
     /// </summary>
-    public class ViceScreenConfig : BaseComponent
+    public partial class ViceScreenConfig : BaseComponent
     {
         private bool Enabled { get; set; }
         private ViceSettingParam Setting { get; set; } = new ViceSettingParam();
@@ -454,15 +520,44 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Settings.Peripheral
         protected override async Task OnInitializedAsync()
         {
             await base.OnInitializedAsync();
+            Enabled = BusinessDataCache.Cache.GlobalConfigBoolValue(BusinessConsts.VICESCREEN_ENABLE);
+            Setting = LoadSetting();
+            var pictures = await BusinessDataCache.Cache.Query<AdvertPicture>();
+            if (pictures.Count > 0)
+            {
+                Pictures = pictures.OrderBy(x => x.OrderNo).ToList();
+            }
+        }
+
+        /// <summary>
+        /// 副屏设置（副屏页面按它显示）
+        /// </summary>
+        public static ViceSettingParam LoadSetting()
+        {
+            var value = BusinessDataCache.Cache.GlobalConfigStringValue(BusinessConsts.VICESCREEN_PARAMETER);
+            return string.IsNullOrEmpty(value) ? new ViceSettingParam() : JsonUtils.Deserialize<ViceSettingParam>(value);
+        }
+
+        private async Task Save()
+        {
+            await PeripheralIndex.SaveConfigs(BusinessConsts.VICESCREEN_GROUP, (BusinessConsts.VICESCREEN_ENABLE, Enabled ? "1" : "0"),
+                (BusinessConsts.VICESCREEN_PARAMETER, JsonUtils.Serialize(Setting)));
+            await PeripheralIndex.ShowResult(AlertDialog, true, "保存成功", null);
         }
     }
 }
 namespace DALLALIN.RENRIRA.AndroidClient.Pages.Settings.Peripheral
 {
+    using DALLALIN.RENRIRA.AndroidBusiness;
+    using DALLALIN.RENRIRA.AndroidBusiness.AISteelyard;
+    using DALLALIN.RENRIRA.AndroidBusiness.Apis;
+    using DALLALIN.RENRIRA.AndroidBusiness.Utils;
+    using DALLALIN.RENRIRA.AndroidCommon;
+    using DALLALIN.RENRIRA.AndroidModel.VModels;
     /// <summary>
     /// 钱箱设置
     /// </summary>
-    public class CashboxConfig : BaseComponent
+    public partial class CashboxConfig : BaseComponent
     {
         private bool enabled = false;
         private IEnumerable<SelectedItem> printItems = new List<SelectedItem>();
@@ -473,15 +568,41 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Settings.Peripheral
         protected override async Task OnInitializedAsync()
         {
             await base.OnInitializedAsync();
+            printItems = (BusinessDataCache.Cache.PrinterItems ?? new List<PrinterItem>()).Select(x => new SelectedItem(x.Id, x.Name)).ToList();
+            enabled = BusinessDataCache.Cache.GlobalConfigBoolValue(BusinessConsts.CASHBOX_ENABLE);
+            var value = BusinessDataCache.Cache.GlobalConfigStringValue(BusinessConsts.CASHBOX_PARAMETER);
+            printItemId = string.IsNullOrEmpty(value) ? string.Empty : JsonUtils.Deserialize<CashBoxParam>(value).Device;
+        }
+
+        /// <summary>
+        /// 保存：钱箱接在所选的收银打印机上
+        /// </summary>
+        private async Task Save()
+        {
+            await PeripheralIndex.SaveConfigs(BusinessConsts.CASHBOX_GROUP, (BusinessConsts.CASHBOX_ENABLE, enabled ? "1" : "0"),
+                (BusinessConsts.CASHBOX_PARAMETER, JsonUtils.Serialize(new CashBoxParam { Device = printItemId, ConnectType = (int)CashBoxConnectTypeEnum.Printer })));
+            await PeripheralIndex.ShowResult(AlertDialog, true, "保存成功", null);
+        }
+
+        private async Task OpenCashBox()
+        {
+            var result = await PrintHelper.OpenCashBox();
+            await PeripheralIndex.ShowResult(AlertDialog, result.Item1, "已发送开钱箱指令", result.Item2);
         }
     }
 }
 namespace DALLALIN.RENRIRA.AndroidClient.Pages.Settings.Peripheral
 {
+    using DALLALIN.RENRIRA.AndroidBusiness;
+    using DALLALIN.RENRIRA.AndroidBusiness.AISteelyard;
+    using DALLALIN.RENRIRA.AndroidBusiness.Apis;
+    using DALLALIN.RENRIRA.AndroidBusiness.Utils;
+    using DALLALIN.RENRIRA.AndroidCommon;
+    using DALLALIN.RENRIRA.AndroidModel.VModels;
     /// <summary>
     /// 客显配置
     /// </summary>
-    public class GuestShowConfig : BaseComponent
+    public partial class GuestShowConfig : BaseComponent
     {
         private bool enabled = false;
         private IEnumerable<SelectedItem> serialDeviceList = new List<SelectedItem>();
@@ -496,13 +617,59 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Settings.Peripheral
         protected override async Task OnInitializedAsync()
         {
             await base.OnInitializedAsync();
+            serialDeviceList = PeripheralIndex.GetSerialDevices();
+            enabled = BusinessDataCache.Cache.GlobalConfigBoolValue(BusinessConsts.GUESTSHOW_ENABLE);
+            var value = BusinessDataCache.Cache.GlobalConfigStringValue(BusinessConsts.GUESTSHOW_PARAMETER);
+            if (!string.IsNullOrEmpty(value))
+            {
+                var item = JsonUtils.Deserialize<GuestShowItem>(value);
+                devicePath = item.Port;
+                baudRate = item.Parameter.Baud.ToString();
+                displayType = item.Parameter.DisplayType;
+            }
+        }
+
+        private GuestShowItem BuildItem()
+        {
+            return new GuestShowItem { Port = devicePath, DisplayType = 1, Parameter = new GuestShowParameter { Name = devicePath, Baud = baudRate.ToInt(), DisplayType = displayType } };
+        }
+
+        /// <summary>
+        /// 保存并按新设置重建客显
+        /// </summary>
+        private async Task Save()
+        {
+            await PeripheralIndex.SaveConfigs(BusinessConsts.GUESTSHOW_GROUP, (BusinessConsts.GUESTSHOW_ENABLE, enabled ? "1" : "0"),
+                (BusinessConsts.GUESTSHOW_PARAMETER, JsonUtils.Serialize(BuildItem())));
+            Define.SystemConfig.CustomDisplayDevice = devicePath;
+            Define.SystemConfig.CustomDisplayBaudRate = baudRate;
+            Define.SystemConfig.CustomDisplayType = displayType;
+            GuestShowUtils.RefreshInstance();
+            await PeripheralIndex.ShowResult(AlertDialog, true, "保存成功", null);
+        }
+
+        /// <summary>
+        /// 在客显上显示一个价格
+        /// </summary>
+        private async Task Test()
+        {
+            var item = BuildItem();
+            var ok = GuestShowUtils.GetTempInstance(item.Port, item.Parameter.Baud, item.Parameter.StopNum.ToString(), item.Parameter.DataNum, item).DisplayData(CustomerDisplayType.Price, "8.88", item);
+            GuestShowUtils.RefreshInstance();
+            await PeripheralIndex.ShowResult(AlertDialog, ok, "客显已显示8.88", $"客显显示失败，串口{devicePath}无法打开");
         }
     }
 }
 namespace DALLALIN.RENRIRA.AndroidClient.Pages.Settings.Peripheral
 {
+    using DALLALIN.RENRIRA.AndroidBusiness;
+    using DALLALIN.RENRIRA.AndroidBusiness.AISteelyard;
+    using DALLALIN.RENRIRA.AndroidBusiness.Apis;
+    using DALLALIN.RENRIRA.AndroidBusiness.Utils;
+    using DALLALIN.RENRIRA.AndroidCommon;
+    using DALLALIN.RENRIRA.AndroidModel.VModels;
     [Route("/setting-peripheral-index")]
-    public class PeripheralIndex : BasePage
+    public partial class PeripheralIndex : BasePage
     {
         /// <summary>
         /// The TabName argument is not used, and the fragment always renders AIConfig.
@@ -514,15 +681,56 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Settings.Peripheral
             builder.OpenComponent<AIConfig>(0);
             builder.CloseComponent();
         };
+
+        /// <summary>
+        /// 外设页签
+        /// </summary>
+        static readonly string[] Tabs = { "副屏", "钱箱", "客显", "电子秤", "AI识别" };
+
+        string currentTab = Tabs[0];
+
+        /// <summary>
+        /// 保存一组设置（SettingBusiness.SaveConfig），全部保存后提示
+        /// </summary>
+        internal static async Task SaveConfigs(string group, params (string Key, string Value)[] values)
+        {
+            foreach (var (key, value) in values)
+            {
+                if (!await SettingBusiness.Instance.SaveConfig(new Config { Group = group, Keys = key, Values = value }))
+                {
+                    throw MessageException.GetException("保存设置失败");
+                }
+            }
+        }
+
+        internal static Task ShowResult(AlertDialog alertDialog, bool ok, string okMessage, string? errorMessage)
+        {
+            return ok ? alertDialog.ShowConfirm(okMessage, showCancel: false) : alertDialog.ShowErrorMessage(errorMessage ?? "操作失败");
+        }
+
+        /// <summary>
+        /// 本机的串口
+        /// </summary>
+        internal static List<SelectedItem> GetSerialDevices()
+        {
+            var manager = Android.App.Application.Context.GetSystemService(Android.Content.Context.SerialService) as Android.Hardware.SerialManager;
+            return (manager?.GetSerialPorts() ?? Array.Empty<string>()).Select(x => new SelectedItem(x, x)).ToList();
+        }
     }
 
 }
 namespace DALLALIN.RENRIRA.AndroidClient.Pages.Settings.Peripheral
 {
+    using DALLALIN.RENRIRA.AndroidBusiness;
+    using DALLALIN.RENRIRA.AndroidBusiness.AISteelyard;
+    using DALLALIN.RENRIRA.AndroidBusiness.Apis;
+    using DALLALIN.RENRIRA.AndroidBusiness.Utils;
+    using DALLALIN.RENRIRA.AndroidCommon;
+    using DALLALIN.RENRIRA.AndroidModel.VModels;
     /// <summary>
     /// 电子称配置
     /// </summary>
-    public class SteelyardConfig : BaseComponent
+    public partial class SteelyardConfig : BaseComponent
     {
         /// <summary>
         /// Both flags start false. Brand, baud rate and device are copied from SystemConfig when
@@ -538,6 +746,33 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Settings.Peripheral
         protected override async Task OnInitializedAsync()
         {
             await base.OnInitializedAsync();
+            serialDeviceList = PeripheralIndex.GetSerialDevices();
+            brands = Enum.GetNames<SteelyardBrandEnum>().Select(x => new SelectedItem(x, x)).ToList();
+            enabled = BusinessDataCache.Cache.GlobalConfigBoolValue(BusinessConsts.STEELYARD_ENABLE);
+            weightContinue = BusinessDataCache.Cache.GlobalConfigBoolValue(BusinessConsts.STEELYARD_ENABLE_WEIGHT_CONTINUE);
+            if (!string.IsNullOrEmpty(BusinessDataCache.Cache.GlobalConfigStringValue(BusinessConsts.STEELYARD_DEVICE_PARAMETER)))
+            {
+                var param = WeightUtils.Instance.LoadSteelyard();
+                steelyardBrand = param.Name.ToString();
+                baudRate = param.Baud.ToString();
+                devicePath = param.Port;
+            }
+        }
+
+        /// <summary>
+        /// 保存并按新设置重开电子秤，显示秤的状态
+        /// </summary>
+        private async Task Save()
+        {
+            var param = new SteelyardParam { Port = devicePath, Baud = baudRate.ToInt(), Rate = 1000, Name = Enum.Parse<SteelyardBrandEnum>(steelyardBrand) };
+            await PeripheralIndex.SaveConfigs(BusinessConsts.STEELYARD_GROUP, (BusinessConsts.STEELYARD_ENABLE, enabled ? "1" : "0"),
+                (BusinessConsts.STEELYARD_ENABLE_WEIGHT_CONTINUE, weightContinue ? "1" : "0"), (BusinessConsts.STEELYARD_DEVICE_PARAMETER, JsonUtils.Serialize(param)));
+            Define.SystemConfig.SteelyardBrand = steelyardBrand;
+            Define.SystemConfig.SteelyardBaudRate = baudRate;
+            Define.SystemConfig.SteelyardDevice = devicePath;
+            WeightUtils.Instance.CloseEngine();
+            var started = await WeightUtils.Instance.StartEngine();
+            await PeripheralIndex.ShowResult(AlertDialog, started || !enabled, "保存成功", $"电子秤{WeightUtils.Instance.Status}：串口{devicePath}无法打开");
         }
     }
 }
