@@ -275,6 +275,10 @@ namespace DALLALIN.RENRIRA.AndroidBusiness
                         {
                             return;
                         }
+                        if (enableHotKey == "1")
+                        {
+                            service.UploadHotKeys(productList);
+                        }
                         var updateItemList = new List<BarcodeScaleItemProduct>();
                         productList.ForEach(tempProduct =>
                         {
@@ -380,6 +384,11 @@ namespace DALLALIN.RENRIRA.AndroidBusiness
         {
             private BarcodeScaleItem barCodeScale;
 
+            /// <summary>
+            /// 条码秤所在网段（地址前缀），环境变量POS_SCALE_LAN可改写
+            /// </summary>
+            private static readonly string ScaleLan = Environment.GetEnvironmentVariable("POS_SCALE_LAN") ?? "192.168.";
+
             public class BarCodeScaleGoods
             {
                 public string pluCode { get; set; }
@@ -430,14 +439,14 @@ namespace DALLALIN.RENRIRA.AndroidBusiness
 
 
                 // Duplicate addresses are removed so a scale listed twice gets one upload. Only
-                // addresses that start with "192.168." are sent to. Others are skipped without any
-                // message.
+                // addresses in the scale LAN ("192.168." unless POS_SCALE_LAN says otherwise) are
+                // sent to. Others are skipped without any message.
                 var ips = barCodeScale.IpAddress.Split(",", StringSplitOptions.RemoveEmptyEntries);
                 var ipList = ips.Distinct().ToList();
 
                 foreach (var ip in ipList)
                 {                    
-                    if (!ip.StartsWith("192.168."))
+                    if (!ip.StartsWith(ScaleLan))
                         continue;
                     try
                     {

@@ -26,6 +26,7 @@ public static class TestPlatform
         Environment.SetEnvironmentVariable("POS_API_URL", $"http://127.0.0.1:{ApiPort}");
         Environment.SetEnvironmentVariable("POS_MQTT_HOST", "127.0.0.1");
         Environment.SetEnvironmentVariable("POS_MQTT_PORT", MqttPort.ToString());
+        Environment.SetEnvironmentVariable("POS_SCALE_LAN", "127.");
         HostPlatform.EssentialsPlatform.Init(DataDir, AppContext.BaseDirectory, "com.renrira.tests");
     }
 

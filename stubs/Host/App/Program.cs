@@ -22,6 +22,8 @@ var target = apps[options.App];
 Environment.SetEnvironmentVariable(target.ApiVariable, options.Api.TrimEnd('/') + target.ApiPath);
 Environment.SetEnvironmentVariable("POS_MQTT_HOST", "127.0.0.1");
 Environment.SetEnvironmentVariable("POS_MQTT_PORT", options.Mqtt);
+// The barcode scales' LAN is this machine's loopback, where the scale stand-in listens.
+Environment.SetEnvironmentVariable("POS_SCALE_LAN", "127.");
 HostPlatform.EssentialsPlatform.Init(options.Data ?? Path.Combine(repo, ".data", options.App), target.Src, target.Package);
 
 var runtime = new AndroidRuntime();

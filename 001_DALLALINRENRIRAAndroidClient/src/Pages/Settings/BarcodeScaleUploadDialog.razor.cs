@@ -27,8 +27,45 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Settings
         /// </summary>
         List<String> Msgs = new List<String>();
 
+        /// <summary>
+        /// 传秤是否结束
+        /// </summary>
+        bool isFinished;
+
+        protected override async Task OnInitializedAsync()
+        {
+            await base.OnInitializedAsync();
+            EventsManager.MsgEvent.Receive(BusinessConsts.BARCODESCALE_STATUS_NOTIFY, OnStatus, this);
+        }
+
+        protected override async Task OnAfterRenderAsync(bool firstRender)
+        {
+            await base.OnAfterRenderAsync(firstRender);
+            if (!firstRender)
+            {
+                return;
+            }
+            // 逐台传秤，传秤过程的消息显示在列表里
+            foreach (var scale in BarcodeScales)
+            {
+                await Invoke(async () => { await BarcodeScaleBusiness.Instance.DoUpload(scale, IsAllUpload); return true; });
+            }
+            isFinished = true;
+            StateHasChanged();
+        }
+
+        private Task OnStatus(object sender, EventsManager.MsgEventArgs args)
+        {
+            return InvokeAsync(() =>
+            {
+                Msgs.Add(args.Data?.ToString());
+                StateHasChanged();
+            });
+        }
+
         public void Dispose()
         {
+            EventsManager.MsgEvent.RemoveListener(BusinessConsts.BARCODESCALE_STATUS_NOTIFY, OnStatus, this);
         }
     }
 }

@@ -351,14 +351,14 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Settings
         private async Task PrintTestTicket()
         {
             var contents = new List<PrintContent>();
-            void Line(string text, Printer.AlignStyle align = Printer.AlignStyle.居左, Printer.FontStyle font = Printer.FontStyle.正常字体) =>
-                contents.Add(new PrintContent { Format = Printer.RowFormat.Line, Content = new StringBuilder().AppendLine(text), AlignStyle = align, FontStyle = font, BitmapFile = string.Empty });
-            Line("打印测试", Printer.AlignStyle.居中, Printer.FontStyle.倍宽倍高);
+            void Line(string text, Printer.FontStyle font = Printer.FontStyle.正常字体) =>
+                contents.Add(new PrintContent { Format = Printer.RowFormat.None, Content = new StringBuilder(text), FontStyle = font, BitmapFile = string.Empty });
+            Line("打印测试", Printer.FontStyle.倍宽倍高);
             Line($"门店：{BusinessConsts.StoreName}");
             Line($"打印机：{printerName}（{selectedPrinterPort} {printerIp}）");
             Line($"纸宽：{printPageWidth}mm");
             Line($"时间：{DateTime.Now:yyyy-MM-dd HH:mm:ss}");
-            Line("打印机工作正常", Printer.AlignStyle.居中);
+            Line("打印机工作正常");
             var result = await PrintHelper.PrintTestTicket(PrintTicketEnum.Sell, contents);
             await ShowPrintResult(result);
         }

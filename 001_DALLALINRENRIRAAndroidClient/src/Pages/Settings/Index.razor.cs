@@ -483,7 +483,7 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Settings.Peripheral
 
         public Task OnSearch()
         {
-            products = ProductBusiness.Instance.GetCanSaleProduct()
+            products = (ProductBusiness.Instance.GetCanSaleProduct() ?? new List<ProductExt>())
                 .Where(x => string.IsNullOrEmpty(searchText) || (x.Name?.Contains(searchText) ?? false) || x.BarCode == searchText).Take(50).ToList();
             return Task.CompletedTask;
         }
