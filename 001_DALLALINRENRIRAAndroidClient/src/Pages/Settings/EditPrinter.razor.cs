@@ -44,7 +44,7 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Settings
         /// There is one entry, whose value comes from the LABEL member of a new PrinterTicketType
         /// instance.
         /// </summary>
-        List<SelectedItem> printerTicketType = new List<SelectedItem> { new SelectedItem("标签打印机", new PrinterTicketType().LABEL) };
+        List<SelectedItem> printerTicketType = new List<SelectedItem> { new SelectedItem(new PrinterTicketType().LABEL, "标签打印机") };
 
         String selectedPrinterTicketType = "";
 
