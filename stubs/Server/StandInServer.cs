@@ -24,9 +24,9 @@ namespace StandIn.Server
         /// <summary>
         /// Builds and starts the server, and the POS MQTT broker on 127.0.0.1:<paramref name="mqttPort"/> (0: no broker).
         /// </summary>
-        public static async Task<WebApplication> StartAsync(string url, string dataDir, string seedFile, int mqttPort, string printerAddress = null)
+        public static async Task<WebApplication> StartAsync(string url, string dataDir, string seedFile, int mqttPort, string printerAddress = null, string scaleAddress = null)
         {
-            var app = Build(url, dataDir, seedFile, mqttPort, printerAddress);
+            var app = Build(url, dataDir, seedFile, mqttPort, printerAddress, scaleAddress);
             await app.StartAsync();
             return app;
         }
@@ -39,9 +39,10 @@ namespace StandIn.Server
         /// <summary>
         /// Builds the server without starting it; with <paramref name="mqttPort"/> above 0 the host also runs the POS MQTT broker
         /// (a <see cref="PosMqttBroker"/> service) on that port; with <paramref name="printerAddress"/> (a loopback address) the
-        /// network printer stand-in (<see cref="PrinterListener"/>) listens there on port 9100.
+        /// network printer stand-in (<see cref="PrinterListener"/>) listens there on port 9100; with <paramref name="scaleAddress"/>
+        /// (a loopback address) the barcode scale stand-in (<see cref="ScaleListener"/>) listens there on port 4100.
         /// </summary>
-        public static WebApplication Build(string url, string dataDir, string seedFile, int mqttPort, string printerAddress = null)
+        public static WebApplication Build(string url, string dataDir, string seedFile, int mqttPort, string printerAddress = null, string scaleAddress = null)
         {
             Directory.CreateDirectory(dataDir);
             var builder = WebApplication.CreateSlimBuilder(new WebApplicationOptions
@@ -60,10 +61,16 @@ namespace StandIn.Server
                 builder.Services.AddSingleton(sp => new PrinterListener(IPAddress.Parse(printerAddress), dataDir));
                 builder.Services.AddHostedService(sp => sp.GetRequiredService<PrinterListener>());
             }
+            if (!string.IsNullOrEmpty(scaleAddress))
+            {
+                builder.Services.AddSingleton(sp => new ScaleListener(IPAddress.Parse(scaleAddress), ScaleListener.DefaultPort, dataDir));
+                builder.Services.AddHostedService(sp => sp.GetRequiredService<ScaleListener>());
+            }
             var app = builder.Build();
 
             app.MapGet("/", () => Results.Text("ok"));
             app.MapGet("/admin/printer", (IServiceProvider sp) => Results.Text(string.Join("\n----\n", sp.GetService<PrinterListener>()?.Jobs ?? []), "text/plain; charset=utf-8"));
+            app.MapGet("/admin/scale", (IServiceProvider sp) => Results.Text(string.Join("\n", sp.GetService<ScaleListener>()?.Records ?? []), "text/plain; charset=utf-8"));
             app.MapSelvitia(SelvitiaBackend.Create(dataDir, seedFile));
             app.MapPos(PosBackend.Create(dataDir, seedFile));
             return app;
