@@ -107,7 +107,7 @@ namespace DALLALIN.RENRIRA.AndroidCommon.Helpers
         /// <summary>
         /// 客显类型
         /// </summary>
-        public string CustomDisplayType { get; set; } = string.Empty;
+        public string CustomDisplayType { get; set; } = "数字客显";
 
         /// <summary>
         /// 电子秤品牌
