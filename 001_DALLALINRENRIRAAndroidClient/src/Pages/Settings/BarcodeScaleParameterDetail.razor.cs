@@ -72,10 +72,7 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Settings
         protected override async Task OnInitializedAsync()
         {
             await base.OnInitializedAsync();
-            foreach (var product in ProductBusiness.Instance.GetCanSaleProduct() ?? new List<ProductExt>())
-            {
-                saleProductMapping.TryAdd(product.Id, product);
-            }
+            LoadProducts();
             if (!string.IsNullOrEmpty(EditId))
             {
                 await Invoke(LoadScale);
@@ -101,10 +98,25 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Settings
             return true;
         }
 
+        /// <summary>
+        /// 可销售的商品（商品缓存还在下载时为空，查询时再取）
+        /// </summary>
+        private void LoadProducts()
+        {
+            foreach (var product in ProductBusiness.Instance.GetCanSaleProduct() ?? new List<ProductExt>())
+            {
+                saleProductMapping.TryAdd(product.Id, product);
+            }
+        }
+
         private List<string> Ips => new[] { ip1, ip2, ip3 }.Where(x => !string.IsNullOrWhiteSpace(x)).Select(x => x.Trim()).ToList();
 
         private void Search()
         {
+            if (saleProductMapping.Count == 0)
+            {
+                LoadProducts();
+            }
             searchProducts = saleProductMapping.Values.Where(x => (x.Name?.Contains(keywords) ?? false) || x.BarCode == keywords || x.No == keywords || x.SteelyardCode == keywords).Take(30).ToList();
         }
 
