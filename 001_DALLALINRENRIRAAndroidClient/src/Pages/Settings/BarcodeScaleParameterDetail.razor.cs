@@ -1,6 +1,7 @@
 using BootstrapBlazor.Components;
 using Microsoft.AspNetCore.Components;
 using DALLALIN.RENRIRA.AndroidBusiness;
+using DALLALIN.RENRIRA.AndroidBusiness.Apis;
 using DALLALIN.RENRIRA.AndroidClient.Data;
 using DALLALIN.RENRIRA.AndroidCommon;
 using DALLALIN.RENRIRA.AndroidClient.Shared;
@@ -142,6 +143,26 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Settings
                 ShortName = product.ShortName, BarCode = product.BarCode, SteelyardCode = steelyardCode, UnitName = product.UnitName,
                 WeightWay = product.WeightWay, ValidDays = product.ValidDays, HandCodeFlag = 0,
             });
+        }
+
+        /// <summary>
+        /// 导入调价单：调价单明细里本机可销售的商品加入传秤的商品
+        /// </summary>
+        private async Task ImportAdjustPrice()
+        {
+            var tickets = await AlertDialog.ShowDialog<BarcodeScaleImportAdjustPriceDialog, List<AdjustPriceTicketResponse>>(new Components.DialogCompOption { Title = "导入调价单" });
+            foreach (var ticket in tickets ?? new List<AdjustPriceTicketResponse>())
+            {
+                var details = await Invoke(() => new AdjustPriceApi().TicketDetailList(ticket.Id, 1, 1000));
+                foreach (var detail in details?.ListData ?? new List<AdjustPriceTicketDetailResponse>())
+                {
+                    var product = saleProductMapping.Values.FirstOrDefault(x => x.SpecId == detail.SpecId);
+                    if (product != null)
+                    {
+                        AddProduct(product);
+                    }
+                }
+            }
         }
 
         private void RemoveProduct(BarcodeScaleItemProduct item)
