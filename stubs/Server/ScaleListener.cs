@@ -101,12 +101,12 @@ namespace StandIn.Server
         }
 
         /// <summary>
-        /// The fields of a PLU record (!0V pppp A ccccccc $$$$$$ w 000000 ddd ss ... B name 00C00D00E), the name's
-        /// four-digit area codes turned back into GB2312 characters.
+        /// The fields of a PLU record (!0V pppp A ccccccc $$$$$$ w 000000 ddd ss ... B name 00C00D00E; a code longer
+        /// than 7 digits is sent whole), the name's four-digit area codes turned back into GB2312 characters.
         /// </summary>
         public static string Read(string record)
         {
-            var match = Regex.Match(record, @"^!0V(\d{4})A(\d{7})(\d{6})(\d)000000(\d{3})\d*B(.*)00C00D00E$");
+            var match = Regex.Match(record, @"^!0V(\d{4})A(\d{7,}?)(\d{6})(\d)000000(\d{3})\d*B(.*)00C00D00E$");
             if (!match.Success)
             {
                 return "";
