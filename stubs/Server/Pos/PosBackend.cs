@@ -64,6 +64,7 @@ namespace StandIn.Server.Pos
             PosMemberHandlers.Register(backend);
             PosPriceTicketHandlers.Register(backend);
             PosSaleHandlers.Register(backend);
+            PosSettingHandlers.Register(backend);
             return backend;
         }
 

@@ -116,6 +116,38 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Settings
         }
 
         /// <summary>
+        /// 打包上传全部日志文件
+        /// </summary>
+        /// <returns></returns>
+        private async Task UploadAllLogs()
+        {
+            await ToastService.Show(Toast.CreateLoadingToast());
+            await Invoke(async () =>
+            {
+                var zipFile = Path.Combine(FileSystem.Current.CacheDirectory, $"logs_{DALLALIN.RENRIRA.AndroidBusiness.BusinessConsts.PosNo}_{DateTime.Now:yyyyMMddHHmmss}.zip");
+                using (var archive = System.IO.Compression.ZipFile.Open(zipFile, System.IO.Compression.ZipArchiveMode.Create))
+                {
+                    foreach (var file in fileDatas)
+                    {
+                        using var source = new FileStream(file.Path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite);
+                        using var entry = archive.CreateEntry(file.Name).Open();
+                        await source.CopyToAsync(entry);
+                    }
+                }
+                try
+                {
+                    await new DALLALIN.RENRIRA.AndroidBusiness.Apis.CommonApi().UploadZipFile(zipFile);
+                }
+                finally
+                {
+                    File.Delete(zipFile);
+                }
+                await ToastService.Success("提示", "日志上传成功");
+                return true;
+            });
+        }
+
+        /// <summary>
         /// One row of the log list. Length is the size in bytes, as FileInfo.Length reports it.
         /// </summary>
         public class FileData
