@@ -172,7 +172,7 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Settings
     /// 标签打印设置
     /// </summary>
     [Route("/setting-ticketforlabel")]
-    public class TicketForLabelSetting : BasePage
+    public partial class TicketForLabelSetting : BasePage
     {
         [Inject]
         private BusinessDataService BusinessDataService { get; set; } = default!;
@@ -200,7 +200,7 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Settings
     /// 销售小票设置
     /// </summary>
     [Route("/setting-ticketforsale")]
-    public class TicketForSaleSetting : BasePage
+    public partial class TicketForSaleSetting : BasePage
     {
 
         #region 数据字典
@@ -356,7 +356,7 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Settings
 namespace DALLALIN.RENRIRA.AndroidClient.Pages.Settings
 {
     [Route("/setting-uistyle")]
-    public class UIStyleSetting : BasePage
+    public partial class UIStyleSetting : BasePage
     {
         [Inject]
         private AlertDialog AlertDialog { get; set; } = default!;
