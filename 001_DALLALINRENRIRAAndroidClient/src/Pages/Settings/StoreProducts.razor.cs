@@ -79,7 +79,7 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Settings
             supplier.AddRange((cache.Suppliers ?? new()).Select(x => new SelectedItem(x.Id, x.Name)));
             productStatus = new List<SelectedItem>() { new("-1", "全部状态"), new("1", "正常"), new("3", "停用"), new("4", "停购") };
             categories = cache.Catgories ?? new List<ProductCategory>();
-            var all = new TreeViewItem<TreeData>(category) { Text = "全部类别", IsActive = true };
+            var all = new TreeViewItem<TreeData>(category) { Text = "全部类别" };
             productCategory = new List<TreeViewItem<TreeData>>() { all };
             productCategory.AddRange(CategoryNodes(categories.FindAll(x => !categories.Exists(p => p.Id == x.ParentId)).Select(Node)).Select(TreeItem));
             Search();
@@ -93,6 +93,12 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Settings
         static IEnumerable<TreeData> CategoryNodes(IEnumerable<CategoryTreeNodeModel> nodes) => nodes.Select(x => new TreeData(x));
 
         static TreeViewItem<TreeData> TreeItem(TreeData data) => new TreeViewItem<TreeData>(data) { Text = data.Title, Items = data.Children?.Select(TreeItem).ToList() ?? new() };
+
+        /// <summary>
+        /// 类别树按层次展开成行（行、层次）
+        /// </summary>
+        static IEnumerable<(TreeViewItem<TreeData> Item, int Depth)> CategoryRows(IEnumerable<TreeViewItem<TreeData>> items, int depth)
+            => items.SelectMany(x => CategoryRows(x.Items, depth + 1).Prepend((x, depth)));
 
         private Task OnCategoryClick(TreeViewItem<TreeData> item)
         {
