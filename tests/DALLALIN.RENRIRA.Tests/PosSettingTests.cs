@@ -58,9 +58,10 @@ public class PosSettingTests
         await new OverShiftBusiness().BuilderShiftLog();
         Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
         var db = new SQLiteAsyncConnection(BaseBusiness.DbPath);
+        // A network printer on a loopback address of its own (NetPrinter always uses port 9100).
         await db.InsertOrReplaceAsync(new PrinterItem
         {
-            Id = "net-printer", Name = "前台", Port = "网口", PortOrDriver = 0, IpAddress = "127.0.0.1", DynamicLibrary = "通用打印模式", PageWidth = 80,
+            Id = "net-printer", Name = "前台", Port = "网口", PortOrDriver = 0, IpAddress = "127.0.25.1", DynamicLibrary = "通用打印模式", PageWidth = 80,
             CutType = "切纸", BeepType = "不蜂鸣", InitCommand = "27,64", NormalCommand = "27,33,0", DoubleHeightCommand = "27,33,16", DoubleWidthCommand = "27,33,32",
             DoubleWidthHeightCommand = "27,33,48", CutPageCommand = "29,86,66,0", CashboxCommand = "27,112,0,48,192", AlignLeftCommand = "27,97,48",
             AlignCenterCommand = "27,97,49", AlignRightCommand = "27,97,50", BeepCommand = "27,66", FeedBackCommand = "27,101,n"
@@ -89,7 +90,7 @@ public class PosSettingTests
             var key = $"Print_{PrintTicketEnum.Sell.ToStr()}_{BusinessConsts.TenantId}_80";
             Assert.True(await Save(BusinessConsts.PrintTemplate.GroupPrintTemplate, key, JsonUtils.Serialize(new SalesOrderTemplate { Cashier = true, Template = template })));
 
-            var listener = new TcpListener(IPAddress.Loopback, 9100);
+            var listener = new TcpListener(IPAddress.Parse("127.0.25.1"), 9100);
             listener.Start();
             try
             {
