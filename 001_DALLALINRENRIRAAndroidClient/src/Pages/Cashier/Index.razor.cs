@@ -34,6 +34,10 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Cashier
         string _lastInputValue = "";
 
         List<ProductExt> products = new List<ProductExt>();
+        /// <summary>
+        /// 商品样式，没有启用时为 null
+        /// </summary>
+        ProductStyleParam productStyle;
         List<ProductExt> allProducts = new List<ProductExt>();
         OrderBusiness orderBusiness = OrderBusiness.Instance;
         OrderObject orderObject = new OrderObject();
@@ -134,9 +138,11 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Cashier
             //扫码枪的按键输入
             KeyService.RegisterKeyInputCallback(this, ScanBarcode.ReadKeys);
             EventsManager.MsgEvent.Receive(BusinessConsts.PRODUCT_CHANGE, OnProductChange, this);
+            //商品样式（界面风格设置）：排序、隐藏价格、每行个数
+            productStyle = ProductBusiness.Instance.GetProductSetting();
             //可销售的商品
             allProducts = ProductBusiness.Instance.GetPosCanSaleProduct() ?? new List<ProductExt>();
-            products = allProducts;
+            FilterProducts();
             cashierNameShow = BusinessConsts.Worker?.Name;
             steelyardEnable = BusinessDataCache.Cache.GlobalConfigBoolValue("SteelyardEnable");
             _weightResult2UnitJin = BusinessDataCache.Cache.GlobalConfigBoolValue("steelyard_unit_use_jin");
@@ -159,7 +165,8 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Cashier
             KeyService.RegisterShortcutKey(Android.Views.Keycode.Enter, OnEnter);
             foreach (var hookKey in (BusinessDataCache.Cache.HookKeyItems ?? new List<HookKeyItem>()).FindAll(x => x.Group == HookKeyGroupEnum.Cashier.ToString() && !string.IsNullOrEmpty(x.KeyCode)))
             {
-                KeyService.RegisterShortcutKey(new Dictionary<string, Func<Task>>() { { hookKey.KeyCode, () => OnModuleCode(hookKey.Module) } });
+                // 按键回调不是页面事件，执行后自己刷新页面（挂单数等）
+                KeyService.RegisterShortcutKey(new Dictionary<string, Func<Task>>() { { hookKey.KeyCode, async () => { await OnModuleCode(hookKey.Module); StateHasChanged(); } } });
             }
         }
 
@@ -206,6 +213,10 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Cashier
             var searchText = SearchText?.Trim();
             products = allProducts.FindAll(x => (selectedCategoryIds == null || selectedCategoryIds.Contains(x.CategoryId))
                 && (string.IsNullOrEmpty(searchText) || (x.Name ?? "").Contains(searchText) || (x.ShortName ?? "").Contains(searchText) || x.BarCode == searchText || x.No == searchText));
+            if (Enum.TryParse<ProductOrderByType>(productStyle?.ProductOrderByType, out var orderBy))
+            {
+                products = ProductBusiness.Instance.ProductSortType(products, orderBy);
+            }
         }
 
         /// <summary>

@@ -19,13 +19,13 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Cashier
         EventCallback<TransparentEventArgs> OnAcceptClickEvent; [Parameter] public EventCallback<TransparentEventArgs> OnAcceptClick { get => OnAcceptClickEvent; set => OnAcceptClickEvent = value; }
 
         /// <summary>
-        /// 收银页的模块（不在快捷栏上的在前）
+        /// 收银页的模块（不在快捷栏上的在前；菜单设置中隐藏的不列出）
         /// </summary>
         protected override void OnInitialized()
         {
             base.OnInitialized();
             DataSource = (BusinessDataCache.Cache.Modules ?? new List<Module>())
-                .FindAll(x => x.Area == ModuleArea.Android.ToString())
+                .FindAll(x => x.Area == ModuleArea.Android.ToString() && x.ShowFlag != Settings.MenuSetting.HideFlag)
                 .OrderBy(x => x.ShowFlag).ThenBy(x => x.OrderNo).ToList();
         }
 
