@@ -1,6 +1,3 @@
-using System.Net;
-using System.Net.Sockets;
-using System.Text;
 using Android.Runtime;
 using DALLALIN.RENRIRA.AndroidBusiness;
 using DALLALIN.RENRIRA.AndroidBusiness.Apis;
@@ -12,6 +9,7 @@ using DALLALIN.RENRIRA.AndroidModel.DataModels;
 using DALLALIN.RENRIRA.AndroidModel.VModels.Api;
 using DALLALIN.RENRIRA.SELVITIA.Common;
 using Microsoft.AspNetCore.Builder;
+using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Maui.ApplicationModel;
 using SQLite;
 using StandIn.Server;
@@ -31,9 +29,9 @@ public class PosSettingTests
     /// <summary>
     /// The app started, its device bound, the store's data downloaded and worker 1001 logged in with its shift open.
     /// </summary>
-    private static async Task<WebApplication> StartAndLogIn()
+    private static async Task<WebApplication> StartAndLogIn(string printerAddress = null)
     {
-        var server = await StandInServer.StartAsync($"http://127.0.0.1:{TestPlatform.ApiPort}", ServerDir, Path.Combine(AppContext.BaseDirectory, "seed.json"));
+        var server = await StandInServer.StartAsync($"http://127.0.0.1:{TestPlatform.ApiPort}", ServerDir, Path.Combine(AppContext.BaseDirectory, "seed.json"), 0, printerAddress);
         new DALLALIN.RENRIRA.AndroidClient.MainApplication(IntPtr.Zero, JniHandleOwnership.DoNotTransfer).OnCreate();
         await new InitBusiness().CreateTables();
         await BusinessDataCache.LoadCache(_ => { });
@@ -54,21 +52,23 @@ public class PosSettingTests
     [Fact]
     public async Task SaleTicketPrintsByTheStoresTemplateAndAHiddenLineIsLeftOut()
     {
-        await using var server = await StartAndLogIn();
+        // The network printer stand-in on a loopback address of its own (NetPrinter always uses port 9100).
+        var printerAddress = $"127.0.{Random.Shared.Next(1, 250)}.{Random.Shared.Next(2, 250)}";
+        await using var server = await StartAndLogIn(printerAddress);
         await new OverShiftBusiness().BuilderShiftLog();
-        Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
         var db = new SQLiteAsyncConnection(BaseBusiness.DbPath);
-        // A network printer on a loopback address of its own (NetPrinter always uses port 9100).
         await db.InsertOrReplaceAsync(new PrinterItem
         {
-            Id = "net-printer", Name = "前台", Port = "网口", PortOrDriver = 0, IpAddress = "127.0.25.1", DynamicLibrary = "通用打印模式", PageWidth = 80,
+            Id = "net-printer", Name = "前台", Port = "网口", PortOrDriver = 0, IpAddress = printerAddress, DynamicLibrary = "通用打印模式", PageWidth = 80,
             CutType = "切纸", BeepType = "不蜂鸣", InitCommand = "27,64", NormalCommand = "27,33,0", DoubleHeightCommand = "27,33,16", DoubleWidthCommand = "27,33,32",
             DoubleWidthHeightCommand = "27,33,48", CutPageCommand = "29,86,66,0", CashboxCommand = "27,112,0,48,192", AlignLeftCommand = "27,97,48",
             AlignCenterCommand = "27,97,49", AlignRightCommand = "27,97,50", BeepCommand = "27,66", FeedBackCommand = "27,101,n"
         });
+        await db.ExecuteAsync("DELETE FROM pos_printer_ticket");
         await db.InsertOrReplaceAsync(new PrinterTicket { Id = "ticket-sell", PrintTicket = "Sell", PrinterId = "net-printer", Copies = 1 });
         await BusinessDataCache.Cache.UpdateCache<PrinterItem>();
         await BusinessDataCache.Cache.UpdateCache<PrinterTicket>();
+        var printer = server.Services.GetRequiredService<PrinterListener>();
         var product = ProductBusiness.Instance.GetCanSaleProduct().First(o => o.Id == "1");
         var order = new OrderObject
         {
@@ -90,24 +90,13 @@ public class PosSettingTests
             var key = $"Print_{PrintTicketEnum.Sell.ToStr()}_{BusinessConsts.TenantId}_80";
             Assert.True(await Save(BusinessConsts.PrintTemplate.GroupPrintTemplate, key, JsonUtils.Serialize(new SalesOrderTemplate { Cashier = true, Template = template })));
 
-            var listener = new TcpListener(IPAddress.Parse("127.0.25.1"), 9100);
-            listener.Start();
-            try
+            var printed = printer.Jobs.Count;
+            await PrintHelper.PrintCheckoutTicket(PrintTicketEnum.Sell, order);
+            for (var i = 0; i < 100 && printer.Jobs.Count == printed; i++)
             {
-                var received = Task.Run(async () =>
-                {
-                    using var client = await listener.AcceptTcpClientAsync();
-                    using var bytes = new MemoryStream();
-                    await client.GetStream().CopyToAsync(bytes);
-                    return bytes.ToArray();
-                });
-                await PrintHelper.PrintCheckoutTicket(PrintTicketEnum.Sell, order);
-                return Encoding.GetEncoding("GBK").GetString(await received.WaitAsync(TimeSpan.FromSeconds(20)));
+                await Task.Delay(200);
             }
-            finally
-            {
-                listener.Stop();
-            }
+            return printer.Jobs.Skip(printed).Single();
         }
 
         var full = await Print(true);
