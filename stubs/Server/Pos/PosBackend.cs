@@ -65,6 +65,7 @@ namespace StandIn.Server.Pos
             PosPriceTicketHandlers.Register(backend);
             PosSaleHandlers.Register(backend);
             PosSettingHandlers.Register(backend);
+            PosReportHandlers.Register(backend);
             return backend;
         }
 

@@ -66,6 +66,11 @@ namespace StandIn.Server.Pos
         public List<WorkerRole> workerRoles { get; set; } = [];
 
         /// <summary>
+        /// 库存：各仓库各商品规格的数量（没有的为 0）
+        /// </summary>
+        public List<PosStock> stocks { get; set; } = [];
+
+        /// <summary>
         /// 微店（外卖）订单；OrderStatus: 2待处理 3待发货 4已发货 5已完成 6已退单 11待自提 12退单申请 -1已取消
         /// </summary>
         public List<PosMallOrder> takeoutOrders { get; set; } = [];

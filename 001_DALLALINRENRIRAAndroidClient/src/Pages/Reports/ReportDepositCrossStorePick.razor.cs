@@ -2,6 +2,7 @@ using BootstrapBlazor.Components;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
+using DALLALIN.RENRIRA.AndroidBusiness.Apis;
 using DALLALIN.RENRIRA.AndroidClient.Data;
 using DALLALIN.RENRIRA.AndroidClient.Shared;
 using DALLALIN.RENRIRA.AndroidModel;
@@ -80,10 +81,40 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Reports
         /// <returns></returns>
         protected override async Task OnInitializedAsync()
         {
-            // BasePage does all of the initialization. depositStoreId, takeStoreId and mobile
+            // After the base initialization the store lists and the first page load. depositStoreId, takeStoreId and mobile
             // start null while takeNo starts empty, so the null and empty cases must be treated
             // alike when these are used as filters. Paging starts at page 1 with 20 rows per page.
             await base.OnInitializedAsync();
+            depositStores = await BusinessDataService.GetStores();
+            takeStores = await BusinessDataService.GetStores();
+            await Search();
+        }
+        #endregion
+
+        #region 查询
+        private Task Search() => GoPage(1);
+
+        /// <summary>
+        /// 查一页
+        /// </summary>
+        private async Task GoPage(int index)
+        {
+            pageIndex = index;
+            isLoading = true;
+            var result = await Invoke(() => new DepositOrderApi().CrossPickRptQuery(new CrossPickParam
+            {
+                DStoreId = depositStoreId,
+                PStoreId = takeStoreId,
+                Mobile = mobile,
+                TradeNo = takeNo,
+                StartTime = beginTime.ToString("yyyy-MM-dd 00:00:00"),
+                EndTime = endTime.ToString("yyyy-MM-dd 23:59:59"),
+                PageNumber = pageIndex.ToString(),
+                PageSize = pageSize.ToString()
+            }));
+            listData = result?.ListData ?? new();
+            pageCount = ((result?.TotalCount ?? 0) + pageSize - 1) / pageSize;
+            isLoading = false;
         }
         #endregion
 

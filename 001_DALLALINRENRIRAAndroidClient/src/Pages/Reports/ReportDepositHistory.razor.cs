@@ -4,6 +4,7 @@ using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
 using Microsoft.JSInterop;
 using DALLALIN.RENRIRA.AndroidClient.Business;
+using DALLALIN.RENRIRA.AndroidBusiness.Apis;
 using DALLALIN.RENRIRA.AndroidClient.Data;
 using DALLALIN.RENRIRA.AndroidClient.Shared;
 using DALLALIN.RENRIRA.AndroidModel;
@@ -88,7 +89,7 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Reports
 
         #region 加载器
         /// <summary>
-        /// BaseComponent does all of the initialization. The string filters have no initializer, so
+        /// After the base initialization the filter lists and the first page load. The string filters have no initializer, so
         /// storeId, worker, ticketNo, mobile and status are null, not empty. currentSelected, its
         /// details and listData are also null until loaded. Paging starts at page 1 with 20 rows
         /// per page.
@@ -96,8 +97,50 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Reports
         protected override async Task OnInitializedAsync()
         {
             // beginTime and endTime are separate DateTime.Now reads and may differ by a few ticks.
-            // This component adds no setup beyond the base call.
+            // Both are whole days in the query.
             await base.OnInitializedAsync();
+            stores = await BusinessDataService.GetStores();
+            workers = await BusinessDataService.GetWorkers();
+            await Search();
+        }
+        #endregion
+
+        #region 查询
+        private Task Search() => GoPage(1);
+
+        /// <summary>
+        /// 查一页
+        /// </summary>
+        private async Task GoPage(int index)
+        {
+            pageIndex = index;
+            isLoading = true;
+            var result = await Invoke(() => new DepositOrderApi().DepositRecordRpt(new DepositRecordParam
+            {
+                StoreId = storeId,
+                WorkerNo = worker,
+                TradeNo = ticketNo,
+                Mobile = mobile,
+                DepositType = status,
+                StartTime = beginTime.ToString("yyyy-MM-dd 00:00:00"),
+                EndTime = endTime.ToString("yyyy-MM-dd 23:59:59"),
+                PageNumber = pageIndex.ToString(),
+                PageSize = pageSize.ToString()
+            }));
+            listData = result?.ListData ?? new();
+            pageCount = ((result?.TotalCount ?? 0) + pageSize - 1) / pageSize;
+            currentSelected = null;
+            currentSelectedDetails = null;
+            isLoading = false;
+        }
+
+        /// <summary>
+        /// 选中一条寄存记录，显示其明细
+        /// </summary>
+        private void SelectRow(DepositRecordInfo row)
+        {
+            currentSelected = row;
+            currentSelectedDetails = row.Items ?? new List<DepositRecordDetail>();
         }
         #endregion
 

@@ -2,6 +2,7 @@ using BootstrapBlazor.Components;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
+using DALLALIN.RENRIRA.AndroidBusiness.Apis;
 using DALLALIN.RENRIRA.AndroidClient.Data;
 using DALLALIN.RENRIRA.AndroidClient.Shared;
 using DALLALIN.RENRIRA.AndroidModel;
@@ -91,11 +92,34 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Reports
         /// <returns></returns>
         protected override async Task OnInitializedAsync()
         {
-            // BaseComponent does all of the initialization. storeId, brandId and category start
+            // After the base initialization the filter lists and the first page load. storeId, brandId and category start
             // null while productName, barCode and subNo start empty, so the null and empty cases
             // must be treated alike when these are used as filters. Paging starts at page 1 with
             // 20 rows per page, and listData stays null until loaded.
             await base.OnInitializedAsync();
+            stores = await BusinessDataService.GetStores();
+            productBrands = BusinessDataService.GetBrands();
+            productCategory = BusinessDataService.GetCategoryTree();
+            category = productCategory[0].Value;
+            await Search();
+        }
+        #endregion
+
+        #region 查询
+        private Task Search() => GoPage(1);
+
+        /// <summary>
+        /// 查一页
+        /// </summary>
+        private async Task GoPage(int index)
+        {
+            pageIndex = index;
+            isLoading = true;
+            var result = await Invoke(() => new DepositOrderApi().DepositProductQty(storeId, category?.Key, brandId, barCode, productName, subNo,
+                beginTime.ToString("yyyy-MM-dd 00:00:00"), endTime.ToString("yyyy-MM-dd 23:59:59"), pageIndex, pageSize));
+            listData = result?.ListData ?? new();
+            pageCount = ((result?.TotalCount ?? 0) + pageSize - 1) / pageSize;
+            isLoading = false;
         }
         #endregion
 

@@ -3,6 +3,7 @@ using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
 using DALLALIN.RENRIRA.AndroidClient.Business;
+using DALLALIN.RENRIRA.AndroidBusiness.Apis;
 using DALLALIN.RENRIRA.AndroidClient.Data;
 using DALLALIN.RENRIRA.AndroidClient.Shared;
 using DALLALIN.RENRIRA.AndroidModel;
@@ -87,14 +88,35 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Reports
 
         #region 加载器
         /// <summary>
-        /// BaseComponent does all of the initialization. None of the string filters has an
+        /// After the base initialization the filter lists and the first page load. None of the string filters has an
         /// initializer, so storeId, workerNo, productName, barCode, mobile, takeNo and depositNo
         /// all start null. Paging starts at page 1 with 20 rows per page.
         /// </summary>
         protected override async Task OnInitializedAsync()
         {
-            // listData stays null until loaded. This component adds no setup beyond the base call.
+            // listData stays null until loaded.
             await base.OnInitializedAsync();
+            stores = await BusinessDataService.GetStores();
+            workers = await BusinessDataService.GetWorkers();
+            await Search();
+        }
+        #endregion
+
+        #region 查询
+        private Task Search() => GoPage(1);
+
+        /// <summary>
+        /// 查一页
+        /// </summary>
+        private async Task GoPage(int index)
+        {
+            pageIndex = index;
+            isLoading = true;
+            var result = await Invoke(() => new DepositOrderApi().DepositTakeHistory(storeId, takeNo, depositNo, workerNo, mobile, barCode, productName,
+                beginTime.ToString("yyyy-MM-dd 00:00:00"), endTime.ToString("yyyy-MM-dd 23:59:59"), pageIndex, pageSize));
+            listData = result?.ListData ?? new();
+            pageCount = ((result?.TotalCount ?? 0) + pageSize - 1) / pageSize;
+            isLoading = false;
         }
         #endregion
 

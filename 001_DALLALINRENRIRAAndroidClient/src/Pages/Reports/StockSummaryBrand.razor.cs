@@ -9,10 +9,11 @@ using System.Web;
 using ZXing;
 using DALLALIN.RENRIRA.AndroidModel;
 using DALLALIN.RENRIRA.AndroidBusiness;
+using DALLALIN.RENRIRA.AndroidBusiness.Apis;
 
 namespace DALLALIN.RENRIRA.AndroidClient.Pages.Reports
 {
-    public class StockSummaryBrand : BaseComponent
+    public partial class StockSummaryBrand : BaseComponent
     {
         [Inject]
         private BusinessDataService BusinessDataService { get; set; }
@@ -44,5 +45,30 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Reports
         /// </summary>
         private JToken sumData;
 
+        protected override async Task OnInitializedAsync()
+        {
+            await base.OnInitializedAsync();
+            stores = await BusinessDataService.GetStores();
+            productBrands = BusinessDataService.GetBrands();
+            isPriceAuth = BusinessDataService.HasPurPriceAuth();
+            pageSize = Consts.DEFAULT_PAGESIZE;
+            await Search();
+        }
+
+        private Task Search() => GoPage(1);
+
+        /// <summary>
+        /// 按品牌查一页库存与合计
+        /// </summary>
+        private async Task GoPage(int index)
+        {
+            brandPageIndex = index;
+            isLoading = true;
+            var result = await Invoke(() => new StockApi().StockSummaryBrand<object>(brandBrand, isNonzeroBrand ? 1 : 0, minLimitBrand, maxLimitBrand, brandPageIndex, pageSize, storeBrand));
+            listData = result?.ListData ?? new List<object>();
+            sumData = result?.SumData;
+            brandPageCount = ((result?.TotalCount ?? 0) + pageSize - 1) / pageSize;
+            isLoading = false;
+        }
     }
 }

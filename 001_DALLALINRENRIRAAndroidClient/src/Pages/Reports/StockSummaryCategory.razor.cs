@@ -9,10 +9,11 @@ using System.Web;
 using ZXing;
 using DALLALIN.RENRIRA.AndroidModel;
 using DALLALIN.RENRIRA.AndroidBusiness;
+using DALLALIN.RENRIRA.AndroidBusiness.Apis;
 
 namespace DALLALIN.RENRIRA.AndroidClient.Pages.Reports
 {
-    public class StockSummaryCategory : BaseComponent
+    public partial class StockSummaryCategory : BaseComponent
     {
         [Inject]
         private BusinessDataService BusinessDataService { get; set; }
@@ -45,5 +46,32 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Reports
         /// </summary>
         private JToken sumData;
 
+        protected override async Task OnInitializedAsync()
+        {
+            await base.OnInitializedAsync();
+            stores = await BusinessDataService.GetStores();
+            productCategory = BusinessDataService.GetCategoryTree();
+            categoryCategory = productCategory[0].Value;
+            isPriceAuth = BusinessDataService.HasPurPriceAuth();
+            pageSize = Consts.DEFAULT_PAGESIZE;
+            await Search();
+        }
+
+        private Task Search() => GoPage(1);
+
+        /// <summary>
+        /// 按类别查一页库存与合计
+        /// </summary>
+        private async Task GoPage(int index)
+        {
+            categoryPageIndex = index;
+            isLoading = true;
+            var result = await Invoke(() => new StockApi().StockSummaryCategory<object>(categoryCategory?.Key, isNonzeroCategory ? 1 : 0, minLimitCategory, maxLimitCategory,
+                categoryPageIndex, pageSize, storeCategory));
+            listData = result?.ListData ?? new List<object>();
+            sumData = result?.SumData;
+            categoryPageCount = ((result?.TotalCount ?? 0) + pageSize - 1) / pageSize;
+            isLoading = false;
+        }
     }
 }

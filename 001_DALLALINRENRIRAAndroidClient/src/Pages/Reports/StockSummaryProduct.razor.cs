@@ -9,10 +9,11 @@ using System.Web;
 using ZXing;
 using DALLALIN.RENRIRA.AndroidModel;
 using DALLALIN.RENRIRA.AndroidBusiness;
+using DALLALIN.RENRIRA.AndroidBusiness.Apis;
 
 namespace DALLALIN.RENRIRA.AndroidClient.Pages.Reports
 {
-    public class StockSummaryProduct : BaseComponent
+    public partial class StockSummaryProduct : BaseComponent
     {
         [Inject]
         private BusinessDataService BusinessDataService { get; set; }
@@ -50,5 +51,33 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Reports
         /// </summary>
         private JToken sumData;
 
+        protected override async Task OnInitializedAsync()
+        {
+            await base.OnInitializedAsync();
+            stores = await BusinessDataService.GetStores();
+            productBrands = BusinessDataService.GetBrands();
+            productCategory = BusinessDataService.GetCategoryTree();
+            categoryProduct = productCategory[0].Value;
+            isPriceAuth = BusinessDataService.HasPurPriceAuth();
+            pageSize = Consts.DEFAULT_PAGESIZE;
+            await Search();
+        }
+
+        private Task Search() => GoPage(1);
+
+        /// <summary>
+        /// 按商品查一页库存与合计
+        /// </summary>
+        private async Task GoPage(int index)
+        {
+            productPageIndex = index;
+            isLoading = true;
+            var result = await Invoke(() => new StockApi().StockSummaryProduct<object>(remProduct, productNameProduct, categoryProduct?.Key, brandProduct, barCodeProduct, subNoProduct,
+                isNonzeroProduct ? 1 : 0, minLimitProduct, maxLimitProduct, productPageIndex, pageSize, storeId));
+            listData = result?.ListData ?? new List<object>();
+            sumData = result?.SumData;
+            productPageCount = ((result?.TotalCount ?? 0) + pageSize - 1) / pageSize;
+            isLoading = false;
+        }
     }
 }

@@ -9,10 +9,11 @@ using System.Web;
 using ZXing;
 using DALLALIN.RENRIRA.AndroidModel;
 using DALLALIN.RENRIRA.AndroidBusiness;
+using DALLALIN.RENRIRA.AndroidBusiness.Apis;
 
 namespace DALLALIN.RENRIRA.AndroidClient.Pages.Reports
 {
-    public class StockSummaryStore : BaseComponent
+    public partial class StockSummaryStore : BaseComponent
     {
         [Inject]
         private BusinessDataService BusinessDataService { get; set; }
@@ -46,5 +47,29 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Reports
         /// </summary>
         List<object> listData;
         private bool isLoading;
+
+        protected override async Task OnInitializedAsync()
+        {
+            await base.OnInitializedAsync();
+            stores = await BusinessDataService.GetStores();
+            productBrands = BusinessDataService.GetBrands();
+            productCategory = BusinessDataService.GetCategoryTree();
+            categoryStore = productCategory[0].Value;
+            isPriceAuth = BusinessDataService.HasPurPriceAuth();
+            pageSize = Consts.DEFAULT_PAGESIZE;
+            await Search();
+        }
+
+        /// <summary>
+        /// 按门店合计库存（门店不多，只查一页）
+        /// </summary>
+        private async Task Search()
+        {
+            isLoading = true;
+            var result = await Invoke(() => new StockApi().StockSummaryStore<object>(remStore, productNameStore, categoryStore?.Key, brandStore, barCodeStore, subNoStore,
+                isNonzeroStore ? 1 : 0, minLimitStore, maxLimitStore, 1, pageSize, storeStore));
+            listData = result?.ListData ?? new List<object>();
+            isLoading = false;
+        }
     }
 }

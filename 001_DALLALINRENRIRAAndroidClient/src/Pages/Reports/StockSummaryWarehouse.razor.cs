@@ -9,10 +9,11 @@ using System.Web;
 using ZXing;
 using DALLALIN.RENRIRA.AndroidModel;
 using DALLALIN.RENRIRA.AndroidBusiness;
+using DALLALIN.RENRIRA.AndroidBusiness.Apis;
 
 namespace DALLALIN.RENRIRA.AndroidClient.Pages.Reports
 {
-    public class StockSummaryWarehouse : BaseComponent
+    public partial class StockSummaryWarehouse : BaseComponent
     {
         [Inject]
         private BusinessDataService BusinessDataService { get; set; }
@@ -53,5 +54,34 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Reports
         /// </summary>
         private JToken sumData;
 
+        protected override async Task OnInitializedAsync()
+        {
+            await base.OnInitializedAsync();
+            stores = await BusinessDataService.GetStores();
+            warehouses = BusinessDataService.GetWarehouses();
+            productBrands = BusinessDataService.GetBrands();
+            productCategory = BusinessDataService.GetCategoryTree();
+            categoryWarehouse = productCategory[0].Value;
+            isPriceAuth = BusinessDataService.HasPurPriceAuth();
+            pageSize = Consts.DEFAULT_PAGESIZE;
+            await Search();
+        }
+
+        private Task Search() => GoPage(1);
+
+        /// <summary>
+        /// 按仓库查一页各商品的库存与合计
+        /// </summary>
+        private async Task GoPage(int index)
+        {
+            warehousePageIndex = index;
+            isLoading = true;
+            var result = await Invoke(() => new StockApi().StockSummaryWarehouse<object>(warehouseId, remWarehouse, productNameWarehouse, categoryWarehouse?.Key, brandWarehouse,
+                barCodeWarehouse, subNoWarehouse, isNonzeroWarehouse ? 1 : 0, minLimitWarehouse, maxLimitWarehouse, warehousePageIndex, pageSize, storeWarehouse));
+            listData = result?.ListData ?? new List<object>();
+            sumData = result?.SumData;
+            warehousePageCount = ((result?.TotalCount ?? 0) + pageSize - 1) / pageSize;
+            isLoading = false;
+        }
     }
 }

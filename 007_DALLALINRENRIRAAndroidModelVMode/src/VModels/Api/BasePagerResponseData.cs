@@ -14,5 +14,10 @@ namespace DALLALIN.RENRIRA.AndroidModel.VModels.Api
         /// 总条数
         /// </summary>
         public int TotalCount { get; set; }
+
+        /// <summary>
+        /// 汇总（库存报表的 isAgg），按键读取
+        /// </summary>
+        public Newtonsoft.Json.Linq.JToken SumData { get; set; }
     }
 }

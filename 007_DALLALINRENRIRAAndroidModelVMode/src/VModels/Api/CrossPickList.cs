@@ -3,7 +3,11 @@ namespace DALLALIN.RENRIRA.AndroidModel.VModels.Api
     /// <summary>
     /// 跨店取货记录
     /// </summary>
-    public class CrossPickList
+    public class CrossPickList : DepositTakeInfo
     {
+        /// <summary>
+        /// 寄存门店
+        /// </summary>
+        public string DepositStoreName { get; set; }
     }
 }

@@ -62,7 +62,7 @@ namespace StandIn.Server.Pos.Handlers
         /// <summary>
         /// A page (pageNumber from 1, pageSize rows; every row without a page size).
         /// </summary>
-        private static List<T> Paged<T>(PosCall call, IEnumerable<T> rows)
+        internal static List<T> Paged<T>(PosCall call, IEnumerable<T> rows)
         {
             var pageSize = call.Int("pageSize");
             return pageSize <= 0 ? rows.ToList() : rows.Skip((Math.Max(call.Int("pageNumber", 1), 1) - 1) * pageSize).Take(pageSize).ToList();
@@ -73,14 +73,14 @@ namespace StandIn.Server.Pos.Handlers
         /// <summary>
         /// Whether a filter the client may leave empty lets <paramref name="value"/> through.
         /// </summary>
-        private static bool Is(string filter, string value) => string.IsNullOrEmpty(filter) || filter == value;
+        internal static bool Is(string filter, string value) => string.IsNullOrEmpty(filter) || filter == value;
 
-        private static bool Has(string keyword, params string[] values) => string.IsNullOrEmpty(keyword) || values.Any(o => o != null && o.Contains(keyword));
+        internal static bool Has(string keyword, params string[] values) => string.IsNullOrEmpty(keyword) || values.Any(o => o != null && o.Contains(keyword));
 
         /// <summary>
         /// Whether <paramref name="date"/> lies in the startTime..endTime the client sends (a day without a time covers it whole).
         /// </summary>
-        private static bool InRange(PosCall call, string date)
+        internal static bool InRange(PosCall call, string date)
         {
             DateTime.TryParse(date, CultureInfo.InvariantCulture, out var time);
             if (DateTime.TryParse(call.Str("startTime"), CultureInfo.InvariantCulture, out var start) && time < start)
@@ -330,7 +330,7 @@ namespace StandIn.Server.Pos.Handlers
         /// <summary>
         /// A deposit order's lines: deposited, taken back so far, and what is left as the quantity to take.
         /// </summary>
-        private static IEnumerable<DepositOrderItem> DepositItems(DepositOrder order)
+        internal static IEnumerable<DepositOrderItem> DepositItems(DepositOrder order)
         {
             foreach (var item in order.Items ?? [])
             {
