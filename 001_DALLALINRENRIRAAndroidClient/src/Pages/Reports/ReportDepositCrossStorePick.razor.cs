@@ -115,6 +115,8 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Reports
             listData = result?.ListData ?? new();
             pageCount = ((result?.TotalCount ?? 0) + pageSize - 1) / pageSize;
             isLoading = false;
+            // 页码由分页组件点出时，本组件不会自行重绘
+            StateHasChanged();
         }
         #endregion
 

@@ -132,6 +132,8 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Reports
             currentSelected = null;
             currentSelectedDetails = null;
             isLoading = false;
+            // 页码由分页组件点出时，本组件不会自行重绘
+            StateHasChanged();
         }
 
         /// <summary>

@@ -2,6 +2,7 @@ using BootstrapBlazor.Components;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
+using DALLALIN.RENRIRA.AndroidBusiness.Apis;
 using DALLALIN.RENRIRA.AndroidClient.Business;
 using DALLALIN.RENRIRA.AndroidClient.Data;
 using DALLALIN.RENRIRA.AndroidClient.Shared;
@@ -77,14 +78,54 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Reports
         private bool isLoading { get; set; } = false;
 
         /// <summary>
-        /// BasePage does all of the initialization. worker starts at "0" and the number filters
-        /// start empty. listData and summaryData are null until loaded, so anything that shows them
-        /// must handle null. Paging starts at page 1 with 20 rows per page.
+        /// After the base initialization the cashiers and the first page load. worker starts at "0"
+        /// (all) and the number filters start empty. listData and summaryData are null until loaded,
+        /// so anything that shows them must handle null. Paging starts at page 1 with 20 rows per page.
         /// </summary>
         protected override async Task OnInitializedAsync()
         {
-            // This page adds no startup steps of its own beyond the base call.
             await base.OnInitializedAsync();
+            allWorkers = await BusinessDataService.GetWorkers();
+            await Search();
+        }
+
+        /// <summary>
+        /// 业务数据服务类
+        /// </summary>
+        [Inject]
+        private BusinessDataService BusinessDataService { get; set; }
+
+        private Task Search() => GoPage(1);
+
+        /// <summary>
+        /// 按单据编号、凭证号查本店的礼品卡交易，再按时间、收银员、多支付编号与卡号筛选，合计后取一页
+        /// </summary>
+        private async Task GoPage(int index)
+        {
+            pageIndex = index;
+            isLoading = true;
+            var result = await Invoke(() => new MemberApi().GiftCardTradeQuery(voucheNo?.Trim(), tradeNo?.Trim()));
+            var begin = beginTime.Date;
+            var end = endTime.Date.AddDays(1);
+            var rows = (result?.Trades ?? new List<GiftCardPayResponse>())
+                .Where(x => DateTime.TryParse(x.TradeTime, out var time) && time >= begin && time < end)
+                .Where(x => string.IsNullOrEmpty(worker) || worker == "0" || x.WorkerNo == worker)
+                .Where(x => string.IsNullOrWhiteSpace(payNo) || x.PayNo == payNo.Trim())
+                .Where(x => string.IsNullOrWhiteSpace(cardNo) || (x.CardNo ?? "").Contains(cardNo.Trim()))
+                .Select(x => x.CopyFrom<GiftCardPayResponse, ReportGiftCardSaleFlowData>())
+                .ToList();
+            summaryData = new ReportGiftCardSaleFlowSummary
+            {
+                SaleCount = rows.Count(x => x.TradeType == "售卡"),
+                SaleAmount = rows.Where(x => x.TradeType == "售卡").Sum(x => x.PayAmount),
+                PayCount = rows.Count(x => x.TradeType == "支付"),
+                PayAmount = rows.Where(x => x.TradeType == "支付").Sum(x => x.PayAmount),
+            };
+            pageCount = (rows.Count + pageSize - 1) / pageSize;
+            listData = rows.Skip((pageIndex - 1) * pageSize).Take(pageSize).ToList();
+            isLoading = false;
+            // 页码由分页组件点出时，本组件不会自行重绘
+            StateHasChanged();
         }
     }
 }

@@ -82,6 +82,8 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Reports
             sumData = result?.SumData;
             warehousePageCount = ((result?.TotalCount ?? 0) + pageSize - 1) / pageSize;
             isLoading = false;
+            // 页码由分页组件点出时，本组件不会自行重绘
+            StateHasChanged();
         }
     }
 }

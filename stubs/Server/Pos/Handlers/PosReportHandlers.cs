@@ -1,6 +1,7 @@
 // Stand-in for the backend that can't be had: the POS stock, deposit and gift-card reports. Stock is the seed's
 // quantity of each product spec in each warehouse (a spec the seed leaves out has none), summed by product, store,
-// warehouse, category or brand; the deposit reports read the deposit orders and the picks the POS uploaded.
+// warehouse, category or brand; the deposit reports read the deposit orders and the picks the POS uploaded; the
+// gift-card trades are the gift-card sale orders and the gift-card pays of the sale orders the POS uploaded.
 using DALLALIN.RENRIRA.AndroidModel;
 using DALLALIN.RENRIRA.AndroidModel.VModels.Api;
 using DALLALIN.RENRIRA.SELVITIA.Common;
@@ -47,6 +48,8 @@ namespace StandIn.Server.Pos.Handlers
             })));
             backend.Register("store.cross.pick.rpt", call => CrossPicks(call, o => o.StoreId == call.Terminal.storeId || o.DepositStoreId == call.Terminal.storeId));
             backend.Register("headquarters.cross.pick.rpt", call => CrossPicks(call, o => true));
+
+            backend.Register("giftcard.trade.query", GiftCardTrades);
         }
 
         /// <summary>
@@ -250,6 +253,43 @@ namespace StandIn.Server.Pos.Handlers
         {
             return Page(call, Picks(call).Where(o => o.StoreId != o.DepositStoreId && scope(o) && Is(call.Str("DStoreId"), o.DepositStoreId) && Is(call.Str("PStoreId"), o.StoreId)
                 && Has(call.Str("Mobile"), o.Mobile) && Is(call.Str("TradeNo"), o.TakeNo)).Select(o => o.Info));
+        }
+
+        #endregion
+
+        #region 礼品卡
+
+        /// <summary>
+        /// 礼品卡交易查询：本店的售卡单（gift.card.sale.order.upload）与上传的销售单里的礼品卡支付（支付方式 10），
+        /// 按交易号、凭证号（不带为全部），最新的在前；应答本身为第一笔
+        /// </summary>
+        private static object GiftCardTrades(PosCall call)
+        {
+            var data = call.Data;
+            string WorkerName(string no) => data.workers.FirstOrDefault(o => o.No == no)?.Name;
+            var sales = data.member.GiftCardSales.Where(o => o.StoreId == call.Terminal.storeId).Select(o =>
+            {
+                var items = (o.Body["items"] as JArray ?? []).ToObject<List<GiftCard>>();
+                return new GiftCardPayResponse
+                {
+                    TradeType = "售卡", TradeNo = o.Body.Value<string>("tradeNo"), VoucherNo = o.ServerId,
+                    CardNo = string.Join("、", items.Select(x => x.CardNo)), PayAmount = o.Body.Value<decimal>("paidAmount"), TotalAmount = items.Sum(x => x.FaceAmount),
+                    WorkerNo = o.Body.Value<string>("workerNo"), WorkerName = WorkerName(o.Body.Value<string>("workerNo")), StoreName = o.Body.Value<string>("shopName"),
+                    PosNo = o.PosNo, TradeTime = o.Body.Value<string>("finishDate"),
+                };
+            });
+            var pays = data.Orders.Values.Where(o => o.StoreId == call.Terminal.storeId).SelectMany(o => (o.Body["pays"] as JArray ?? []).OfType<JObject>()
+                .Where(p => p.Value<string>("no") == "10").Select(p => new GiftCardPayResponse
+                {
+                    TradeType = "支付", TradeNo = o.Body.Value<string>("tradeNo"), PayNo = p.Value<string>("payNo"), VoucherNo = p.Value<string>("voucherNo"),
+                    CardNo = p.Value<string>("cardNo"), PayAmount = p.Value<decimal>("paidAmount"), TotalAmount = p.Value<decimal>("cardAftAmount"),
+                    WorkerNo = o.Body.Value<string>("workerNo"), WorkerName = o.Body.Value<string>("workerName"), StoreName = o.Body.Value<string>("storeName"),
+                    PosNo = o.PosNo, TradeTime = p.Value<string>("payTime") ?? o.Body.Value<string>("finishDate"),
+                }));
+            var trades = sales.Concat(pays).Where(o => Is(call.Str("tradeNo"), o.TradeNo) && Is(call.Str("voucherNo"), o.VoucherNo)).OrderByDescending(o => o.TradeTime).ToList();
+            var first = trades.FirstOrDefault()?.CopyFrom<GiftCardPayResponse, GiftCardPayResponse>() ?? new GiftCardPayResponse();
+            first.Trades = trades;
+            return first;
         }
 
         #endregion
