@@ -1,7 +1,9 @@
 using DALLALIN.RENRIRA.AndroidBusiness.Apis;
 using DALLALIN.RENRIRA.AndroidCommon;
 using DALLALIN.RENRIRA.AndroidModel;
+using DALLALIN.RENRIRA.AndroidModel.VModels;
 using DALLALIN.RENRIRA.AndroidModel.VModels.Api;
+using VelviNix;
 
 namespace DALLALIN.RENRIRA.AndroidBusiness;
 
@@ -186,5 +188,31 @@ public class MemberBusiness : BaseBusiness
             LogUtil.Error(e, $"查询会员<{memberId}>电子券异常");
         }
         return null;
+    }
+
+    /// <summary>
+    /// 会员卡支付（金额为分）：先校验余额与密码，再支付；支付记一笔线上支付流水，订单保存时引用它
+    /// </summary>
+    public async Task<ScanPayResult> MemberCardPay(MemberCardPayEntity pay, OnLinePayBusTypeEnum busType, string payNo)
+    {
+        var api = new MemberApi();
+        await api.MemberConsume(pay, true);
+        var amount = DecimalUtils.Fen2Yuan((int)pay.TotalAmount);
+        var payMode = OrderBusiness.GetPayMode(BusinessConsts.PAYMODE_CODE_CARD, true);
+        var log = await OnLinePayLogBusiness.Instance.NewPayLog(busType, pay.TradeNo, payNo, payMode, amount, pay.CardNo);
+        MemberTradePayResponse response;
+        try
+        {
+            response = await api.MemberConsume(pay);
+        }
+        catch (Exception e)
+        {
+            await OnLinePayLogBusiness.Instance.SetPayLogStatus(log, OrderStaus.PayFail, e.Message, null);
+            throw;
+        }
+        await OnLinePayLogBusiness.Instance.SetPayLogStatus(log, OrderStaus.PaySuccess, "支付成功", response.VoucherNo);
+        var result = OnLinePayLogBusiness.ToScanPayResult(log, payMode, true, false);
+        result.CardPayResponse = response;
+        return result;
     }
 }

@@ -1,7 +1,8 @@
 // Stand-in for the online-pay provider's SDK (VelviNixApi and its results), which no registry serves.
 // It keeps its own ledger of barcode payments and refunds in this process and answers each call from it:
 // a payment is recorded with its amount and auth code and is paid at once, a query returns what was recorded,
-// and an unknown order is not found (VelviNixException).
+// and an unknown order is not found (VelviNixException). A POS payment above the payer's password-free limit waits
+// for the payer's password (Pay, paying) and stands paid once the payer has had PasswordSeconds to enter it.
 using System.Collections.Concurrent;
 
 namespace VelviNix
@@ -12,6 +13,16 @@ namespace VelviNix
         private static readonly ConcurrentDictionary<string, QueryRefundOrderResult> Refunds = new();
 
         private readonly string _merchantCode;
+
+        /// <summary>
+        /// The payer's password-free limit (fen): a POS payment above it waits for the payer's password.
+        /// </summary>
+        public const int PasswordFreeLimit = 100000;
+
+        /// <summary>
+        /// How long the payer takes to enter the password.
+        /// </summary>
+        public static TimeSpan PasswordSeconds { get; set; } = TimeSpan.FromSeconds(20);
 
         public VelviNixApi(string merchantCode, string rsaPrivateKey, string aesSecret, bool isQuery = false)
         {
@@ -32,7 +43,7 @@ namespace VelviNix
         /// </summary>
         public Task<BarcodePayOrderResult> BarcodePay(string outTradeNo, PayWay payWay, int amount, string notifyUrl, string body, string authCode)
         {
-            return Pay(outTradeNo, amount, body, authCode, OrderStaus.PaySuccess);
+            return Pay(outTradeNo, amount, body, authCode, amount > PasswordFreeLimit ? OrderStaus.Pay : OrderStaus.PaySuccess);
         }
 
         private Task<BarcodePayOrderResult> Pay(string outTradeNo, int amount, string body, string authCode, OrderStaus paid)
@@ -50,14 +61,20 @@ namespace VelviNix
                 body = body,
                 pay_time = DateTime.Now,
                 status = paid,
-                result_msg = "支付成功",
+                result_msg = paid == OrderStaus.Pay ? "用户支付中，需要输入密码" : "支付成功",
             });
             return Task.FromResult(Copy<BarcodePayOrderResult>(payment));
         }
 
         public Task<QueryOrderResult> QueryOrder(string outTradeNo)
         {
-            return Task.FromResult(Copy<QueryOrderResult>(Find(outTradeNo)));
+            var payment = Find(outTradeNo);
+            if (payment.status == OrderStaus.Pay && DateTime.Now - payment.pay_time >= PasswordSeconds)
+            {
+                payment.status = OrderStaus.PaySuccess;
+                payment.result_msg = "支付成功";
+            }
+            return Task.FromResult(Copy<QueryOrderResult>(payment));
         }
 
         /// <summary>
@@ -66,7 +83,12 @@ namespace VelviNix
         public Task<RefundResult> Refund(string outTradeNo, string outRefundNo, int amount)
         {
             var payment = Find(outTradeNo);
-            if (amount > payment.amount)
+            if (payment.status != OrderStaus.PaySuccess && payment.status != OrderStaus.Confirm)
+            {
+                throw new VelviNixException("订单未支付，不能退款");
+            }
+            var refunded = Refunds.Values.Where(o => o.out_trade_no == outTradeNo && o.order_no == payment.order_no).Sum(o => o.amount);
+            if (amount > payment.amount - refunded)
             {
                 throw new VelviNixException("退款金额大于支付金额");
             }

@@ -97,9 +97,9 @@ public class PosReportTests
 
         var trades = (await member.GiftCardTradeQuery(null, null)).Trades;
         var sold = Assert.Single(trades, o => o.TradeNo == sale.TradeNo);
-        Assert.Equal(("售卡", card.CardNo, 100m), (sold.TradeType, sold.CardNo, sold.PayAmount));
+        Assert.Equal(("售卡", card.CardNo, 100m), (sold.TradeType, sold.CardNo, sold.TotalAmount));
         var paid = Assert.Single(trades, o => o.TradeNo == order.TradeNo);
-        Assert.Equal(("支付", card.CardNo, 30m, 70m, "P" + order.Id), (paid.TradeType, paid.CardNo, paid.PayAmount, paid.TotalAmount, paid.PayNo));
+        Assert.Equal(("支付", card.CardNo, 30m, 70m, "P" + order.Id), (paid.TradeType, paid.CardNo, paid.TotalAmount, paid.AftAmount, paid.PayNo));
         // One trade asked for by its voucher number.
         var one = await member.GiftCardTradeQuery("V" + order.Id, null);
         Assert.Equal(order.TradeNo, Assert.Single(one.Trades).TradeNo);

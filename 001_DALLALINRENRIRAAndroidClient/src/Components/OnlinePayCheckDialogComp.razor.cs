@@ -1,5 +1,6 @@
 using BootstrapBlazor.Components;
 using Microsoft.AspNetCore.Components;
+using DALLALIN.RENRIRA.AndroidBusiness;
 using DALLALIN.RENRIRA.AndroidClient.Shared;
 using DALLALIN.RENRIRA.AndroidCommon;
 using DALLALIN.RENRIRA.AndroidModel;
@@ -75,4 +76,35 @@ public partial class OnlinePayCheckDialogComp : BaseDialog<DialogResult>
         PayTypeFun.六合一
     };
 
+    /// <summary>
+    /// 本单（交易号）的线上支付流水
+    /// </summary>
+    protected override async Task OnInitializedAsync()
+    {
+        await base.OnInitializedAsync();
+        Logs = await Invoke(() => OnLinePayLogBusiness.Instance.QueryPayLogs(TradeNo, PayTypeNo)) ?? new List<OnLinePayLog>();
+    }
+
+    /// <summary>
+    /// 查询一笔支付：支付中的付款码支付向支付平台查询；已支付且未被引用的交给调用方（订单用这笔支付）
+    /// </summary>
+    private async Task Check(OnLinePayLog log)
+    {
+        var result = log.PayStatus == 1 || log.PayTypeNo == BusinessConsts.PAYMODE_CODE_CARD
+            ? OnLinePayLogBusiness.ToScanPayResult(log, OrderBusiness.GetPayMode(log.PayTypeNo, true), log.PayStatus == 1, false)
+            : await Invoke(() => OnLinePayLogBusiness.Instance.QueryBarcodePay(log));
+        if (result == null)
+        {
+            return;
+        }
+        if (!result.BusinessSuccessful)
+        {
+            await AlertDialog.ShowErrorMessage($"{VelviNixUtils.ExchangeStatus(log.Status)}：{result.PayMsg}");
+            return;
+        }
+        if (OnCheckSuccessCallback != null && await OnCheckSuccessCallback(result) != null)
+        {
+            log.QuoteStatus = OnlinePayQuoteStatusEnum.Quoted;
+        }
+    }
 }

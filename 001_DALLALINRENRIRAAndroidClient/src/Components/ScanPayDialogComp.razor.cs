@@ -1,6 +1,7 @@
 using BootstrapBlazor.Components;
 using Microsoft.AspNetCore.Components;
 using Microsoft.Extensions.Localization;
+using DALLALIN.RENRIRA.AndroidBusiness;
 using DALLALIN.RENRIRA.AndroidClient.Common;
 using DALLALIN.RENRIRA.AndroidClient.Shared;
 using DALLALIN.RENRIRA.AndroidModel;
@@ -25,6 +26,105 @@ public partial class ScanPayDialogComp : BaseDialog<BootstrapBlazor.Components.D
 	private bool _isShowQueryInfo;
 
     [Inject] private BarcodeReader ScanBarcode { get; set; }
+
+    /// <summary>
+    /// 支付中的结果每隔3秒查一次，查5次
+    /// </summary>
+    public ScanPayDialogComp()
+    {
+        _queryInterval = 3000;
+        _queryTimes = 5;
+    }
+
+    /// <summary>
+    /// 扫码枪的输入交给扫码（付款码）
+    /// </summary>
+    protected override void OnInitialized()
+    {
+        base.OnInitialized();
+        KeyService.RegisterKeyInputCallback(this, ScanBarcode.ReadKeys);
+        ScanBarcode.OnScanCompleted += OnScanCompleted;
+    }
+
+    private void OnScanCompleted(string code)
+    {
+        InvokeAsync(async () =>
+        {
+            AuthCode = code;
+            await Submit();
+            StateHasChanged();
+        });
+    }
+
+    /// <summary>
+    /// 付款码支付：按付款码定支付方式，发起支付；支付中的按间隔查询结果。成功交回支付结果；
+    /// 查完仍不确定的交回调用方待查（订单不能用这笔支付），失败的提示后可重新扫码
+    /// </summary>
+    public override async Task Submit()
+    {
+        if (_isPaying)
+        {
+            return;
+        }
+        var code = AuthCode?.Trim();
+        if (string.IsNullOrEmpty(code))
+        {
+            await AlertDialog.ShowErrorMessage("请扫描或输入付款码");
+            return;
+        }
+        PayMode = BusinessDataCache.Cache.GetPayModeByAuthCode(code);
+        if (PayMode == null)
+        {
+            await AlertDialog.ShowErrorMessage($"付款码[{code}]不正确");
+            AuthCode = string.Empty;
+            return;
+        }
+        _isPaying = true;
+        try
+        {
+            _payNoForOnline = string.IsNullOrEmpty(PayNo) ? await OrderBusiness.Instance.GeneratePayNo() : PayNo;
+            var result = await Invoke(() => OnLinePayLogBusiness.Instance.BarcodePay(BusType, BusNo, _payNoForOnline, PayMode, PayAmount, code));
+            if (result == null)
+            {
+                return;
+            }
+            _leaveTimes = _queryTimes;
+            while (result.IsNeedQuery && _leaveTimes > 0)
+            {
+                _isShowQueryInfo = true;
+                StateHasChanged();
+                await Task.Delay(_queryInterval);
+                _leaveTimes--;
+                result = await Invoke(() => OnLinePayLogBusiness.Instance.QueryBarcodePay(result.OnlinePayLogId)) ?? result;
+            }
+            _isShowQueryInfo = false;
+            if (result.BusinessSuccessful)
+            {
+                if (OnPaySuccessCallback != null)
+                {
+                    await OnPaySuccessCallback(result);
+                }
+                await Close(BootstrapBlazor.Components.DialogResult.Yes);
+                return;
+            }
+            if (OnPayFailedCallback != null)
+            {
+                await OnPayFailedCallback(result);
+            }
+            if (result.IsNeedQuery)
+            {
+                await AlertDialog.ShowErrorMessage($"支付结果未知（{result.PayMsg}），请稍后在“支付查询”中查询");
+                await Close(BootstrapBlazor.Components.DialogResult.No);
+                return;
+            }
+            await AlertDialog.ShowErrorMessage($"支付失败：{result.PayMsg}");
+            AuthCode = string.Empty;
+        }
+        finally
+        {
+            _isPaying = false;
+        }
+    }
 
 	[Parameter] public OnLinePayBusTypeEnum BusType { get; set; }
 
@@ -91,5 +191,6 @@ public partial class ScanPayDialogComp : BaseDialog<BootstrapBlazor.Components.D
 
     public void Dispose()
     {
+        ScanBarcode.OnScanCompleted -= OnScanCompleted;
     }
 }

@@ -24,6 +24,41 @@ namespace DALLALIN.RENRIRA.AndroidModel
         public int PayStatus { get; set; }
 
         /// <summary>
+        /// 业务类型
+        /// </summary>
+        public OnLinePayBusTypeEnum BusType { get; set; }
+
+        /// <summary>
+        /// 业务单号（订单交易号）
+        /// </summary>
+        public string BusNo { get; set; }
+
+        /// <summary>
+        /// 支付金额（元）
+        /// </summary>
+        public decimal PayAmount { get; set; }
+
+        /// <summary>
+        /// 付款码
+        /// </summary>
+        public string AuthCode { get; set; }
+
+        /// <summary>
+        /// 支付平台的支付状态（支付中的为待查的支付）
+        /// </summary>
+        public VelviNix.OrderStaus Status { get; set; }
+
+        /// <summary>
+        /// 支付平台的答复
+        /// </summary>
+        public string PayMsg { get; set; }
+
+        /// <summary>
+        /// 支付时间
+        /// </summary>
+        public string PayTime { get; set; }
+
+        /// <summary>
         /// 支付凭证号
         /// </summary>
         public string VoucherNo { get; set; }

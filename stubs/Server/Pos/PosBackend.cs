@@ -66,6 +66,7 @@ namespace StandIn.Server.Pos
             PosSaleHandlers.Register(backend);
             PosSettingHandlers.Register(backend);
             PosReportHandlers.Register(backend);
+            PosCheckoutHandlers.Register(backend);
             return backend;
         }
 

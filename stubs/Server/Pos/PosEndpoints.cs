@@ -17,6 +17,7 @@ namespace StandIn.Server.Pos
             app.MapPost("/api/upload/zip", new RequestDelegate(backend.HandleUploadAsync));
             Handlers.PosShellHandlers.Map(app, backend);
             Handlers.PosTakeoutDepositHandlers.MapAdmin(app, backend);
+            Handlers.PosCheckoutHandlers.MapAdmin(app, backend);
             return app;
         }
     }

@@ -117,9 +117,9 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Reports
             summaryData = new ReportGiftCardSaleFlowSummary
             {
                 SaleCount = rows.Count(x => x.TradeType == "售卡"),
-                SaleAmount = rows.Where(x => x.TradeType == "售卡").Sum(x => x.PayAmount),
+                SaleAmount = rows.Where(x => x.TradeType == "售卡").Sum(x => x.TotalAmount),
                 PayCount = rows.Count(x => x.TradeType == "支付"),
-                PayAmount = rows.Where(x => x.TradeType == "支付").Sum(x => x.PayAmount),
+                PayAmount = rows.Where(x => x.TradeType == "支付").Sum(x => x.TotalAmount),
             };
             pageCount = (rows.Count + pageSize - 1) / pageSize;
             listData = rows.Skip((pageIndex - 1) * pageSize).Take(pageSize).ToList();

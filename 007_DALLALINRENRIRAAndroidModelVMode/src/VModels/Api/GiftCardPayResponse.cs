@@ -31,14 +31,24 @@ namespace DALLALIN.RENRIRA.AndroidModel.VModels.Api
         public string CardNo { get; set; }
 
         /// <summary>
-        /// 金额
+        /// 卡面号
         /// </summary>
-        public decimal PayAmount { get; set; }
+        public string SurfaceNo { get; set; }
 
         /// <summary>
-        /// 卡余额（支付后）
+        /// 金额（支付金额、售卡实收）
         /// </summary>
         public decimal TotalAmount { get; set; }
+
+        /// <summary>
+        /// 支付前余额
+        /// </summary>
+        public decimal PreAmount { get; set; }
+
+        /// <summary>
+        /// 支付后余额（售卡为卡面额）
+        /// </summary>
+        public decimal AftAmount { get; set; }
 
         /// <summary>
         /// 收银员编码

@@ -5,5 +5,19 @@ namespace DALLALIN.RENRIRA.AndroidModel.VModels.Api
     /// </summary>
     public class MemberSmallChangeRefundResponse
     {
+        /// <summary>
+        /// 退款凭证号
+        /// </summary>
+        public string VoucherNo { get; set; }
+
+        /// <summary>
+        /// 退回的零钱
+        /// </summary>
+        public decimal RefundAmount { get; set; }
+
+        /// <summary>
+        /// 退款后零钱余额
+        /// </summary>
+        public decimal AftAmount { get; set; }
     }
 }

@@ -27,6 +27,10 @@ namespace StandIn.Server.Pos.Handlers
         public List<MemberGiftInfo> gifts { get; set; } = [];
         public List<PlusMemberRechargeScheme> plusSchemes { get; set; } = [];
         /// <summary>
+        /// 电子券（会员的，或凭券号使用的）
+        /// </summary>
+        public List<ElecCoupon> coupons { get; set; } = [];
+        /// <summary>
         /// 会员的计次项目余次
         /// </summary>
         public List<PosTimesItem> timesItems { get; set; } = [];
@@ -42,6 +46,12 @@ namespace StandIn.Server.Pos.Handlers
 
         [JsonIgnore]
         public List<PosUpload> GiftCardSales { get; } = [];
+
+        /// <summary>
+        /// 结账的会员卡、积分、零钱与礼品卡交易（含已退的金额、积分）
+        /// </summary>
+        [JsonIgnore]
+        public List<PosTrade> Trades { get; } = [];
 
         /// <summary>
         /// 积分调整、兑换、计次消费与退次的流水（单号 → 内容）
@@ -117,9 +127,9 @@ namespace StandIn.Server.Pos.Handlers
 
         #region 查找与校验
 
-        private static decimal Dec(PosCall call, string name) => decimal.TryParse(call.Str(name), out var value) ? value : 0;
+        internal static decimal Dec(PosCall call, string name) => decimal.TryParse(call.Str(name), out var value) ? value : 0;
 
-        private static Member Member(PosCall call, string memberId)
+        internal static Member Member(PosCall call, string memberId)
         {
             return call.Data.members.FirstOrDefault(o => !string.IsNullOrEmpty(memberId) && o.Id == memberId) ?? throw new PosApiException("会员不存在");
         }
@@ -127,7 +137,7 @@ namespace StandIn.Server.Pos.Handlers
         /// <summary>
         /// 卡号或卡面号对应的会员与卡
         /// </summary>
-        private static (Member member, MemberCard card) Card(PosCall call, string cardNo)
+        internal static (Member member, MemberCard card) Card(PosCall call, string cardNo)
         {
             foreach (var member in call.Data.members)
             {
@@ -143,7 +153,7 @@ namespace StandIn.Server.Pos.Handlers
         /// <summary>
         /// 可用的卡：挂失、已退卡的卡不能交易
         /// </summary>
-        private static (Member member, MemberCard card) ActiveCard(PosCall call, string cardNo)
+        internal static (Member member, MemberCard card) ActiveCard(PosCall call, string cardNo)
         {
             var found = Card(call, cardNo);
             if (found.card.Status == 1) throw new PosApiException("该卡已挂失");
@@ -151,7 +161,7 @@ namespace StandIn.Server.Pos.Handlers
             return found;
         }
 
-        private static void CheckPassword(PosCall call, Member member, string password)
+        internal static void CheckPassword(PosCall call, Member member, string password)
         {
             call.Data.member.passwords.TryGetValue(member.Id, out var saved);
             if ((saved ?? string.Empty) != (password ?? string.Empty))
@@ -163,7 +173,7 @@ namespace StandIn.Server.Pos.Handlers
         /// <summary>
         /// 会员的储值总额：各张未退卡的卡余额之和
         /// </summary>
-        private static void SumAmount(Member member)
+        internal static void SumAmount(Member member)
         {
             member.TotalAmount = member.CardList?.Where(o => o.Status != 2).Sum(o => o.TotalAmount) ?? 0;
         }
@@ -178,7 +188,7 @@ namespace StandIn.Server.Pos.Handlers
             return copy;
         }
 
-        private static string TradeNo(PosCall call, string prefix) => prefix + DateTime.Now.ToString("yyyyMMddHHmmss") + call.Data.NewId();
+        internal static string TradeNo(PosCall call, string prefix) => prefix + DateTime.Now.ToString("yyyyMMddHHmmss") + call.Data.NewId();
 
         private static void Log(PosCall call, string no, object body)
         {
@@ -481,7 +491,7 @@ namespace StandIn.Server.Pos.Handlers
         /// <summary>
         /// 会员卡充值：按方案算赠送金额与积分，余额加上充值和赠送，记下凭证号供冲正
         /// </summary>
-        private static object Recharge(PosCall call)
+        internal static object Recharge(PosCall call)
         {
             var (member, card) = ActiveCard(call, call.Str("cardNo"));
             var amount = Dec(call, "rechargeAmount");
@@ -604,7 +614,7 @@ namespace StandIn.Server.Pos.Handlers
         /// <summary>
         /// 积分兑换比例：多少积分兑1元（会员设置 integralExchangeRate，没有时100）
         /// </summary>
-        private static decimal ExchangeRate(PosCall call)
+        internal static decimal ExchangeRate(PosCall call)
         {
             var value = call.Data.memberSettings.FirstOrDefault(o => o.SetKey == "integralExchangeRate")?.SetValue;
             return decimal.TryParse(value, out var rate) && rate > 0 ? rate : 100;
@@ -776,7 +786,7 @@ namespace StandIn.Server.Pos.Handlers
         /// <summary>
         /// 卡号或卡面号对应的礼品卡
         /// </summary>
-        private static GiftCard GiftCardOf(PosCall call, string cardNo)
+        internal static GiftCard GiftCardOf(PosCall call, string cardNo)
         {
             return call.Data.member.giftCards.FirstOrDefault(o => !string.IsNullOrEmpty(cardNo) && (o.CardNo == cardNo || o.SurfaceNo == cardNo)) ?? throw new PosApiException($"礼品卡不存在：{cardNo}");
         }

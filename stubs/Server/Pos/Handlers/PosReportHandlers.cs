@@ -273,7 +273,7 @@ namespace StandIn.Server.Pos.Handlers
                 return new GiftCardPayResponse
                 {
                     TradeType = "售卡", TradeNo = o.Body.Value<string>("tradeNo"), VoucherNo = o.ServerId,
-                    CardNo = string.Join("、", items.Select(x => x.CardNo)), PayAmount = o.Body.Value<decimal>("paidAmount"), TotalAmount = items.Sum(x => x.FaceAmount),
+                    CardNo = string.Join("、", items.Select(x => x.CardNo)), TotalAmount = o.Body.Value<decimal>("paidAmount"), AftAmount = items.Sum(x => x.FaceAmount),
                     WorkerNo = o.Body.Value<string>("workerNo"), WorkerName = WorkerName(o.Body.Value<string>("workerNo")), StoreName = o.Body.Value<string>("shopName"),
                     PosNo = o.PosNo, TradeTime = o.Body.Value<string>("finishDate"),
                 };
@@ -282,7 +282,7 @@ namespace StandIn.Server.Pos.Handlers
                 .Where(p => p.Value<string>("no") == "10").Select(p => new GiftCardPayResponse
                 {
                     TradeType = "支付", TradeNo = o.Body.Value<string>("tradeNo"), PayNo = p.Value<string>("payNo"), VoucherNo = p.Value<string>("voucherNo"),
-                    CardNo = p.Value<string>("cardNo"), PayAmount = p.Value<decimal>("paidAmount"), TotalAmount = p.Value<decimal>("cardAftAmount"),
+                    CardNo = p.Value<string>("cardNo"), TotalAmount = p.Value<decimal>("paidAmount"), AftAmount = p.Value<decimal>("cardAftAmount"),
                     WorkerNo = o.Body.Value<string>("workerNo"), WorkerName = o.Body.Value<string>("workerName"), StoreName = o.Body.Value<string>("storeName"),
                     PosNo = o.PosNo, TradeTime = p.Value<string>("payTime") ?? o.Body.Value<string>("finishDate"),
                 }));
