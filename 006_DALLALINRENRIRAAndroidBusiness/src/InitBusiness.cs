@@ -39,6 +39,7 @@ namespace DALLALIN.RENRIRA.AndroidBusiness
                 (ModuleCodes.Make, "做法", 0), (ModuleCodes.Sales, "营业员", 0), (ModuleCodes.WeightRound, "称重取整", 0), (ModuleCodes.PromotionPlan, "促销方案", 0),
                 (ModuleCodes.GiftProduct, "选赠品", 0), (ModuleCodes.NewProduct, "新建商品", 0), (ModuleCodes.AIRecognize, "AI识别", 0), (ModuleCodes.Clear, "清空", 0),
                 (ModuleCodes.Deposit, "寄存", 0), (ModuleCodes.TakeDeposit, "取件", 0),
+                (ModuleCodes.Checkout, "结账", 1), (ModuleCodes.Refund, "退货", 0), (ModuleCodes.ReserveFund, "备用金", 0),
             };
             await GetDb().InsertAllAsync(modules.Select((x, i) => new Module()
             {

@@ -46,6 +46,18 @@ public partial class ScanPayDialogComp : BaseDialog<BootstrapBlazor.Components.D
         ScanBarcode.OnScanCompleted += OnScanCompleted;
     }
 
+    /// <summary>
+    /// 打开时已带付款码（结账时扫到的）：直接支付
+    /// </summary>
+    protected override async Task OnAfterRenderAsync(bool firstRender)
+    {
+        if (firstRender && !string.IsNullOrEmpty(AuthCode))
+        {
+            await Submit();
+            StateHasChanged();
+        }
+    }
+
     private void OnScanCompleted(string code)
     {
         InvokeAsync(async () =>

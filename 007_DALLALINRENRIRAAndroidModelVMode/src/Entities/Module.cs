@@ -62,5 +62,8 @@ namespace DALLALIN.RENRIRA.AndroidModel
         public const string More = "more";
         public const string Deposit = "deposit";
         public const string TakeDeposit = "takeDeposit";
+        public const string Checkout = "checkout";
+        public const string Refund = "refund";
+        public const string ReserveFund = "reserveFund";
     }
 }

@@ -23,5 +23,37 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Cashier
         protected override bool EnabledShortcutKey => true;
 
         string searchText;
+
+        protected override void OnInitialized()
+        {
+            base.OnInitialized();
+            _selectCoupons = new List<ElecCoupon>();
+        }
+
+        /// <summary>
+        /// 选中或取消一张券
+        /// </summary>
+        private async Task Toggle(ElecCoupon coupon)
+        {
+            if (!_selectCoupons.Remove(coupon))
+            {
+                _selectCoupons.Add(coupon);
+            }
+            await OnElecCouponClick.InvokeAsync(coupon);
+        }
+
+        /// <summary>
+        /// 使用选中的券
+        /// </summary>
+        public override async Task Submit()
+        {
+            if (_selectCoupons.Count == 0)
+            {
+                await AlertDialog.ShowErrorMessage("请选择电子券");
+                return;
+            }
+            await OnAcceptClick.InvokeAsync(new TransparentEventArgs(this, _selectCoupons.ToList()));
+            await Close(DialogResult.Yes);
+        }
     }
 }

@@ -34,5 +34,40 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Cashier
         public void Dispose()
         {
         }
+
+        protected override void OnInitialized()
+        {
+            base.OnInitialized();
+            placeHoder = "请输入或扫描电子券的券号";
+            coupon_pay_forbidden_direct_amount = BusinessDataCache.Cache.GlobalConfigBoolValue("coupon_pay_forbidden_direct_amount", false);
+        }
+
+        /// <summary>
+        /// 按券号查询可用的电子券，找到的交回
+        /// </summary>
+        public override async Task Submit()
+        {
+            searchKey = valueText?.Trim();
+            if (string.IsNullOrEmpty(searchKey))
+            {
+                await AlertDialog.ShowErrorMessage("请输入券号");
+                return;
+            }
+            checkd = true;
+            var response = await Invoke(() => new DALLALIN.RENRIRA.AndroidBusiness.Apis.MemberApi().ElecCouponList(orderObject?.MemberId, searchKey, 1, 1, 10));
+            checkd = false;
+            var coupon = response?.list?.FirstOrDefault();
+            if (response != null && coupon == null)
+            {
+                await AlertDialog.ShowErrorMessage($"电子券[{searchKey}]不存在或不可用");
+                return;
+            }
+            if (coupon == null)
+            {
+                return;
+            }
+            await OnAcceptClick.InvokeAsync(new TransparentEventArgs(this, coupon));
+            await Close(DialogResult.Yes);
+        }
     }
 }

@@ -163,6 +163,8 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Cashier
         protected override void RegisterShortcutKey()
         {
             KeyService.RegisterShortcutKey(Android.Views.Keycode.Enter, OnEnter);
+            //结账：数字键盘的“+”（模块设置了快捷键时用设置的）
+            KeyService.RegisterShortcutKey(Android.Views.Keycode.NumpadAdd, Checkout);
             foreach (var hookKey in (BusinessDataCache.Cache.HookKeyItems ?? new List<HookKeyItem>()).FindAll(x => x.Group == HookKeyGroupEnum.Cashier.ToString() && !string.IsNullOrEmpty(x.KeyCode)))
             {
                 // 按键回调不是页面事件，执行后自己刷新页面（挂单数等）
@@ -618,6 +620,15 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Cashier
                 case ModuleCodes.TakeDeposit:
                     await TakeDeposit.Show(AlertDialog);
                     break;
+                case ModuleCodes.Checkout:
+                    await Checkout();
+                    break;
+                case ModuleCodes.Refund:
+                    await Refund();
+                    break;
+                case ModuleCodes.ReserveFund:
+                    await ShowDialog<ReserveFundForm>("备用金", new Dictionary<string, object>());
+                    break;
                 default:
                     await OnItemModule(code);
                     break;
@@ -975,6 +986,70 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Cashier
                             selectedOrderItem = giftItem;
                         }
                         await RefreshOrder();
+                    }) },
+            });
+        }
+
+        /// <summary>
+        /// 上一单的交易号（结账或退货后显示实收、找零）
+        /// </summary>
+        string lastTradeNo;
+
+        /// <summary>
+        /// 结账：有商品时打开结账弹窗，完成后开始新的订单
+        /// </summary>
+        private async Task Checkout()
+        {
+            if (orderObject.Items.Count == 0)
+            {
+                await AlertDialog.ShowErrorMessage("没有商品，不能结账");
+                return;
+            }
+            await AlertDialog.ShowDialog<CheckoutDialog, DialogResult>(new DialogCompOption()
+            {
+                Title = "结账",
+                Size = BootstrapBlazor.Components.Size.ExtraLarge,
+                ComponentParamters = new Dictionary<string, object>()
+                {
+                    { nameof(CheckoutDialog.orderObject), orderObject },
+                    { nameof(CheckoutDialog.OnAcceptClick), EventCallback.Factory.Create<TransparentEventArgs>(this, OnCheckoutFinished) },
+                }
+            });
+            //返回收银页（没有完成）：订单记下了会员与已做的支付
+            if (orderObject.Items.Count > 0)
+            {
+                member = orderObject.Member;
+                ShowTotals();
+            }
+        }
+
+        /// <summary>
+        /// 结账完成：开始新的订单，显示上一单的实收与找零
+        /// </summary>
+        private async Task OnCheckoutFinished(TransparentEventArgs args)
+        {
+            var finished = (OrderObject)args.Data;
+            await NewOrder();
+            lastTradeNo = finished.TradeNo;
+            realPayAmount = finished.Pays.Sum(x => x.InputAmount);
+            changeAmount = finished.ChangeAmount;
+        }
+
+        /// <summary>
+        /// 退货（须有退货权限）：按原单交易号退全部或部分商品
+        /// </summary>
+        private async Task Refund()
+        {
+            if (await Authorize(ModuleKeyCode.REFUND_BUSINESS) == null) return;
+            await ShowDialog<SelectRefundDialog>("退货", new Dictionary<string, object>()
+            {
+                { nameof(SelectRefundDialog.OrderItem), selectedOrderItem },
+                { nameof(SelectRefundDialog.OnAcceptClick), EventCallback.Factory.Create<TransparentEventArgs>(this, e =>
+                    {
+                        var refund = (OrderObject)e.Data;
+                        lastTradeNo = refund.TradeNo;
+                        realPayAmount = refund.PaidAmount;
+                        changeAmount = 0m;
                     }) },
             });
         }

@@ -24,5 +24,24 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Cashier
         public string correctResult { get; set; }
          
         protected override bool EnabledShortcutKey => true;
+
+        protected override void OnParametersSet()
+        {
+            _correctResult = correctResult;
+        }
+
+        /// <summary>
+        /// 验证码与发出的相同才通过
+        /// </summary>
+        public override async Task Submit()
+        {
+            if (string.IsNullOrEmpty(txtValue) || txtValue.Trim() != _correctResult)
+            {
+                await AlertDialog.ShowErrorMessage("验证码不正确");
+                return;
+            }
+            await OnAcceptClick.InvokeAsync(new TransparentEventArgs(this, _mobile));
+            await Close(DialogResult.Yes);
+        }
     }
 }

@@ -1,3 +1,4 @@
+using DALLALIN.RENRIRA.AndroidClient.Components;
 using DALLALIN.RENRIRA.AndroidBusiness;
 
 using DALLALIN.RENRIRA.AndroidClient.Shared;
@@ -25,5 +26,35 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Cashier
         private string cancelKey;
         protected override bool EnabledShortcutKey => true;
         private string changeVipKey;
+
+        protected override void OnInitialized()
+        {
+            base.OnInitialized();
+            cancelKey = "cancel";
+            changeVipKey = "change";
+        }
+
+        /// <summary>
+        /// 给会员充值，充好后交回新的会员
+        /// </summary>
+        private async Task Recharge()
+        {
+            Member recharged = null;
+            await AlertDialog.ShowDialog<VipRechargeDialog, DialogResult>(new DialogCompOption()
+            {
+                Title = "会员充值",
+                ComponentParamters = new Dictionary<string, object>()
+                {
+                    { nameof(VipRechargeDialog.Member), member },
+                    { nameof(VipRechargeDialog.ModuleKeyCode), ModuleKeyCode.CARD_AMOUNT_CHANGE },
+                    { nameof(VipRechargeDialog.OnAcceptClick), EventCallback.Factory.Create<TransparentEventArgs>(this, e => recharged = (Member)e.Data) },
+                }
+            });
+            if (recharged != null)
+            {
+                member = recharged;
+                await Close(new TransparentEventArgs(this, recharged, TransparentAction.Notify));
+            }
+        }
     }
 }

@@ -1,3 +1,4 @@
+using DALLALIN.RENRIRA.AndroidClient.Components;
 using Microsoft.AspNetCore.Components;
 using DALLALIN.RENRIRA.AndroidClient.Shared;
 using BootstrapBlazor.Components;
@@ -23,5 +24,44 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Cashier
         ModuleKeyCode moduleKeyCode;
         [Parameter]
         public ModuleKeyCode ModuleKeyCode { get => moduleKeyCode; set => moduleKeyCode = value; }
+
+        MemberCard card;
+
+        protected override void OnParametersSet()
+        {
+            card = member?.DefaultCard ?? member?.CardList?.FirstOrDefault(x => x.Status == 0);
+        }
+
+        /// <summary>
+        /// 充值（须有充值的权限）：储值卡充值办好后，重新查询会员交回
+        /// </summary>
+        public override async Task Submit()
+        {
+            var auth = await AuthDialogComp.Authorize(AlertDialog, moduleKeyCode);
+            if (auth == null)
+            {
+                return;
+            }
+            var result = await AlertDialog.ShowDialog<DALLALIN.RENRIRA.AndroidClient.Pages.Member.CardRechargeDialog, DialogResult>(new DialogCompOption()
+            {
+                Title = "储值卡充值",
+                ComponentParamters = new Dictionary<string, object>()
+                {
+                    { "Member", member },
+                    { "Card", card },
+                    { "Auth", auth },
+                }
+            });
+            if (result != DialogResult.Yes)
+            {
+                return;
+            }
+            var reloaded = await Invoke(() => MemberBusiness.Instance.ReloadMember(member.Id));
+            if (reloaded != null)
+            {
+                await OnAcceptClick.InvokeAsync(new TransparentEventArgs(this, reloaded));
+            }
+            await Close(DialogResult.Yes);
+        }
     }
 }
