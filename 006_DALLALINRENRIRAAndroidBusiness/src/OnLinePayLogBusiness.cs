@@ -57,6 +57,15 @@ public class OnLinePayLogBusiness : BaseBusiness
     }
 
     /// <summary>
+    /// 付款码支付的支付方式（支付宝、微信、云闪付、扫码支付、数字人民币、翼支付）
+    /// </summary>
+    public static bool IsBarcodePayMode(string payModeNo)
+    {
+        return payModeNo == BusinessConsts.PAYMODE_CODE_ALIPAY || payModeNo == BusinessConsts.PAYMODE_CODE_WEIXIN || payModeNo == BusinessConsts.PAYMODE_CODE_YUNSHANFU
+            || payModeNo == BusinessConsts.PAYMODE_CODE_SCANPAY || payModeNo == BusinessConsts.PAYMODE_CODE_SZHB || payModeNo == BusinessConsts.PAYMODE_CODE_YZF;
+    }
+
+    /// <summary>
     /// 记一笔线上支付流水（发起支付前），状态为支付中
     /// </summary>
     public async Task<OnLinePayLog> NewPayLog(OnLinePayBusTypeEnum busType, string busNo, string payNo, PayMode payMode, decimal amount, string authCode)

@@ -299,6 +299,8 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Cashier
                             { nameof(PointPayForm.OnAcceptButtonClick), EventCallback.Factory.Create<TransparentEventArgs>(this, e =>
                                 {
                                     var response = (MemberPointPayResponse)e.Data;
+                                    //积分支付后的积分是本单积分的起点
+                                    orderObject.PrePoint = response.AftPoint;
                                     orderBusiness.AddPay(orderObject, mode, response.Amount, response.Amount, p =>
                                     {
                                         p.CardNo = response.CardNo;

@@ -1031,7 +1031,7 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Cashier
             var finished = (OrderObject)args.Data;
             await NewOrder();
             lastTradeNo = finished.TradeNo;
-            realPayAmount = finished.Pays.Sum(x => x.InputAmount);
+            realPayAmount = finished.Pays.FindAll(x => x.No != BusinessConsts.PAYMODE_CODE_MALING).Sum(x => x.InputAmount);
             changeAmount = finished.ChangeAmount;
         }
 

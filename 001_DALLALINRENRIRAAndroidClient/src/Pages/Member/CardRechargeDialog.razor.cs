@@ -110,6 +110,31 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Member
                 await AlertDialog.ShowErrorMessage("请选择付款方式");
                 return;
             }
+            //付款码支付的先收款（扫码支付），收到后再充值
+            ScanPayResult scanPay = null;
+            if (!freeFlag && OnLinePayLogBusiness.IsBarcodePayMode(payMode.No))
+            {
+                await AlertDialog.ShowDialog<ScanPayDialogComp, DialogResult>(new DialogCompOption()
+                {
+                    Title = "扫码支付",
+                    ComponentParamters = new Dictionary<string, object>()
+                    {
+                        { nameof(ScanPayDialogComp.BusType), OnLinePayBusTypeEnum.Org },
+                        { nameof(ScanPayDialogComp.BusNo), busNo },
+                        { nameof(ScanPayDialogComp.PayAmount), rechargeAmount },
+                        { nameof(ScanPayDialogComp.OnPaySuccessCallback), new Func<ScanPayResult, Task<OnlinePayQuoteVModel>>(r =>
+                            {
+                                scanPay = r;
+                                return Task.FromResult(new OnlinePayQuoteVModel() { OnlinePayLogId = r.OnlinePayLogId, QuoteTradeNo = busNo, QuotePayNo = r.PayNo });
+                            }) },
+                    }
+                });
+                if (scanPay == null)
+                {
+                    return;
+                }
+                payMode = scanPay.PayMode;
+            }
             var request = new MemberCardRechargeRequest
             {
                 TradeNo = busNo,
@@ -133,6 +158,10 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Member
             }
             response.TradeNo ??= busNo;
             var order = await MemberBusiness.Instance.SaveCardRechargeOrder(response, request.ActualAmount, payMode, description);
+            if (scanPay != null)
+            {
+                await OnLinePayLogBusiness.Instance.UpdatePayLogQuoteStatus(scanPay.PayNo, scanPay.ThirdPayNo, OnlinePayQuoteStatusEnum.Quoted, busNo, scanPay.PayNo);
+            }
             await PrintHelper.PrintVipRechargeTicket(PrintTicketEnum.会员卡充值, order);
             await Close(DialogResult.Yes);
         }

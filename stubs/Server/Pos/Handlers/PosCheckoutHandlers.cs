@@ -10,6 +10,7 @@ using DALLALIN.RENRIRA.AndroidModel.VModels.Api;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Routing;
+using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 
 namespace StandIn.Server.Pos.Handlers
@@ -65,21 +66,22 @@ namespace StandIn.Server.Pos.Handlers
             {
                 lock (backend.SyncRoot)
                 {
-                    return Results.Json(backend.Data.Orders.Values.Select(o => new
+                    var orders = backend.Data.Orders.Values.Select(o => new
                     {
                         o.ServerId,
                         o.Time,
-                        tradeNo = o.Body["tradeNo"],
-                        orgTradeNo = o.Body["orgTradeNo"],
-                        orderStatus = o.Body["orderStatus"],
-                        receivableAmount = o.Body["receivableAmount"],
-                        paidAmount = o.Body["paidAmount"],
-                        changeAmount = o.Body["changeAmount"],
-                        malingAmount = o.Body["malingAmount"],
-                        memberNo = o.Body["memberNo"],
+                        tradeNo = o.Body["tradeNo"]?.ToString(),
+                        orgTradeNo = o.Body["orgTradeNo"]?.ToString(),
+                        orderStatus = o.Body["orderStatus"]?.ToString(),
+                        receivableAmount = o.Body["receivableAmount"]?.ToString(),
+                        paidAmount = o.Body["paidAmount"]?.ToString(),
+                        changeAmount = o.Body["changeAmount"]?.ToString(),
+                        malingAmount = o.Body["malingAmount"]?.ToString(),
+                        memberNo = o.Body["memberNo"]?.ToString(),
                         items = (o.Body["items"] as JArray)?.Select(i => $"{i["productName"]} x{i["quantity"]} = {i["totalReceivableAmount"]}"),
                         pays = (o.Body["pays"] as JArray)?.Select(p => $"{p["name"]} {p["paidAmount"]}"),
-                    }).ToList());
+                    }).ToList();
+                    return Results.Text(JsonConvert.SerializeObject(orders, Formatting.Indented), "application/json; charset=utf-8");
                 }
             });
         }
