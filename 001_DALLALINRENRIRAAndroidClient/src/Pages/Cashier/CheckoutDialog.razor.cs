@@ -565,9 +565,18 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Cashier
             {
                 return;
             }
-            if (result.Action == TransparentAction.Notify)
+            if (result.Action == TransparentAction.Accept && Equals(result.Data, VipDetailInfo.rechargeKey))
             {
-                SetMember((DALLALIN.RENRIRA.AndroidModel.Member)result.Data);
+                await AlertDialog.ShowDialog<VipRechargeDialog, DialogResult>(new DialogCompOption()
+                {
+                    Title = "会员充值",
+                    ComponentParamters = new Dictionary<string, object>()
+                    {
+                        { nameof(VipRechargeDialog.Member), member },
+                        { nameof(VipRechargeDialog.ModuleKeyCode), ModuleKeyCode.CARD_AMOUNT_CHANGE },
+                        { nameof(VipRechargeDialog.OnAcceptClick), EventCallback.Factory.Create<TransparentEventArgs>(this, e => SetMember((DALLALIN.RENRIRA.AndroidModel.Member)e.Data)) },
+                    }
+                });
                 return;
             }
             var memberPayNos = new[] { BusinessConsts.PAYMODE_CODE_CARD, BusinessConsts.PAYMODE_CODE_POINTPAY, BusinessConsts.PAYMODE_CODE_MEMBER_SMALL_CHANGE };

@@ -1000,6 +1000,11 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Cashier
         /// </summary>
         private async Task Checkout()
         {
+            //快捷键“+”按在搜索框里时也进了搜索框
+            if (SearchText?.Trim() == "+")
+            {
+                ClearSearchText();
+            }
             if (orderObject.Items.Count == 0)
             {
                 await AlertDialog.ShowErrorMessage("没有商品，不能结账");
@@ -1015,6 +1020,10 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Cashier
                     { nameof(CheckoutDialog.OnAcceptClick), EventCallback.Factory.Create<TransparentEventArgs>(this, OnCheckoutFinished) },
                 }
             });
+            if (SearchText?.Trim() == "+")
+            {
+                ClearSearchText();
+            }
             //返回收银页（没有完成）：订单记下了会员与已做的支付
             if (orderObject.Items.Count > 0)
             {

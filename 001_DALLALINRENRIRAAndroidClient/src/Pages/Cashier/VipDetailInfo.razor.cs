@@ -35,26 +35,16 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Cashier
         }
 
         /// <summary>
-        /// 给会员充值，充好后交回新的会员
+        /// 充值：交给调用方打开会员充值（少叠一层弹窗）
         /// </summary>
-        private async Task Recharge()
+        private Task Recharge()
         {
-            Member recharged = null;
-            await AlertDialog.ShowDialog<VipRechargeDialog, DialogResult>(new DialogCompOption()
-            {
-                Title = "会员充值",
-                ComponentParamters = new Dictionary<string, object>()
-                {
-                    { nameof(VipRechargeDialog.Member), member },
-                    { nameof(VipRechargeDialog.ModuleKeyCode), ModuleKeyCode.CARD_AMOUNT_CHANGE },
-                    { nameof(VipRechargeDialog.OnAcceptClick), EventCallback.Factory.Create<TransparentEventArgs>(this, e => recharged = (Member)e.Data) },
-                }
-            });
-            if (recharged != null)
-            {
-                member = recharged;
-                await Close(new TransparentEventArgs(this, recharged, TransparentAction.Notify));
-            }
+            return Close(new TransparentEventArgs(this, rechargeKey, TransparentAction.Accept));
         }
+
+        /// <summary>
+        /// 充值交回的数据
+        /// </summary>
+        public const string rechargeKey = "recharge";
     }
 }

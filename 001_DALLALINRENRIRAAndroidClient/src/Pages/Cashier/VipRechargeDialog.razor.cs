@@ -33,25 +33,14 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Cashier
         }
 
         /// <summary>
-        /// 充值（须有充值的权限）：储值卡充值办好后，重新查询会员交回
+        /// 充值：按模块打开储值卡充值或计次充值，办好后重新查询会员交回
         /// </summary>
         public override async Task Submit()
         {
-            var auth = await AuthDialogComp.Authorize(AlertDialog, moduleKeyCode);
-            if (auth == null)
-            {
-                return;
-            }
-            var result = await AlertDialog.ShowDialog<DALLALIN.RENRIRA.AndroidClient.Pages.Member.CardRechargeDialog, DialogResult>(new DialogCompOption()
-            {
-                Title = "储值卡充值",
-                ComponentParamters = new Dictionary<string, object>()
-                {
-                    { "Member", member },
-                    { "Card", card },
-                    { "Auth", auth },
-                }
-            });
+            var parameters = new Dictionary<string, object>() { { "Member", member }, { "Card", card } };
+            var result = moduleKeyCode == ModuleKeyCode.MEMBER_TIMES_RECHARGE
+                ? await AlertDialog.ShowDialog<DALLALIN.RENRIRA.AndroidClient.Pages.Member.MemberRechargeTimesDialog, DialogResult>(new DialogCompOption() { Title = "计次充值", ComponentParamters = parameters })
+                : await AlertDialog.ShowDialog<DALLALIN.RENRIRA.AndroidClient.Pages.Member.CardRechargeDialog, DialogResult>(new DialogCompOption() { Title = "储值卡充值", ComponentParamters = parameters });
             if (result != DialogResult.Yes)
             {
                 return;
