@@ -3,6 +3,7 @@ using Android.Runtime;
 using DALLALIN.RENRIRA.AndroidBusiness;
 using DALLALIN.RENRIRA.AndroidBusiness.Apis;
 using DALLALIN.RENRIRA.AndroidBusiness.Tasks;
+using DALLALIN.RENRIRA.AndroidCommon;
 using DALLALIN.RENRIRA.AndroidModel;
 using DALLALIN.RENRIRA.AndroidModel.DataModels;
 using DALLALIN.RENRIRA.AndroidModel.VModels.Api;
@@ -63,10 +64,13 @@ public class PosCheckoutTests
             AlignLeftCommand = "27,97,48", AlignCenterCommand = "27,97,49", DoubleHeightCommand = "27,33,16", DoubleWidthHeightCommand = "27,33,48",
             FeedBackCommand = "27,101,n", CashboxCommand = "27,112,0,48,192",
         });
+        // 别的测试留下的打印小票（如不在的 USB 打印机）不算
+        await BusinessDataCache.Cache.Execute("DELETE FROM pos_printer_ticket");
         await BusinessDataCache.Cache.InsertOrReplace(new PrinterTicket { Id = "checkout-sell", PrintTicket = nameof(PrintTicketEnum.Sell), PrinterId = "checkout-printer", Copies = 1 });
+        await BusinessDataCache.Cache.UpdateCache<PrinterItem>();
         await BusinessDataCache.Cache.UpdateCache<PrinterTicket>();
         // 结账单模板：第5个区域（下标4）是商品循环；7、9 是会员区域，8 是礼品卡区域
-        await BusinessDataCache.Cache.SaveConfig("GroupPrintTemplate", "Sell_通用模版_80", """
+        await BusinessDataCache.Cache.SaveConfig(BusinessConsts.PrintTemplate.GroupPrintTemplate, $"Print_{PrintTicketEnum.Sell.ToStr()}_{BusinessConsts.TenantId}_80", """
             {"Template":{"PrintAreas":[
              {"SortIndex":1,"Items":[{"ItemCode":"OrderNo","Title":"交易号","CutType":"ChangeLine","NewLine":true,"Width":42}]},
              {"SortIndex":2,"Items":[]},{"SortIndex":3,"Items":[]},{"SortIndex":4,"Items":[]},
