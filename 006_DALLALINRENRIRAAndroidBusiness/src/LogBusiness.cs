@@ -96,6 +96,50 @@ public class LogBusiness : BaseBusiness
     }
 
     /// <summary>
+    /// 操作日志报表：时间在日期内，按操作员、模块、行为筛选；summary 时按操作员、模块、行为汇总次数与金额，
+    /// 否则为日志明细，新的在前
+    /// </summary>
+    public Task<List<T>> QueryLog<T>(DateTime beginTime, DateTime endTime, string workerNo, ModuleKeyCode? module, LogAction? action, bool summary, int pageIndex, int pageSize) where T : new()
+    {
+        var (sql, args) = LogSql(beginTime, endTime, workerNo, module, action, summary);
+        return Query<T>(sql + (summary ? " order by quantity desc" : " order by createDate desc"), pageIndex, pageSize, args.ToArray());
+    }
+
+    /// <summary>
+    /// 操作日志报表的行数（分页用）
+    /// </summary>
+    public Task<int> CountLog(DateTime beginTime, DateTime endTime, string workerNo, ModuleKeyCode? module, LogAction? action, bool summary)
+    {
+        var (sql, args) = LogSql(beginTime, endTime, workerNo, module, action, summary);
+        return ExecuteScalar<int>($"select count(1) from ({sql})", args.ToArray());
+    }
+
+    private static (string, List<object>) LogSql(DateTime beginTime, DateTime endTime, string workerNo, ModuleKeyCode? module, LogAction? action, bool summary)
+    {
+        var sql = summary
+            ? "select workerNo, workerName, module, action, count(1) as quantity, round(sum(amount), 2) as amount from pos_log"
+            : "select * from pos_log";
+        sql += " where createDate >= ? and createDate <= ?";
+        var args = new List<object> { beginTime.ToString("yyyy-MM-dd 00:00:00"), endTime.ToString("yyyy-MM-dd 23:59:59") };
+        if (!string.IsNullOrEmpty(workerNo))
+        {
+            sql += " and workerNo = ?";
+            args.Add(workerNo);
+        }
+        if (module != null)
+        {
+            sql += " and module = ?";
+            args.Add((int)module);
+        }
+        if (action != null)
+        {
+            sql += " and action = ?";
+            args.Add((int)action);
+        }
+        return (summary ? sql + " group by workerNo, module, action" : sql, args);
+    }
+
+    /// <summary>
     /// 保存日志的上传结果
     /// </summary>
     public Task<int> UpdateLogSyncStatus(List<Log> logList)

@@ -1,3 +1,4 @@
+
 namespace DALLALIN.RENRIRA.AndroidClient.Business
 {
     /// <summary>
@@ -5,5 +6,24 @@ namespace DALLALIN.RENRIRA.AndroidClient.Business
     /// </summary>
     public class BusinessDayReportPayItem
     {
+        /// <summary>
+        /// 支付方式编码
+        /// </summary>
+        public string PayModeNo { get; set; }
+
+        /// <summary>
+        /// 支付方式
+        /// </summary>
+        public string PayModeName { get; set; }
+
+        /// <summary>
+        /// 笔数
+        /// </summary>
+        public decimal Quantity { get; set; }
+
+        /// <summary>
+        /// 金额
+        /// </summary>
+        public decimal Amount { get; set; }
     }
 }

@@ -24,4 +24,16 @@ public partial class DatePickerComp : BaseComponent
 	[Parameter] public bool IsDisabled { get; set; }
 
     private string Disabled => IsDisabled ? "disabled" : "";
+
+	/// <summary>
+	/// 选中日期后通知调用方（清空的日期不通知）
+	/// </summary>
+	private async Task OnChange(ChangeEventArgs e)
+	{
+		if (DateTime.TryParse(e.Value?.ToString(), out var date))
+		{
+			Value = date;
+			await ValueChanged.InvokeAsync(date);
+		}
+	}
 }

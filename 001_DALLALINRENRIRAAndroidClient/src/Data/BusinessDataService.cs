@@ -1,5 +1,6 @@
 using BootstrapBlazor.Components;
 using DALLALIN.RENRIRA.AndroidBusiness;
+using DALLALIN.RENRIRA.AndroidBusiness.ReportBusiness;
 using DALLALIN.RENRIRA.AndroidModel;
 using DALLALIN.RENRIRA.AndroidModel.Options;
 
@@ -84,6 +85,88 @@ public class BusinessDataService
     /// 当前员工可否查看进价（成本）
     /// </summary>
     public bool HasPurPriceAuth() => BusinessDataCache.Cache.WorkerPriceAuth("purprice", "view", "price");
+
+    #endregion
+
+    #region 销售报表
+
+    /// <summary>
+    /// 支付方式（值为编码），首项为全部（值为空）
+    /// </summary>
+    public List<SelectedItem> GetPayModes()
+    {
+        var payModes = BusinessDataCache.Cache.PayTypes ?? new List<PayMode>();
+        return payModes.Select(x => new SelectedItem(x.No, x.Name)).Prepend(new SelectedItem("", "全部支付方式")).ToList();
+    }
+
+    /// <summary>
+    /// 供应商，首项为全部（值为空）
+    /// </summary>
+    public List<SelectedItem> GetSuppliers()
+    {
+        var suppliers = BusinessDataCache.Cache.Suppliers ?? new List<Supplier>();
+        return suppliers.Select(x => new SelectedItem(x.Id, x.Name)).Prepend(new SelectedItem("", "全部供应商")).ToList();
+    }
+
+    /// <summary>
+    /// 订单来源，"4"为全部
+    /// </summary>
+    public List<SelectedItem> GetOrderSources() => [new("4", "全部来源"), new("0", "收银机"), new("1", "微店"), new("2", "团购")];
+
+    /// <summary>
+    /// 订单状态：0 正常，1 作废
+    /// </summary>
+    public List<SelectedItem> GetOrderStatuses() => [new("0", "正常"), new("1", "作废")];
+
+    /// <summary>
+    /// 操作日志的操作（值为枚举名），首项为全部（值为"0"）
+    /// </summary>
+    public List<SelectedItem> GetLogActions() => EnumItems<LogAction>("全部操作");
+
+    /// <summary>
+    /// 操作日志的模块（值为枚举名），首项为全部（值为"0"）
+    /// </summary>
+    public List<SelectedItem> GetLogModules() => EnumItems<ModuleKeyCode>("全部模块");
+
+    private static List<SelectedItem> EnumItems<TEnum>(string all) where TEnum : struct, Enum
+    {
+        return Enum.GetNames<TEnum>().Distinct().Select(x => new SelectedItem(x, x)).Prepend(new SelectedItem("0", all)).ToList();
+    }
+
+    /// <summary>
+    /// 枚举的筛选值（枚举名）；全部为 null
+    /// </summary>
+    public static TEnum? EnumFilter<TEnum>(string value) where TEnum : struct, Enum => Filter(value) == null ? null : Enum.Parse<TEnum>(value);
+
+    /// <summary>
+    /// 筛选值：空或"0"为全部（不筛选）
+    /// </summary>
+    public static string Filter(string value) => string.IsNullOrEmpty(value) || value == "0" ? null : value;
+
+    /// <summary>
+    /// 订单的条件：日期、收银员、支付方式、来源（"4"为全部）与状态（"1"为作废）
+    /// </summary>
+    public static SaleReportParam OrderParam(DateTime beginTime, DateTime endTime, string cashier, string postWay, string orderSource, string orderStatus) => new()
+    {
+        BeginTime = beginTime,
+        EndTime = endTime,
+        WorkerNo = Filter(cashier),
+        PayModeNo = Filter(postWay),
+        OrderSource = string.IsNullOrEmpty(orderSource) || orderSource == "4" ? null : (OrderSource)int.Parse(orderSource),
+        Invalid = orderStatus == "1",
+    };
+
+    /// <summary>
+    /// 销售汇总的一页、合计行与页数
+    /// </summary>
+    public async Task<(List<T> rows, T sum, int pageCount)> SaleSummary<T>(SaleReportParam param, SaleSummaryType type, int pageIndex, int pageSize) where T : new()
+    {
+        var business = SaleReportBusiness.Instance;
+        var rows = await business.QuerySaleSummary<T>(param, type, pageIndex, pageSize);
+        var sum = (await business.QuerySaleSummary<T>(param, SaleSummaryType.None)).FirstOrDefault() ?? new T();
+        var count = await business.CountSaleSummary(param, type);
+        return (rows, sum, (count + pageSize - 1) / pageSize);
+    }
 
     #endregion
 }

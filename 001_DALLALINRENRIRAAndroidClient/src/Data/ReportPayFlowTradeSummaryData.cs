@@ -1,3 +1,4 @@
+
 namespace DALLALIN.RENRIRA.AndroidClient.Data
 {
     /// <summary>
@@ -5,5 +6,14 @@ namespace DALLALIN.RENRIRA.AndroidClient.Data
     /// </summary>
     public class ReportPayFlowTradeSummaryData
     {
+        /// <summary>
+        /// 笔数
+        /// </summary>
+        public int Quantity { get; set; }
+
+        /// <summary>
+        /// 金额
+        /// </summary>
+        public decimal Amount { get; set; }
     }
 }

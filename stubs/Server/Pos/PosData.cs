@@ -29,6 +29,10 @@ namespace StandIn.Server.Pos
         public List<ProductSpec> productSpecs { get; set; } = [];
         public List<ProductCode> productCodes { get; set; } = [];
         public List<ProductContact> productContacts { get; set; } = [];
+        /// <summary>
+        /// 商品的供应商（商品编号 → 供应商编号），门店商品带出
+        /// </summary>
+        public Dictionary<string, string> productSuppliers { get; set; } = [];
         public List<ProductPlus> productPlus { get; set; } = [];
         public List<Member> members { get; set; } = [];
         public List<MemberLevel> memberLevels { get; set; } = [];
@@ -236,6 +240,7 @@ namespace StandIn.Server.Pos
                     TenantId = tenant.id,
                     ProductId = spec.ProductId,
                     SpecId = spec.Id,
+                    SupplierId = productSuppliers.GetValueOrDefault(spec.ProductId),
                     Status = product?.Status ?? 1,
                     StockFlag = 1,
                     ForeDiscount = 1,

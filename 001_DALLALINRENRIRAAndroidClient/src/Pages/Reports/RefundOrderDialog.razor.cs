@@ -10,6 +10,7 @@ using DALLALIN.RENRIRA.AndroidModel;
 using DALLALIN.RENRIRA.AndroidModel.DataModels;
 using System.Collections.Generic;
 using System.Data.Common;
+using System.Threading.Tasks;
 
 namespace DALLALIN.RENRIRA.AndroidClient.Pages.Reports
 {
@@ -95,6 +96,53 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Reports
         /// </summary>
         [Inject]
         private NavigationManager navigationManager { get; set; } = null!;
+
+        [Inject]
+        private ToastService ToastService { get; set; } = null!;
+
+        /// <summary>
+        /// 订单只有单头时，从本机读出明细、支付与促销
+        /// </summary>
+        protected override async Task OnInitializedAsync()
+        {
+            await base.OnInitializedAsync();
+            if (Order != null && Order.Items == null)
+            {
+                Order = await Invoke(() => OrderBusiness.Instance.BuilderOrderObject(Order.Id)) ?? Order;
+            }
+        }
+        #endregion
+
+        #region 补打
+        /// <summary>
+        /// 补打结账单（补打不开钱箱）
+        /// </summary>
+        private async Task RePrint()
+        {
+            if (await PrintOrder(AlertDialog, Order))
+            {
+                await ToastService.Success("补打", $"小票{Order.TradeNo}已发送到打印机");
+            }
+        }
+
+        /// <summary>
+        /// 补打一张读出明细的订单；没有结账单打印机时提示
+        /// </summary>
+        internal static async Task<bool> PrintOrder(Common.AlertDialog alertDialog, OrderObject order)
+        {
+            if (order?.Items == null)
+            {
+                return false;
+            }
+            if ((PrintHelper.GetPrinterTicket(PrintTicketEnum.Sell)?.Count ?? 0) == 0)
+            {
+                await alertDialog.ShowErrorMessage("没有设置结账单打印机");
+                return false;
+            }
+            order.RePrint = true;
+            await PrintHelper.PrintCheckoutTicket(PrintTicketEnum.Sell, order);
+            return true;
+        }
         #endregion
     }
 }

@@ -1,11 +1,13 @@
 using BootstrapBlazor.Components;
 using Microsoft.AspNetCore.Components;
+using DALLALIN.RENRIRA.AndroidBusiness.ReportBusiness;
 using DALLALIN.RENRIRA.AndroidClient.Business;
 using DALLALIN.RENRIRA.AndroidClient.Data;
 using DALLALIN.RENRIRA.AndroidClient.Shared;
 using DALLALIN.RENRIRA.AndroidModel.VModels.Api;
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading.Tasks;
 
 namespace DALLALIN.RENRIRA.AndroidClient.Pages.Reports
@@ -118,15 +120,52 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Reports
 		[Inject]
 		private BusinessDataService BusinessDataService { get; set; }
 		/// <summary>
-		/// BasePage does all of the initialization. The filters start as postWay "0", orderSource
-		/// "4", orderStatus "0" and cashier "0". All sums and counts start at 0, and the selection
-		/// and result lists start null.
+		/// The filters start as postWay "0", orderSource "4", orderStatus "0" and cashier "0", all of
+		/// them meaning every order. After the base initialization the selection lists are filled
+		/// and today's report loads.
 		/// </summary>
 		protected override async Task OnInitializedAsync()
 		{
-			// beginTime and endTime are separate DateTime.Now reads, so the initial range spans
-			// only the few ticks between them. This page adds no setup beyond the base call.
+			// beginTime and endTime are separate DateTime.Now reads; the query takes whole days.
 			await base.OnInitializedAsync();
+			cashiers = await BusinessDataService.GetWorkers();
+			postWays = BusinessDataService.GetPayModes();
+			orderSources = BusinessDataService.GetOrderSources();
+			orderStatuses = BusinessDataService.GetOrderStatuses();
+			await Search();
+		}
+
+		private Task SetDates((DateTime, DateTime) range)
+		{
+			(beginTime, endTime) = range;
+			return Search();
+		}
+
+		/// <summary>
+		/// 按类别、支付方式与优惠方式统计本机的订单，合计由各行相加
+		/// </summary>
+		private async Task Search()
+		{
+			isLoading = true;
+			var param = BusinessDataService.OrderParam(beginTime, endTime, cashier, postWay, orderSource, orderStatus);
+			param.TradeNo = tradeNo?.Trim();
+			var business = SaleReportBusiness.Instance;
+			var total = await Invoke(async () =>
+			{
+				categoryItems = await business.QuerySaleSummary<BusinessDayReportCategoryItem>(param, SaleSummaryType.Category);
+				payItems = await business.QueryPaySummary<BusinessDayReportPayItem>(param);
+				discountItems = await business.QueryDiscountSummary<BusinessDayReportDiscountItem>(param);
+				return await business.QueryOrdersTotal<SaleProductSaleSummaryData>(param);
+			}) ?? new SaleProductSaleSummaryData();
+			categoryQuantitySum = categoryItems?.Sum(x => x.Quantity) ?? 0;
+			categoryAmountSum = categoryItems?.Sum(x => x.ReceivableAmount) ?? 0;
+			payQuantitySum = payItems?.Sum(x => x.Quantity) ?? 0;
+			payAmountSum = payItems?.Sum(x => x.Amount) ?? 0;
+			discountQuantitySum = discountItems?.Sum(x => x.Quantity) ?? 0;
+			discountAmountSum = discountItems?.Sum(x => x.Amount) ?? 0;
+			totalOrderCount = (int)total.Quantity;
+			totalOrderAmount = total.ReceivableAmount;
+			isLoading = false;
 		}
 		#endregion
 	}

@@ -1,8 +1,10 @@
 using BootstrapBlazor.Components;
 using Microsoft.AspNetCore.Components;
+using DALLALIN.RENRIRA.AndroidBusiness;
 using DALLALIN.RENRIRA.AndroidClient.Business;
 using DALLALIN.RENRIRA.AndroidClient.Data;
 using DALLALIN.RENRIRA.AndroidClient.Shared;
+using DALLALIN.RENRIRA.AndroidModel;
 using DALLALIN.RENRIRA.AndroidModel.VModels.Api;
 using System;
 using System.Collections.Generic;
@@ -80,11 +82,46 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Reports
         /// <returns></returns>
         protected override async Task OnInitializedAsync()
         {
-            // BaseComponent does all of the initialization. The action, worker and module filters
+            // After the base initialization the option lists fill and the first page loads. The action, worker and module filters
             // all start at "0", and their option lists start null until filled. listData is null
             // until loaded, and paging starts at page 1 with 20 rows per page. beginTime and
             // endTime are separate DateTime.Now reads and may differ by a few ticks.
             await base.OnInitializedAsync();
+            allWorkers = await BusinessDataService.GetWorkers();
+            allModules = BusinessDataService.GetLogModules();
+            allFuncs = BusinessDataService.GetLogActions();
+            pageSize = Consts.DEFAULT_PAGESIZE;
+            await Search();
+        }
+
+        private Task SetDates((DateTime, DateTime) range)
+        {
+            (beginTime, endTime) = range;
+            return Search();
+        }
+
+        private Task Search() => GoPage(1);
+
+        /// <summary>
+        /// 查一页本机的操作日志（明细，新的在前）
+        /// </summary>
+        private async Task GoPage(int index)
+        {
+            pageIndex = index;
+            isLoading = true;
+            var workerNo = BusinessDataService.Filter(worker);
+            var moduleCode = BusinessDataService.EnumFilter<ModuleKeyCode>(module);
+            var logAction = BusinessDataService.EnumFilter<LogAction>(action);
+            var count = await Invoke(async () =>
+            {
+                listData = await LogBusiness.Instance.QueryLog<ReportOperationLogSummaryDetail>(beginTime, endTime, workerNo, moduleCode, logAction, false, pageIndex, pageSize);
+                return await LogBusiness.Instance.CountLog(beginTime, endTime, workerNo, moduleCode, logAction, false);
+            });
+            listData ??= new List<ReportOperationLogSummaryDetail>();
+            pageCount = (count + pageSize - 1) / pageSize;
+            isLoading = false;
+            // 页码由分页组件点出时，本组件不会自行重绘
+            StateHasChanged();
         }
 		#endregion
 	}

@@ -28,5 +28,10 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Reports
         {
             return base.OnInitializedAsync();
         }
+
+        /// <summary>
+        /// 路由指定的报表（summary、detail），没有时为 summary
+        /// </summary>
+        private bool IsType(string type) => string.Equals(ReportType ?? "summary", type, System.StringComparison.OrdinalIgnoreCase);
     }
 }

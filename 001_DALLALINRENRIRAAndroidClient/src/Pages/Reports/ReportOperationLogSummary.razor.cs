@@ -1,14 +1,17 @@
 using BootstrapBlazor.Components;
 using Microsoft.AspNetCore.Components;
+using DALLALIN.RENRIRA.AndroidBusiness;
 using DALLALIN.RENRIRA.AndroidClient.Data;
 using DALLALIN.RENRIRA.AndroidClient.Shared;
 using DALLALIN.RENRIRA.AndroidModel;
 using System.Collections.Generic;
 using System;
+using System.Linq;
+using System.Threading.Tasks;
 
 namespace DALLALIN.RENRIRA.AndroidClient.Pages.Reports
 {
-    public class ReportOperationLogSummary : BaseComponent
+    public partial class ReportOperationLogSummary : BaseComponent
     {
         [Inject]
         private BusinessDataService BusinessDataService { get; set; }
@@ -32,6 +35,44 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Reports
         private int pageSize;
         private bool isLoading;
 
+        protected override async Task OnInitializedAsync()
+        {
+            await base.OnInitializedAsync();
+            allWorkers = await BusinessDataService.GetWorkers();
+            allModules = BusinessDataService.GetLogModules();
+            allFuncs = BusinessDataService.GetLogActions();
+            pageSize = Consts.DEFAULT_PAGESIZE;
+            await Search();
+        }
 
+        private Task SetDates((DateTime, DateTime) range)
+        {
+            (beginTime, endTime) = range;
+            return Search();
+        }
+
+        private Task Search() => GoPage(1);
+
+        /// <summary>
+        /// 查一页本机的操作日志（按操作员、模块与操作汇总）
+        /// </summary>
+        private async Task GoPage(int index)
+        {
+            pageIndex = index;
+            isLoading = true;
+            var workerNo = BusinessDataService.Filter(worker);
+            var moduleCode = BusinessDataService.EnumFilter<ModuleKeyCode>(module);
+            var logAction = BusinessDataService.EnumFilter<LogAction>(action);
+            var count = await Invoke(async () =>
+            {
+                listData = await LogBusiness.Instance.QueryLog<ReportOperationLogSummaryData>(beginTime, endTime, workerNo, moduleCode, logAction, true, pageIndex, pageSize);
+                return await LogBusiness.Instance.CountLog(beginTime, endTime, workerNo, moduleCode, logAction, true);
+            });
+            listData ??= new List<ReportOperationLogSummaryData>();
+            pageCount = (count + pageSize - 1) / pageSize;
+            isLoading = false;
+            // 页码由分页组件点出时，本组件不会自行重绘
+            StateHasChanged();
+        }
     }
 }

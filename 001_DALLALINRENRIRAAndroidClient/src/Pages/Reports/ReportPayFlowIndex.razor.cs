@@ -26,6 +26,9 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Reports
             return base.OnInitializedAsync();
         }
 
-
+        /// <summary>
+        /// 路由指定的报表（trade、recharge、plus），没有时为 trade
+        /// </summary>
+        private bool IsType(string type) => string.Equals(ReportType ?? "trade", type, System.StringComparison.OrdinalIgnoreCase);
     }
 }

@@ -1,5 +1,6 @@
 using BootstrapBlazor.Components;
 using Microsoft.AspNetCore.Components;
+using DALLALIN.RENRIRA.AndroidBusiness.ReportBusiness;
 using DALLALIN.RENRIRA.AndroidClient.Controls;
 using DALLALIN.RENRIRA.AndroidClient.Data;
 using DALLALIN.RENRIRA.AndroidClient.Shared;
@@ -10,7 +11,7 @@ using System;
 
 namespace DALLALIN.RENRIRA.AndroidClient.Pages.Reports
 {
-    public class ReportSaleSummaryBrand : BaseComponent
+    public partial class ReportSaleSummaryBrand : BaseComponent
     {
         [Inject]
         private BusinessDataService BusinessDataService { get; set; }
@@ -33,5 +34,37 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Reports
         private int pageSize;
         private bool isLoading;
 
+        protected override async Task OnInitializedAsync()
+        {
+            await base.OnInitializedAsync();
+            productBrands = BusinessDataService.GetBrands();
+            isPriceAuth = BusinessDataService.HasPurPriceAuth();
+            pageSize = Consts.DEFAULT_PAGESIZE;
+            await Search();
+        }
+
+        private Task SetDates((DateTime, DateTime) range)
+        {
+            (beginTime, endTime) = range;
+            return Search();
+        }
+
+        private Task Search() => GoPage(1);
+
+        /// <summary>
+        /// 按品牌查一页销售汇总与合计
+        /// </summary>
+        private async Task GoPage(int index)
+        {
+            pageIndex = index;
+            isLoading = true;
+            var param = new SaleReportParam { BeginTime = beginTime, EndTime = endTime, BrandId = BusinessDataService.Filter(brandId) };
+            (listData, summaryData, pageCount) = await Invoke(() => BusinessDataService.SaleSummary<ReportSaleSummaryBrandData>(param, SaleSummaryType.Brand, pageIndex, pageSize));
+            listData ??= new();
+            summaryData ??= new();
+            isLoading = false;
+            // 页码由分页组件点出时，本组件不会自行重绘
+            StateHasChanged();
+        }
     }
 }

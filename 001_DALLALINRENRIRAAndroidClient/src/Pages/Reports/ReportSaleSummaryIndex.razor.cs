@@ -20,6 +20,11 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Reports
             return base.OnInitializedAsync();
         }
 
+        /// <summary>
+        /// 路由指定的汇总方式（product、category、brand、supplier、store），没有时按商品
+        /// </summary>
+        private bool IsType(string type) => string.Equals(ReportType ?? "product", type, System.StringComparison.OrdinalIgnoreCase);
+
 
 
     }

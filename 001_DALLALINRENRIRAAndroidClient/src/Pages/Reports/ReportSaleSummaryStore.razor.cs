@@ -1,5 +1,6 @@
 using BootstrapBlazor.Components;
 using Microsoft.AspNetCore.Components;
+using DALLALIN.RENRIRA.AndroidBusiness.ReportBusiness;
 using DALLALIN.RENRIRA.AndroidClient.Controls;
 using DALLALIN.RENRIRA.AndroidClient.Data;
 using DALLALIN.RENRIRA.AndroidClient.Shared;
@@ -11,7 +12,7 @@ using System;
 
 namespace DALLALIN.RENRIRA.AndroidClient.Pages.Reports
 {
-    public class ReportSaleSummaryStore : BaseComponent
+    public partial class ReportSaleSummaryStore : BaseComponent
     {
         [Inject]
         private BusinessDataService BusinessDataService { get; set; }
@@ -32,5 +33,35 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Reports
         private bool isLoading;
         private bool isPriceAuth;
 
+        protected override async Task OnInitializedAsync()
+        {
+            await base.OnInitializedAsync();
+            isPriceAuth = BusinessDataService.HasPurPriceAuth();
+            pageSize = Consts.DEFAULT_PAGESIZE;
+            await Search();
+        }
+
+        private Task SetDates((DateTime, DateTime) range)
+        {
+            (beginTime, endTime) = range;
+            return Search();
+        }
+
+        private Task Search() => GoPage(1);
+
+        /// <summary>
+        /// 按门店查一页销售汇总与合计
+        /// </summary>
+        private async Task GoPage(int index)
+        {
+            pageIndex = index;
+            isLoading = true;
+            var param = new SaleReportParam { BeginTime = beginTime, EndTime = endTime };
+            (listData, _, pageCount) = await Invoke(() => BusinessDataService.SaleSummary<ReportSaleSummaryStoreData>(param, SaleSummaryType.Store, pageIndex, pageSize));
+            listData ??= new();
+            isLoading = false;
+            // 页码由分页组件点出时，本组件不会自行重绘
+            StateHasChanged();
+        }
     }
 }

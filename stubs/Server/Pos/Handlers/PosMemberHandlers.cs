@@ -865,7 +865,9 @@ namespace StandIn.Server.Pos.Handlers
             var storeNo = call.Str("storeNoSch");
             var start = DateTime.TryParse(call.Str("startDate"), out var s) ? s : DateTime.MinValue;
             var end = DateTime.TryParse(call.Str("endDate"), out var e) ? e.Date.AddDays(1) : DateTime.MaxValue;
-            var rows = call.Data.member.PlusOrders.Where(o =>
+            // 到期天数：只要此天数内到期的
+            var expire = int.TryParse(call.Str("validiteDays"), out var days) ? DateTime.Today.AddDays(days + 1) : DateTime.MaxValue;
+            var rows = call.Data.member.PlusOrders.Where(o => (!DateTime.TryParse(o.EndDate, out var endDate) || endDate < expire) &&
                 (string.IsNullOrEmpty(storeNo) || call.Data.stores.Any(st => (st.Id == storeNo || st.Code == storeNo) && st.Code == o.StoreNo))
                 && (string.IsNullOrEmpty(keyword) || o.MemberName == keyword || o.Mobile == keyword || o.TradeNo == keyword)
                 && DateTime.TryParse(o.FinishDate, out var date) && date >= start && date < end).Reverse().ToList();
