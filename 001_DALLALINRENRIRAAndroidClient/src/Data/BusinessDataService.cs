@@ -91,6 +91,16 @@ public class BusinessDataService
     #region 销售报表
 
     /// <summary>
+    /// 员工（值为员工编码），首项为给定文字的全部（值为空）
+    /// </summary>
+    public async Task<List<SelectedItem>> GetWorkers(string all)
+    {
+        var workers = await GetWorkers();
+        workers[0].Text = all;
+        return workers;
+    }
+
+    /// <summary>
     /// 支付方式（值为编码），首项为全部（值为空）
     /// </summary>
     public List<SelectedItem> GetPayModes()

@@ -128,7 +128,7 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Reports
 		{
 			// beginTime and endTime are separate DateTime.Now reads; the query takes whole days.
 			await base.OnInitializedAsync();
-			cashiers = await BusinessDataService.GetWorkers();
+			cashiers = await BusinessDataService.GetWorkers("全部收银员");
 			postWays = BusinessDataService.GetPayModes();
 			orderSources = BusinessDataService.GetOrderSources();
 			orderStatuses = BusinessDataService.GetOrderStatuses();

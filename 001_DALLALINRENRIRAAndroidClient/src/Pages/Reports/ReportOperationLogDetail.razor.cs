@@ -87,7 +87,7 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Reports
             // until loaded, and paging starts at page 1 with 20 rows per page. beginTime and
             // endTime are separate DateTime.Now reads and may differ by a few ticks.
             await base.OnInitializedAsync();
-            allWorkers = await BusinessDataService.GetWorkers();
+            allWorkers = await BusinessDataService.GetWorkers("全部操作员");
             allModules = BusinessDataService.GetLogModules();
             allFuncs = BusinessDataService.GetLogActions();
             pageSize = Consts.DEFAULT_PAGESIZE;

@@ -38,7 +38,7 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Reports
         protected override async Task OnInitializedAsync()
         {
             await base.OnInitializedAsync();
-            allWorkers = await BusinessDataService.GetWorkers();
+            allWorkers = await BusinessDataService.GetWorkers("全部操作员");
             allModules = BusinessDataService.GetLogModules();
             allFuncs = BusinessDataService.GetLogActions();
             pageSize = Consts.DEFAULT_PAGESIZE;

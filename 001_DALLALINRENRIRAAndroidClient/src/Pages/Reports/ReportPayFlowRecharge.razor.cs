@@ -47,8 +47,8 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Reports
         {
             await base.OnInitializedAsync();
             pageSize = Consts.DEFAULT_PAGESIZE;
-            cashiers = await BusinessDataService.GetWorkers();
-            saleMans = await BusinessDataService.GetWorkers();
+            cashiers = await BusinessDataService.GetWorkers("全部收银员");
+            saleMans = await BusinessDataService.GetWorkers("全部营业员");
             payTypes = BusinessDataService.GetPayModes();
             await Search();
         }

@@ -88,8 +88,8 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Reports
             category = productCategory[0].Value;
             productBrands = BusinessDataService.GetBrands();
             supplier = BusinessDataService.GetSuppliers();
-            cashiers = await BusinessDataService.GetWorkers();
-            saleMans = await BusinessDataService.GetWorkers();
+            cashiers = await BusinessDataService.GetWorkers("全部收银员");
+            saleMans = await BusinessDataService.GetWorkers("全部营业员");
             await Search();
         }
 

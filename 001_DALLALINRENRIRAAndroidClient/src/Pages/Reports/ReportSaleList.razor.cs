@@ -76,7 +76,7 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Reports
         {
             await base.OnInitializedAsync();
             pageSize = Consts.DEFAULT_PAGESIZE;
-            cashiers = await BusinessDataService.GetWorkers();
+            cashiers = await BusinessDataService.GetWorkers("全部收银员");
             postWays = BusinessDataService.GetPayModes();
             orderSources = BusinessDataService.GetOrderSources();
             orderStatuses = BusinessDataService.GetOrderStatuses();

@@ -42,7 +42,7 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Reports
         {
             await base.OnInitializedAsync();
             pageSize = Consts.DEFAULT_PAGESIZE;
-            cashiers = await BusinessDataService.GetWorkers();
+            cashiers = await BusinessDataService.GetWorkers("全部收银员");
             await Search();
         }
 
