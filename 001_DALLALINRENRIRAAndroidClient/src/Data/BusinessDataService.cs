@@ -167,6 +167,18 @@ public class BusinessDataService
     };
 
     /// <summary>
+    /// 操作日志的一页（汇总或明细）与页数；操作员、模块（枚举名）与操作（枚举名）为全部时不筛选
+    /// </summary>
+    public async Task<(List<T> rows, int pageCount)> OperationLog<T>(DateTime beginTime, DateTime endTime, string worker, string module, string action, bool summary,
+        int pageIndex, int pageSize) where T : new()
+    {
+        var (workerNo, moduleCode, logAction) = (Filter(worker), EnumFilter<ModuleKeyCode>(module), EnumFilter<LogAction>(action));
+        var rows = await LogBusiness.Instance.QueryLog<T>(beginTime, endTime, workerNo, moduleCode, logAction, summary, pageIndex, pageSize);
+        var count = await LogBusiness.Instance.CountLog(beginTime, endTime, workerNo, moduleCode, logAction, summary);
+        return (rows, (count + pageSize - 1) / pageSize);
+    }
+
+    /// <summary>
     /// 销售汇总的一页、合计行与页数
     /// </summary>
     public async Task<(List<T> rows, T sum, int pageCount)> SaleSummary<T>(SaleReportParam param, SaleSummaryType type, int pageIndex, int pageSize) where T : new()

@@ -109,16 +109,8 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Reports
         {
             pageIndex = index;
             isLoading = true;
-            var workerNo = BusinessDataService.Filter(worker);
-            var moduleCode = BusinessDataService.EnumFilter<ModuleKeyCode>(module);
-            var logAction = BusinessDataService.EnumFilter<LogAction>(action);
-            var count = await Invoke(async () =>
-            {
-                listData = await LogBusiness.Instance.QueryLog<ReportOperationLogSummaryDetail>(beginTime, endTime, workerNo, moduleCode, logAction, false, pageIndex, pageSize);
-                return await LogBusiness.Instance.CountLog(beginTime, endTime, workerNo, moduleCode, logAction, false);
-            });
+            (listData, pageCount) = await Invoke(() => BusinessDataService.OperationLog<ReportOperationLogSummaryDetail>(beginTime, endTime, worker, module, action, false, pageIndex, pageSize));
             listData ??= new List<ReportOperationLogSummaryDetail>();
-            pageCount = (count + pageSize - 1) / pageSize;
             isLoading = false;
             // 页码由分页组件点出时，本组件不会自行重绘
             StateHasChanged();

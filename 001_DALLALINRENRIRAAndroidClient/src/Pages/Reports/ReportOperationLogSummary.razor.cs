@@ -60,16 +60,8 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Reports
         {
             pageIndex = index;
             isLoading = true;
-            var workerNo = BusinessDataService.Filter(worker);
-            var moduleCode = BusinessDataService.EnumFilter<ModuleKeyCode>(module);
-            var logAction = BusinessDataService.EnumFilter<LogAction>(action);
-            var count = await Invoke(async () =>
-            {
-                listData = await LogBusiness.Instance.QueryLog<ReportOperationLogSummaryData>(beginTime, endTime, workerNo, moduleCode, logAction, true, pageIndex, pageSize);
-                return await LogBusiness.Instance.CountLog(beginTime, endTime, workerNo, moduleCode, logAction, true);
-            });
+            (listData, pageCount) = await Invoke(() => BusinessDataService.OperationLog<ReportOperationLogSummaryData>(beginTime, endTime, worker, module, action, true, pageIndex, pageSize));
             listData ??= new List<ReportOperationLogSummaryData>();
-            pageCount = (count + pageSize - 1) / pageSize;
             isLoading = false;
             // 页码由分页组件点出时，本组件不会自行重绘
             StateHasChanged();
