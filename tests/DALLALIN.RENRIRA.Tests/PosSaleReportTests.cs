@@ -171,7 +171,7 @@ public class PosSaleReportTests
     }
 
     /// <summary>
-    /// Paid in full by the order's pay mode, finished (a refund as returned).
+    /// Paid in full by the order's pay mode, finished (a refund as returned) and uploaded.
     /// </summary>
     private static void Pay(OrderObject order)
     {
@@ -183,6 +183,8 @@ public class PosSaleReportTests
         order.Pays.Add(pay.Item3);
         order.PaidAmount = order.ReceivableAmount;
         order.OrderStatus = order.CashierAction == CashierAction.RetailSalesReturn ? OrderStatus.Return : OrderStatus.Finish;
+        // Already uploaded: the upload job (a few orders a run) is left to other tests' orders
+        order.UploadStatus = 1;
     }
 
     /// <summary>
