@@ -79,6 +79,7 @@ public class OnLinePayLogBusiness : BaseBusiness
             PayTypeNo = payMode.No,
             PayAmount = amount,
             AuthCode = authCode,
+            WorkerNo = BusinessConsts.Worker?.No,
             Status = OrderStaus.Pay,
             PayTime = DateTimeUtil.GetNowFormat(),
             QuoteStatus = OnlinePayQuoteStatusEnum.UnQuoted,

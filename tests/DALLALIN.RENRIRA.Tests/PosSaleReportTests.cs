@@ -12,6 +12,7 @@ using DALLALIN.RENRIRA.AndroidModel.VModels.Api;
 using DALLALIN.RENRIRA.SELVITIA.Common;
 using Microsoft.Maui.ApplicationModel;
 using StandIn.Server;
+using VelviNix;
 using Xunit;
 
 namespace DALLALIN.RENRIRA.Tests;
@@ -100,6 +101,40 @@ public class PosSaleReportTests
         finally
         {
             BusinessConsts.Worker = cashier;
+        }
+    }
+
+    [Fact]
+    public async Task ErrorPayListsAPaymentLeftWaitingUntilItsReCheckSettlesItAndAnOrderTakesIt()
+    {
+        await using var server = await Start();
+        var business = SaleReportBusiness.Instance;
+        var logs = OnLinePayLogBusiness.Instance;
+        var wechat = OrderBusiness.GetPayMode(BusinessConsts.PAYMODE_CODE_WEIXIN, true);
+        var tradeNo = MemberBusiness.Instance.NewTradeNo();
+        Task<List<OnLinePayLog>> Listed() => business.QueryErrorPayLogs(DateTime.Today, DateTime.Today, OnLinePayBusTypeEnum.销售, "1001", tradeNo, null, null, 1, 20);
+
+        // Over the no-password limit: left waiting for the payer's password
+        var password = VelviNixApi.PasswordSeconds;
+        VelviNixApi.PasswordSeconds = TimeSpan.FromSeconds(1);
+        try
+        {
+            var waiting = await logs.BarcodePay(OnLinePayBusTypeEnum.销售, tradeNo, await OrderBusiness.Instance.GeneratePayNo(), wechat, 1200m, "134567890123456789");
+            Assert.True(waiting.IsNeedQuery);
+            Assert.Equal(OrderStaus.Pay, Assert.Single(await Listed()).Status);
+            Assert.Empty(await business.QueryErrorPayLogs(DateTime.Today, DateTime.Today, OnLinePayBusTypeEnum.销售退款, null, tradeNo, null, null, 1, 20));
+            await Task.Delay(1200);
+
+            // The re-check settles it; paid but in no order, it stays listed until an order takes it
+            await logs.QueryBarcodePay(Assert.Single(await Listed()));
+            var settled = Assert.Single(await Listed());
+            Assert.Equal((OrderStaus.PaySuccess, 1), (settled.Status, await business.CountErrorPayLogs(DateTime.Today, DateTime.Today, null, null, tradeNo, null, null)));
+            await logs.UpdatePayLogQuoteStatus(settled.PayNo, settled.VoucherNo, OnlinePayQuoteStatusEnum.Quoted, tradeNo, settled.PayNo);
+            Assert.Empty(await Listed());
+        }
+        finally
+        {
+            VelviNixApi.PasswordSeconds = password;
         }
     }
 

@@ -331,4 +331,39 @@ public class SaleReportBusiness : BaseBusiness
     }
 
     #endregion
+
+    #region 不平线上支付
+
+    /// <summary>
+    /// 不平的线上支付：支付中、结果不明的，与支付成功却没有订单引用的，新的在前
+    /// </summary>
+    public Task<List<OnLinePayLog>> QueryErrorPayLogs(DateTime beginTime, DateTime endTime, OnLinePayBusTypeEnum? busType, string workerNo, string tradeNo, string payNo, string voucherNo, int pageIndex, int pageSize)
+    {
+        var (sql, args) = ErrorPaySql("select *", beginTime, endTime, busType, workerNo, tradeNo, payNo, voucherNo);
+        return Query<OnLinePayLog>(sql + " order by l.payTime desc", pageIndex, pageSize, args.ToArray());
+    }
+
+    /// <summary>
+    /// 不平线上支付的笔数（分页用）
+    /// </summary>
+    public Task<int> CountErrorPayLogs(DateTime beginTime, DateTime endTime, OnLinePayBusTypeEnum? busType, string workerNo, string tradeNo, string payNo, string voucherNo)
+    {
+        var (sql, args) = ErrorPaySql("select count(1)", beginTime, endTime, busType, workerNo, tradeNo, payNo, voucherNo);
+        return ExecuteScalar<int>(sql, args.ToArray());
+    }
+
+    private static (string, List<object>) ErrorPaySql(string select, DateTime beginTime, DateTime endTime, OnLinePayBusTypeEnum? busType, string workerNo, string tradeNo, string payNo, string voucherNo)
+    {
+        var sql = new StringBuilder(select + " from pos_online_pay_log l where l.payTime >= ? and l.payTime <= ? and (l.status in (?, ?, ?) or (l.status = ? and l.quoteStatus = ?))");
+        var args = new List<object> { beginTime.ToString("yyyy-MM-dd 00:00:00"), endTime.ToString("yyyy-MM-dd 23:59:59"),
+            (int)VelviNix.OrderStaus.Pay, (int)VelviNix.OrderStaus.Exception, (int)VelviNix.OrderStaus.LOGICALERROR, (int)VelviNix.OrderStaus.PaySuccess, (int)OnlinePayQuoteStatusEnum.UnQuoted };
+        Add(sql, args, busType, " and l.busType = ?", (int?)busType);
+        Add(sql, args, workerNo, " and l.workerNo = ?", workerNo);
+        Add(sql, args, tradeNo, " and l.busNo like ?", $"%{tradeNo}%");
+        Add(sql, args, payNo, " and l.payNo like ?", $"%{payNo}%");
+        Add(sql, args, voucherNo, " and l.voucherNo like ?", $"%{voucherNo}%");
+        return (sql.ToString(), args);
+    }
+
+    #endregion
 }

@@ -59,6 +59,11 @@ namespace DALLALIN.RENRIRA.AndroidModel
         public string PayTime { get; set; }
 
         /// <summary>
+        /// 结账人（收银员编码）
+        /// </summary>
+        public string WorkerNo { get; set; }
+
+        /// <summary>
         /// 支付凭证号
         /// </summary>
         public string VoucherNo { get; set; }
