@@ -169,6 +169,7 @@ namespace DALLALIN.RENRIRA.AndroidBusiness
                 await Update(order);
             }
             DeletePowerOffOrderFile();
+            WriteBizLog(LogAction.Insert, ModuleKeyCode.销售下单, $"门店:{BusinessConsts.Store?.Name},[{BusinessConsts.Worker?.Name}]完成了订单[{order.TradeNo}],应收金额为[{order.ReceivableAmount}]", "", order.TradeNo, order.ReceivableAmount);
             PrintOrder(order, print);
             return new Tuple<bool, string>(true, "结账成功");
         }

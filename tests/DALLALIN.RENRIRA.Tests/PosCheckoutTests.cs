@@ -145,6 +145,8 @@ public class PosCheckoutTests
             Assert.Contains("找零 2", ticket);
             Assert.Contains($"\"tradeNo\": \"{order.TradeNo}\"", await ServerOrders(order.TradeNo));
             Assert.Equal(1, (await orders.GetOrderByTradeNo(order.TradeNo))[0].UploadStatus);
+            // 操作日志记下这笔销售
+            Assert.Equal(8.9m, Assert.Single(await LogBusiness.Instance.Query<Log>(x => x.TradeNo == order.TradeNo)).Amount);
         }
         finally
         {
