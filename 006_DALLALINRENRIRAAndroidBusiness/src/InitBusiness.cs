@@ -1,5 +1,7 @@
 using DALLALIN.RENRIRA.AndroidCommon;
 using DALLALIN.RENRIRA.AndroidModel;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 using SQLite;
 using System.Reflection;
 using Module = DALLALIN.RENRIRA.AndroidModel.Module;
@@ -19,6 +21,32 @@ namespace DALLALIN.RENRIRA.AndroidBusiness
                 .ToArray();
             await GetDb().CreateTablesAsync(CreateFlags.None, types);
             await InitModules();
+            await InitPrintTemplates();
+        }
+
+        /// <summary>
+        /// 通用模版（“{小票}_通用模版_{纸宽}”）：随程序带的默认模版，本机没有该键时写入，不覆盖门店自己的模版
+        /// </summary>
+        private async Task InitPrintTemplates()
+        {
+            using var reader = new StreamReader(typeof(InitBusiness).Assembly.GetManifestResourceStream("GeneralTemplates.json"));
+            var keys = (await GetDb().Table<Config>().ToListAsync()).Select(x => x.Keys).ToHashSet();
+            var templates = JObject.Parse(await reader.ReadToEndAsync()).Properties().Where(x => !keys.Contains(x.Name)).Select(x => new Config()
+            {
+                Id = SnowFlakeUtil.GetIdStr(),
+                Group = BusinessConsts.PrintTemplate.GroupPrintTemplate,
+                Keys = x.Name,
+                Values = x.Value.ToString(Formatting.None),
+            }).ToList();
+            if (templates.Count > 0)
+            {
+                await GetDb().InsertAllAsync(templates);
+                // 已读入缓存时（如设置恢复后再次创建数据表）重新读入
+                if (BusinessDataCache.Cache.Configs != null)
+                {
+                    await BusinessDataCache.Cache.UpdateCache<Config>();
+                }
+            }
         }
 
         /// <summary>

@@ -92,8 +92,6 @@ public class PosMemberTests
         });
         await BusinessDataCache.Cache.InsertOrReplace(new PrinterTicket { Id = "member-recharge", PrintTicket = nameof(PrintTicketEnum.会员卡充值), PrinterId = "member-printer", Copies = 1 });
         await BusinessDataCache.Cache.UpdateCache<PrinterTicket>();
-        await BusinessDataCache.Cache.SaveConfig("GroupPrintTemplate", "会员卡充值_通用模版_80",
-            """{"pager":48,"datasource":["默认数据源"],"controls":[{"type":1,"template":{"data":"默认数据源","content":"充值@充值金额@ 赠送@赠送金额@ 余额@充值后余额@"}}]}""");
         var printer = server.Services.GetRequiredService<PrinterListener>();
 
         var scheme = await api.QueryMemberCardRechargeScheme(CardNo);
@@ -105,7 +103,7 @@ public class PosMemberTests
         {
             await Task.Delay(200);
         }
-        Assert.Matches(@"充值500(\.0)? 赠送80(\.0)? 余额780(\.0)?", Assert.Single(printer.Jobs));
+        Assert.Matches(@"充值金额：500(\.0)?\s+赠送金额：80(\.0)?\s+充值后余额：780(\.0)?\s", Assert.Single(printer.Jobs));
 
         var record = Assert.Single((await api.MemberRechargeRecordList(1, 1, 10)).ListData);
         Assert.Equal((recharged.VoucherNo, 580m), (record.voucherNo, record.totalChargeAmount));

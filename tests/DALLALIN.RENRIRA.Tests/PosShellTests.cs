@@ -8,6 +8,7 @@ using DALLALIN.RENRIRA.AndroidModel.DataModels;
 using DALLALIN.RENRIRA.AndroidModel.VModels.Api;
 using DALLALIN.RENRIRA.SELVITIA.Common;
 using Microsoft.AspNetCore.Builder;
+using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Maui.ApplicationModel;
 using SQLite;
 using StandIn.Server;
@@ -25,9 +26,9 @@ public class PosShellTests
     /// <summary>
     /// The app started, its device bound and worker 1001 logged in, as after the login page.
     /// </summary>
-    internal static async Task<WebApplication> StartAndLogIn()
+    internal static async Task<WebApplication> StartAndLogIn(string printerAddress = null)
     {
-        var server = await StandInServer.StartAsync($"http://127.0.0.1:{TestPlatform.ApiPort}", Path.Combine(TestPlatform.DataDir, "server"), Path.Combine(AppContext.BaseDirectory, "seed.json"));
+        var server = await StandInServer.StartAsync($"http://127.0.0.1:{TestPlatform.ApiPort}", Path.Combine(TestPlatform.DataDir, "server"), Path.Combine(AppContext.BaseDirectory, "seed.json"), 0, printerAddress);
         new DALLALIN.RENRIRA.AndroidClient.MainApplication(IntPtr.Zero, JniHandleOwnership.DoNotTransfer).OnCreate();
         await new InitBusiness().CreateTables();
         await BusinessDataCache.LoadCache(_ => { });
@@ -41,7 +42,8 @@ public class PosShellTests
     [Fact]
     public async Task ShiftOverTotalsTheShiftsSaleAndTheServerReceivesTheTicket()
     {
-        await using var server = await StartAndLogIn();
+        var printerAddress = $"127.0.{Random.Shared.Next(1, 250)}.{Random.Shared.Next(2, 250)}";
+        await using var server = await StartAndLogIn(printerAddress);
         await new DownloadDataBusiness(true).StartDownload();
         await new OverShiftBusiness().BuilderShiftLog();
         var shift = BusinessConsts.Shift;
@@ -67,6 +69,18 @@ public class PosShellTests
         Assert.Equal(3m, ticket.SaleProductPays.Sum(o => (decimal)o["quantity"]));
         Assert.Equal(1, (await db.GetAsync<ShiftLog>(shift.Id)).Status);
         await Assert.ThrowsAsync<Exception>(() => new OverShiftBusiness().OverShift("", 0));
+
+        // The shift ticket prints through the general template the POS ships.
+        await db.InsertOrReplaceAsync(new PrinterItem { Id = "shift-printer", Name = "前台", Port = "网口", IpAddress = printerAddress, DynamicLibrary = "通用打印模式", PageWidth = 58, BeepType = "不蜂鸣", InitCommand = "27,64", NormalCommand = "27,33,0", DoubleHeightCommand = "27,33,16", CutPageCommand = "29,86,66,0" });
+        await db.InsertOrReplaceAsync(new PrinterTicket { Id = "shift-ticket", PrintTicket = nameof(PrintTicketEnum.ShiftOver), PrinterId = "shift-printer", Copies = 1 });
+        await BusinessDataCache.Cache.UpdateCache<PrinterTicket>();
+        await PrintHelper.PrintShiftTicket("交班单", ticket);
+        var printer = server.Services.GetRequiredService<PrinterListener>();
+        for (var i = 0; i < 100 && printer.Jobs.Count == 0; i++)
+        {
+            await Task.Delay(200);
+        }
+        Assert.Matches(@"交班单[\s\S]*现金\s+1\s+13\.50?\s[\s\S]*应上交现金：13\.50?\s", Assert.Single(printer.Jobs));
 
         await new LowerLevelUploadJob().DoUploadShiftOver(ticket);
         var uploaded = await db.GetAsync<ShiftOverTicket>(ticket.Id);

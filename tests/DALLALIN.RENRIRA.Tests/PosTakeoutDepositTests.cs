@@ -129,8 +129,6 @@ public class PosTakeoutDepositTests : IAsyncLifetime
         });
         await BusinessDataCache.Cache.InsertOrReplace(new PrinterTicket { Id = "ticket-takeout", PrintTicket = "TakeoutOrder", PrinterId = "net-printer", Copies = 1 });
         await BusinessDataCache.Cache.UpdateCache<PrinterTicket>();
-        await BusinessDataCache.Cache.SaveConfig("GroupPrintTemplate", "TakeoutOrder_通用模版_80",
-            """{"pager":48,"datasource":["默认数据源","点单列表"],"controls":[{"type":1,"template":{"data":"默认数据源","content":"@单据类型@ @票号@"}},{"type":1,"template":{"data":"点单列表","content":"@品名@ x@数量@"}}]}""");
         // 自动接单
         await BusinessDataCache.Cache.SaveConfig("weidian", "weidian_confirm_auto", "1");
         var notified = new TaskCompletionSource<MsgNotifyVModel>();
@@ -149,7 +147,7 @@ public class PosTakeoutDepositTests : IAsyncLifetime
                 using var client = await listener.AcceptTcpClientAsync();
                 using var bytes = new MemoryStream();
                 await client.GetStream().CopyToAsync(bytes);
-                return Encoding.GetEncoding("GBK").GetString(bytes.ToArray());
+                return PrinterListener.ToText(bytes.ToArray());
             });
             await new MqttJob().Execute();
 
@@ -165,8 +163,7 @@ public class PosTakeoutDepositTests : IAsyncLifetime
             var onServer = (await new TakeoutApi().TakeoutOrder(pushed.Value<string>("id"))).ListData[0];
             Assert.Equal(TakeoutOrderStatus.Received, onServer.OrderStatus);
             var ticket = await printed.WaitAsync(TimeSpan.FromSeconds(20));
-            Assert.Contains($"微店结账单 {tradeNo}", ticket);
-            Assert.Contains("乐事薯片(原味 70g) x1", ticket);
+            Assert.Matches($@"微店结账单[\s\S]*票号：{tradeNo}[\s\S]*乐事薯片\(原味 70g\)\s+1(\.0)?\s", ticket);
         }
         finally
         {
