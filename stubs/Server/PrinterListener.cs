@@ -77,7 +77,7 @@ namespace StandIn.Server
         }
 
         /// <summary>
-        /// The printed text: GBK, with the ESC/GS commands (and their parameter bytes) left out.
+        /// The printed text: GBK, with the ESC/GS/FS commands (and their parameter bytes) left out.
         /// </summary>
         public static string ToText(byte[] data)
         {
@@ -85,11 +85,11 @@ namespace StandIn.Server
             for (var i = 0; i < data.Length; i++)
             {
                 var b = data[i];
-                if ((b == 0x1B || b == 0x1D) && i + 1 < data.Length)
+                if ((b == 0x1B || b == 0x1D || b == 0x1C) && i + 1 < data.Length)
                 {
                     var command = (char)data[i + 1];
-                    // ESC @ has no parameter; ESC p m t1 t2 three; ESC B n t two; GS V m one, and one more for m 65/66; the rest one.
-                    var parameters = command switch { '@' => 0, 'p' => 3, 'B' => 2, _ => 1 };
+                    // ESC @, FS & and FS . have no parameter; ESC p m t1 t2 three; ESC B n t two; GS V m one, and one more for m 65/66; the rest (FS ! n too) one.
+                    var parameters = b == 0x1C && command is '&' or '.' ? 0 : command switch { '@' => 0, 'p' => 3, 'B' => 2, _ => 1 };
                     if (b == 0x1D && command == 'V' && i + 2 < data.Length && data[i + 2] >= 65)
                     {
                         parameters = 2;
