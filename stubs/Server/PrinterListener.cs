@@ -5,11 +5,10 @@
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
-using Microsoft.Extensions.Hosting;
 
 namespace StandIn.Server
 {
-    public class PrinterListener(IPAddress address, string dataDir) : BackgroundService
+    public class PrinterListener(IPAddress address, string dataDir) : TcpDeviceListener(address, Port, "printer")
     {
         /// <summary>
         /// The port the POS sends raw print data to (PrinterFactory.GetNetPrinter).
@@ -21,39 +20,7 @@ namespace StandIn.Server
         /// </summary>
         public List<string> Jobs { get; } = [];
 
-        protected override async Task ExecuteAsync(CancellationToken stoppingToken)
-        {
-            var listener = new TcpListener(address, Port);
-            try
-            {
-                listener.Start();
-            }
-            catch (SocketException ex)
-            {
-                Console.Error.WriteLine($"[printer] cannot listen on {address}:{Port}: {ex.Message}");
-                return;
-            }
-            Console.WriteLine($"printer stand-in listening on {address}:{Port}");
-            Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
-            using (stoppingToken.Register(listener.Stop))
-            {
-                while (!stoppingToken.IsCancellationRequested)
-                {
-                    TcpClient client;
-                    try
-                    {
-                        client = await listener.AcceptTcpClientAsync(stoppingToken);
-                    }
-                    catch (Exception) when (stoppingToken.IsCancellationRequested)
-                    {
-                        break;
-                    }
-                    _ = Task.Run(() => ReceiveAsync(client), stoppingToken);
-                }
-            }
-        }
-
-        private async Task ReceiveAsync(TcpClient client)
+        protected override async Task ReceiveAsync(TcpClient client, CancellationToken stoppingToken)
         {
             using (client)
             {

@@ -7,11 +7,10 @@ using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using System.Text.RegularExpressions;
-using Microsoft.Extensions.Hosting;
 
 namespace StandIn.Server
 {
-    public class ScaleListener(IPAddress address, int port, string dataDir) : BackgroundService
+    public class ScaleListener(IPAddress address, int port, string dataDir) : TcpDeviceListener(address, port, "barcode scale")
     {
         /// <summary>
         /// The scale port the POS uses when a scale has none (BarcodeScaleBusiness).
@@ -23,42 +22,10 @@ namespace StandIn.Server
         /// </summary>
         public List<string> Records { get; } = [];
 
-        protected override async Task ExecuteAsync(CancellationToken stoppingToken)
-        {
-            var listener = new TcpListener(address, port);
-            try
-            {
-                listener.Start();
-            }
-            catch (SocketException ex)
-            {
-                Console.Error.WriteLine($"[scale] cannot listen on {address}:{port}: {ex.Message}");
-                return;
-            }
-            Console.WriteLine($"barcode scale stand-in listening on {address}:{port}");
-            Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
-            using (stoppingToken.Register(listener.Stop))
-            {
-                while (!stoppingToken.IsCancellationRequested)
-                {
-                    TcpClient client;
-                    try
-                    {
-                        client = await listener.AcceptTcpClientAsync(stoppingToken);
-                    }
-                    catch (Exception) when (stoppingToken.IsCancellationRequested)
-                    {
-                        break;
-                    }
-                    _ = Task.Run(() => ReceiveAsync(client, stoppingToken), stoppingToken);
-                }
-            }
-        }
-
         /// <summary>
         /// Reads records up to each 0x03, keeps each and answers it, until the POS closes the connection.
         /// </summary>
-        private async Task ReceiveAsync(TcpClient client, CancellationToken stoppingToken)
+        protected override async Task ReceiveAsync(TcpClient client, CancellationToken stoppingToken)
         {
             using (client)
             {
