@@ -249,6 +249,8 @@ public class PosCheckoutTests
         orders.AddPay(order, card.PayMode, 2m, 2m, p => { p.PayNo = card.PayNo; p.CardNo = "80000001"; });
         orders.AddPay(order, Mode(BusinessConsts.PAYMODE_CODE_CASH), 3m, 5m);
         Assert.True((await orders.FinishOrder(order)).Item1);
+        // 退货在收银员打出小票之后（同一台打印机同时两张小票会互相断开）
+        Assert.NotNull(await PrintedWith(server, order.TradeNo));
 
         var org = await orders.BuilderOrderObject(order.Id);
         var cola = org.Items.Single(x => x.ProductId == "1");
