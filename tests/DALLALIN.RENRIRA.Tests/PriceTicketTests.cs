@@ -16,8 +16,8 @@ namespace DALLALIN.RENRIRA.Tests;
 
 /// <summary>
 /// Price labels against the server stand-in: a price-label ticket's products print through the print queue and the
-/// job manager to the label printer as TSC commands and the ticket's print is counted back; price-adjust tickets and
-/// purchase receipts import their products with the ticket's prices.
+/// job manager to the label printer as TSC commands and the ticket's print is counted back; price-adjust tickets,
+/// purchase receipts and the downloaded promotions import their products with the ticket's prices.
 /// </summary>
 [Collection("api")]
 public class PriceTicketTests
@@ -83,7 +83,7 @@ public class PriceTicketTests
     }
 
     [Fact]
-    public async Task AdjustPriceTicketAndPurchaseReceiptImportTheirProducts()
+    public async Task AdjustPriceTicketPurchaseReceiptAndPromotionImportTheirProducts()
     {
         await using var server = await PosShellTests.StartAndLogIn();
         await new DownloadDataBusiness(true).StartDownload();
@@ -104,6 +104,12 @@ public class PriceTicketTests
         var line = Assert.Single((await receiptApi.TicketDetailList(receipt.Id, 1, 20)).ListData);
         Assert.Equal(("可口可乐 330ml", "6900000000011", 24m), (line.ProductName, line.BarCode, line.Quantity));
         Assert.Equal(3m, PriceTicketIndex.LabelProduct(all, line.SpecId, 1).SalePrice);
+
+        // 导入促销 reads the promotions downloaded to the till and lists the products of the one picked.
+        var promotion = (await BusinessDataCache.Cache.Query<PromotionTicket>()).Single(o => o.Title == "雪碧直接特价2.5元");
+        var promoted = PriceTicketIndex.LabelProducts(all, await BusinessDataCache.Cache.Query<PromotionProduct>(o => o.PromotionId == promotion.Id), o => o.SpecId, o => 1, (o, product) => product.SpecialPrice = o.SpecialPrice);
+        var sprite = Assert.Single(promoted);
+        Assert.Equal(("雪碧 330ml", 3m, 2.5m), (sprite.Name, sprite.SalePrice, sprite.SpecialPrice));
     }
 
     private static Task<bool> SaveConfig(string key, string value)

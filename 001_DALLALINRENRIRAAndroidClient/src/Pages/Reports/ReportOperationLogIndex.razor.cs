@@ -33,5 +33,15 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Reports
         /// 路由指定的报表（summary、detail），没有时为 summary
         /// </summary>
         private bool IsType(string type) => string.Equals(ReportType ?? "summary", type, System.StringComparison.OrdinalIgnoreCase);
+
+        /// <summary>
+        /// 首次呈现后选中路由指定的标签；之后标签由点击切换，重绘不再改回
+        /// </summary>
+        protected override void OnAfterRender(bool firstRender)
+        {
+            base.OnAfterRender(firstRender);
+            var index = System.Array.FindIndex(new[] { "summary", "detail" }, IsType);
+            if (firstRender && index > 0) tab.ActiveTab(index);
+        }
     }
 }

@@ -30,5 +30,15 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Reports
         /// 路由指定的报表（trade、recharge、plus），没有时为 trade
         /// </summary>
         private bool IsType(string type) => string.Equals(ReportType ?? "trade", type, System.StringComparison.OrdinalIgnoreCase);
+
+        /// <summary>
+        /// 首次呈现后选中路由指定的标签；之后标签由点击切换，重绘不再改回
+        /// </summary>
+        protected override void OnAfterRender(bool firstRender)
+        {
+            base.OnAfterRender(firstRender);
+            var index = System.Array.FindIndex(new[] { "trade", "recharge", "plus" }, IsType);
+            if (firstRender && index > 0) tab.ActiveTab(index);
+        }
     }
 }

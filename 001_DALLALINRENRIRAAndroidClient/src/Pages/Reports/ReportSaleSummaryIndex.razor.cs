@@ -25,6 +25,16 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Reports
         /// </summary>
         private bool IsType(string type) => string.Equals(ReportType ?? "product", type, System.StringComparison.OrdinalIgnoreCase);
 
+        /// <summary>
+        /// 首次呈现后选中路由指定的标签；之后标签由点击切换，重绘不再改回
+        /// </summary>
+        protected override void OnAfterRender(bool firstRender)
+        {
+            base.OnAfterRender(firstRender);
+            var index = System.Array.FindIndex(new[] { "product", "category", "brand", "supplier", "store" }, IsType);
+            if (firstRender && index > 0) tab.ActiveTab(index);
+        }
+
 
 
     }
