@@ -99,6 +99,7 @@ public class PosSaleTests
     [InlineData("p_d_s_fullquantity", "16", 5, 19)]
     [InlineData("p_d_m_rxz", "17", 2, 2)]
     [InlineData("p_t_s_tjzh", "18", 3, 12)]
+    [InlineData("p_t_s_tjzh", "18", 4, 16)]
     [InlineData("p_f_s_singlensm", "19", 2, 13)]
     [InlineData("b_f_s_giftlowerproduct", "20", 2, 15.8)]
     [InlineData("p_t_s_ryx", "21", 1, 0)]

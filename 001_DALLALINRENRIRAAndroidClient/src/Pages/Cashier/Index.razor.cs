@@ -39,6 +39,10 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Cashier
         /// </summary>
         ProductStyleParam productStyle;
         List<ProductExt> allProducts = new List<ProductExt>();
+        /// <summary>
+        /// 畅销商品（类别 HOTSELLING_PRODUCT_ID 列出的商品，按设置的顺序）
+        /// </summary>
+        List<ProductExt> hotSellingProducts = new List<ProductExt>();
         OrderBusiness orderBusiness = OrderBusiness.Instance;
         OrderObject orderObject = new OrderObject();
         OrderItem selectedOrderItem = null;
@@ -138,6 +142,7 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Cashier
             //扫码枪的按键输入
             KeyService.RegisterKeyInputCallback(this, ScanBarcode.ReadKeys);
             EventsManager.MsgEvent.Receive(BusinessConsts.PRODUCT_CHANGE, OnProductChange, this);
+            EventsManager.MsgEvent.Receive(BusinessConsts.HOTSELLING_PRODUCT_CHANGE, OnHotSellingProductChange, this);
             //商品样式（界面风格设置）：排序、隐藏价格、每行个数
             productStyle = ProductBusiness.Instance.GetProductSetting();
             //可销售的商品
@@ -153,6 +158,7 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Cashier
             orderObject = unFinishedOrder?.Items != null && unFinishedOrder.Items.Count > 0 ? unFinishedOrder : orderBusiness.NewOrderObject();
             orderObject.Promotions ??= new List<PromotionOrder>();
             selectedOrderItem = orderObject.Items.LastOrDefault();
+            hotSellingProducts = await ProductBusiness.Instance.CacheHotSellingProduct();
             await RefreshHangCount();
             ShowTotals();
         }
@@ -193,6 +199,16 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Cashier
             return InvokeAsync(StateHasChanged);
         }
 
+        /// <summary>
+        /// 畅销商品变化（设置保存、商品库刷新）后重新读取畅销商品
+        /// </summary>
+        private async Task OnHotSellingProductChange(object sender, EventsManager.MsgEventArgs args)
+        {
+            hotSellingProducts = await ProductBusiness.Instance.CacheHotSellingProduct();
+            FilterProducts();
+            await InvokeAsync(StateHasChanged);
+        }
+
         #region 商品列表
 
         /// <summary>
@@ -213,9 +229,11 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Cashier
         private void FilterProducts()
         {
             var searchText = SearchText?.Trim();
-            products = allProducts.FindAll(x => (selectedCategoryIds == null || selectedCategoryIds.Contains(x.CategoryId))
+            //畅销商品类别：列出畅销商品，按设置的顺序
+            var hotSelling = selectedCategoryIds?.Contains(BusinessConsts.HOTSELLING_PRODUCT_ID) == true;
+            products = (hotSelling ? hotSellingProducts : allProducts).FindAll(x => (hotSelling || selectedCategoryIds == null || selectedCategoryIds.Contains(x.CategoryId))
                 && (string.IsNullOrEmpty(searchText) || (x.Name ?? "").Contains(searchText) || (x.ShortName ?? "").Contains(searchText) || x.BarCode == searchText || x.No == searchText));
-            if (Enum.TryParse<ProductOrderByType>(productStyle?.ProductOrderByType, out var orderBy))
+            if (!hotSelling && Enum.TryParse<ProductOrderByType>(productStyle?.ProductOrderByType, out var orderBy))
             {
                 products = ProductBusiness.Instance.ProductSortType(products, orderBy);
             }
@@ -1084,6 +1102,7 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Cashier
             KeyService.UnRegisterKeyInputCallback(this);
             KeyService.CloseShortcutKey(this);
             EventsManager.MsgEvent.RemoveListener(BusinessConsts.PRODUCT_CHANGE, OnProductChange, this);
+            EventsManager.MsgEvent.RemoveListener(BusinessConsts.HOTSELLING_PRODUCT_CHANGE, OnHotSellingProductChange, this);
             if (ScanBarcode != null)
                 ScanBarcode.OnScanCompleted -= Scan_OnCompletedCall;
             if (dialogService != null)
