@@ -34,8 +34,9 @@ namespace Host
             Call(Activity, "OnCreate", new Bundle());
             Call(Activity, "OnResume");
 
-            var app = (Application)application.Application;
-            var window = (Microsoft.Maui.Controls.Window)Call(app, "CreateWindow", new object[] { null });
+            // The platform asks the application for its window, which the application then lists, as under MAUI.
+            var app = (IApplication)application.Application;
+            var window = (Microsoft.Maui.Controls.Window)app.CreateWindow(null);
             WebView = Find<BlazorWebView>(window.Page);
             WebView.OnBlazorWebViewInitialized(new BlazorWebViewInitializedEventArgs { WebView = PlatformWebView });
         }

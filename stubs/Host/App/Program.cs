@@ -36,8 +36,8 @@ var builder = WebApplication.CreateBuilder(new WebApplicationOptions { Args = ar
 builder.WebHost.UseStaticWebAssets();
 builder.WebHost.UseUrls(options.Urls);
 // The app's registrations: singletons are the very instances the app already uses; the rest are
-// created per circuit as the web view would.
-foreach (var descriptor in BlazorWebViewServiceCollectionExtensions.Services)
+// created per circuit as the web view would. The web view's own services are Blazor Server's here.
+foreach (var descriptor in BlazorWebViewServiceCollectionExtensions.Services.Except(BlazorWebViewServiceCollectionExtensions.WebViewServices))
 {
     if (descriptor.Lifetime == ServiceLifetime.Singleton && !descriptor.ServiceType.IsGenericTypeDefinition && !descriptor.IsKeyedService)
     {

@@ -1,5 +1,5 @@
 // Stand-in for MAUI's Android platform part of Essentials. On plain net10.0 the Essentials APIs
-// (FileSystem, Preferences, AppInfo, Connectivity, DeviceDisplay, DeviceInfo, MainThread, FilePicker) have no platform
+// (FileSystem, Preferences, AppInfo, Connectivity, DeviceDisplay, DeviceInfo, MainThread, FilePicker, Permissions) have no platform
 // implementation; this gives them one through the hooks they have, keeping app data in a folder.
 using System.Net.NetworkInformation;
 using System.Reflection;
@@ -27,6 +27,7 @@ namespace HostPlatform
             Hook(typeof(Connectivity), "SetCurrent", new ConnectivityPart());
             Hook(typeof(DeviceDisplay), "SetCurrent", new DeviceDisplayPart());
             FilePickerPlatform.Init(Path.Combine(dataDir, "pick"));
+            PermissionsPlatform.Init();
             Hook(typeof(DeviceInfo), "SetCurrent", new DeviceInfoPart());
             // There is no UI thread: work sent to the main thread runs where it is sent.
             typeof(MainThread).GetMethod("SetCustomImplementation", BindingFlags.Static | BindingFlags.NonPublic)!
