@@ -39,7 +39,7 @@ namespace DALLALIN.RENRIRA.AndroidBusiness
             defValue.Add("@手机号码@", MemberBusiness.Instance.GetMemberMobileShow(response.Mobile));
             defValue.Add("@打印时间@", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"));
             defValue.Add("@会员姓名@", MemberBusiness.Instance.GetMemberNameShow(response.MemberName));
-            defValue.Add("@备注@", response.Description);
+            defValue.Add("@备注@", response.Description ?? "");
             defValue.Add("@充值项目@", response.ProjectName);
             defValue.Add("@支付方式@", response.PayTypeName);
             defValue.Add("@支付金额@", StringUtils.GetString(response.ActualAmount));

@@ -142,7 +142,7 @@ public class PosDeviceTests
 
             await BarcodeScaleBusiness.Instance.DoUpload(item, true);
             var record = Assert.Single(scale.Records);
-            Assert.Contains($"条码 {apple.BarCode} 单价 {apple.SpecialPrice:0.00}", record);
+            Assert.Contains($"PLU 0003 条码 {apple.BarCode} 单价 {apple.SpecialPrice:0.00} 称重", record);
             Assert.EndsWith($"品名 {apple.Name}", record);
             Assert.Contains($"传秤-127.0.0.1:{port}完成，共1条", messages);
             var saved = Assert.Single(await BarcodeScaleBusiness.Instance.ListItems(item));

@@ -84,6 +84,8 @@ public class PosTakeoutDepositTests : IAsyncLifetime
             [
                 new DepositOrderItem { ProductName = "可口可乐 330ml", SpecId = "101", Quantity = 2, DepositQuantity = 2 },
                 new DepositOrderItem { ProductName = "乐事薯片", SpecId = "201", Quantity = 1, DepositQuantity = 1 },
+                // The same product on a second line of the sale.
+                new DepositOrderItem { ProductName = "可口可乐 330ml", SpecId = "101", Quantity = 1, DepositQuantity = 1 },
             ],
         });
 
@@ -103,7 +105,11 @@ public class PosTakeoutDepositTests : IAsyncLifetime
 
         await api.DepositOrderReceive(Pick("101", 2));
         var items = await api.DepositOrderInfo(depositNo, null, null, null, null, 1, 100);
-        Assert.Equal([(2m, 0m), (0m, 1m)], items.Select(x => (x.ReceiveQuantity, x.Quantity)));
+        Assert.Equal([(2m, 0m), (0m, 1m), (0m, 1m)], items.Select(x => (x.ReceiveQuantity, x.Quantity)));
+        // The next take-back of that product comes from its line that still holds goods.
+        await api.DepositOrderReceive(Pick("101", 1));
+        items = await api.DepositOrderInfo(depositNo, null, null, null, null, 1, 100);
+        Assert.Equal([(2m, 0m), (0m, 1m), (1m, 0m)], items.Select(x => (x.ReceiveQuantity, x.Quantity)));
 
         var over = await Assert.ThrowsAsync<MessageException>(() => api.DepositOrderReceive(Pick("101", 1)));
         Assert.Contains("超过剩余数量", over.Message);

@@ -109,5 +109,10 @@ namespace DALLALIN.RENRIRA.AndroidModel
         /// 购买付费会员
         /// </summary>
         购买PLUS会员 = 20,
+
+        /// <summary>
+        /// 寄存单（寄存、取货）
+        /// </summary>
+        寄存单 = 21,
     }
 }

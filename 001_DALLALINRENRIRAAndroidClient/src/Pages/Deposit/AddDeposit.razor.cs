@@ -168,7 +168,7 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Deposit
             {
                 return;
             }
-            _ = PrintHelper.PrintDepositTicket(PrintTicketEnum.Sell, "寄存单", deposit);
+            _ = PrintHelper.PrintDepositTicket(PrintTicketEnum.寄存单, "寄存单", deposit);
             await Close(DialogResult.Yes);
             await AlertDialog.ShowConfirm($"寄存成功，寄存单号：{deposit.OrderNo}", "提示", false);
         }

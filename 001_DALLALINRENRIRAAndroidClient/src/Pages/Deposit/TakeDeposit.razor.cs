@@ -127,7 +127,7 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Deposit
             {
                 return;
             }
-            _ = PrintHelper.PrintDepositTicket(PrintTicketEnum.Sell, "取货单", pick);
+            _ = PrintHelper.PrintDepositTicket(PrintTicketEnum.寄存单, "取货单", pick);
             await SelectOrder(selectedOrder);
         }
     }

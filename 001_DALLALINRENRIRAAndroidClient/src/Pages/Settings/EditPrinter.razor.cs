@@ -130,7 +130,7 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Settings
         static readonly (string Text, string Ticket)[] TicketTypes =
         {
             ("结账单", nameof(PrintTicketEnum.Sell)), ("交班单", nameof(PrintTicketEnum.ShiftOver)), ("挂单", nameof(PrintTicketEnum.SalesOrder)),
-            ("寄存单", "寄存单"), ("营业日报", "营业日报"), ("会员卡充值", nameof(PrintTicketEnum.会员卡充值)), ("会员卡退卡", nameof(PrintTicketEnum.会员卡退卡)), ("会员卡换卡", nameof(PrintTicketEnum.会员卡换卡)),
+            ("寄存单", nameof(PrintTicketEnum.寄存单)), ("营业日报", "营业日报"), ("会员卡充值", nameof(PrintTicketEnum.会员卡充值)), ("会员卡退卡", nameof(PrintTicketEnum.会员卡退卡)), ("会员卡换卡", nameof(PrintTicketEnum.会员卡换卡)),
             ("会员计次充值", nameof(PrintTicketEnum.会员计次充值)), ("会员计次消费", nameof(PrintTicketEnum.会员计次消费)), ("会员兑换礼品", nameof(PrintTicketEnum.会员兑换礼品)), ("会员兑换储值", nameof(PrintTicketEnum.会员兑换储值)),
             ("微信订单小票", nameof(PrintTicketEnum.TakeoutOrder)), ("会员积分调整", nameof(PrintTicketEnum.会员积分调整)), ("快速盘点单", "快速盘点单"), ("购买PLUS会员", nameof(PrintTicketEnum.购买PLUS会员)),
             ("配送退货单", "配送退货单"), ("会员卡错冲小票", nameof(PrintTicketEnum.会员卡错冲小票)), ("报损单", "报损单"), ("商品汇总", "商品汇总"),

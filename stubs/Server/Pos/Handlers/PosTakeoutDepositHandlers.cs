@@ -342,7 +342,7 @@ namespace StandIn.Server.Pos.Handlers
         }
 
         /// <summary>
-        /// 寄存单领取：按寄存单号（OrderNo）与规格取回，每行不超过剩余数量；全部校验后才记下
+        /// 寄存单领取：按寄存单号（OrderNo）与规格取回，不超过该规格各行的剩余数量（依次从还有剩余的行取）；全部校验后才记下
         /// </summary>
         private static object Pick(PosCall call)
         {
@@ -355,16 +355,30 @@ namespace StandIn.Server.Pos.Handlers
                 throw new PosApiException("请选择取货商品");
             }
             var taken = new List<(JObject Line, decimal Quantity)>();
+            decimal Left(JObject line) => (line.Value<decimal>("DepositQuantity") > 0 ? line.Value<decimal>("DepositQuantity") : line.Value<decimal>("Quantity"))
+                - line.Value<decimal>("ReceiveQuantity") - taken.Where(o => o.Line == line).Sum(o => o.Quantity);
             foreach (var pick in picks)
             {
-                var line = lines.FirstOrDefault(o => o.Value<string>("SpecId") == pick.SpecId) ?? throw new PosApiException($"寄存单没有商品[{pick.ProductName}]");
-                var deposited = line.Value<decimal>("DepositQuantity") > 0 ? line.Value<decimal>("DepositQuantity") : line.Value<decimal>("Quantity");
-                var left = deposited - line.Value<decimal>("ReceiveQuantity") - taken.Where(o => o.Line == line).Sum(o => o.Quantity);
+                var specLines = lines.Where(o => o.Value<string>("SpecId") == pick.SpecId).ToList();
+                if (specLines.Count == 0)
+                {
+                    throw new PosApiException($"寄存单没有商品[{pick.ProductName}]");
+                }
+                var left = specLines.Sum(Left);
                 if (pick.Quantity <= 0 || pick.Quantity > left)
                 {
                     throw new PosApiException($"商品[{pick.ProductName}]取货数量超过剩余数量{left:0.##}");
                 }
-                taken.Add((line, pick.Quantity));
+                var rest = pick.Quantity;
+                foreach (var line in specLines)
+                {
+                    var quantity = Math.Min(rest, Left(line));
+                    if (quantity > 0)
+                    {
+                        taken.Add((line, quantity));
+                        rest -= quantity;
+                    }
+                }
             }
             foreach (var (line, quantity) in taken)
             {
