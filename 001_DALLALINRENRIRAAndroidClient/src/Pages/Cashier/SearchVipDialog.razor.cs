@@ -41,10 +41,10 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Cashier
 
         async Task Search(ModuleKeyCode.Number number, string value)
         {
-            AppDataAccess.MemberCardNoType = (MemberCardNoType)selectedType.Value;
+            AppDataAccess.MemberCardNoType = (MemberCardNoType)Convert.ToInt32(selectedType.Value);
             var (type, member) = await BusyExecuteAsync(async () =>
             {
-                var res = await BusinessDataService.FetchMemberAsync((MemberCardNoType)selectedType.Value, value);
+                var res = await BusinessDataService.FetchMemberAsync((MemberCardNoType)Convert.ToInt32(selectedType.Value), value);
 
                 if (null == res)
                 {
@@ -198,7 +198,7 @@ namespace DALLALIN.RENRIRA.AndroidClient.Pages.Cashier
                     }
                     else 
                     {
-                        bool isPhone = (MemberCardNoType)selectedType.Value == MemberCardNoType.Phone;
+                        bool isPhone = (MemberCardNoType)Convert.ToInt32(selectedType.Value) == MemberCardNoType.Phone;
 
                         if (isPhone && source.IsPhone() == false)
                         {
