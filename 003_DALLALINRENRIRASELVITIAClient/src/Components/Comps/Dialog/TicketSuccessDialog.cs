@@ -9,7 +9,8 @@ namespace DALLALIN.RENRIRA.SELVITIA.Client.Components.Comps.Dialog
         protected override async Task OnInitializedAsync()
         {
             this.ShowHeader = false;
-            this.Message = "提交成功";
+            if (string.IsNullOrEmpty(this.Message))
+                this.Message = "提交成功";
             this.ConfirmBtnText = "立即审核";
             this.CancelBtnText = "返回列表";
             ChildContent = CustomChildContent;
