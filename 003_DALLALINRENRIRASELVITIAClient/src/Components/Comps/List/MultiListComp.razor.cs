@@ -88,11 +88,12 @@ namespace DALLALIN.RENRIRA.SELVITIA.Client.Components.Comps.List
                 SelectedItems = new List<T>();
 
             bool isSelected = false;
-            // Contains and Remove use the type's default equality, not IsEquals, so toggling can
-            // disagree with the active state shown when IsEquals is set.
-            if (SelectedItems.Contains(t))
+            // Without IsEquals the type's default equality is used; with it, IsEquals decides
+            // which selected entry matches, as for the active state shown.
+            int index = IsEquals == null ? SelectedItems.IndexOf(t) : SelectedItems.FindIndex(x => IsEquals(x, t));
+            if (index >= 0)
             {
-                SelectedItems.Remove(t);
+                SelectedItems.RemoveAt(index);
             }
             else
             {
