@@ -140,6 +140,10 @@ namespace DALLALIN.RENRIRA.SELVITIA.Client.Components.Pages.Common.Popup
                     {
                         await AfterPaySuccess(referenceCountDown, Request, payResponse.BusResult);
                     }
+                    else
+                    {
+                        ThrowMsgEx(payResponse.ErrMsg);
+                    }
                 }
             }, null, "", "", DialogType.CommonConfirm, null, true, true);
             await referenceCountDown.Stop();
