@@ -174,6 +174,7 @@ public class CheckProductListOverlayPage : BaseOverlayComp
         CurChildTab = CurTab.Children.FirstOrDefault();
         // Picking a top-level tab filters by its own id, the same value its "全部" child carries.
         RequestData.value = CurTab.Value;
+        RequestData.pageNumber = 1;
         await Query();
     }
 
@@ -181,6 +182,7 @@ public class CheckProductListOverlayPage : BaseOverlayComp
     {
         CurChildTab = tab;
         RequestData.value = CurChildTab.Value;
+        RequestData.pageNumber = 1;
         await Query();
     }
 
