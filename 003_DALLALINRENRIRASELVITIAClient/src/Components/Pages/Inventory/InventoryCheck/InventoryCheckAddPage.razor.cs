@@ -65,9 +65,9 @@
 
         private async Task SelectProduct()
         {
-            // Only a null ticket is rejected here. The empty ticket created at construction passes
-            // this check.
-            if (ApplyTicket == null)
+            // A null ticket or an unchosen batch is rejected here, so the empty ticket created at
+            // construction does not pass this check.
+            if (ApplyTicket == null || CheckId <= 0)
             {
                 await ShowError("请选择盘点批号"); // 提示错误信息
                 return;
