@@ -159,6 +159,7 @@ public class QuickCheckProductListOverlayPage : BaseOverlayComp
         CurChildTab = CurTab.Children.FirstOrDefault();
 
         //查询商品
+        RequestData.pageNumber = 1;
         RequestData.categoryId = CurTab.Value;
         await Query();
     }
@@ -172,6 +173,7 @@ public class QuickCheckProductListOverlayPage : BaseOverlayComp
     {
         CurChildTab = tab;
         //查询商品
+        RequestData.pageNumber = 1;
         RequestData.categoryId = CurChildTab.Value;
         await Query();
     }
