@@ -172,7 +172,7 @@ namespace DALLALIN.RENRIRA.SELVITIA.Client.Components.Pages.Inventory.InventoryV
             else
             {
                 //跳首页
-                Result.pageNumber = 1;
+                RequestData.pageNumber = 1;
             }
             await Query();
         }
