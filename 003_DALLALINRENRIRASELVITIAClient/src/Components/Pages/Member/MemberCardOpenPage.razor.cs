@@ -107,7 +107,7 @@ namespace DALLALIN.RENRIRA.SELVITIA.Client.Components.Pages.Member
         void CheckData()
         {
             ThrowMsgExIF(Card.cardTypeId <= 0, "请选择卡类型");
-            ThrowMsgExIF(IsEntryCard == true && Member.cardNo.IsNullOrEmpty(), "会员卡号必填");
+            ThrowMsgExIF(IsEntryCard == true && Card.cardNo.IsNullOrEmpty(), "会员卡号必填");
             ThrowMsgExIF(CurCardType == null, "卡类型不能为空");
             // 会员密码
             if (Member.password.IsNullOrEmpty())
