@@ -50,10 +50,11 @@ public class MemberDetailPage : BasePage
              Card = selectMemberCard!.Card!;
              Tags = selectMemberCard.Tags;
              var cardTypes = await BaseDataService.MemberCardTypeList(new BaseDataRequest() { id = Card.cardTypeId });
-             // An empty list gives null here despite the `!`, and the check on the next line turns
-             // that into the "not found" message instead of a later null dereference.
-             CardType = cardTypes.FirstOrDefault()!;
-             ThrowMsgExIF(CardType == null, "未找到卡类型");
+             // An empty list gives null here, and the check on the next line turns that into the
+             // "not found" message before CardType is replaced, so it never holds null.
+             var cardType = cardTypes.FirstOrDefault();
+             ThrowMsgExIF(cardType == null, "未找到卡类型");
+             CardType = cardType!;
              await Task.CompletedTask;
          });
         await base.OnInitializedAsync();
