@@ -80,7 +80,7 @@ public class MemberUpdateOverlayPage : BaseOverlayComp
     {
         ThrowMsgExIF(Setting.openMemberNoPhone == "1" && Member.mobile.IsNullOrEmpty(), "手机号必填");
         ThrowMsgExIF(Setting.openMemberNoPhone == "1" && Member.mobile.IsMobilePhone() == false, "请输入合法的手机号");
-        ThrowMsgExIF(Setting.openMemberNoName == "" && Member.name.IsNullOrEmpty(), "姓名必填");
+        ThrowMsgExIF(Setting.openMemberNoName == "1" && Member.name.IsNullOrEmpty(), "姓名必填");
         ThrowMsgExIF(Member.memberLevelId <= 0, "请选择会员等级");
         ThrowMsgExIF(Member.memberTypeNo.IsNullOrEmpty(), "请选择会员类型");
 
