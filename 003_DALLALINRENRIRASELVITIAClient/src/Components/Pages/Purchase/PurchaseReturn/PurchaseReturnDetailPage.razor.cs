@@ -190,6 +190,7 @@ public class PurchaseReturnDetailPage : BasePage
                 sel["qty"] = Divide4Fix(quantity, purchaseSpec, 1);
                 sel["giftReturnQuantity"] = giftQuantity;
                 sel["price"] = purPrice;
+                sel["amount"] = Multiply2Fix(purPrice, quantity);
 
                 //显示
                 item["returnQuantity"] = quantity;
@@ -198,6 +199,7 @@ public class PurchaseReturnDetailPage : BasePage
                 item["qty"] = sel["qty"];
                 item["giftReturnQuantity"] = giftQuantity;
                 item["price"] = purPrice;
+                item["amount"] = sel["amount"];
                 item["productionDate"] = sel["productionDate"];
                 item["expiryTime"] = sel["expiryTime"];
             }
