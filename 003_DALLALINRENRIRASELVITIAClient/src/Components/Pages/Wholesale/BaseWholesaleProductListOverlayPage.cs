@@ -147,6 +147,7 @@ namespace DALLALIN.RENRIRA.SELVITIA.Client.Components.Pages.Wholesale
             // exist, or null when there are none.
             CurChildTab = tab.Children.FirstOrDefault();
             RequestData.categoryId = CurTab.Value;
+            RequestData.pageNumber = 1;
             await Query();
         }
 
@@ -154,6 +155,7 @@ namespace DALLALIN.RENRIRA.SELVITIA.Client.Components.Pages.Wholesale
         {
             CurChildTab = tab;
             RequestData.categoryId = CurChildTab.Value;
+            RequestData.pageNumber = 1;
             await Query();
         }
 
