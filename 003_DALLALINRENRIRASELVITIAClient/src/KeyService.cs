@@ -114,8 +114,8 @@ namespace DALLALIN.RENRIRA.SELVITIA.Client
 
             _inputKeys.Enqueue(key);
 
-            // Enabling an already running timer keeps it running; ResumeSetting turns it off after
-            // each flush.
+            // Enabling an already running timer keeps it running; ResumeSetting turns it off when
+            // each flush starts.
             _timer.Enabled = true;
         }
 
@@ -153,8 +153,9 @@ namespace DALLALIN.RENRIRA.SELVITIA.Client
         public async Task OnKeyInputFinished()
         {
             // Drains the queue in arrival order; keys arriving during the awaits below stay queued
-            // for the next burst, though ResumeSetting then stops the timer until another key
-            // comes.
+            // and restart the timer for the next burst.
+            // 恢复设置
+            ResumeSetting();
             var keys = GetInputKeysList();
             if (keys.Count > 0)
             {
@@ -189,8 +190,6 @@ namespace DALLALIN.RENRIRA.SELVITIA.Client
                     }
                 }
             }
-            // 恢复设置
-            ResumeSetting();
         }
 
         /// <summary>
