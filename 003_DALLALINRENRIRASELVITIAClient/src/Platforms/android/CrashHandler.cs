@@ -167,10 +167,15 @@ namespace DALLALIN.RENRIRA.SELVITIA.Client.Platforms.android
                     Content = buffer
                 };
                 var service = IPlatformApplication.Current.Services.GetRequiredService<CommonService>();
-                service.FileUpload(FileType.Log, new List<UploadFileVModel> { uploadFile }).ConfigureAwait(false);
-                // The file is deleted right after the upload call returns, so the next start does
+                // The file is deleted only once the upload has completed, so the next start does
                 // not send the same report again.
-                File.Delete(filePath);
+                service.CrashUpload(uploadFile).ContinueWith(task =>
+                {
+                    if (task.Status == TaskStatus.RanToCompletion)
+                    {
+                        try { File.Delete(filePath); } catch { }
+                    }
+                }, TaskScheduler.Default);
             }
             catch { }
         }
