@@ -98,10 +98,11 @@ public class PosShellTests
         var unlocked = await new CommonApi().Login(new { WorkerNo = BusinessConsts.Worker.No, Password = "123456" });
         Assert.Equal(0, unlocked.Item1);
 
-        // ServerLogout hands back the request it started; the server refuses a logout it has no login for.
-        await await (Task<Task<RegiserResponse>>)new CommonApi().ServerLogout();
+        // ServerLogout waits for the request; a logout the server refuses (it has no login for it) is
+        // logged, so the worker still logs out.
+        await new CommonApi().ServerLogout();
         BusinessConsts.Worker.LoginLogId = "none";
-        await Assert.ThrowsAsync<MessageException>(async () => await await (Task<Task<RegiserResponse>>)new CommonApi().ServerLogout());
+        await new CommonApi().ServerLogout();
     }
 
     [Fact]

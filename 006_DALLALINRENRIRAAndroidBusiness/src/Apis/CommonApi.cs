@@ -54,7 +54,7 @@ namespace DALLALIN.RENRIRA.AndroidBusiness.Apis
             return PostReturnCode<Worker>("worker.login", data);
         }
 
-        public Task ServerLogout()
+        public async Task ServerLogout()
         {
             try
             {
@@ -70,15 +70,14 @@ namespace DALLALIN.RENRIRA.AndroidBusiness.Apis
                     OperateStatus = 0,
                     Kind = 0
                 };
-                return Task.FromResult(Post<RegiserResponse>("worker.logout", data));
+                await Post<RegiserResponse>("worker.logout", data);
             }
             catch (Exception e)
             {
+                // A failed or refused request is logged here, so the cashier still gets back to the
+                // login page.
                 LogUtil.Error(e, "收银员退出异常");
             }
-            // Reached only when building the request throws; the caller then gets a completed task
-            // and no exception.
-            return Task.CompletedTask;
         }
 
         public Task<bool> CheckPosStatus(object data)
