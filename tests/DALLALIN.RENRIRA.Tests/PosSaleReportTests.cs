@@ -155,6 +155,10 @@ public class PosSaleReportTests
 
         var recharge = Assert.Single((await api.MemberRechargeRecordList(0, 1, 20, "R1")).ListData);
         Assert.Equal((100m, "现金", "王收银"), (recharge.chargeAmount, recharge.payTypeName, recharge.workerName));
+        // The list is read by the page asked for: one recharge a page, page 2 holds another one.
+        await api.MemberCardRecharge(new MemberCardRechargeRequest { TradeNo = "R2", CardNo = "80000001", RechargeAmount = 100, ActualAmount = 100, SchemeId = scheme.id, PayTypeNo = "01", PayTypeName = "现金" });
+        var first = Assert.Single((await api.MemberRechargeRecordList(0, 1, 1)).ListData);
+        Assert.NotEqual(first.tradeNo, Assert.Single((await api.MemberRechargeRecordList(0, 2, 1)).ListData).tradeNo);
         string Day(int days) => DateTime.Today.AddDays(days).ToString("yyyy-MM-dd");
         Assert.Single((await api.PayFlowRechargePlus("1", "", "30", Day(0), Day(0), 1, 20)).ListData);
         Assert.Empty((await api.PayFlowRechargePlus("1", "", "7", Day(0), Day(0), 1, 20)).ListData);

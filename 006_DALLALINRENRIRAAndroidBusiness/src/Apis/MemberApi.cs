@@ -412,16 +412,16 @@ public class MemberApi : BaseApi
         int pageNumber,
         int pageSize, string tradeNo = "")
     {
-        // The page and trade values in the payload are fixed at the first page of 10.
+        // The page and trade values in the payload come from the caller; the member is not sent.
         var p = new
         {
             storeNo = BusinessConsts.StoreId,
             terminalType = BusinessConsts.CurrentTerminalType,
             posNo = BusinessDataCache.Cache.Authc.PosNo,
             workerNo = BusinessConsts.Worker.No,
-            pageNumber = 1,
-            pageStart = 0,
-            pageSize = 10,
+            pageNumber = pageNumber,
+            pageStart = (pageNumber - 1) * pageSize,
+            pageSize = pageSize,
             tradeNo = tradeNo
         };
 
