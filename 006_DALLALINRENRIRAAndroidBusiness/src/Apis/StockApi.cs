@@ -4,6 +4,7 @@ using DALLALIN.RENRIRA.AndroidModel;
 using DALLALIN.RENRIRA.AndroidModel.VModels.Api;
 using System;
 using System.Collections.Generic;
+using System.Dynamic;
 using System.Threading.Tasks;
 
 namespace DALLALIN.RENRIRA.AndroidBusiness.Apis
@@ -38,14 +39,12 @@ namespace DALLALIN.RENRIRA.AndroidBusiness.Apis
         public Task<BasePagerResponseData<StockSummaryWarehouse>> StockSummaryWarehouseList(string specIds)
         {
             // The object is dynamic so specIds can be added later only when present.
-            dynamic param = new
-            {
-                storeId = BusinessConsts.StoreId,
-                workerId = BusinessConsts.Worker.No,
-                warehouseId = BusinessConsts.Store.WarehouseId,
-                pageNumber = 1,
-                pageSize = Consts.DEFAULT_PAGESIZE,
-            };
+            dynamic param = new ExpandoObject();
+            param.storeId = BusinessConsts.StoreId;
+            param.workerId = BusinessConsts.Worker.No;
+            param.warehouseId = BusinessConsts.Store.WarehouseId;
+            param.pageNumber = 1;
+            param.pageSize = Consts.DEFAULT_PAGESIZE;
             // A null, empty or blank specIds leaves the field out entirely rather than sending an
             // empty filter.
             if (!string.IsNullOrWhiteSpace(specIds))
