@@ -383,6 +383,7 @@ namespace DALLALIN.RENRIRA.AndroidBusiness
         public class DahuaTMBarcodeScale : IBarcodeScale
         {
             private BarcodeScaleItem barCodeScale;
+            private bool sendFailed;
 
             /// <summary>
             /// 条码秤所在网段（地址前缀），环境变量POS_SCALE_LAN可改写
@@ -457,6 +458,7 @@ namespace DALLALIN.RENRIRA.AndroidBusiness
                         if (!client.Connect(5000))
                         {
                             await EventsManager.MsgEvent.Send("barcodescale_status:notify",$"传秤-{ip}:{barCodeScale.Port}无法连接");
+                            sendFailed = true;
                             continue;
                         }
                         foreach (var key in listData.Keys)
@@ -470,12 +472,12 @@ namespace DALLALIN.RENRIRA.AndroidBusiness
                             datas.Add(0x0a);
                             datas.Add(0x03);
                             var resutlBytes = client.SendWaitReply(datas.ToArray(), 5000, 5000);
-                            // An empty reply is only reported to the user. The loop goes on, and
-                            // UploadGoods still returns true, so a partly failed upload is still
-                            // recorded as synced.
+                            // An empty reply is reported to the user and marks the upload as
+                            // failed. The loop goes on with the remaining records.
                             if (resutlBytes.IsNullOrEmpty())
                             {
                                 //发送失败,把商品打印出来
+                                sendFailed = true;
                                 var tempGood = goods.Find(t => t.productId == key);
                                 if (tempGood != null)
                                 {
@@ -490,6 +492,7 @@ namespace DALLALIN.RENRIRA.AndroidBusiness
                     catch (Exception ex)
                     {
                         LogUtil.Error("传秤失败！", ex, null);
+                        sendFailed = true;
                         await EventsManager.MsgEvent.Send("barcodescale_status:notify",$"传秤-{ip}:{barCodeScale.Port}异常，{ex.Message}");
                     }
                 }
@@ -544,8 +547,9 @@ namespace DALLALIN.RENRIRA.AndroidBusiness
             public async Task<bool> UploadGoods(BarcodeScaleItem item, List<ProductExt> products,BarCodeTypeEnum barcodeType,string barcodeSign,int amountPrecision,int weightPrecision)
             {
                 barCodeScale = item;
+                sendFailed = false;
                 List<BarCodeScaleGoods> barGoodsLst = new List<BarCodeScaleGoods>();
-                List<string> seqList = new List<string>();
+                List<string> seqList = products.Where(p => !string.IsNullOrEmpty(p.SteelyardCode)).Select(p => p.SteelyardCode.PadLeft(4, '0').Substring(0, 4)).ToList();
                 var tempIndex = 0;
                 products.ForEach(product =>
                 {
@@ -553,9 +557,8 @@ namespace DALLALIN.RENRIRA.AndroidBusiness
                     if (string.IsNullOrEmpty(pluCode))
                     {
                         // Products without a steelyard code get sequential PLUs starting at 0001.
-                        // seqList is never filled, so the Contains check never matches, and
-                        // generated numbers can clash with codes that other products already
-                        // carry.
+                        // seqList holds the codes that other products already carry, so
+                        // generated numbers skip them.
                         pluCode = (++tempIndex).ToString().PadLeft(4, '0');
                         if (seqList.Contains(pluCode))
                         {
@@ -566,6 +569,7 @@ namespace DALLALIN.RENRIRA.AndroidBusiness
                                 pluCode = (++tempIndex).ToString().PadLeft(4, '0');
                             }
                         }
+                        seqList.Add(pluCode);
                     }
                     else
                     {
@@ -590,9 +594,9 @@ namespace DALLALIN.RENRIRA.AndroidBusiness
                 });
                 
                 await SendGoods(barGoodsLst);
-                // This always returns true. SendGoods reports per-address failures through
-                // messages, not through a return value.
-                return true;
+                // This returns false when SendGoods met a connection failure, an empty reply or
+                // an exception on any address.
+                return !sendFailed;
 
             }
 

@@ -159,6 +159,9 @@ public class PosDeviceTests
             item.Port = closed.ToString();
             await BarcodeScaleBusiness.Instance.DoUpload(item, true);
             Assert.Contains($"传秤-127.0.0.1:{closed}无法连接", messages);
+            // The failed upload is reported as failed and not counted as sent.
+            Assert.Contains("<1号条码秤>传秤失败", messages);
+            Assert.Equal(1, Assert.Single(await BarcodeScaleBusiness.Instance.ListItems(item)).TransCount);
             await BarcodeScaleBusiness.Instance.CheckScaleStatus([item]);
             Assert.Equal(BarcodeScaleStatus.Disabled, (await BarcodeScaleBusiness.Instance.List()).Single(x => x.Id == item.Id).Status);
         }
