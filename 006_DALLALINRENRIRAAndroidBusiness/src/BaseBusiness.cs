@@ -40,7 +40,7 @@ public abstract class BaseBusiness
     {
         var listSql = new List<string>();
         sql = Regex.Replace(sql, @"/\*([^\*/])*\*/", string.Empty);
-        sql = Regex.Replace(sql, @"/\*[\w\W]*\*/", String.Empty);
+        sql = Regex.Replace(sql, @"/\*[\w\W]*?\*/", String.Empty);
         // The script is handled line by line. A statement may span several lines and counts as
         // complete only when a trimmed line ends with ';'.
         var sqlArr = sql.Split('\n');
@@ -70,7 +70,7 @@ public abstract class BaseBusiness
                 continue;
             }
             //不等于';'的话，拼接
-            strbuilder.Append(itemTrim);
+            strbuilder.Append(itemTrim).Append(' ');
         }
         //添加没有加进去的
         if (strbuilder.Length > 0)
@@ -257,9 +257,11 @@ public abstract class BaseBusiness
     /// <param name="errMsg"></param>
     /// <typeparam name="T"></typeparam>
     /// <returns></returns>
-    public Task<T?> Get<T>(object pk, bool forceError = false, string errMsg = "") where T : BaseEntity, new()
+    public async Task<T?> Get<T>(object pk, bool forceError = false, string errMsg = "") where T : BaseEntity, new()
     {
-        return GetDb().GetAsync<T>(pk);
+        var model = await GetDb().FindAsync<T>(pk);
+        ThrowMsgExIF(forceError && model == null, errMsg);
+        return model;
     }
 
     /// <summary>
