@@ -83,8 +83,8 @@ public class BluetoothPrinter : Printer
     }
 
     /// <summary>
-    /// Every path returns true, including denial and exceptions, so callers go on even without
-    /// permission.
+    /// Returns true only when permission is granted; denial and exceptions return false, so
+    /// callers stop.
     /// </summary>
     private static async Task<bool> CheckAndRequestBluetoothPermission()
     {
@@ -107,7 +107,7 @@ public class BluetoothPrinter : Printer
             LogUtil.Error(ex, "检查蓝牙权限错误");
             // Something went wrong
         }
-        return true;
+        return false;
     }
 
     /// <summary>
