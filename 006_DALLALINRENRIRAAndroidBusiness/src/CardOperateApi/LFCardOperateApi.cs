@@ -59,7 +59,7 @@ namespace DALLALIN.RENRIRA.AndroidBusiness.CardOperateApi
         /// <returns></returns>
         public override Tuple<bool, string> TestConnect(short port, int baud)
         {
-            // The result starts as false with an empty message, and only a failed init replaces
+            // The result starts as false with an empty message, and the init outcome replaces
             // it.
             Tuple<bool, string> result = new Tuple<bool, string>(false, "");
             try
@@ -68,6 +68,10 @@ namespace DALLALIN.RENRIRA.AndroidBusiness.CardOperateApi
                 if (!initResult.Item1)
                 {
                     result = new Tuple<bool, string>(false, initResult.Item2);
+                }
+                else
+                {
+                    result = new Tuple<bool, string>(true, initResult.Item2);
                 }
             }
             catch (Exception e)
