@@ -187,12 +187,13 @@ namespace DALLALIN.RENRIRA.AndroidBusiness
         }
 
         /// <summary>
-        /// Sends synchronously using the shared param; the config argument is not read. Returns
-        /// false on any error.
+        /// Sends synchronously using the config argument, or the shared param when it is null.
+        /// Returns false on any error.
         /// </summary>
         public bool DisplayData(CustomerDisplayType displayType, string data, GuestShowItem config)
         {
             var result = true;
+            var param = config ?? GuestShowUtils.param;
             try
             {
                 var kx = new SerialPort(param.Port, param.Parameter.Baud, false, null);
@@ -276,7 +277,7 @@ namespace DALLALIN.RENRIRA.AndroidBusiness
             {
                 try
                 {
-                    this.DisplayData(data.Item1, data.Item2, param);
+                    this.DisplayData(data.Item1, data.Item2, _config ?? param);
                     Console.WriteLine($"【客显-显示数据】显示类型：{data.Item1}，显示数据：{data.Item2}");
                 }
                 catch (Exception e)
