@@ -407,7 +407,7 @@ namespace DALLALIN.RENRIRA.AndroidBusiness
 
         public override void Stop()
         {
-            if (_isConnecting)
+            if (_mqttClient != null && _mqttClient.IsConnected)
             {
                 foreach (var topic in _topics)
                 {
