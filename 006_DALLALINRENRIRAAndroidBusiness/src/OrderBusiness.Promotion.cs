@@ -331,7 +331,7 @@ namespace DALLALIN.RENRIRA.AndroidBusiness
                                     promotion.DiscountAmount = ToRound(qty * (master.SalePrice - promotion.BargainPrice), 2);//优惠金额
                                 }
 
-                                if (master.SalePrice == 0m)
+                                if (master.SalePrice == 0m || master.Price == 0m)
                                 {
                                     promotion.DiscountRate = 0m;
                                 }
@@ -339,7 +339,7 @@ namespace DALLALIN.RENRIRA.AndroidBusiness
                                 {
                                     // This rate divides by master.Price, which has not yet been
                                     // replaced by the bargain price at this point; the guard above
-                                    // checks SalePrice, not Price.
+                                    // checks both SalePrice and Price.
                                     promotion.DiscountRate = ToDiscountPrice(promotion.BargainPrice / master.Price);
                                 }
 
