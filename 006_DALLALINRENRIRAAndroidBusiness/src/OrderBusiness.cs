@@ -92,6 +92,7 @@ public partial class OrderBusiness : BaseBusiness
             // without writing. That keeps a pending write from recreating the file after it is
             // deleted.
             powerOffOrders.Clear();
+            LocalBackOrder = null;
             Task.Run(() =>
             {
                 // Deletion shares the write lock, so it never runs in the middle of a write. The
@@ -106,6 +107,7 @@ public partial class OrderBusiness : BaseBusiness
                         LogUtil.Info("从文件系统中删除收银订单(断电保护)");
                     }
                     powerOffOrders.Clear();
+                    LocalBackOrder = null;
                 }
             });
         });
@@ -466,6 +468,7 @@ public partial class OrderBusiness : BaseBusiness
                     {
                         //2规格
                         orderNo++;
+                        orderItem.Id = SnowFlakeUtil.GetId().ToString();
                         orderItem.Group = orderItem.SpecId;
                     }
                     orderItem.SuitId = "";
