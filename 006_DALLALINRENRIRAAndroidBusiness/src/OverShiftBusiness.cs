@@ -193,9 +193,9 @@ namespace DALLALIN.RENRIRA.AndroidBusiness
         /// <returns></returns>
         public async Task<ShiftOverTicket> OverShift(string memo, decimal amount)
         {
-            // Reloads with forceError false, so a failing step is logged and the check below still
-            // runs on what did load.
-            await LoadShiftInfo(false);
+            // Reloads with forceError true, so a failing step stops the handover before anything
+            // is saved.
+            await LoadShiftInfo(true);
             // A null shift means no open shift (status 0) exists for this store, worker and POS
             // number.
             if (_shift == null)
@@ -462,6 +462,8 @@ namespace DALLALIN.RENRIRA.AndroidBusiness
                 _cashDetail = new ShiftOverTicketCash();
                 _cashDetail.Id = SnowFlakeUtil.GetId().ToString();
                 _orderPayList = null;
+                PayList.Clear();
+                ReturnPayList.Clear();
                 _shift = null;
                 _amount = 0;
                 _shiftPayList = new List<ShiftOverTicketPay>();//交班支付汇总
@@ -605,6 +607,7 @@ namespace DALLALIN.RENRIRA.AndroidBusiness
             catch (Exception ex)
             {
                 LogUtil.Error(ex, "交班统计储值卡现金退款异常");
+                throw;
 
             }
         }
@@ -665,6 +668,7 @@ namespace DALLALIN.RENRIRA.AndroidBusiness
             {
                 LogUtil.Error(e, tips + "时发生异常");
                 result = new Tuple<bool, string>(true, tips + "异常");
+                throw;
             }
             return result;
         }
@@ -724,6 +728,7 @@ namespace DALLALIN.RENRIRA.AndroidBusiness
             {
                 LogUtil.Error(e, tips + "时发生异常");
                 result = new Tuple<bool, string>(true, tips + "异常");
+                throw;
             }
             return result;
         }
@@ -768,6 +773,7 @@ namespace DALLALIN.RENRIRA.AndroidBusiness
             {
                 LogUtil.Error(e, tips + "时发生异常");
                 result = new Tuple<bool, string>(true, tips + "异常");
+                throw;
             }
             return result;
         }
@@ -790,6 +796,7 @@ namespace DALLALIN.RENRIRA.AndroidBusiness
             {
                 LogUtil.Error(e, tips + "时发生异常");
                 result = new Tuple<bool, string>(true, tips + "异常");
+                throw;
             }
             return result;
         }
@@ -844,6 +851,7 @@ namespace DALLALIN.RENRIRA.AndroidBusiness
             {
                 LogUtil.Error(e, tips + "时发生异常");
                 paytotal = new Tuple<bool, string>(true, tips + "异常");
+                throw;
             }
             return paytotal;
         }
@@ -894,6 +902,7 @@ namespace DALLALIN.RENRIRA.AndroidBusiness
             {
                 LogUtil.Error(e, tips + "时发生异常");
                 paytotal = new Tuple<bool, string>(true, tips + "异常");
+                throw;
             }
             return paytotal;
         }
@@ -944,6 +953,7 @@ namespace DALLALIN.RENRIRA.AndroidBusiness
             {
                 LogUtil.Error(e, tips + "时发生异常");
                 paytotal = new Tuple<bool, string>(true, tips + "异常");
+                throw;
             }
             return paytotal;
 
@@ -994,6 +1004,7 @@ namespace DALLALIN.RENRIRA.AndroidBusiness
             {
                 LogUtil.Error(e, tips + "时发生异常");
                 paytotal = new Tuple<bool, string>(true, tips + "异常");
+                throw;
             }
             return paytotal;
         }
@@ -1046,6 +1057,7 @@ namespace DALLALIN.RENRIRA.AndroidBusiness
             {
                 LogUtil.Error(e, tips + "时发生异常");
                 result = new Tuple<bool, string>(true, tips + "异常");
+                throw;
             }
             return result;
         }
@@ -1140,6 +1152,7 @@ namespace DALLALIN.RENRIRA.AndroidBusiness
             {
                 LogUtil.Error(e, tips + "时发生异常");
                 result = new Tuple<bool, string>(true, tips + "异常");
+                throw;
             }
             return result;
         }
@@ -1208,6 +1221,7 @@ namespace DALLALIN.RENRIRA.AndroidBusiness
             {
                 LogUtil.Error(e, tips + "时发生异常");
                 result = new Tuple<bool, string>(true, tips + "异常");
+                throw;
             }
             return result;
         }

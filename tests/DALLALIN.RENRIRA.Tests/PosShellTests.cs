@@ -63,6 +63,8 @@ public class PosShellTests
 
         var ticket = await business.OverShift("正常交班", 0);
         Assert.Equal(13.5m, ticket.ShiftAmount);
+        // The handover reloads on the same business, and the sale's pay is listed once.
+        Assert.Equal(13.5m, Assert.Single(ticket.SalePays).Amount);
         Assert.Equal("2026-01-05 10:00:00", ticket.FirstDealTime);
         // The sale-style and product sums are read from SQL into value tuples.
         Assert.Equal(1, ticket.SaleStylePays.Single(o => (string)o["saleType"] == "商品销售")["quantity"]);
