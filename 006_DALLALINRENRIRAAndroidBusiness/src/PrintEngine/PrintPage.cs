@@ -104,6 +104,7 @@ namespace DALLALIN.RENRIRA.AndroidBusiness.PrintEngine
             if (list != null)
             {
                 int rowId = 0;
+                int startCount = this.PrintItems.Count;
                 foreach (var item in list)
                 {
                     rowId++;
@@ -125,7 +126,7 @@ namespace DALLALIN.RENRIRA.AndroidBusiness.PrintEngine
                         return;
                     });
                 }
-                if (avgSpacing)
+                if (avgSpacing && this.PrintItems.Count > startCount && this.PrintItems[this.PrintItems.Count - 1] != null)
                 {
                     // Forces a line break after the last looped item. This copies the item's
                     // template rather than editing it, because that template may be shared.
@@ -282,6 +283,7 @@ namespace DALLALIN.RENRIRA.AndroidBusiness.PrintEngine
                             if (isTextRow)
                             {
                                 listContent.Add(model);
+                                model = new DALLALIN.RENRIRA.AndroidBusiness.PrintEngine.Define.PrintContent();
                             }
                             model.Content = new StringBuilder();
                             model.Content.Append(cell.Barcode);
@@ -294,6 +296,7 @@ namespace DALLALIN.RENRIRA.AndroidBusiness.PrintEngine
                             if (isTextRow)
                             {
                                 listContent.Add(model);
+                                model = new DALLALIN.RENRIRA.AndroidBusiness.PrintEngine.Define.PrintContent();
                             }
                             model.Content = new StringBuilder();
                             model.Content.Append(cell.QRCode);
