@@ -594,11 +594,9 @@ namespace DALLALIN.RENRIRA.AndroidBusiness.PrintEngine.Printer
                                         }
                                         else
                                         {
-                                            // The store-data length is the trimmed character count
-                                            // plus 3. That equals the byte count only for
-                                            // single-byte text; multi-byte GBK content understates
-                                            // it.
-                                            var num = content.Trim().Length + 3;
+                                            // The store-data length is the GBK byte count of the
+                                            // trimmed content plus 3.
+                                            var num = Encoding.GetEncoding("GBK").GetBytes(content.Trim()).Length + 3;
                                             printstring.Append(ParseEscPosCommand(command.QrcodeStoreData.Replace("n", num.ToString())));
                                             printstring.Append(content.Trim());
                                             // The module size is fixed at 7 and the
@@ -663,6 +661,10 @@ namespace DALLALIN.RENRIRA.AndroidBusiness.PrintEngine.Printer
                                     printContent.Content = new StringBuilder();
 
                                     var bitmap = BitmapFactory.DecodeFile(content.Trim());
+                                    if (bitmap == null)
+                                    {
+                                        continue;
+                                    }
 
                                     printContent.BitmapFile = ConvertToBpp(bitmap);
                                     bitmap.Dispose();
@@ -1179,7 +1181,7 @@ namespace DALLALIN.RENRIRA.AndroidBusiness.PrintEngine.Printer
                                         }
                                         else
                                         {
-                                            var num = content.Trim().Length + 3;
+                                            var num = Encoding.GetEncoding("GBK").GetBytes(content.Trim()).Length + 3;
                                             printstring.Append(ParseEscPosCommand(command.QrcodeStoreData.Replace("n", num.ToString())));
                                             printstring.Append(content.Trim());
                                             printstring.Append(ParseEscPosCommand(command.QrcodeSize.Replace("n", "7")));
@@ -1241,6 +1243,10 @@ namespace DALLALIN.RENRIRA.AndroidBusiness.PrintEngine.Printer
                                     printContent.Content = printstring;
 
                                     var bitmap = BitmapFactory.DecodeFile(content.Trim());
+                                    if (bitmap == null)
+                                    {
+                                        continue;
+                                    }
 
                                     printContent.BitmapFile = ConvertToBpp(bitmap);
                                     bitmap.Dispose();
@@ -1435,7 +1441,7 @@ namespace DALLALIN.RENRIRA.AndroidBusiness.PrintEngine.Printer
                                 }
                                 else
                                 {
-                                    var num = item.Content.ToString().Trim().Length + 3;
+                                    var num = Encoding.GetEncoding("GBK").GetBytes(item.Content.ToString().Trim()).Length + 3;
                                     printstring.Append(ParseEscPosCommand(command.QrcodeStoreData.Replace("n", num.ToString())));
                                     printstring.Append(item.Content.ToString().Trim());
                                     printstring.Append(ParseEscPosCommand(command.QrcodeSize.Replace("n", "7")));
@@ -1463,6 +1469,10 @@ namespace DALLALIN.RENRIRA.AndroidBusiness.PrintEngine.Printer
                                 printstring.AppendLine("");
 
                                 var bitmap = BitmapFactory.DecodeFile(item.BitmapFile.Trim());
+                                if (bitmap == null)
+                                {
+                                    break;
+                                }
 
                                 item.BitmapFile = ConvertToBpp(bitmap);
                                 bitmap.Dispose();
@@ -1650,7 +1660,7 @@ namespace DALLALIN.RENRIRA.AndroidBusiness.PrintEngine.Printer
                                 }
                                 else
                                 {
-                                    var num = item.Content.ToString().Trim().Length + 3;
+                                    var num = Encoding.GetEncoding("GBK").GetBytes(item.Content.ToString().Trim()).Length + 3;
                                     printstring.Append(ParseEscPosCommand(command.QrcodeStoreData.Replace("n", num.ToString())));
                                     printstring.Append(item.Content.ToString().Trim());
                                     printstring.Append(ParseEscPosCommand(command.QrcodeSize.Replace("n", "7")));
@@ -1674,6 +1684,10 @@ namespace DALLALIN.RENRIRA.AndroidBusiness.PrintEngine.Printer
                                 printstring.Append(ParseEscPosCommand(command.AlignCenterCommand));
 
                                 var bitmap = BitmapFactory.DecodeFile(item.BitmapFile.Trim());
+                                if (bitmap == null)
+                                {
+                                    break;
+                                }
 
                                 item.BitmapFile = ConvertToBpp(bitmap);
                                 bitmap.Dispose();
@@ -1898,11 +1912,11 @@ namespace DALLALIN.RENRIRA.AndroidBusiness.PrintEngine.Printer
         {
             int width = bmp.Width;
             int height = bmp.Height;
-            // The buffer is sized at width*height/8 plus 1000 bytes of headroom for the per-band
-            // headers and line feeds. Each 24-row band writes 5 header bytes, 3 bytes per column
+            // The buffer is sized at width*height/8 plus 1000 bytes, or at the bytes the bands
+            // need when that is larger. Each 24-row band writes 5 header bytes, 3 bytes per column
             // and 1 line feed. Example: 160x160 gives 7 bands of 160*3+6 = 486 bytes, 3405 bytes
             // in all against a buffer of 4200.
-            byte[] data = new byte[width * height / 8 + 1000];
+            byte[] data = new byte[Math.Max(width * height / 8 + 1000, 3 + (height + 23) / 24 * (width * 3 + 6))];
             int k = 0;
             //设置行距为0的指令 ESC 3 0
             data[k++] = 0x1B;
