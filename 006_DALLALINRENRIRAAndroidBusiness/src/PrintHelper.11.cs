@@ -59,7 +59,7 @@ public static partial class PrintHelper
                         // ProductType is removed, so only the lead line of that group is printed.
                         // This mutates Items while the outer list of leads is being walked, which
                         // is safe only because the removed items are never of the lead's type.
-                        orderObject.Items.FindAll(c => c.ProductType != x.ProductType && c.Group.ToString() == x.Group.ToString()).ForEach(
+                        orderObject.Items.FindAll(c => c.ProductType != x.ProductType && c.Group?.ToString() == x.Group.ToString()).ForEach(
                             d =>
                             {
                                 orderObject.Items.Remove(d);
