@@ -400,9 +400,10 @@ namespace DALLALIN.RENRIRA.AndroidBusiness
             {
                 if (Regex.IsMatch(str[i].ToString(), regString))
                 {
-                    // A 2-unit character that would overrun the limit ends the segment before it.
+                    // A 2-unit character that would overrun the limit ends the segment before it,
+                    // unless it is the first character, which then forms the segment alone.
                     if (celllength + 2 > length)
-                        return i - 1;
+                        return Math.Max(i, 1);
                     celllength = celllength + 2;
                 }
                 else
@@ -410,7 +411,7 @@ namespace DALLALIN.RENRIRA.AndroidBusiness
                     celllength++;
                 }
                 if (celllength == length)
-                    return i;
+                    return i + 1;
             }
             // The whole remainder fits within the limit.
             return str.Length;
