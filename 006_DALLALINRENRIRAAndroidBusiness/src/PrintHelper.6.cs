@@ -564,16 +564,12 @@ namespace DALLALIN.RENRIRA.AndroidBusiness
                                 // The content is already laid out, so no variables and no order
                                 // number are passed.
                                 await PrintTicket(ticket, pobject, null, "", printContent);
-                                // After a successful print the thread blocks twice, here and again
-                                // below, so each copy waits twice the configured delay. When there
-                                // is no content it waits once. Either way it blocks the calling
-                                // thread rather than awaiting.
-                                Thread.Sleep(item.PrinterItem.Delay * 1000);
+                                // The wait after each copy is awaited once, below.
 
                             }
                             // This runs whether or not a template was produced, so a missing
                             // template still costs one delay per copy.
-                            System.Threading.Thread.Sleep(item.PrinterItem.Delay * 1000);
+                            await Task.Delay(item.PrinterItem.Delay * 1000);
                             CopyIndex++;
                         }
                     }
