@@ -174,7 +174,7 @@ namespace DALLALIN.RENRIRA.AndroidBusiness
             dict.Add("@会员号@", MemberBusiness.Instance.GetMemberCardNoShow(member.DefaultCard.CardFaceNo, member.DefaultCard.CardNo, member.Mobile));
             dict.Add("@打印时间@", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"));
             dict.Add("@会员姓名@", member.Name);
-            dict.Add("@会员注销卡号@", MemberBusiness.Instance.GetMemberCardNoShow(member.DefaultCard.CardFaceNo, member.DefaultCard.CardNo, member.Mobile));
+            dict.Add("@会员注销卡号@", MemberBusiness.Instance.GetMemberCardNoShow(member.CardList?.Find(x => x.CardNo == cardNo)?.CardFaceNo, cardNo, member.Mobile));
             dict.Add("@退款金额@", amount);
 
             simpleVariableValue.Value = JsonUtils.Serialize(dict);
