@@ -159,7 +159,7 @@ namespace DALLALIN.RENRIRA.AndroidBusiness
             var pc1 = new PrintContent
             {
                 Format = RowFormat.Line,
-                Content = new StringBuilder().Append(ParseEscPosCommand(command.InitCommand))
+                BitmapFile = ParseEscPosCommand(command.InitCommand)
             };
             printContents.Add(pc1);
 
@@ -209,11 +209,11 @@ namespace DALLALIN.RENRIRA.AndroidBusiness
                 var pc2 = new PrintContent
                 {
                     Format = RowFormat.Line,
-                    Content = new StringBuilder().Append(cbcommand)
+                    BitmapFile = cbcommand
                 };
                 printContents.Add(pc2);
 
-                var log = $"门店:{BusinessConsts.Store.Name},[{BusinessConsts.Worker.Name}]执行了[开钱箱]操作{cbcommand}";
+                var log = $"门店:{BusinessConsts.Store.Name},[{BusinessConsts.Worker.Name}]执行了[开钱箱]操作{command.CashboxCommand}";
                 LogBusiness.Instance.Write(LogAction.KeypadEvent, ModuleKeyCode.OpenCashDrawer, log, "");
             }
 
@@ -231,10 +231,9 @@ namespace DALLALIN.RENRIRA.AndroidBusiness
             {
                 cmdbytes.Add(Convert.ToByte(cmd.Trim()));
             }
-            // The bytes are turned back into a string so they can travel through the same
-            // PrintContent path as text; the printer layer has to send them back out as the same
-            // raw bytes.
-            return Encoding.Default.GetString(cmdbytes.ToArray());
+            // The bytes travel Base64-encoded in BitmapFile, which the printer layer sends out as
+            // they are; text in Content is encoded as GBK, which would change bytes above 127.
+            return Convert.ToBase64String(cmdbytes.ToArray());
         }
 
         public static async Task PrintCheckoutTicket(PrintTicketEnum ticket, OrderObject orderObject)
