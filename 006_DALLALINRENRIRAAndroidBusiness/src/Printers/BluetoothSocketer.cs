@@ -344,8 +344,8 @@ namespace DALLALIN.RENRIRA.AndroidBusiness.Printers
                 LogUtil.Error(ex, "检查蓝牙权限错误");
             }
             // Any path that does not return earlier, including a denied request or an exception,
-            // reaches this line and reports true.
-            return true;
+            // reaches this line and reports false.
+            return false;
 
         }
     }
