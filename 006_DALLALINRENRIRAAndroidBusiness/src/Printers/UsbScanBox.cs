@@ -474,7 +474,7 @@ namespace DALLALIN.RENRIRA.AndroidBusiness.Printers
                     break;
                 }
                 //约定回复报文至少3个字节，过滤掉读取不到数据的情况
-                if (bytes.Length >= 3)
+                if (bytes.Length >= 3 && bytes[1] > 0)
                 {
                     List<char> chars = new List<char>();
                     byte datalength = bytes[1];
