@@ -268,6 +268,10 @@ namespace DALLALIN.RENRIRA.AndroidBusiness
                 //更新商品的特价
                 UpdateCacheProductSpecialPrice();
             }
+            catch (Exception ex)
+            {
+                LogUtil.Error(ex, "静默刷新商品缓存异常");
+            }
             finally
             {
                 //不要阻断在商品库刷新失败的情况下，其他资料的刷新过程
@@ -467,6 +471,7 @@ namespace DALLALIN.RENRIRA.AndroidBusiness
             catch (Exception ex)
             {
                 LogUtil.Error($"缓存销售商品数据发生异常:{ex.ToString()}");
+                throw;
             }
             finally
             {
@@ -746,18 +751,14 @@ namespace DALLALIN.RENRIRA.AndroidBusiness
                                 }
                                 break;
                             case PollyPromotionType.a_d_s_zjzk://全场折扣
-                                if (categorys != null && categorys.Count > 0)
+                                if (c.MixRules != null && c.MixRules.Count > 0)
                                 {
-                                    categorys.ForEach(category =>
+                                    _allProduct.ForEach(p =>
                                     {
-                                        var productList = _allProduct.FindAll(x => x.CategoryId == category.CategoryId);
-                                        if (productList != null)
+                                        if (CheckProductBlack(c.ProductBlacks, p.SpecId))
                                         {
-                                            productList.ForEach(p =>
-                                            {
-                                                p.SpecialPrice = p.SalePrice;
-                                                p.PromotionNow = false;
-                                            });
+                                            p.SpecialPrice = p.SalePrice;
+                                            p.PromotionNow = false;
                                         }
                                     });
                                 }
@@ -1079,11 +1080,15 @@ namespace DALLALIN.RENRIRA.AndroidBusiness
             //日期段转随日期计算方法
             if (ticket.StartTime.CompareTo(ticket.EndTime) > 0)
             {
-                // For an overnight window the daily check runs from StartTime today to EndTime
-                // tomorrow, so a check made after midnight on the morning side, before StartTime,
-                // fails here.
+                // For an overnight window the daily check runs from StartTime to EndTime the next
+                // day; on the morning side, up to EndTime, the window that began yesterday is used.
                 DateTime startTime = Convert.ToDateTime($"{calTime.ToString("yyyy-MM-dd")} {ticket.StartTime}");
                 DateTime todayEndTime = Convert.ToDateTime($"{calTime.AddDays(1).ToString("yyyy-MM-dd")} {ticket.EndTime}");
+                if (calTime.CompareTo(Convert.ToDateTime($"{calTime.ToString("yyyy-MM-dd")} {ticket.EndTime}")) <= 0)
+                {
+                    startTime = startTime.AddDays(-1);
+                    todayEndTime = todayEndTime.AddDays(-1);
+                }
                 if (calTime.CompareTo(startTime) < 0 || calTime.CompareTo(todayEndTime) > 0)
                 {
                     return false;
@@ -1168,13 +1173,13 @@ namespace DALLALIN.RENRIRA.AndroidBusiness
                 //条件一
                 ticketCon.Append(" where (status = 0 or status = 1) ");
                 ticketCon.Append(" and startDate <= ? and endDate >= ? ");
-                ticketCon.Append(" and startTime <= ? and endTime >= ? ");
-                // The week value is bound as (int)DayOfWeek, with Sunday as 0, unlike the 1 to 7
-                // form used above. A ticket with several days in validWeek or validMonth only
-                // matches if the column equals the single value exactly.
-                ticketCon.Append(" and (dayType = 'N' or (dayType ='W' and validWeek = ?) or (dayType ='M' and validMonth = ?));");
+                ticketCon.Append(" and ((startTime <= endTime and startTime <= ? and endTime >= ?) or (startTime > endTime and (startTime <= ? or endTime >= ?))) ");
+                // The week value uses the 1 to 7 form, Monday to Sunday, as above. validWeek and
+                // validMonth are comma lists, so the current value is matched as one whole item.
+                ticketCon.Append(" and (dayType = 'N' or (dayType ='W' and (',' || validWeek || ',') like ?) or (dayType ='M' and (',' || validMonth || ',') like ?));");
+                int nowWeek = loadTime.DayOfWeek == DayOfWeek.Sunday ? 7 : (int)loadTime.DayOfWeek;
                 List<PromotionTicket> ticketList = null;
-                ticketList = await Query<PromotionTicket>("select * from pos_promotion_ticket " + ticketCon.ToString(), nowDate, nowDate, nowTime, nowTime, (int)loadTime.DayOfWeek, loadTime.Day);
+                ticketList = await Query<PromotionTicket>("select * from pos_promotion_ticket " + ticketCon.ToString(), nowDate, nowDate, nowTime, nowTime, nowTime, nowTime, $"%,{nowWeek},%", $"%,{loadTime.Day},%");
                 if (ticketList != null && ticketList.Count > 0)
                 {
                     Dictionary<string, PromotionTicket> ticketMapProduct = new Dictionary<string, PromotionTicket>();
