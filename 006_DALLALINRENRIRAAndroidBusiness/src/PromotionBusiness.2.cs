@@ -220,7 +220,7 @@ namespace DALLALIN.RENRIRA.AndroidBusiness
                             else
                             {
                                 //计算占比
-                                decimal ratio = MaleDiscountControlSwitch=="1"? item.Amount/orderObject.Amount : item.ReceivableAmount / Sumdiscount;
+                                decimal ratio = MaleDiscountControlSwitch=="1"? item.Amount/preferentialItems.Sum(x => x.Amount) : item.ReceivableAmount / Sumdiscount;
                                 promotionProductDiscountAmount = OrderUtils.ToRound(discountAmount * ratio, 2);
                             }
                             //这个逻辑解决多少钱抹零，抹零的金额要全部分摊到到商品上
