@@ -82,10 +82,10 @@ namespace DALLALIN.RENRIRA.AndroidBusiness
                                     // The minimum price is a floor on any promotion. A promotion
                                     // is recorded only when the floored price is still below the
                                     // sale price.
-                                    if (price < item.MinPrice) price = item.MinPrice;
-                                    if (price < item.SalePrice)
+                                    if (price < y.MinPrice) price = y.MinPrice;
+                                    if (price < y.SalePrice)
                                     {
-                                        var promotion = NewPromotion(item, PromotionType.Single);
+                                        var promotion = NewPromotion(y, PromotionType.Single);
                                         promotion.Enabled = true;
                                         promotion.PromotionId = promotionId;
                                         promotion.PromotionMode = ticket.Mode;
@@ -273,8 +273,8 @@ namespace DALLALIN.RENRIRA.AndroidBusiness
                                 // already bought. Example with all three set: order limit 5, day
                                 // limit 10 with 3 sold gives 7, overall limit 20 with 18 sold
                                 // gives 2, so the limit is 2.
-                                var limitNum = Math.Min(orderNumLimit > 0 ? orderNumLimit : -1, dayNumLimit > 0 ? dayNumLimit - dayQuantity : -1);
-                                limitNum = Math.Min(allNumLimit > 0 ? allNumLimit - totalNumQuantity : -1, limitNum);
+                                var limitNum = Math.Min(orderNumLimit > 0 ? orderNumLimit : decimal.MaxValue, dayNumLimit > 0 ? dayNumLimit - dayQuantity : decimal.MaxValue);
+                                limitNum = Math.Min(allNumLimit > 0 ? allNumLimit - totalNumQuantity : decimal.MaxValue, limitNum);
                                 // Quantity already claimed by other lines of this promotion is
                                 // subtracted first. Example: limit 2, other lines hold 1, this
                                 // line has 3. Only 1 unit qualifies, so effectiveNum becomes 1.
@@ -403,6 +403,10 @@ namespace DALLALIN.RENRIRA.AndroidBusiness
                                                 }
                                                 OrderBusiness.Calculate(order);
                                             }
+                                            else
+                                            {
+                                                first.Quantity = first.Quantity + teShu;
+                                            }
                                         }
                                         else
                                         {
@@ -433,7 +437,11 @@ namespace DALLALIN.RENRIRA.AndroidBusiness
                                                     // If the split line cannot be generated, the loop
                                                     // stops. The lines already collected in removes2
                                                     // still get the special price.
-                                                    if (!rrr.Item1) break;
+                                                    if (!rrr.Item1)
+                                                    {
+                                                        allitems[i].Quantity = allitems[i].Quantity + teShu;
+                                                        break;
+                                                    }
                                                     foreach (var od in rrr.Item3)
                                                     {
                                                         OrderBusiness.Calculate(od, false);
@@ -561,6 +569,10 @@ namespace DALLALIN.RENRIRA.AndroidBusiness
                                                 }
                                                 OrderBusiness.Calculate(order);
                                             }
+                                            else
+                                            {
+                                                first.Quantity = first.Quantity + teShu;
+                                            }
                                         }
                                         else
                                         {
@@ -584,7 +596,11 @@ namespace DALLALIN.RENRIRA.AndroidBusiness
                                                     var newdetail = OrderBusiness.Instance.NewOrderItem(order, product, OrderItemJoinType.FuKa);
                                                     newdetail.Quantity = teShu;
                                                     var rrr = OrderBusiness.Instance.GenerateOrderItem(order, product, newdetail, false);
-                                                    if (!rrr.Item1) break;
+                                                    if (!rrr.Item1)
+                                                    {
+                                                        allitems[i].Quantity = allitems[i].Quantity + teShu;
+                                                        break;
+                                                    }
                                                     foreach (var od in rrr.Item3)
                                                     {
                                                         OrderBusiness.Calculate(od, false);
@@ -701,6 +717,10 @@ namespace DALLALIN.RENRIRA.AndroidBusiness
                                                 }
                                                 OrderBusiness.Calculate(order);
                                             }
+                                            else
+                                            {
+                                                first.Quantity = first.Quantity + teShu;
+                                            }
                                         }
                                         else
                                         {
@@ -724,7 +744,11 @@ namespace DALLALIN.RENRIRA.AndroidBusiness
                                                     var newdetail = OrderBusiness.Instance.NewOrderItem(order, product, OrderItemJoinType.FuKa);
                                                     newdetail.Quantity = teShu;
                                                     var rrr = OrderBusiness.Instance.GenerateOrderItem(order, product, newdetail, false);
-                                                    if (!rrr.Item1) break;
+                                                    if (!rrr.Item1)
+                                                    {
+                                                        allitems[i].Quantity = allitems[i].Quantity + teShu;
+                                                        break;
+                                                    }
                                                     foreach (var od in rrr.Item3)
                                                     {
                                                         OrderBusiness.Calculate(od, false);
