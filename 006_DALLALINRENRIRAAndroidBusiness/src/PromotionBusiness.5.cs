@@ -1485,6 +1485,7 @@ namespace DALLALIN.RENRIRA.AndroidBusiness
                 if (categoryRules != null && categoryRules.Count() > 0)
                 {
                     var rules = categoryRules.Select(x => x.Value).ToList();
+                    var pricedCategoryIds = new HashSet<string>();
                     totalQuantitys.ForEach(totalQuantity =>
                     {
                         // A rule whose LowerQuantityLimit exactly equals a category total takes
@@ -1507,9 +1508,9 @@ namespace DALLALIN.RENRIRA.AndroidBusiness
                         else
                         {
                             // With no exact match, every ruled category in the order goes through
-                            // tiered pricing. This repeats for each distinct total in the list
-                            // above.
-                            var categoryIds = order.Items.Where(x => rules.Exists(y => y.ProductId == x.CategoryId)).Select(x => x.CategoryId).Distinct();
+                            // tiered pricing. A category already tier-priced for an earlier
+                            // distinct total is skipped.
+                            var categoryIds = order.Items.Where(x => rules.Exists(y => y.ProductId == x.CategoryId)).Select(x => x.CategoryId).Distinct().Where(x => pricedCategoryIds.Add(x));
                             categoryIds.ToList().ForEach(categoryId =>
                         {
                             // Rules are sorted by LowerQuantityLimit descending, so First below is
