@@ -213,6 +213,9 @@ namespace DALLALIN.RENRIRA.AndroidBusiness
             // SplitList inside the loop.
             foreach (var split in changePrice.SplitList.ToList())
             {                              
+                // A split with a null rule keeps its normal price and is left as it is.
+                if (split.Item2.Products.FirstOrDefault() == null)
+                    continue;
                 // Each split works on a clone, so the price changes below touch the clone's items
                 // and not the live order lines.
                 PromotionOrder intercept = attempt.ftOfOrder.order.Clone();
@@ -264,6 +267,8 @@ namespace DALLALIN.RENRIRA.AndroidBusiness
                 return;
             var blackSpecIds = strategy.HaveBlackList() ? strategy.blacks.Select(x => x.Id).ToList() : new List<string>();
             var whiteSpecIds = strategy.HaveWhiteList() ? strategy.whites.Select(x => x.Id).ToList() : new List<string>();
+            // Each spec is priced and recorded once, even when it has several tier rules.
+            var handledSpecIds = new HashSet<string>();
             strategy.Speciaiities.ForEach(item =>
             {
                 decimal totalQuantity = 0;
@@ -276,7 +281,7 @@ namespace DALLALIN.RENRIRA.AndroidBusiness
                     // the highest tier reached. The result is null when the qualifying rules
                     // belong to other specs, and the check below catches that.
                     var fineRule = FineRules.OrderBy(x => x.LowerQuantityLimit).LastOrDefault(x => x.SpecId == item.SpecId);//使用数量最大的规则
-                    if (!DataCommon.IsNull(fineRule))
+                    if (!DataCommon.IsNull(fineRule) && handledSpecIds.Add(fineRule.SpecId))
                     {
                         decimal rulesQuantity = fineRule.LowerQuantityLimit;//一个规则数量
                         // For example, a total of 10 with a limit of 4 gives ToInt32(2.5) = 2, so
