@@ -100,14 +100,14 @@ namespace DALLALIN.RENRIRA.AndroidBusiness
         /// <param name="attempt">促销参数</param>
         private void ByClassicMixGift(PromotionOrder order, PromotionAttempt attempt)
         {           //加载所有的商品的特例
-            // The strategy is not checked for null here. Every rule for a line's spec whose limit
-            // the line reaches adds one gift entry.
+            // The strategy is not checked for null here. Only the highest rule for a line's spec
+            // whose limit the line reaches adds a gift entry.
             var strategy = attempt.ByStrategy(PromotionType.折让);
             var blackSpecIds = strategy.HaveBlackList() ? strategy.blacks.Select(x => x.Id).ToList() : new List<string>();
             var whiteSpecIds = strategy.HaveWhiteList() ? strategy.whites.Select(x => x.Id).ToList() : new List<string>();
             order.Items.Where(x => blackSpecIds.Contains(x.SpecId) == false && (whiteSpecIds.Count > 0 ? whiteSpecIds.Contains(x.SpecId) : true) && strategy.Speciaiities.Select(e => e.SpecId).Contains(x.SpecId)).ToList().ForEach(x =>
             {
-                strategy.Speciaiities.FindAll(c => c.SpecId == x.SpecId && x.Quantity >= c.LowerQuantityLimit).ForEach(speciaitity =>
+                strategy.Speciaiities.FindAll(c => c.SpecId == x.SpecId && x.Quantity >= c.LowerQuantityLimit).OrderByDescending(c => c.LowerQuantityLimit).Take(1).ToList().ForEach(speciaitity =>
                 {
                     x.Attach.Add(new PromotionGiftProduct()
                     {
@@ -119,11 +119,11 @@ namespace DALLALIN.RENRIRA.AndroidBusiness
                         ItemPriceAfter = x.OriginUnitPrice,
                         ItemAfter = 1,
                     });
-                    // The line becomes free once any one rule matches. Several matching rules each
-                    // add a gift and append text again.
+                    // The line becomes free once any one rule matches. Only one rule is
+                    // applied per line.
                     x.UnitPrice = 0;
-                    // Titles are joined with ';', so a line that matches several rules builds up
-                    // several entries.
+                    // Titles are joined with ';' after any text the line already
+                    // carries.
                     x.AttachPromotion = x.AttachPromotion + $"搭配赠送:{strategy.ticket.Title};";
                 });
             });
