@@ -27,6 +27,7 @@ namespace DALLALIN.RENRIRA.AndroidBusiness
             }
             var blackSpecIds = stategy.HaveBlackList() ? stategy.blacks.Select(x => x.Id).ToList() : new List<string>();
             var whiteSpecIds = stategy.HaveWhiteList() ? stategy.whites.Select(x => x.Id).ToList() : new List<string>();
+            var doneSpecIds = new HashSet<string>();
             // Every special rule is matched against a quantity pooled through SpuMapping, and
             // prices are changed directly on the order lines.
             stategy.Speciaiities.ForEach(item =>
@@ -39,6 +40,8 @@ namespace DALLALIN.RENRIRA.AndroidBusiness
                 if (!FineRules.IsEmpty() && FineRules.Count > 0)
                 {
                     var fineRule = FineRules.MaxBy(x => x.LowerQuantityLimit);
+                    if (!doneSpecIds.Add(fineRule.SpecId))
+                        return;
                     //当前可以匹配规则
                     decimal rules_quantity = fineRule.LowerQuantityLimit;//一个规则数量
                     // Worked out but not used below. Every line of the spec is repriced no matter
@@ -84,8 +87,8 @@ namespace DALLALIN.RENRIRA.AndroidBusiness
             var strategy = attempt.ByStrategy(PromotionType.组合);
 
             // Rules come from the record's splits, with a copy taken, plus the live strategy
-            // rules. A split with a null product gives a null entry here.
-            var specRules = ObjectCopyUtil.DeepCloneByEmit(attendPromotion.SplitList).Select(x => x.Item2.Products.FirstOrDefault());
+            // rules. A split with a null product is skipped here.
+            var specRules = ObjectCopyUtil.DeepCloneByEmit(attendPromotion.SplitList).Select(x => x.Item2.Products.FirstOrDefault()).Where(x => x != null);
             // Concat is lazy, so the strategy rules it includes are the live objects, and the
             // Amount write below changes them.
             specRules = specRules.Concat(strategy.Speciaiities);
@@ -102,7 +105,7 @@ namespace DALLALIN.RENRIRA.AndroidBusiness
                 decimal totalQuantity = item.Quantity;
                 var searchItems = order.Items.Where(x => x.SpecId == item.SpecId);
                 // 更低的满足条件,并且用整单特价的商品列表
-                var FineRules = specRules.ToList().FindAll(x => totalQuantity >= x.LowerQuantityLimit && x.SpecId == item.SpecId).OrderBy(x=>x.LowerQuantityLimit).FirstOrDefault();
+                var FineRules = specRules.ToList().FindAll(x => totalQuantity >= x.LowerQuantityLimit && x.SpecId == item.SpecId).OrderByDescending(x=>x.LowerQuantityLimit).FirstOrDefault();
                 if (!FineRules.IsNull())
                 {
                     var fineRule = FineRules;
@@ -252,6 +255,7 @@ namespace DALLALIN.RENRIRA.AndroidBusiness
 
             var blackSpecIds = stategy.HaveBlackList() ? stategy.blacks.Select(x => x.Id).ToList() : new List<string>();
             var whiteSpecIds = stategy.HaveWhiteList() ? stategy.whites.Select(x => x.Id).ToList() : new List<string>();
+            var doneSpecIds = new HashSet<string>();
             stategy.Speciaiities.ForEach(item =>
             {
                 decimal totalQuantity;
@@ -259,12 +263,14 @@ namespace DALLALIN.RENRIRA.AndroidBusiness
                 // args.
                 totalQuantity = stategy.Speciaiities.Sum(x => DataCommon.SpuMapping(blackSpecIds, whiteSpecIds, x, item, attempt.ftOfOrder.order.Items));
                 // 更低的满足条件,并且用整单特价的商品列表
-                var FineRules = stategy.Speciaiities.FindAll(x => totalQuantity >= x.LowerQuantityLimit);
+                var FineRules = stategy.Speciaiities.FindAll(x => totalQuantity >= x.LowerQuantityLimit && x.SpecId == item.SpecId);
                 if (!FineRules.IsEmpty() && FineRules.Count > 0)
                 {
-                    // The rule with the largest limit among all qualifying ones. The same rule can
-                    // be recorded again on later passes of the outer loop.
+                    // The rule with the largest limit among all qualifying ones of this spec. Each
+                    // spec is handled only once across the outer loop.
                     var fineRule = FineRules.MaxBy(x => x.LowerQuantityLimit);
+                    if (!doneSpecIds.Add(fineRule.SpecId))
+                        return;
                     //当前可以匹配规则
                     decimal rules_quantity = fineRule.LowerQuantityLimit;//一个规则数量
                     decimal canUseTimes = rules_quantity == 0 ? 0 : decimal.ToInt32(totalQuantity / rules_quantity) * rules_quantity; //可以匹配次数

@@ -102,6 +102,7 @@ public class PosSaleTests
     [InlineData("p_t_s_tjzh", "18", 4, 16)]
     [InlineData("p_f_s_singlensm", "19", 2, 13)]
     [InlineData("b_f_s_giftlowerproduct", "20", 2, 15.8)]
+    [InlineData("b_f_s_giftlowerproduct", "20", 3, 23.7)]
     [InlineData("p_t_s_ryx", "21", 1, 0)]
     [InlineData("p_f_s_npmgiftproduct", "22", 2, 30)]
     [InlineData("b_f_s_npmgiftproduct", "1", 4, 12)]
