@@ -90,9 +90,7 @@ namespace DALLALIN.RENRIRA.AndroidBusiness
                 WorkerName = takeoutOrder.WorkerName,
                 WorkerNo = takeoutOrder.WorkerNo,
             };
-            // Every exception in this block is only logged, and the method still returns true with
-            // a partly filled order. Callers cannot tell a failed conversion from a successful
-            // one.
+            // Any exception in this block is logged and the conversion is reported as failed.
             try
             {
                 // The copy runs on top of the fields already set in the initializer.
@@ -122,8 +120,7 @@ namespace DALLALIN.RENRIRA.AndroidBusiness
                 {
                     var memberApi = new MemberApi();
                     // The member lookup result is used without a null check. An empty result
-                    // throws, the catch block swallows it, and the order is returned without the
-                    // remaining steps.
+                    // throws and the conversion is reported as failed.
                     var member = await memberApi.QueryMemberInfo(memberKey, memberKeyValue, false);
                     // Member lookup prefers MemberId, then MemberMobileNo. When both are empty, no
                     // member is attached and the copied member fields stay as they are.
@@ -227,8 +224,8 @@ namespace DALLALIN.RENRIRA.AndroidBusiness
                     // 折扣=1-实收/（售价*数量）
                     orderItemNew.DiscountRate = 1 - (orderItemNew.Amount == 0 ? 0 : money / (orderItemNew.SalePrice * orderItemNew.Quantity));
                     orderItemNew.TotalDiscountRate = orderItemNew.DiscountRate * orderItemNew.Quantity;
-                    // Items are added to newOrder.Items, which the initializer and CopyFrom set
-                    // from the source order. The local orderItems list stays unused.
+                    // Items are added to newOrder.Items, the empty list that OrderObjectSetValue set
+                    // above. The local orderItems list stays unused.
                     newOrder.Items.Add(orderItemNew);
                 }
                 // 设置促销
@@ -246,6 +243,7 @@ namespace DALLALIN.RENRIRA.AndroidBusiness
             catch (Exception e)
             {
                 LogUtil.Error(e, $"{tips}操作异常");
+                return new Tuple<bool, string, OrderObject>(false, $"{tips}操作异常", null);
             }
             return new Tuple<bool, string, OrderObject>(true, "", newOrder);
         }
@@ -368,6 +366,7 @@ namespace DALLALIN.RENRIRA.AndroidBusiness
             catch (Exception e)
             {
                 LogUtil.Error(e, $"{tips}操作异常");
+                return new Tuple<bool, string, OrderObject>(false, $"{tips}操作异常", null);
             }
             return new Tuple<bool, string, OrderObject>(true, "", newOrder);
         }
