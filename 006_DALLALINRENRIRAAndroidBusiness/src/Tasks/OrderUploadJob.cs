@@ -88,11 +88,13 @@ namespace DALLALIN.RENRIRA.AndroidBusiness.Tasks
                 {
                     foreach (OrderObject order in list)
                     {
-                        // Orders with no tenant id are logged and skipped but not changed, so they
-                        // are picked again on every run.
+                        // Orders with no tenant id are logged and skipped, and their error count is
+                        // raised so they do not keep taking the first slots.
                         if (string.IsNullOrWhiteSpace(order.TenantId))
                         {
                             LogUtil.Error("订单租户ID为空！" + JsonUtils.Serialize((object)order), (Type)null);
+                            ++order.UploadErrors;
+                            await OrderBusiness.Instance.Update<OrderObject>(order);
                         }
                         else
                         {
