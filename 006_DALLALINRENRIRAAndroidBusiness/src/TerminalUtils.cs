@@ -276,7 +276,7 @@ namespace DALLALIN.RENRIRA.AndroidBusiness
                 serialPort?.Close();
                 serialPort = null;
                 
-                serialPort = new SerialPort(param.Port, param.Parameter.Baud, true,TerminalRead.RFCardTerminalReader);
+                serialPort = new SerialPort(spPortName ?? param.Port, spPortName != null ? spBaudRate : param.Parameter.Baud, true,TerminalRead.RFCardTerminalReader);
                 serialPort.OnReceived -= SerialPort_OnReceived;
                 serialPort.OnReceived += SerialPort_OnReceived;
             }
@@ -477,7 +477,8 @@ namespace DALLALIN.RENRIRA.AndroidBusiness
                 if (!string.IsNullOrEmpty(data))
                 {
                     string escPosCommand = ParseEscPosCommand(data);
-                    sPort.Write(escPosCommand);
+                    byte[] escPosBytes = System.Text.Encoding.Latin1.GetBytes(escPosCommand);
+                    sPort.Write(escPosBytes, escPosBytes.Length);
                 }
 
                 if (sPort != null)
@@ -513,7 +514,7 @@ namespace DALLALIN.RENRIRA.AndroidBusiness
                 }
             }
     
-            return System.Text.Encoding.UTF8.GetString(byteArray.ToArray());
+            return System.Text.Encoding.Latin1.GetString(byteArray.ToArray());
         }
         /// <summary>
         /// 加入队列数据
