@@ -59,7 +59,7 @@ namespace DALLALIN.RENRIRA.AndroidBusiness
 
                         mPermissionIntent = PendingIntent.GetBroadcast(
 
-                            _context, 0, new Intent("com.usb.printer.USB_PERMISSION"),PendingIntentFlags.Mutable );
+                            _context, 0, new Intent("com.usb.printer.USB_PERMISSION").SetPackage(_context.PackageName),PendingIntentFlags.Mutable );
                     _usbManager.RequestPermission(_usbDevice, mPermissionIntent);
                 }
                 else
@@ -247,12 +247,16 @@ namespace DALLALIN.RENRIRA.AndroidBusiness
         private Task Write(UsbDeviceConnection connection, string msg)
         {
             byte[] bytes = System.Text.Encoding.GetEncoding("GBK").GetBytes(msg);
-            return connection.BulkTransferAsync(_usbEndpoint, bytes, bytes.Length, 3000);
+            return this.Write(connection, bytes);
         }
 
-        private Task Write(UsbDeviceConnection connection, byte[] bytes )
+        private async Task Write(UsbDeviceConnection connection, byte[] bytes )
         {
-            return connection.BulkTransferAsync(_usbEndpoint, bytes, bytes.Length, 3000);
+            int count = await connection.BulkTransferAsync(_usbEndpoint, bytes, bytes.Length, 3000);
+            if (count != bytes.Length)
+            {
+                throw MessageException.GetException("USB打印数据发送失败");
+            }
         }
 
         /// <summary>

@@ -18,6 +18,8 @@ namespace Android.Content
 
         public string Type { get; private set; }
 
+        public string Package { get; private set; }
+
         public Intent SetFlags(ActivityFlags flags)
         {
             Flags = flags;
@@ -27,6 +29,12 @@ namespace Android.Content
         public Intent AddFlags(ActivityFlags flags)
         {
             Flags |= flags;
+            return this;
+        }
+
+        public Intent SetPackage(string packageName)
+        {
+            Package = packageName;
             return this;
         }
 
