@@ -60,15 +60,15 @@ public class StringUtils
     }
 
     /// <summary>
-    /// Digits-only strings too long for int make int.Parse throw. A null message also throws.
+    /// Digits-only strings too long for int return false. A null message throws.
     /// </summary>
     public static bool isNumberic(string message, out int result)
     {
         Regex rex = new Regex(@"^\d+$");
         result = -1;
-        if (rex.IsMatch(message))
+        if (rex.IsMatch(message) && int.TryParse(message, out int parsed))
         {
-            result = int.Parse(message);
+            result = parsed;
             return true;
         }
 
