@@ -33,7 +33,7 @@ namespace DALLALIN.RENRIRA.AndroidBusiness.Utils
 
         /// <summary>
         /// Polls every 20 ms until connected or until timeOut milliseconds have passed. A timed-out
-        /// client is disposed but the field is not cleared.
+        /// client is disposed and the field is cleared.
         /// </summary>
         public bool Connect(int timeOut)
         {
@@ -64,6 +64,7 @@ namespace DALLALIN.RENRIRA.AndroidBusiness.Utils
             
             _client.Close();
             _client.Dispose();
+            _client = null;
             return false;
         }
 
@@ -144,9 +145,17 @@ namespace DALLALIN.RENRIRA.AndroidBusiness.Utils
                        
                         byte[] buffer = new byte[bufrferSize];
                         _client.Client.ReceiveTimeout = receiveTimeout;
-                        // Blocks for up to receiveTimeout; a timeout throws and ends in the catch
-                        // with null.
-                        var count = _client.Client.Receive(buffer, SocketFlags.None);
+                        // Blocks for up to receiveTimeout; a timeout before any data throws and ends
+                        // in the catch with null.
+                        int count;
+                        try
+                        {
+                            count = _client.Client.Receive(buffer, SocketFlags.None);
+                        }
+                        catch (SocketException se) when (se.SocketErrorCode == SocketError.TimedOut && lstReceived != null)
+                        {
+                            break;
+                        }
                         if (count > 0)
                         {
                             if (lstReceived == null)
