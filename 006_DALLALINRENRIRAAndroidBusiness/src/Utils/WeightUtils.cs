@@ -1283,9 +1283,9 @@ namespace DALLALIN.RENRIRA.AndroidBusiness.Utils
                 return;
             // 找到第一个0x77的位置，从该位置开始取数据
             var validBytes = receivedBytes.Skip(Array.FindIndex(receivedBytes, x => x == 0x77)).ToArray();
-            // Chunks are appended as received. After a parse, or once the buffer passes 13 bytes,
-            // it is emptied to resync.
-            serialBytes = serialBytes.Concat(receivedBytes).ToArray();
+            // Chunks are appended as received; an empty buffer starts at the chunk's first 0x77.
+            // After a parse, or once the buffer passes 13 bytes, it is emptied to resync.
+            serialBytes = serialBytes.Length == 0 ? validBytes : serialBytes.Concat(receivedBytes).ToArray();
             if (serialBytes.Length >= 13 && serialBytes[0] == 0x77 && serialBytes[12] == 0x0A)
             {
                 try
@@ -1359,7 +1359,7 @@ namespace DALLALIN.RENRIRA.AndroidBusiness.Utils
                 serialBytes = new byte[] { };
                 // 找到第一个0x02的位置，从该位置开始取数据
                 var validBytes = receivedBytes.Skip(Array.FindIndex(receivedBytes, x => x == 0x02)).ToArray();
-                serialBytes = serialBytes.Concat(receivedBytes).ToArray();
+                serialBytes = serialBytes.Concat(validBytes).ToArray();
             }
             else
             {
@@ -1429,7 +1429,7 @@ namespace DALLALIN.RENRIRA.AndroidBusiness.Utils
                 serialBytes = new byte[] { };
                 // 找到第一个0x0A的位置，从该位置开始取数据
                 var validBytes = receivedBytes.Skip(Array.FindIndex(receivedBytes, x => x == 0x0A)).ToArray();
-                serialBytes = serialBytes.Concat(receivedBytes).ToArray();
+                serialBytes = serialBytes.Concat(validBytes).ToArray();
             }
             else
             {
@@ -1536,7 +1536,7 @@ namespace DALLALIN.RENRIRA.AndroidBusiness.Utils
                 serialBytes = new byte[] { };
                 // 找到第一个0x0A的位置，从该位置开始取数据
                 var validBytes = receivedBytes.Skip(Array.FindIndex(receivedBytes, x => x == 0x0A)).ToArray();
-                serialBytes = serialBytes.Concat(receivedBytes).ToArray();
+                serialBytes = serialBytes.Concat(validBytes).ToArray();
             }
             else
             {
@@ -2441,8 +2441,9 @@ namespace DALLALIN.RENRIRA.AndroidBusiness.Utils
                         }
                         decimal weight = 0;
 
-                        // "000" is kilograms as read. "001" is halved to convert to kilograms. Any
-                        // other pattern is taken as kilograms.
+                        // "000" is kilograms as read. "001" is halved to convert to kilograms.
+                        // "010" and "100" are converted from pounds and ounces. Any other pattern
+                        // is taken as kilograms.
                         switch (dwOne)
                         {
                             case "000":
@@ -2451,10 +2452,10 @@ namespace DALLALIN.RENRIRA.AndroidBusiness.Utils
                             case "001":
                                 weight = val / 2;
                                 break;
-                            case "0x2":
+                            case "010":
                                 weight = val * 0.454m;
                                 break;
-                            case "0x4":
+                            case "100":
                                 weight = val * 0.028m;
                                 break;
                             default:
