@@ -81,21 +81,22 @@ namespace DALLALIN.RENRIRA.AndroidBusiness
 
                             // The cashier line is cloned from the title so that it keeps the
                             // title's cut type, new-line and print-empty settings. After cloning,
-                            // only the alignment, label, font and bound field change. Later items
-                            // are cloned from this one, so changing it changes them too.
+                            // only the alignment, label, font, default value and bound field
+                            // change. Later items are cloned from this one, so changing it changes
+                            // them too.
                             var cashier = ObjectCopyUtil.DeepCloneByEmit<PrintItemTemplate>(itemtitle);
                             cashier.Align = PrintItemAlign.Left;
                             cashier.Title = "收银员";
                             cashier.FontSize = PrintItemFontSize.Normal;
                             cashier.ItemCode = PrintItemNameEnums.Cashier;
+                            cashier.DefaultValue = "";
 
                             var posno = ObjectCopyUtil.DeepCloneByEmit<PrintItemTemplate>(cashier);
                             posno.Title = "收银机";
                             posno.Width = size;
                             posno.ItemCode = PrintItemNameEnums.PosNo;
-                            // The title text is copied in by the clone and must be cleared here.
-                            // Otherwise the title would show as the default when the till number
-                            // is empty.
+                            // The default is set empty here as well, so nothing shows as the
+                            // default when the till number is empty.
                             posno.DefaultValue = "";
 
                             var vipName = ObjectCopyUtil.DeepCloneByEmit<PrintItemTemplate>(cashier);
@@ -164,9 +165,9 @@ namespace DALLALIN.RENRIRA.AndroidBusiness
                             var reason = ObjectCopyUtil.DeepCloneByEmit<PrintItemTemplate>(cashier);
                             reason.Title = "调整原因";
                             reason.ItemCode = PrintItemNameEnums.Reason;
-                            // The cashier name came in through the clone chain and is cleared
-                            // here. The order number and print time lines are cloned from this
-                            // item, so they inherit the empty default and the forced new line.
+                            // The default is already empty (cleared on cashier). The order number
+                            // and print time lines are cloned from this item, so they inherit the
+                            // empty default and the forced new line.
                             reason.DefaultValue = "";
                             reason.NewLine = true;
 
