@@ -146,6 +146,7 @@ namespace DALLALIN.RENRIRA.SELVITIA.Client.Components.Pages.Purchase
             // Null when the tab has no children, as with the default tab.
             CurChildTab = tab.Children.FirstOrDefault();
             RequestData.categoryId = CurTab.Value;
+            RequestData.pageNumber = 1;
             await Query();
         }
 
@@ -153,6 +154,7 @@ namespace DALLALIN.RENRIRA.SELVITIA.Client.Components.Pages.Purchase
         {
             CurChildTab = tab;
             RequestData.categoryId = CurChildTab.Value;
+            RequestData.pageNumber = 1;
             await Query();
         }
 
