@@ -148,6 +148,7 @@ namespace DALLALIN.RENRIRA.SELVITIA.Client.Components.Pages.Purchase.PurchaseOrd
                     // For example, quantity 30 with purchaseSpec 12 gives 2.5.
                     detail["qty"] = Divide4Fix(quantity, purchaseSpec);
                     detail["price"] = purPrice;
+                    detail["amount"] = Multiply2Fix(purPrice, quantity);
 
                     // item and detail can be different dictionaries: the popup path passes the
                     // detail itself, while the stepper passes the list row. Both are written so
@@ -155,6 +156,7 @@ namespace DALLALIN.RENRIRA.SELVITIA.Client.Components.Pages.Purchase.PurchaseOrd
                     item[nameof(quantity)] = quantity;
                     item["qty"] = detail["qty"];
                     item["price"] = purPrice;
+                    item["amount"] = detail["amount"];
                 }
                 else
                 {
