@@ -195,11 +195,13 @@ namespace DALLALIN.RENRIRA.SELVITIA.Client.Components.Pages.Purchase.PurchaseRec
                     item2["qty"] = Divide4Fix(quantity, multiplier, 1);
                     item2["giftReceiveQuantity"] = giftQuantity;
                     item2["price"] = purPrice;
+                    item2["amount"] = Multiply2Fix(purPrice, quantity);
 
                     item["receiveQuantity"] = quantity;
                     item["qty"] = item2["qty"];
                     item["giftReceiveQuantity"] = giftQuantity;
                     item["price"] = purPrice;
+                    item["amount"] = item2["amount"];
                     item["productionDate"] = item2["productionDate"];
                     item["expiryTime"] = item2["expiryTime"];
                 }
