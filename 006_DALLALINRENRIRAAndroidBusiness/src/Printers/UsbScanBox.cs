@@ -185,7 +185,7 @@ namespace DALLALIN.RENRIRA.AndroidBusiness.Printers
                 // add the grant result to the intent.
                 if ((int)Build.VERSION.SdkInt >= 31) // Build.VERSION_CODES.S is Android 12
                 {
-                    pendingIntent = PendingIntent.GetBroadcast(_context, 0, new Intent("com.usb.hid.USB_PERMISSION"), PendingIntentFlags.Mutable)!;
+                    pendingIntent = PendingIntent.GetBroadcast(_context, 0, new Intent("com.usb.hid.USB_PERMISSION").SetPackage(_context.PackageName), PendingIntentFlags.Mutable)!;
                     _usbManager.RequestPermission(_usbDevice, pendingIntent);
                     // Returns false while the dialog is pending; the result arrives asynchronously
                     // as the com.usb.hid.USB_PERMISSION broadcast.
