@@ -1,5 +1,5 @@
 // 荟管店（SELVITIA）的全局函数：C# 端用 IJSRuntime 按名字调用。
-//   isInputFocus                ← Layout.2.razor.cs（KeyService 判断扫码枪按键是否该交给输入框）
+//   isInputFocus                ← BaseLayout.cs（KeyService 判断扫码枪按键是否该交给输入框）
 //   inputFocus                  ← SearchComp、NumberInputComp、MobileAuthPopup
 //   inputFocusAndSelectAll      ← StepperComp
 //   inputAutoSelectAllOnFocus   ← NumberInputComp
