@@ -11,9 +11,9 @@ var options = HostArgs.Parse(args);
 var repo = HostArgs.FindRepo();
 var apps = new Dictionary<string, (string Src, string Package, string ApiVariable, string ApiPath, Type Application, Type Activity)>
 {
-    ["selvitia"] = (Path.Combine(repo, "003_DALLALINRENRIRASELVITIAClient", "src"), "com.renrira.selvitia", "SELVITIA_API_URL", "/app/api",
+    ["selvitia"] = (Path.Combine(repo, "DALLALIN.RENRIRA.SELVITIA.Client", "src"), "com.renrira.selvitia", "SELVITIA_API_URL", "/app/api",
         typeof(DALLALIN.RENRIRA.SELVITIA.Client.MainApplication), typeof(DALLALIN.RENRIRA.SELVITIA.Client.MainActivity)),
-    ["pos"] = (Path.Combine(repo, "001_DALLALINRENRIRAAndroidClient", "src"), "com.renrira.pos", "POS_API_URL", "",
+    ["pos"] = (Path.Combine(repo, "DALLALIN.RENRIRA.AndroidClient", "src"), "com.renrira.pos", "POS_API_URL", "",
         typeof(DALLALIN.RENRIRA.AndroidClient.MainApplication), typeof(DALLALIN.RENRIRA.AndroidClient.MainActivity)),
 };
 var target = apps[options.App];
