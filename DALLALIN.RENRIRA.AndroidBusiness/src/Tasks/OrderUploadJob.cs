@@ -92,7 +92,7 @@ namespace DALLALIN.RENRIRA.AndroidBusiness.Tasks
                         // raised so they do not keep taking the first slots.
                         if (string.IsNullOrWhiteSpace(order.TenantId))
                         {
-                            LogUtil.Error("订单租户ID为空！" + JsonUtils.Serialize((object)order), (Type)null);
+                            LogUtil.Error("订单租户ID为空！" + JsonUtils.Serialize(order), (Type)null);
                             ++order.UploadErrors;
                             await OrderBusiness.Instance.Update<OrderObject>(order);
                         }
@@ -656,7 +656,7 @@ namespace DALLALIN.RENRIRA.AndroidBusiness.Tasks
                         }
                     }
                     // The item's flavors are sent under the key "makes".
-                    dictionary1["makes"] = (object)dictionaryList2;
+                    dictionary1["makes"] = dictionaryList2;
                     List<Dictionary<string, object>> dictionaryList3 = new List<Dictionary<string, object>>();
                     if (orderItem.Promotions != null && orderItem.Promotions.Count > 0)
                     {
@@ -760,7 +760,7 @@ namespace DALLALIN.RENRIRA.AndroidBusiness.Tasks
                             dictionaryList3.Add(dictionary3);
                         }
                     }
-                    dictionary1["promotions"] = (object)dictionaryList3;
+                    dictionary1["promotions"] = dictionaryList3;
                     List<Dictionary<string, object>> dictionaryList4 = new List<Dictionary<string, object>>();
                     if (orderItem.ItemPayList != null && orderItem.ItemPayList.Count > 0)
                     {
@@ -860,7 +860,7 @@ namespace DALLALIN.RENRIRA.AndroidBusiness.Tasks
                             dictionaryList4.Add(dictionary4);
                         }
                     }
-                    dictionary1["itemPays"] = (object)dictionaryList4;
+                    dictionary1["itemPays"] = dictionaryList4;
                     dictionaryList1.Add(dictionary1);
                 }
                 List<Dictionary<string, object>> dictionaryList5 = new List<Dictionary<string, object>>();
@@ -1155,7 +1155,7 @@ namespace DALLALIN.RENRIRA.AndroidBusiness.Tasks
                 }
                 // An anonymous type, so the property names here become the top-level JSON field
                 // names.
-                object orderJson = (object)new
+                object orderJson = new
                 {
                     clientId = order.Id,
                     storeId = order.StoreId,

@@ -1298,13 +1298,11 @@ namespace DALLALIN.RENRIRA.AndroidBusiness.Utils
                 }
                 finally
                 {
-                    serialBytes = null;
                     serialBytes = new byte[] { };
                 }
             }
             if (serialBytes.Length > 13)
             {
-                serialBytes = null;
                 serialBytes = new byte[] { };
             }
         }
@@ -1355,7 +1353,6 @@ namespace DALLALIN.RENRIRA.AndroidBusiness.Utils
             // is dropped.
             if (receivedBytes.Contains((byte)0x02))
             {
-                serialBytes = null;
                 serialBytes = new byte[] { };
                 // 找到第一个0x02的位置，从该位置开始取数据
                 var validBytes = receivedBytes.Skip(Array.FindIndex(receivedBytes, x => x == 0x02)).ToArray();
@@ -1379,13 +1376,11 @@ namespace DALLALIN.RENRIRA.AndroidBusiness.Utils
                 }
                 finally
                 {
-                    serialBytes = null;
                     serialBytes = new byte[] { };
                 }
             }
             if (serialBytes.Length > 33)
             {
-                serialBytes = null;
                 serialBytes = new byte[] { };
             }
         }
@@ -1425,7 +1420,6 @@ namespace DALLALIN.RENRIRA.AndroidBusiness.Utils
             // beginning 0x0A 0x0D.
             if (receivedBytes.Contains((byte)0x0A))
             {
-                serialBytes = null;
                 serialBytes = new byte[] { };
                 // 找到第一个0x0A的位置，从该位置开始取数据
                 var validBytes = receivedBytes.Skip(Array.FindIndex(receivedBytes, x => x == 0x0A)).ToArray();
@@ -1447,13 +1441,11 @@ namespace DALLALIN.RENRIRA.AndroidBusiness.Utils
                 }
                 finally
                 {
-                    serialBytes = null;
                     serialBytes = new byte[] { };
                 }
             }
             if (serialBytes.Length > 44)
             {
-                serialBytes = null;
                 serialBytes = new byte[] { };
             }
         }
@@ -1532,7 +1524,6 @@ namespace DALLALIN.RENRIRA.AndroidBusiness.Utils
 
             if (receivedBytes.Contains((byte)0x0A))
             {
-                serialBytes = null;
                 serialBytes = new byte[] { };
                 // 找到第一个0x0A的位置，从该位置开始取数据
                 var validBytes = receivedBytes.Skip(Array.FindIndex(receivedBytes, x => x == 0x0A)).ToArray();
@@ -1554,14 +1545,12 @@ namespace DALLALIN.RENRIRA.AndroidBusiness.Utils
                 }
                 finally
                 {
-                    serialBytes = null;
                     serialBytes = new byte[] { };
                 }
             }
 
             if (serialBytes.Length > 44)
             {
-                serialBytes = null;
                 serialBytes = new byte[] { };
             }
         }
@@ -1633,7 +1622,6 @@ namespace DALLALIN.RENRIRA.AndroidBusiness.Utils
                 }
                 finally
                 {
-                    serialBytes = null;
                     serialBytes = new byte[] { };
                 }
             }
@@ -1642,7 +1630,6 @@ namespace DALLALIN.RENRIRA.AndroidBusiness.Utils
             // to wait for the next one.
             if (serialBytes.Contains((byte)0x0D))
             {
-                serialBytes = null;
                 serialBytes = new byte[] { };
             }
         }
@@ -1703,14 +1690,12 @@ namespace DALLALIN.RENRIRA.AndroidBusiness.Utils
                 }
                 finally
                 {
-                    serialBytes = null;
                     serialBytes = new byte[] { };
                 }
             }
 
             if (serialBytes.Contains((byte)0x0D))
             {
-                serialBytes = null;
                 serialBytes = new byte[] { };
             }
         }
@@ -1775,7 +1760,6 @@ namespace DALLALIN.RENRIRA.AndroidBusiness.Utils
                             ParsePBXReceiveClearZeroData(validBytes);
                             break;
                     }
-                    serialBytes = null;
                     serialBytes = new byte[] { };
                     return;
                 }
@@ -1812,7 +1796,6 @@ namespace DALLALIN.RENRIRA.AndroidBusiness.Utils
             // next frame starts clean.
             if (serialBytes.Length >= 15)
             {
-                serialBytes = null;
                 serialBytes = new byte[] { };
             }
         }
@@ -2058,7 +2041,6 @@ namespace DALLALIN.RENRIRA.AndroidBusiness.Utils
             {
                 if (receivedBytes[0] == 0x06 || receivedBytes[0] == 0x15)
                 {
-                    serialBytes = null;
                     serialBytes = new byte[] { };
                 }
                 else
@@ -2085,14 +2067,12 @@ namespace DALLALIN.RENRIRA.AndroidBusiness.Utils
                 }
                 finally
                 {
-                    serialBytes = null;
                     serialBytes = new byte[] { };
                 }
             }
             // Allows up to 45 bytes, about three frames, before the buffer is dropped.
             if (serialBytes.Length > 45)
             {
-                serialBytes = null;
                 serialBytes = new byte[] { };
             }
         }
@@ -2397,7 +2377,6 @@ namespace DALLALIN.RENRIRA.AndroidBusiness.Utils
                     }
                     finally
                     {
-                        serialBytes = null;
                         serialBytes = new byte[] { };
                     }
                 }

@@ -162,7 +162,7 @@ public class MemberCardExchangeOverlayPage : BaseOverlayComp
         builder.OpenElement(35, "span");
         builder.AddAttribute(36, "class", "member-card__stat-value");
         builder.AddAttribute(37, CssScope);
-        builder.AddContent(38, (object)Card.totalAmount);
+        builder.AddContent(38, Card.totalAmount);
         builder.CloseElement();
         builder.CloseElement();
         builder.AddMarkupContent(39, "\n                    ");
@@ -173,7 +173,7 @@ public class MemberCardExchangeOverlayPage : BaseOverlayComp
         builder.OpenElement(44, "span");
         builder.AddAttribute(45, "class", "member-card__stat-value");
         builder.AddAttribute(46, CssScope);
-        builder.AddContent(47, (object)Member.totalPoint);
+        builder.AddContent(47, Member.totalPoint);
         builder.CloseElement();
         builder.CloseElement();
         builder.AddMarkupContent(48, "\n                    ");
@@ -184,7 +184,7 @@ public class MemberCardExchangeOverlayPage : BaseOverlayComp
         builder.OpenElement(53, "span");
         builder.AddAttribute(54, "class", "member-card__stat-value");
         builder.AddAttribute(55, CssScope);
-        builder.AddContent(56, (object)Member.couponCount);
+        builder.AddContent(56, Member.couponCount);
         builder.CloseElement();
         builder.CloseElement();
         builder.CloseElement();
@@ -356,7 +356,7 @@ public class MemberCardExchangeSuccessDialog : CommonConfirmDialog
                 builder.OpenElement(33, "div");
                 builder.AddAttribute(34, "class", "b-mas-result__value b-mas-result__value--amount");
                 builder.AddAttribute(35, CssScope);
-                builder.AddContent(36, (object)Card.totalAmount);
+                builder.AddContent(36, Card.totalAmount);
                 builder.CloseElement();
                 builder.CloseElement();
 

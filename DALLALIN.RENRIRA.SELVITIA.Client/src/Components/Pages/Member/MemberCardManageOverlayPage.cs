@@ -184,7 +184,7 @@ public class MemberCardManageOverlayPage : BaseOverlayComp
         builder.OpenElement(35, "span");
         builder.AddAttribute(36, "class", "member-card__stat-value");
         builder.AddAttribute(37, CssScope);
-        builder.AddContent(38, (object)Card.totalAmount);
+        builder.AddContent(38, Card.totalAmount);
         builder.CloseElement();
         builder.CloseElement();
         builder.AddMarkupContent(39, "\n                    ");
@@ -195,7 +195,7 @@ public class MemberCardManageOverlayPage : BaseOverlayComp
         builder.OpenElement(44, "span");
         builder.AddAttribute(45, "class", "member-card__stat-value");
         builder.AddAttribute(46, CssScope);
-        builder.AddContent(47, (object)Member.totalPoint);
+        builder.AddContent(47, Member.totalPoint);
         builder.CloseElement();
         builder.CloseElement();
         builder.AddMarkupContent(48, "\n                    ");
@@ -206,7 +206,7 @@ public class MemberCardManageOverlayPage : BaseOverlayComp
         builder.OpenElement(53, "span");
         builder.AddAttribute(54, "class", "member-card__stat-value");
         builder.AddAttribute(55, CssScope);
-        builder.AddContent(56, (object)Member.couponCount);
+        builder.AddContent(56, Member.couponCount);
         builder.CloseElement();
         builder.CloseElement();
         builder.CloseElement();
