@@ -206,664 +206,664 @@ namespace DALLALIN.RENRIRA.AndroidBusiness.Tasks
             Tuple<bool, object> tuple = (Tuple<bool, object>)null;
             try
             {
-                List<Dictionary<string, object>> dictionaryList1 = new List<Dictionary<string, object>>();
+                List<Dictionary<string, object>> itemsJson = new List<Dictionary<string, object>>();
                 foreach (OrderItem orderItem in order.Items)
                 {
                     // The key names are the server's field names and must match exactly; the
                     // values are sent as they are, with no conversion.
-                    Dictionary<string, object> dictionary1 = new Dictionary<string, object>()
+                    Dictionary<string, object> itemJson = new Dictionary<string, object>()
           {
             {
               "clientId",
-              (object) orderItem.Id
+              orderItem.Id
             },
             {
               "clientOrderId",
-              (object) orderItem.OrderId
+              orderItem.OrderId
             },
             {
               "tradeNo",
-              (object) orderItem.TradeNo
+              orderItem.TradeNo
             },
             {
               "orderNo",
-              (object) orderItem.OrderNo
+              orderItem.OrderNo
             },
             {
               "productId",
-              (object) orderItem.ProductId
+              orderItem.ProductId
             },
             {
               "productName",
-              (object) orderItem.ProductName
+              orderItem.ProductName
             },
             {
               "shortName",
-              (object) orderItem.ShortName
+              orderItem.ShortName
             },
             {
               "specId",
-              (object) orderItem.SpecId
+              orderItem.SpecId
             },
             {
               "specName",
-              (object) orderItem.SpecName
+              orderItem.SpecName
             },
             {
               "quantity",
-              (object) orderItem.Quantity
+              orderItem.Quantity
             },
             {
               "rquantity",
-              (object) orderItem.RefundQuantity
+              orderItem.RefundQuantity
             },
             {
               "ramount",
-              (object) orderItem.RefundAmount
+              orderItem.RefundAmount
             },
             {
               "salePrice",
-              (object) orderItem.SalePrice
+              orderItem.SalePrice
             },
             {
               "price",
-              (object) orderItem.Price
+              orderItem.Price
             },
             {
               "bargainReason",
-              (object) orderItem.BargainReason
+              orderItem.BargainReason
             },
             {
               "discountPrice",
-              (object) orderItem.DiscountPrice
+              orderItem.DiscountPrice
             },
             {
               "vipPrice",
-              (object) orderItem.VipPrice
+              orderItem.VipPrice
             },
             {
               "otherPrice",
-              (object) orderItem.OtherPrice
+              orderItem.OtherPrice
             },
             {
               "minPrice",
-              (object) orderItem.MinPrice
+              orderItem.MinPrice
             },
             {
               "giftQuantity",
-              (object) orderItem.GiftQuantity
+              orderItem.GiftQuantity
             },
             {
               "giftAmount",
-              (object) orderItem.GiftAmount
+              orderItem.GiftAmount
             },
             {
               "giftReason",
-              (object) orderItem.GiftReason
+              orderItem.GiftReason
             },
             {
               "flavorAmount",
-              (object) orderItem.FlavorAmount
+              orderItem.FlavorAmount
             },
             {
               "flavorDiscountAmount",
-              (object) orderItem.FlavorDiscountAmount
+              orderItem.FlavorDiscountAmount
             },
             {
               "flavorReceivableAmount",
-              (object) orderItem.FlavorReceivableAmount
+              orderItem.FlavorReceivableAmount
             },
             {
               "flavorNames",
-              (object) orderItem.FlavorNames
+              orderItem.FlavorNames
             },
             {
               "amount",
-              (object) orderItem.Amount
+              orderItem.Amount
             },
             {
               "totalAmount",
-              (object) orderItem.TotalAmount
+              orderItem.TotalAmount
             },
             {
               "discountAmount",
-              (object) orderItem.DiscountAmount
+              orderItem.DiscountAmount
             },
             {
               "receivableAmount",
-              (object) orderItem.ReceivableAmount
+              orderItem.ReceivableAmount
             },
             {
               "totalDiscountAmount",
-              (object) orderItem.TotalDiscountAmount
+              orderItem.TotalDiscountAmount
             },
             {
               "totalReceivableAmount",
-              (object) orderItem.TotalReceivableAmonut
+              orderItem.TotalReceivableAmonut
             },
             {
               "discountRate",
-              (object) orderItem.DiscountRate
+              orderItem.DiscountRate
             },
             {
               "totalDiscountRate",
-              (object) orderItem.TotalDiscountRate
+              orderItem.TotalDiscountRate
             },
             {
               "saleDate",
-              (object) orderItem.SaleDate
+              orderItem.SaleDate
             },
             {
               "finishDate",
-              (object) orderItem.FinishDate
+              orderItem.FinishDate
             },
             {
               "remark",
-              (object) orderItem.Remark
+              orderItem.Remark
             },
             {
               "itemSource",
-              (object) orderItem.ItemSource
+              orderItem.ItemSource
             },
             {
               "posNo",
-              (object) orderItem.PosNo
+              orderItem.PosNo
             },
             {
               "groupId",
-              (object) orderItem.Group
+              orderItem.Group
             },
             {
               "parentId",
-              (object) orderItem.ParentId
+              orderItem.ParentId
             },
             {
               "scheme",
-              (object) orderItem.Scheme
+              orderItem.Scheme
             },
             {
               "rowType",
-              (object) orderItem.RowType
+              orderItem.RowType
             },
             {
               "suitId",
-              (object) orderItem.SuitId
+              orderItem.SuitId
             },
             {
               "suitQuantity",
-              (object) orderItem.SuitQuantity
+              orderItem.SuitQuantity
             },
             {
               "suitAddPrice",
-              (object) orderItem.SuitAddPrice
+              orderItem.SuitAddPrice
             },
             {
               "suitAmount",
-              (object) orderItem.SuitAmount
+              orderItem.SuitAmount
             },
             {
               "productType",
-              (object) orderItem.ProductType
+              orderItem.ProductType
             },
             {
               "barCode",
-              (object) orderItem.BarCode
+              orderItem.BarCode
             },
             {
               "subNo",
-              (object) orderItem.SubNo
+              orderItem.SubNo
             },
             {
               "batchNo",
-              (object) orderItem.BatchNo
+              orderItem.BatchNo
             },
             {
               "productUnitId",
-              (object) orderItem.ProductUnitId
+              orderItem.ProductUnitId
             },
             {
               "productUnitName",
-              (object) orderItem.ProductUnitName
+              orderItem.ProductUnitName
             },
             {
               "categoryId",
-              (object) orderItem.CategoryId
+              orderItem.CategoryId
             },
             {
               "categoryName",
-              (object) orderItem.CategoryName
+              orderItem.CategoryName
             },
             {
               "brandId",
-              (object) orderItem.BrandId
+              orderItem.BrandId
             },
             {
               "brandName",
-              (object) orderItem.BrandName
+              orderItem.BrandName
             },
             {
               "weightFlag",
-              (object) orderItem.WeightFlag
+              orderItem.WeightFlag
             },
             {
               "weightWay",
-              (object) orderItem.WeightWay
+              orderItem.WeightWay
             },
             {
               "pointFlag",
-              (object) orderItem.PointFlag
+              orderItem.PointFlag
             },
             {
               "pointValue",
-              (object) orderItem.PointValue
+              orderItem.PointValue
             },
             {
               "stockFlag",
-              (object) orderItem.StockFlag
+              orderItem.StockFlag
             },
             {
               "batchStockFlag",
-              (object) orderItem.BatchStockFlag
+              orderItem.BatchStockFlag
             },
             {
               "purchaseTax",
-              (object) orderItem.PurchaseTax
+              orderItem.PurchaseTax
             },
             {
               "saleTax",
-              (object) orderItem.SaleTax
+              orderItem.SaleTax
             },
             {
               "supplierId",
-              (object) orderItem.SupplierId
+              orderItem.SupplierId
             },
             {
               "supplierName",
-              (object) orderItem.SupplierName
+              orderItem.SupplierName
             },
             {
               "managerType",
-              (object) orderItem.ManagerType
+              orderItem.ManagerType
             },
             {
               "salesCode",
-              (object) orderItem.SalesCode
+              orderItem.SalesCode
             },
             {
               "salesName",
-              (object) orderItem.SalesName
+              orderItem.SalesName
             },
             {
               "addPoint",
-              (object) orderItem.AddPoint
+              orderItem.AddPoint
             },
             {
               "refundPoint",
-              (object) orderItem.RefundPoint
+              orderItem.RefundPoint
             },
             {
               "promotionInfo",
-              (object) orderItem.PromotionInfo
+              orderItem.PromotionInfo
             },
             {
               "lyRate",
-              (object) orderItem.LyRate
+              orderItem.LyRate
             },
             {
               "orgItemId",
-              (object) orderItem.OrgItemId
+              orderItem.OrgItemId
             },
             {
               "joinType",
-              (object) (int) orderItem.JoinType
+              (int) orderItem.JoinType
             },
             {
               "labelAmount",
-              (object) orderItem.LabelAmount
+              orderItem.LabelAmount
             },
             {
               "isPlusPrice",
-              (object) orderItem.IsPlusPrice
+              orderItem.IsPlusPrice
             },
             {
               "shareCouponLeastCost",
-              (object) orderItem.ShareCouponLeastCost
+              orderItem.ShareCouponLeastCost
             },
             {
               "couponAmount",
-              (object) orderItem.CouponAmount
+              orderItem.CouponAmount
             },
             {
               "totalReceivableRemoveCouponAmount",
-              (object) orderItem.TotalReceivableRemoveCouponAmount
+              orderItem.TotalReceivableRemoveCouponAmount
             },
             {
               "totalReceivableRemoveCouponLeastCost",
-              (object) orderItem.TotalReceivableRemoveCouponLeastCost
+              orderItem.TotalReceivableRemoveCouponLeastCost
             },
             {
               "realPayAmount",
-              (object) orderItem.RealPayAmount
+              orderItem.RealPayAmount
             },
             {
               "shareMemberId",
-              (object) orderItem.ShareMemberId
+              orderItem.ShareMemberId
             }
           };
                     // Each child list is always present in the output, and is empty when the
                     // source list is null or empty.
-                    List<Dictionary<string, object>> dictionaryList2 = new List<Dictionary<string, object>>();
+                    List<Dictionary<string, object>> makesJson = new List<Dictionary<string, object>>();
                     if (orderItem.Flavors != null && orderItem.Flavors.Count > 0)
                     {
                         foreach (FlavorItem flavor in orderItem.Flavors)
                         {
-                            Dictionary<string, object> dictionary2 = new Dictionary<string, object>()
+                            Dictionary<string, object> makeJson = new Dictionary<string, object>()
               {
                 {
                   "clientId",
-                  (object) flavor.Id
+                  flavor.Id
                 },
                 {
                   "clientOrderId",
-                  (object) flavor.OrderId
+                  flavor.OrderId
                 },
                 {
                   "tradeNo",
-                  (object) flavor.TradeNo
+                  flavor.TradeNo
                 },
                 {
                   "clientOrderItemId",
-                  (object) flavor.ItemId
+                  flavor.ItemId
                 },
                 {
                   "makeId",
-                  (object) flavor.MakeId
+                  flavor.MakeId
                 },
                 {
                   "code",
-                  (object) flavor.Code
+                  flavor.Code
                 },
                 {
                   "name",
-                  (object) flavor.Name
+                  flavor.Name
                 },
                 {
                   "qtyFlag",
-                  (object) flavor.QtyFlag
+                  flavor.QtyFlag
                 },
                 {
                   "quantity",
-                  (object) flavor.Quantity
+                  flavor.Quantity
                 },
                 {
                   "refund",
-                  (object) flavor.RefundQuantity
+                  flavor.RefundQuantity
                 },
                 {
                   "salePrice",
-                  (object) flavor.SalePrice
+                  flavor.SalePrice
                 },
                 {
                   "price",
-                  (object) flavor.Price
+                  flavor.Price
                 },
                 {
                   "type",
-                  (object) flavor.Type
+                  flavor.Type
                 },
                 {
                   "isRadio",
-                  (object) flavor.IsRadio
+                  flavor.IsRadio
                 },
                 {
                   "finishDate",
-                  (object) flavor.FinishDate
+                  flavor.FinishDate
                 },
                 {
                   "groupId",
-                  (object) flavor.Group
+                  flavor.Group
                 },
                 {
                   "amount",
-                  (object) flavor.Amount
+                  flavor.Amount
                 },
                 {
                   "discountAmount",
-                  (object) flavor.DiscountAmount
+                  flavor.DiscountAmount
                 },
                 {
                   "discountRate",
-                  (object) flavor.DiscountRate
+                  flavor.DiscountRate
                 },
                 {
                   "receivableAmount",
-                  (object) flavor.ReceivableAmount
+                  flavor.ReceivableAmount
                 },
                 {
                   "hand",
-                  (object) flavor.Hand
+                  flavor.Hand
                 },
                 {
                   "baseQuantity",
-                  (object) flavor.BaseQuantity
+                  flavor.BaseQuantity
                 },
                 {
                   "description",
-                  (object) flavor.Description
+                  flavor.Description
                 }
               };
-                            dictionaryList2.Add(dictionary2);
+                            makesJson.Add(makeJson);
                         }
                     }
                     // The item's flavors are sent under the key "makes".
-                    dictionary1["makes"] = dictionaryList2;
-                    List<Dictionary<string, object>> dictionaryList3 = new List<Dictionary<string, object>>();
+                    itemJson["makes"] = makesJson;
+                    List<Dictionary<string, object>> itemPromotionsJson = new List<Dictionary<string, object>>();
                     if (orderItem.Promotions != null && orderItem.Promotions.Count > 0)
                     {
                         foreach (PromotionItem promotion in orderItem.Promotions)
                         {
-                            Dictionary<string, object> dictionary3 = new Dictionary<string, object>()
+                            Dictionary<string, object> itemPromotionJson = new Dictionary<string, object>()
               {
                 {
                   "clientId",
-                  (object) promotion.Id
+                  promotion.Id
                 },
                 {
                   "clientOrderId",
-                  (object) promotion.OrderId
+                  promotion.OrderId
                 },
                 {
                   "tradeNo",
-                  (object) promotion.TradeNo
+                  promotion.TradeNo
                 },
                 {
                   "clientOrderItemId",
-                  (object) promotion.ItemId
+                  promotion.ItemId
                 },
                 {
                   "onlineFlag",
-                  (object) promotion.OnlineFlag
+                  promotion.OnlineFlag
                 },
                 {
                   "promotionType",
-                  (object) promotion.PromotionType
+                  promotion.PromotionType
                 },
                 {
                   "scheduleId",
-                  (object) promotion.ScheduleId
+                  promotion.ScheduleId
                 },
                 {
                   "scheduleSn",
-                  (object) promotion.ScheduleSn
+                  promotion.ScheduleSn
                 },
                 {
                   "promotionId",
-                  (object) promotion.PromotionId
+                  promotion.PromotionId
                 },
                 {
                   "promotionSn",
-                  (object) promotion.PromotionSn
+                  promotion.PromotionSn
                 },
                 {
                   "promotionMode",
-                  (object) promotion.PromotionMode
+                  promotion.PromotionMode
                 },
                 {
                   "scopeType",
-                  (object) promotion.ScopeType
+                  promotion.ScopeType
                 },
                 {
                   "promotionPlan",
-                  (object) promotion.PromotionPlan
+                  promotion.PromotionPlan
                 },
                 {
                   "amount",
-                  (object) promotion.Amount
+                  promotion.Amount
                 },
                 {
                   "discountAmount",
-                  (object) promotion.DiscountAmount
+                  promotion.DiscountAmount
                 },
                 {
                   "receivableAmount",
-                  (object) promotion.ReceivableAmount
+                  promotion.ReceivableAmount
                 },
                 {
                   "discountRate",
-                  (object) promotion.DiscountRate
+                  promotion.DiscountRate
                 },
                 {
                   "enabled",
-                  (object) promotion.Enabled
+                  promotion.Enabled
                 },
                 {
                   "couponId",
-                  (object) promotion.CouponId
+                  promotion.CouponId
                 },
                 {
                   "couponNo",
-                  (object) promotion.CouponNo
+                  promotion.CouponNo
                 },
                 {
                   "couponName",
-                  (object) promotion.CouponName
+                  promotion.CouponName
                 },
                 {
                   "finishDate",
-                  (object) promotion.FinishDate
+                  promotion.FinishDate
                 },
                 {
                   "relationId",
-                  (object) promotion.RelationId
+                  promotion.RelationId
                 }
               };
-                            dictionaryList3.Add(dictionary3);
+                            itemPromotionsJson.Add(itemPromotionJson);
                         }
                     }
-                    dictionary1["promotions"] = dictionaryList3;
-                    List<Dictionary<string, object>> dictionaryList4 = new List<Dictionary<string, object>>();
+                    itemJson["promotions"] = itemPromotionsJson;
+                    List<Dictionary<string, object>> itemPaysJson = new List<Dictionary<string, object>>();
                     if (orderItem.ItemPayList != null && orderItem.ItemPayList.Count > 0)
                     {
                         foreach (OrderItemPay itemPay in orderItem.ItemPayList)
                         {
-                            Dictionary<string, object> dictionary4 = new Dictionary<string, object>()
+                            Dictionary<string, object> itemPayJson = new Dictionary<string, object>()
               {
                 {
                   "clientId",
-                  (object) itemPay.Id
+                  itemPay.Id
                 },
                 {
                   "clientOrderId",
-                  (object) itemPay.OrderId
+                  itemPay.OrderId
                 },
                 {
                   "tradeNo",
-                  (object) itemPay.TradeNo
+                  itemPay.TradeNo
                 },
                 {
                   "clientOrderItemId",
-                  (object) itemPay.ItemId
+                  itemPay.ItemId
                 },
                 {
                   "clientPayId",
-                  (object) itemPay.PayId
+                  itemPay.PayId
                 },
                 {
                   "no",
-                  (object) itemPay.No
+                  itemPay.No
                 },
                 {
                   "name",
-                  (object) itemPay.Name
+                  itemPay.Name
                 },
                 {
                   "storeId",
-                  (object) order.StoreId
+                  order.StoreId
                 },
                 {
                   "storeNo",
-                  (object) order.StoreNo
+                  order.StoreNo
                 },
                 {
                   "storeName",
-                  (object) order.StoreName
+                  order.StoreName
                 },
                 {
                   "productId",
-                  (object) itemPay.ProductId
+                  itemPay.ProductId
                 },
                 {
                   "productName",
-                  (object) orderItem.ProductName
+                  orderItem.ProductName
                 },
                 {
                   "specId",
-                  (object) itemPay.SpecId
+                  itemPay.SpecId
                 },
                 {
                   "specName",
-                  (object) orderItem.SpecName
+                  orderItem.SpecName
                 },
                 {
                   "couponId",
-                  (object) itemPay.CouponId
+                  itemPay.CouponId
                 },
                 {
                   "couponNo",
-                  (object) itemPay.CouponNo
+                  itemPay.CouponNo
                 },
                 {
                   "couponName",
-                  (object) itemPay.CouponName
+                  itemPay.CouponName
                 },
                 {
                   "faceAmount",
-                  (object) itemPay.FaceAmount
+                  itemPay.FaceAmount
                 },
                 {
                   "shareCouponLeastCost",
-                  (object) itemPay.ShareCouponLeastCost
+                  itemPay.ShareCouponLeastCost
                 },
                 {
                   "shareAmount",
-                  (object) itemPay.ShareAmount
+                  itemPay.ShareAmount
                 },
                 {
                   "refundAmount",
-                  (object) itemPay.RefundAmount
+                  itemPay.RefundAmount
                 },
                 {
                   "finishDate",
-                  (object) itemPay.FinishDate
+                  itemPay.FinishDate
                 }
               };
-                            dictionaryList4.Add(dictionary4);
+                            itemPaysJson.Add(itemPayJson);
                         }
                     }
-                    dictionary1["itemPays"] = dictionaryList4;
-                    dictionaryList1.Add(dictionary1);
+                    itemJson["itemPays"] = itemPaysJson;
+                    itemsJson.Add(itemJson);
                 }
-                List<Dictionary<string, object>> dictionaryList5 = new List<Dictionary<string, object>>();
+                List<Dictionary<string, object>> promotionsJson = new List<Dictionary<string, object>>();
                 if (order.Promotions != null && order.Promotions.Count > 0)
                 {
                     foreach (PromotionOrder promotion in order.Promotions)
@@ -872,93 +872,93 @@ namespace DALLALIN.RENRIRA.AndroidBusiness.Tasks
             {
               {
                 "clientId",
-                (object) promotion.Id
+                promotion.Id
               },
               {
                 "clientOrderId",
-                (object) promotion.OrderId
+                promotion.OrderId
               },
               {
                 "tradeNo",
-                (object) promotion.TradeNo
+                promotion.TradeNo
               },
               {
                 "onlineFlag",
-                (object) promotion.OnlineFlag
+                promotion.OnlineFlag
               },
               {
                 "promotionType",
-                (object) promotion.PromotionType
+                promotion.PromotionType
               },
               {
                 "scheduleId",
-                (object) promotion.ScheduleId
+                promotion.ScheduleId
               },
               {
                 "scheduleSn",
-                (object) promotion.ScheduleSn
+                promotion.ScheduleSn
               },
               {
                 "promotionId",
-                (object) promotion.PromotionId
+                promotion.PromotionId
               },
               {
                 "promotionSn",
-                (object) promotion.PromotionSn
+                promotion.PromotionSn
               },
               {
                 "promotionMode",
-                (object) promotion.PromotionMode
+                promotion.PromotionMode
               },
               {
                 "scopeType",
-                (object) promotion.ScopeType
+                promotion.ScopeType
               },
               {
                 "promotionPlan",
-                (object) promotion.PromotionPlan
+                promotion.PromotionPlan
               },
               {
                 "amount",
-                (object) promotion.Amount
+                promotion.Amount
               },
               {
                 "discountAmount",
-                (object) promotion.DiscountAmount
+                promotion.DiscountAmount
               },
               {
                 "receivableAmount",
-                (object) promotion.ReceivableAmount
+                promotion.ReceivableAmount
               },
               {
                 "discountRate",
-                (object) promotion.DiscountRate
+                promotion.DiscountRate
               },
               {
                 "enabled",
-                (object) promotion.Enabled
+                promotion.Enabled
               },
               {
                 "couponId",
-                (object) promotion.CouponId
+                promotion.CouponId
               },
               {
                 "couponNo",
-                (object) promotion.CouponNo
+                promotion.CouponNo
               },
               {
                 "couponName",
-                (object) promotion.CouponName
+                promotion.CouponName
               },
               {
                 "finishDate",
-                (object) promotion.FinishDate
+                promotion.FinishDate
               }
             };
-                        dictionaryList5.Add(dictionary);
+                        promotionsJson.Add(dictionary);
                     }
                 }
-                List<Dictionary<string, object>> dictionaryList6 = new List<Dictionary<string, object>>();
+                List<Dictionary<string, object>> paysJson = new List<Dictionary<string, object>>();
                 if (order.Pays != null && order.Pays.Count > 0)
                 {
                     foreach (OrderPay pay in order.Pays)
@@ -967,190 +967,190 @@ namespace DALLALIN.RENRIRA.AndroidBusiness.Tasks
             {
               {
                 "clientId",
-                (object) pay.Id
+                pay.Id
               },
               {
                 "clientOrderId",
-                (object) pay.OrderId
+                pay.OrderId
               },
               {
                 "tradeNo",
-                (object) pay.TradeNo
+                pay.TradeNo
               },
               {
                 "orderNo",
-                (object) pay.OrderNo
+                pay.OrderNo
               },
               {
                 "no",
-                (object) pay.No
+                pay.No
               },
               {
                 "name",
-                (object) pay.Name
+                pay.Name
               },
               {
                 "amount",
-                (object) pay.Amount
+                pay.Amount
               },
               {
                 "inputAmount",
-                (object) pay.InputAmount
+                pay.InputAmount
               },
               {
                 "faceAmount",
-                (object) pay.FaceAmount
+                pay.FaceAmount
               },
               {
                 "paidAmount",
-                (object) pay.PaidAmount
+                pay.PaidAmount
               },
               {
                 "overAmount",
-                (object) pay.OverAmount
+                pay.OverAmount
               },
               {
                 "changeAmount",
-                (object) pay.ChangeAmount
+                pay.ChangeAmount
               },
               {
                 "platformDiscount",
-                (object) pay.PlatformDiscount
+                pay.PlatformDiscount
               },
               {
                 "platformPaid",
-                (object) pay.PlatformPaid
+                pay.PlatformPaid
               },
               {
                 "payNo",
-                (object) pay.PayNo
+                pay.PayNo
               },
               {
                 "prePayNo",
-                (object) pay.PrePayNo
+                pay.PrePayNo
               },
               {
                 "channelNo",
-                (object) pay.ChannelNo
+                pay.ChannelNo
               },
               {
                 "voucherNo",
-                (object) pay.VoucherNo
+                pay.VoucherNo
               },
               {
                 "status",
-                (object) pay.Status
+                pay.Status
               },
               {
                 "statusDesc",
-                (object) pay.StatusDesc
+                pay.StatusDesc
               },
               {
                 "subscribe",
-                (object) pay.Subscribe
+                pay.Subscribe
               },
               {
                 "useConfirmed",
-                (object) pay.UseConfirmed
+                pay.UseConfirmed
               },
               {
                 "accountName",
-                (object) pay.AccountName
+                pay.AccountName
               },
               {
                 "bankType",
-                (object) pay.BankType
+                pay.BankType
               },
               {
                 "memo",
-                (object) pay.Memo
+                pay.Memo
               },
               {
                 "payTime",
-                (object) pay.PayTime
+                pay.PayTime
               },
               {
                 "finishDate",
-                (object) pay.FinishDate
+                pay.FinishDate
               },
               {
                 "payChannel",
-                (object) pay.PayChannel
+                pay.PayChannel
               },
               {
                 "pointFlag",
-                (object) pay.PointFlag
+                pay.PointFlag
               },
               {
                 "incomeFlag",
-                (object) pay.IncomeFlag
+                pay.IncomeFlag
               },
               {
                 "cardNo",
-                (object) pay.CardNo
+                pay.CardNo
               },
               {
                 "cardPreAmount",
-                (object) pay.CardPreAmount
+                pay.CardPreAmount
               },
               {
                 "cardAftAmount",
-                (object) pay.CardAftAmount
+                pay.CardAftAmount
               },
               {
                 "cardChangeAmount",
-                (object) pay.CardChangeAmount
+                pay.CardChangeAmount
               },
               {
                 "cardPrePoint",
-                (object) pay.CardPrePoint
+                pay.CardPrePoint
               },
               {
                 "cardChangePoint",
-                (object) pay.CardChangePoint
+                pay.CardChangePoint
               },
               {
                 "cardAftPoint",
-                (object) pay.CardAftPoint
+                pay.CardAftPoint
               },
               {
                 "memberMobileNo",
-                (object) pay.MemberMobileNo
+                pay.MemberMobileNo
               },
               {
                 "cardFaceNo",
-                (object) pay.CardFaceNo
+                pay.CardFaceNo
               },
               {
                 "shiftId",
-                (object) pay.ShiftId
+                pay.ShiftId
               },
               {
                 "shiftNo",
-                (object) pay.ShiftNo
+                pay.ShiftNo
               },
               {
                 "shiftName",
-                (object) pay.ShiftName
+                pay.ShiftName
               },
               {
                 "couponId",
-                (object) pay.CouponId
+                pay.CouponId
               },
               {
                 "couponNo",
-                (object) pay.CouponNo
+                pay.CouponNo
               },
               {
                 "couponName",
-                (object) pay.CouponName
+                pay.CouponName
               },
               {
                 "couponLeastCost",
-                (object) pay.CouponLeastCost
+                pay.CouponLeastCost
               }
             };
-                        dictionaryList6.Add(dictionary);
+                        paysJson.Add(dictionary);
                     }
                 }
                 // An anonymous type, so the property names here become the top-level JSON field
@@ -1215,15 +1215,15 @@ namespace DALLALIN.RENRIRA.AndroidBusiness.Tasks
                     isPlus = order.IsPlus,
                     freightAmount = order.FreightAmount,
                     realPayAmount = order.RealPayAmount,
-                    items = dictionaryList1,
-                    pays = dictionaryList6,
-                    promotions = dictionaryList5
+                    items = itemsJson,
+                    pays = paysJson,
+                    promotions = promotionsJson
                 };
                 tuple = new Tuple<bool, object>(true, orderJson);
             }
             catch (Exception ex)
             {
-                tuple = new Tuple<bool, object>(false, (object)"组装订单上传信息异常");
+                tuple = new Tuple<bool, object>(false, "组装订单上传信息异常");
                 LogUtil.Error(ex, "组装订单上传信息异常");
             }
             // Never null when returned: both the try path and the catch path assign the tuple.
