@@ -31,7 +31,7 @@ namespace DALLALIN.RENRIRA.AndroidBusiness
 
             if (whiteItems.IsNull() || whiteItems.Count <= 0)
                 return;
-            strategy.Speciaiities.GroupBy(x => x.SpecId).Select(g => g.First()).ToList().ForEach(item =>
+            strategy.Speciaiities.DistinctBy(x => x.SpecId).ToList().ForEach(item =>
             {
                 decimal totalQuantity = 0;
                 totalQuantity = strategy.Speciaiities.Sum(x => DataCommon.SpuMapping(blackSpecIds, whiteSpecIds, x, item, order.Items));
@@ -96,7 +96,7 @@ namespace DALLALIN.RENRIRA.AndroidBusiness
 
             if (whiteItems.IsNull() || whiteItems.Count <= 0)
                 return;
-            strategy.Speciaiities.GroupBy(x => x.SpecId).Select(g => g.First()).ToList().ForEach(item =>
+            strategy.Speciaiities.DistinctBy(x => x.SpecId).ToList().ForEach(item =>
             {
                 decimal totalQuantity = 0;
                 totalQuantity = strategy.Speciaiities.Sum(x => DataCommon.SpuMapping(blackSpecIds, whiteSpecIds, x, item, order.Items));
@@ -155,7 +155,7 @@ namespace DALLALIN.RENRIRA.AndroidBusiness
             var strategy = attempt.ByStrategy(PromotionType.折让);
             var blackSpecIds = strategy.HaveBlackList() ? strategy.blacks.Select(x => x.Id).ToList() : new List<string>();
             var whiteSpecIds = strategy.HaveWhiteList() ? strategy.whites.Select(x => x.Id).ToList() : new List<string>();
-            strategy.Speciaiities.GroupBy(x => x.SpecId).Select(g => g.First()).ToList().ForEach(item =>
+            strategy.Speciaiities.DistinctBy(x => x.SpecId).ToList().ForEach(item =>
             {
                 decimal totalQuantity = 0;
                 totalQuantity = strategy.Speciaiities.Sum(x => DataCommon.SpuMapping(blackSpecIds, whiteSpecIds, x, item, order.Items));
@@ -211,7 +211,7 @@ namespace DALLALIN.RENRIRA.AndroidBusiness
             var strategy = attempt.ByStrategy(PromotionType.赠送);
             var blackSpecIds = strategy.HaveBlackList() ? strategy.blacks.Select(x => x.Id).ToList() : new List<string>();
             var whiteSpecIds = strategy.HaveWhiteList() ? strategy.whites.Select(x => x.Id).ToList() : new List<string>();
-            strategy.Speciaiities.GroupBy(x => x.SpecId).Select(g => g.First()).ToList().ForEach(item =>
+            strategy.Speciaiities.DistinctBy(x => x.SpecId).ToList().ForEach(item =>
             {
                 decimal totalQuantity = 0;
                 totalQuantity = strategy.Speciaiities.Sum(x => DataCommon.SpuMapping(blackSpecIds, whiteSpecIds, x, item, order.Items));
