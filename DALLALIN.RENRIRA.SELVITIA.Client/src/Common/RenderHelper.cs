@@ -34,8 +34,8 @@ public static class RenderHelper
     /// <param name="parameters">构造参数</param>
     /// <param name="index">序号</param>
     /// <typeparam name="Comp"></typeparam>
-    /// <returns></returns>
-    public static async Task<(Comp? comp, RenderFragment? fragment)> GetRenderFragment<[DynamicallyAccessedMembers(DynamicallyAccessedMemberTypes.All)] Comp>(Dictionary<string, object>? parameters, int index) where Comp : BaseComp
+    /// <returns>The fragment to render, and the instance once it has been rendered.</returns>
+    public static (Task<Comp?> comp, RenderFragment? fragment) GetRenderFragment<[DynamicallyAccessedMembers(DynamicallyAccessedMemberTypes.All)] Comp>(Dictionary<string, object>? parameters, int index) where Comp : BaseComp
     {
         Comp? comp = null; 
         var tcs = new TaskCompletionSource();
@@ -63,17 +63,23 @@ public static class RenderHelper
             builder.CloseComponent();
         });
         
-        var cts = new CancellationTokenSource(TimeSpan.FromSeconds(5));
-        // After five seconds the wait ends anyway and comp is returned as null.
-        var timeout = cts.Token.Register(() => tcs.TrySetResult());
-        try
+        // The fragment goes back at once, so the caller can render it and then await comp.
+        return (WaitForComp(), fragment);
+
+        async Task<Comp?> WaitForComp()
         {
-            await tcs.Task;
+            var cts = new CancellationTokenSource(TimeSpan.FromSeconds(5));
+            // After five seconds the wait ends anyway and comp is returned as null.
+            var timeout = cts.Token.Register(() => tcs.TrySetResult());
+            try
+            {
+                await tcs.Task;
+            }
+            finally
+            {
+                await timeout.DisposeAsync();
+            }
+            return comp;
         }
-        finally
-        {
-            await timeout.DisposeAsync();
-        }
-        return (comp, fragment);
     }
 }
