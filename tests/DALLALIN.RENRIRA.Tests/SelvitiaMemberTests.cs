@@ -5,6 +5,7 @@ using DALLALIN.RENRIRA.SELVITIA.Business.Services;
 using DALLALIN.RENRIRA.SELVITIA.Business.Services.Member;
 using DALLALIN.RENRIRA.SELVITIA.Client;
 using DALLALIN.RENRIRA.SELVITIA.Client.Common;
+using DALLALIN.RENRIRA.SELVITIA.Client.Components.Pages.Common.OverlayPage;
 using DALLALIN.RENRIRA.SELVITIA.Common;
 using DALLALIN.RENRIRA.SELVITIA.Model.Enums;
 using DALLALIN.RENRIRA.SELVITIA.Model.ViewModels;
@@ -170,6 +171,11 @@ public class SelvitiaMemberTests
         Assert.True(verified.IsBusSuccess);
         Assert.Equal(310m, verified.BusResult.card.totalAmount);
         Assert.Empty((await online.QueryUnfinishedOnlinePay(new OnlinePayQueryRequest { busType = pay.BusType, batchId = pay.BatchId })).list);
+
+        // The manual-verify list labels a top-up row as 充值 and a retail sale's pay as 支付.
+        var row = new SelectManualPayVerifyItemComp();
+        Assert.Equal("充值", row.AmountTitle(waiting));
+        Assert.Equal("支付", row.AmountTitle(new() { busType = PayBusType.Retail }));
     }
 
     [Fact]

@@ -16,7 +16,7 @@ namespace DALLALIN.RENRIRA.SELVITIA.Client.Components.Pages.Common.OverlayPage;
 public class SelectManualPayVerifyItemComp : ListItemComp<OnlinePaySimpleVModel>
 {
     /// <summary>
-    /// The label depends on busType. Recharge and Retail read as top-up, while Other, SaleOut and
+    /// The label depends on busType. Recharge reads as top-up, while Other, Retail, SaleOut and
     /// Wholesale read as payment. Any other value gives an empty label, so the row then shows only
     /// the generic text around it.
     /// </summary>
@@ -28,10 +28,10 @@ public class SelectManualPayVerifyItemComp : ListItemComp<OnlinePaySimpleVModel>
 
                 return "支付";
             case PayBusType.Recharge:
-            case PayBusType.Retail:
 
                 return "充值";
 
+            case PayBusType.Retail:
             case PayBusType.SaleOut:
             case PayBusType.Wholesale:
 
