@@ -79,6 +79,10 @@ public class CheckProductListOverlayPage : BaseOverlayComp
         {
             await LoadBrandTabs();
         }
+        else if (ApplyTicket.type == 5)
+        {
+            Tabs = (ApplyTicket.suppliers ?? []).Select(o => new TextValueChildrenVModel<long> { Text = o.name, Value = o.id }).ToList();
+        }
         else
         {
             await LoadCategoryTabs();
