@@ -9,6 +9,7 @@ using DALLALIN.RENRIRA.SELVITIA.Model.ViewModels.Wholesale;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Maui;
+using Newtonsoft.Json;
 using StandIn.Server;
 using Xunit;
 
@@ -150,5 +151,8 @@ public class WholesaleTests
 
         var again = await Assert.ThrowsAsync<MessageException>(() => returns.WholesaleReturnSubmit(new WholesaleReturnVModel { orderId = sale.ticketId, customerId = 1, warehouseId = 1 }, lines));
         Assert.Equal("商品[可口可乐]超出销售单可退数量", again.Message);
+
+        // A confirmation time in milliseconds, as the comment on the ticket gives it, is kept.
+        Assert.Equal(1765000000000L, JsonConvert.DeserializeObject<WholesaleReturnVModel>("{\"confirmTimeStamp\":1765000000000}")!.confirmTimeStamp);
     }
 }

@@ -45,7 +45,7 @@ namespace DALLALIN.RENRIRA.SELVITIA.Model.ViewModels.Wholesale
         /// <summary>
         /// 确认时间（毫秒时间戳）
         /// </summary>
-        public int confirmTimeStamp { get; set; }
+        public long confirmTimeStamp { get; set; }
 
         /// <summary>
         /// 金额

@@ -28,9 +28,9 @@ namespace DALLALIN.RENRIRA.SELVITIA.Model.ViewModels.Wholesale
         public int refStatus { get; set; }
         public int pickingStatus { get; set; }
         /// <summary>
-        /// Stored as an int, not a DateTime.
+        /// A millisecond timestamp, not a DateTime.
         /// </summary>
-        public int confirmTimeStamp { get; set; }
+        public long confirmTimeStamp { get; set; }
         /// <summary>
         /// 销售商品金额总计
         /// </summary>
