@@ -146,7 +146,7 @@ namespace DALLALIN.RENRIRA.AndroidBusiness
             foreach (var split in changePrice.SplitList.ToList())
             {
                 //筛选规则
-                var limitRule = specRules.Where(x => x.SpecId == split.Item2.Products.FirstOrDefault()?.SpecId && x.LowerQuantityLimit <= split.Item2.Quantity);
+                var limitRule = specRules.Where(x => x.SpecId == split.Item2.Products.FirstOrDefault()?.SpecId && x.LowerQuantityLimit > 0 && x.LowerQuantityLimit <= split.Item2.Quantity);
                 if (limitRule.HasItes())
                 {
                     //订单商品组合加载

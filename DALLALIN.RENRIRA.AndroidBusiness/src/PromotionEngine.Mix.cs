@@ -119,9 +119,9 @@ namespace DALLALIN.RENRIRA.AndroidBusiness
                         ItemPriceAfter = x.OriginUnitPrice,
                         ItemAfter = 1,
                     });
-                    // The line becomes free once any one rule matches. Only one rule is
-                    // applied per line.
-                    x.UnitPrice = 0;
+                    // One unit of the line becomes free once any one rule matches. Only one
+                    // rule is applied per line.
+                    x.UnitPrice = x.OriginUnitPrice * (x.Quantity - 1) / x.Quantity;
                     // Titles are joined with ';' after any text the line already
                     // carries.
                     x.AttachPromotion = x.AttachPromotion + $"搭配赠送:{strategy.ticket.Title};";
@@ -141,12 +141,12 @@ namespace DALLALIN.RENRIRA.AndroidBusiness
             var strategy = attempt.ByStrategy(PromotionType.折让);
             var blackSpecIds = strategy.HaveBlackList() ? strategy.blacks.Select(x => x.Id).ToList() : new List<string>();
             var whiteSpecIds = strategy.HaveWhiteList() ? strategy.whites.Select(x => x.Id).ToList() : new List<string>();
-            strategy.Speciaiities.ForEach(item =>
+            strategy.Speciaiities.DistinctBy(x => x.SpecId).ToList().ForEach(item =>
             {
                 decimal totalQuantity;
                 totalQuantity = strategy.Speciaiities.Sum(x => DataCommon.SpuMapping(blackSpecIds, whiteSpecIds, x, item, order.Items));
                 // 更低的满足条件,并且用整单特价的商品列表
-                var FineRules = strategy.Speciaiities.FindAll(x => totalQuantity >= x.LowerQuantityLimit);
+                var FineRules = strategy.Speciaiities.FindAll(x => totalQuantity >= x.LowerQuantityLimit && x.SpecId == item.SpecId);
                 if (!FineRules.IsEmpty() && FineRules.Count > 0)
                 {
                     var fineRule = FineRules.MaxBy(x => x.LowerQuantityLimit);

@@ -104,6 +104,7 @@ public class PosSaleTests
     [InlineData("b_f_s_giftlowerproduct", "20", 2, 15.8)]
     [InlineData("b_f_s_giftlowerproduct", "20", 3, 23.7)]
     [InlineData("p_t_s_ryx", "21", 1, 0)]
+    [InlineData("p_t_s_ryx", "21", 3, 1)]
     [InlineData("p_f_s_npmgiftproduct", "22", 2, 30)]
     [InlineData("b_f_s_npmgiftproduct", "1", 4, 12)]
     [InlineData("cab_f_m_quantitygiftproduct", "4", 10, 39)]
@@ -117,6 +118,22 @@ public class PosSaleTests
         var promoted = order.Items.SelectMany(x => x.Promotions).Select(x => x.PromotionPlan)
             .Concat(order.Promotions.Where(x => x.GiftProducts != null && x.GiftProducts.Exists(g => g.Quantity > 0)).Select(x => x.PromotionPlan));
         Assert.Contains(plan, promoted);
+    }
+
+    [Fact]
+    public async Task ComboTierWithoutQuantityLimitLeavesTheComboPrice()
+    {
+        await using var server = await StartSale();
+        var combo = BusinessDataCache.Cache.PromotionEntitys.Single(x => x.Ticket.Type == "p_t_s_tjzh");
+        var tier = ObjectCopyUtil.DeepCloneByEmit(combo.Products[0]);
+        tier.Id = "pp14-0";
+        tier.LowerQuantityLimit = 0;
+        combo.Products.Insert(0, tier);
+        var order = OrderBusiness.Instance.NewOrderObject();
+        await Add(order, "18", 3);
+
+        Assert.Equal(12m, order.ReceivableAmount);
+        PromotionBusiness.CachePromotionTicket();
     }
 
     /// <summary>
