@@ -2,6 +2,8 @@ using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using DALLALIN.RENRIRA.AndroidBusiness;
+using DALLALIN.RENRIRA.AndroidBusiness.PrintEngine.Define;
+using DALLALIN.RENRIRA.AndroidBusiness.PrintEngine.Printer;
 using DALLALIN.RENRIRA.AndroidModel;
 using SQLite;
 using Xunit;
@@ -72,5 +74,20 @@ public class PosPrintTests
         {
             listener.Stop();
         }
+    }
+
+    [Fact]
+    public void PreparedLineColumnAndGridRowsArePrinted()
+    {
+        _ = TestPlatform.DataDir;
+        Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
+        var rows = new[] { RowFormat.Line, RowFormat.Column, RowFormat.Grid }
+            .Select(x => new PrintContent { Format = x, Content = new StringBuilder(x.ToString()), BitmapFile = string.Empty }).ToList();
+
+        var printed = string.Concat(new PrinterTemplate().Parse(new PrinterObject(), rows).Select(x => x.Content.ToString()));
+
+        Assert.Contains("Line" + Environment.NewLine, printed);
+        Assert.Contains("Column" + Environment.NewLine, printed);
+        Assert.Contains("Grid", printed);
     }
 }

@@ -1355,12 +1355,15 @@ namespace DALLALIN.RENRIRA.AndroidBusiness.PrintEngine.Printer
                 switch (rowFormat)
                 {
                     case RowFormat.None:
+                    case RowFormat.Line:
+                    case RowFormat.Column:
+                    case RowFormat.Grid:
                         {
                             StringBuilder printstring = new StringBuilder();
                             printstring.Append(ParseFontStyle(item.FontStyle, command));
 
-                            // Format is already None here, so the Grid test never matches and
-                            // every entry gains a trailing line break.
+                            // Text rows print as they are; only a Grid row adds no trailing line
+                            // break.
                             if (item.Format == RowFormat.Grid)
                             {
                                 printstring.Append(item.Content.ToString());
@@ -1581,6 +1584,9 @@ namespace DALLALIN.RENRIRA.AndroidBusiness.PrintEngine.Printer
                 switch (rowFormat)
                 {
                     case RowFormat.None:
+                    case RowFormat.Line:
+                    case RowFormat.Column:
+                    case RowFormat.Grid:
                         {
                             StringBuilder printstring = new StringBuilder();
                             printstring.Append(ParseFontStyle(item.FontStyle, command));
