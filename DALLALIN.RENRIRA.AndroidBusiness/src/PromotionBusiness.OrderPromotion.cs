@@ -21,9 +21,8 @@ namespace DALLALIN.RENRIRA.AndroidBusiness
         /// <param name="itemList"></param>
         public static void Calculate(OrderObject orderObject, PromotionOrder promotionOrder, List<OrderItem> itemList = null)
         {
-            // Any exception in these steps is caught and logged below and is not rethrown, so a
-            // failure midway leaves the records already added in place and the caller gets no
-            // signal.
+            // Any exception in these steps is logged below and rethrown, so the caller learns
+            // that the spreading failed.
             try
             {
                 switch (promotionOrder.PromotionType)
@@ -487,6 +486,7 @@ namespace DALLALIN.RENRIRA.AndroidBusiness
             {
                 // The message records that the spreading of the order discount failed.
                 LogUtil.Error(ex, "整单优惠分摊发生异常");
+                throw;
             }
         }
     }
