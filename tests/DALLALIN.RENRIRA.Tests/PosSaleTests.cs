@@ -133,7 +133,6 @@ public class PosSaleTests
         await Add(order, "18", 3);
 
         Assert.Equal(12m, order.ReceivableAmount);
-        PromotionBusiness.CachePromotionTicket();
     }
 
     /// <summary>
